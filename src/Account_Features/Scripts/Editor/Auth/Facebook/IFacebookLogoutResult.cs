@@ -1,0 +1,10 @@
+using System;
+
+namespace Fentaza.Auth
+{
+    public interface IFacebookLogoutResult
+    {
+        bool IsSuccess { get; }
+        Exception Error { get; }
+    }
+}

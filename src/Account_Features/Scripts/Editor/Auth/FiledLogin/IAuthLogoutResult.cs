@@ -1,0 +1,9 @@
+using System;
+namespace Fentaza.Auth
+{
+    public interface IAuthLogoutResult
+    {
+        bool IsSuccess { get; }
+        Exception Error { get; }
+    }
+}

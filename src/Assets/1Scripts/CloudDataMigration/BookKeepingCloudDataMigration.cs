@@ -1,0 +1,4 @@
+public class BookKeepingCloudDataMigration{
+    public string lastLoggedInUserId;
+    public bool IsUserLoggedIn => !string.IsNullOrEmpty(lastLoggedInUserId);
+}

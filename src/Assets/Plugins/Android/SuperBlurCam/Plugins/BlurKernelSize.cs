@@ -1,0 +1,9 @@
+namespace SuperBlur
+{
+    public enum BlurKernelSize
+    {
+        Small,
+        Medium,
+        Big,
+    }
+}

@@ -1,0 +1,11 @@
+using Fentaza.Dreamscapes;
+using UnityEngine;
+using Zenject;
+
+public class SplashInstaller : MonoInstaller<SplashInstaller>
+{
+    public override void InstallBindings()
+    {
+        Container.BindInterfacesAndSelfTo<BookKeepingSplashData>().AsSingle();
+    }
+}

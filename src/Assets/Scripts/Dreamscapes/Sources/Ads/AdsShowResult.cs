@@ -1,0 +1,11 @@
+namespace Fentaza.Dreamscapes
+{
+    public enum AdsShowResult
+    {
+        NONE,
+        FINISHED,
+        SKIPPED,
+        FAILED,
+        NOT_READY
+    }
+}

@@ -1,0 +1,13 @@
+using UniRx;
+
+namespace Fentaza.Dreamscapes
+{
+    public interface IAdsService {
+
+        bool IsAdsPlaying { get; }
+
+        bool InitAds();
+
+        IObservable<AdsResult> ShowAds(string adsId);
+    }
+}

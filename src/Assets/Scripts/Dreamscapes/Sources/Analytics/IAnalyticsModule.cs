@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Fentaza.Dreamscapes
+{
+    public interface IAnalyticsModule
+    {
+        void SendCustomEvent(string eventName, Dictionary<string, object> content);
+    }
+}

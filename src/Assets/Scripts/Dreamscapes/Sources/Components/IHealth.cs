@@ -1,0 +1,7 @@
+namespace Fentaza.Dreamscapes
+{
+    public interface IHealth
+    {
+        int Health { get; }
+    }
+}

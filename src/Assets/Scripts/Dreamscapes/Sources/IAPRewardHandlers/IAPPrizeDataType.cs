@@ -1,0 +1,12 @@
+namespace Fentaza.Dreamscapes
+{
+    public enum IAPPrizeDataType
+    {
+        STANDARD,
+        BUNDLE,
+        VIP,
+        REFERENCE,
+        OTHER,
+        PACK
+    }
+}

@@ -1,0 +1,15 @@
+namespace Fentaza.Dreamscapes
+{
+    public enum ActorExpression
+    {
+        None,
+        Annoyed,
+        Concerned,
+        Happy,
+        Hyped,
+        Idle,
+        Sad,
+        Shocked,
+        Thinking
+    }
+}

@@ -1,0 +1,14 @@
+namespace Fentaza.Dreamscapes
+{
+    public enum Direction
+    {
+        North,
+        South,
+        West,
+        East,
+        NorthEast,
+        NorthWest,
+        SouthEast,
+        SouthWest
+    }
+}

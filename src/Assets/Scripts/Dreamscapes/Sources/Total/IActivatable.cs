@@ -1,0 +1,7 @@
+namespace Fentaza.Dreamscapes.Environment
+{
+    public interface IActivatable
+    {
+        void Activate();
+    }
+}

@@ -1,0 +1,7 @@
+namespace Fentaza.Dreamscapes.Environment
+{
+    public interface IDeactivatable
+    {
+        void Deactivate();
+    }
+}

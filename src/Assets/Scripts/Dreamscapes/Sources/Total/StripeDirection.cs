@@ -1,0 +1,8 @@
+namespace Fentaza.Dreamscapes
+{
+    public enum StripeDirection
+    {
+        VERTICAL,
+        HORIZONTAL,
+    }
+}

@@ -1,0 +1,9 @@
+namespace SuperBlur
+{
+    public enum RenderMode
+    {
+        Screen,
+        UI,
+        OnlyUI
+    }
+}

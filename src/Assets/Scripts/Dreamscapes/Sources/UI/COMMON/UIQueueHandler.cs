@@ -1,0 +1,9 @@
+namespace Fentaza.Dreamscapes.UI
+{
+    public enum UIQueueType
+    {
+        UI,
+        ENVIRONMENT,
+        OTHER,
+    }
+}

@@ -1,0 +1,8 @@
+namespace Fentaza.Dreamscapes
+{
+    public enum SplashState
+    {
+        INIT,
+        MAIN
+    }
+}

@@ -1,0 +1,4 @@
+namespace Fentaza.Dreamscapes
+{
+    public delegate void GenericCallback(bool isSuccess, string error);
+}

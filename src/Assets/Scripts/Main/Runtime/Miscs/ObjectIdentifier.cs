@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Fentaza.ObjectIdentifier
+{
+    public class ObjectIdentifier : MonoBehaviour
+    {
+        public Component component;
+        public string identifier;
+    }
+}

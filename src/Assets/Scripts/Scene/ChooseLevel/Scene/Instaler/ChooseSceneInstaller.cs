@@ -1,0 +1,9 @@
+using UnityEngine;
+using Zenject;
+
+public class ChooseSceneInstaller : MonoInstaller<ChooseSceneInstaller> {
+
+	public override void InstallBindings() {
+		
+	}
+}

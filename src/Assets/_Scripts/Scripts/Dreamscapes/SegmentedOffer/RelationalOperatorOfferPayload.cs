@@ -1,0 +1,5 @@
+public class RelationalOperatorOfferPayload : OfferPayload
+{
+    public int value;
+    public string operatorType = string.Empty;
+}

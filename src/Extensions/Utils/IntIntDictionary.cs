@@ -1,0 +1,7 @@
+namespace Fentaza.Dreamscapes
+{
+    [System.Serializable]
+    public class IntIntDictionary : AdvancedInspector.UDictionary<int, int>
+    {
+    }
+}

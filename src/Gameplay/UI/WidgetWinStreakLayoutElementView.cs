@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+using BonusEventData = Fentaza.Dreamscapes.MatchThreeBonusEventData;
+
+public class WidgetWinStreakLayoutElementView : WidgetEventLayoutElementView
+{
+  public override void Reset()
+  {
+  }
+}

@@ -1,0 +1,22 @@
+using System.Runtime.Serialization;
+using UnityEngine;
+
+[DataContract]
+public class LocalNotificationData 
+{
+	[DataMember] public string ID;
+	public Color bgColor;
+
+	[DataMember(Name = "bgColor")]
+	public string BGColor
+	{
+		get
+		{
+			return bgColor.ToString();
+		}
+		set
+		{
+			ColorUtility.TryParseHtmlString(value, out bgColor);
+		}
+	}
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+namespace Fentaza.Dreamscapes
+{
+	public class BookKeepingDecorationData
+	{
+		public ChangeDecorationData changeDecorationData;
+		
+		public BookKeepingDecorationData()
+		{
+		    Init();
+		}
+		
+		private void Init()
+		{
+			changeDecorationData = new ChangeDecorationData();
+		}
+	}
+}

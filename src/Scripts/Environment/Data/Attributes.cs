@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace AdvancedInspector
+{
+    public class PreviewSpriteAttribute : FieldAttribute
+    {
+        public PreviewSpriteAttribute()
+        {
+        }
+    }
+}

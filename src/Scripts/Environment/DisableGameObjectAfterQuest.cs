@@ -1,0 +1,30 @@
+using AdvancedInspector;
+using DG.Tweening;
+using Fentaza.Dreamscapes;
+using Fentaza.Dreamscapes.Environment;
+using Fentaza.Dreamscapes.GlobalSignal;
+using UnityEngine;
+using Zenject;
+
+public class DisableGameObjectAfterQuest : MonoBehaviour
+{
+    public bool InitialStateIsActive;
+
+    [Inject] private PlayerQuestDataMutator playerData;
+    
+    [Inject] private QuestFinishedSignal questFinishedSignal;
+
+    [DontAllowSceneObject] public QuestModel model;
+
+    private void Awake()
+    {
+    }
+
+    private void OnDestroy()
+    {
+    }
+
+    private void CheckQuestAndActivate()
+    {
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace Fentaza.Dreamscapes.Environment.Pathfinding {
+    public class WaypointNode : MonoBehaviour {
+
+    }
+}

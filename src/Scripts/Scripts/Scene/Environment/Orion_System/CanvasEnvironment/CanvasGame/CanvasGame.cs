@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Zenject;
+
+public class CanvasGame : MonoBehaviour {
+
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+using Fentaza.Dreamscapes;
+using Fentaza.CloudSave;
+using Newtonsoft.Json;
+
+public class PlayzerDataResolver  {
+
+	#region Zenject Injection
+	[Zenject.Inject]
+	private PlayerDataManager playerDataManager;
+
+	[Zenject.Inject]
+	private ICloudSaveService cloudSaveService;
+
+	[Zenject.Inject]
+	private BookKeepingLoadData bookKeepingLoadData;
+	#endregion   
+
+
+    public void ResolvePlayerData (){
+    }
+}

@@ -1,0 +1,60 @@
+using TinyCore.Unity.Easing;
+using TinyCore.Unity.Tween;
+using TinyCore.UnityEditor;
+using Fentaza.Dreamscapes;
+using Fentaza.Dreamscapes.Asset;
+using Fentaza.Dreamscapes.GlobalSignal;
+using Fentaza.Dreamscapes.MatchThreeSignal;
+using Fentaza.Dreamscapes.UI.Facebook;
+using UnityEngine;
+using Zenject;
+
+public class ShovelArea : MonoBehaviour, IInGameBooster
+{
+    Animator _animator;
+
+    AudioSource _audioSource;
+
+    public GameObject ExplosionPrefab;
+
+    [Inject(Id = "DynamicPoolExplosion")]
+    DynamicPoolManager dynamicPoolManager;
+
+    void Start()
+    {
+        _animator = GetComponent<Animator>();
+        _audioSource = GetComponent<AudioSource>();
+    }
+
+    public System.Action<bool> OnAnimationSmash { get; set; }
+
+    public Tile SmashedTile { get; private set; }
+
+    public BoosterType Type { get { return BoosterType.SHOVEL_AREA; } }
+
+    public void Use(Tile tile)
+    {
+        transform.position = tile.transform.position;
+        _animator.SetTrigger("Smash");
+        this.SmashedTile = tile;
+    }
+
+    public void OnSmash()
+    {
+        bool animateAfterSmash = true;
+        if (SmashedTile.IsExplosive &&  !SmashedTile.HasDecoration())
+        {
+            animateAfterSmash = false;
+        }
+
+        _audioSource.Play();
+        ShovelAreaRadius exp = dynamicPoolManager.SpawnObject(ExplosionPrefab, transform.position).GetComponent<ShovelAreaRadius>();
+        exp.ReInit();
+        exp.Explode(SmashedTile.grid, 3);
+
+        if (OnAnimationSmash != null)
+        {
+            OnAnimationSmash(animateAfterSmash);
+        }
+    }
+}

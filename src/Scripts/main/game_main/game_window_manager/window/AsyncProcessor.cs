@@ -1,0 +1,4 @@
+using UniRx;
+using UnityEngine;
+
+public class AsyncProcessor : MonoBehaviour {}

@@ -1,0 +1,9 @@
+namespace Fentaza.IAP
+{
+    public enum ItemType
+    {
+        Consumable,
+        NonConsumable,
+        Subscription
+    }
+}
