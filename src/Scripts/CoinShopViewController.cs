@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 using Fentaza.Dreamscapes;
-using Fentaza.Dreamscapes.UI.Components;
+// using Fentaza.Dreamscapes.UI.Components;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using IxrotraExtensions;
 using Fentaza.Dreamscapes;
 using Fentaza.Dreamscapes.UI;
-using Fentaza.Dreamscapes.UI.Components;
+// using Fentaza.Dreamscapes.UI.Components;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;

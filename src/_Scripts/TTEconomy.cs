@@ -4,7 +4,7 @@ using UnityEngine;
 using PlayFab.ClientModels;
 using UniRx;
 using Fentaza;
-using Fentaza.Utils;
+// using Fentaza.Utils;
 using Fentaza.IAP;
 
 namespace Fentaza.Economy

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
-using Fentaza.Dreamscapes.Effect;
+// using Fentaza.Dreamscapes.Effect;
 using Fentaza.Dreamscapes.GlobalSignal;
 using Fentaza.Dreamscapes.UI;
 using AdvancedInspector;

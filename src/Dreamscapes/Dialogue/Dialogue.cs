@@ -2,14 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using I2.Loc;
-using Vellaro.DataPersistenceLib.JsonHandler;
+// using Vellaro.DataPersistenceLib.JsonHandler;
 using Vellaro.Utilities;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
-using Vellaro.Attributes;
+// using Vellaro.Attributes;
 using System.Text.RegularExpressions;
-using Fentaza.Dreamscapes.MVC;
+// using Fentaza.Dreamscapes.MVC;
 using Fentaza.Dreamscapes;
 using Dreamscapes.Dialogue.Settings;
 

@@ -1,6 +1,6 @@
 using AdvancedInspector;
 using DG.Tweening;
-using Vellaro.BaseUtils;
+// using Vellaro.BaseUtils;
 using Vellaro.Extensions;
 using UnityEngine;
 

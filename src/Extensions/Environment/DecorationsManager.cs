@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Dreamscapes.Quest;
 using I2.Loc;
-using Vellaro.BaseUtils;
+// using Vellaro.BaseUtils;
 
 
 namespace Fentaza.Dreamscapes.Environment

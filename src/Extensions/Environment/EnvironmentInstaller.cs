@@ -2,7 +2,7 @@ using UnityEngine;
 using Zenject;
 
 using Fentaza.Dreamscapes.Environment.UI;
-using Fentaza.Dreamscapes.Npc;
+// using Fentaza.Dreamscapes.Npc;
 
 namespace Fentaza.Dreamscapes.Environment
 {

@@ -6,6 +6,7 @@ namespace Fentaza.Dreamscapes.Environment
     using Assets.UltimateIsometricToolkit.Scripts.Core;
     using Assets.UltimateIsometricToolkit.Scripts.Utils;
     using Vellaro.Extension;
+    using AdvancedInspector;
     using Pathfinding;
     using UltimateIsometricToolkit.physics;
     using UnityEngine;

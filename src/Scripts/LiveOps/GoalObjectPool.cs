@@ -33,7 +33,7 @@ public class GoalObjectPool : MonoBehaviour
         _dynamicPoolManager.AddNewPool(goalObjectPopPrefab, 15, PoolExpandMethods.Disable);
     }
 
-    public void Respawn(Transform trans, TorveVik.Data.ADB.AbstractAssetData entityData, Sprite overrideSprite = null)
+    public void Respawn(Transform trans, AbstractAssetData entityData, Sprite overrideSprite = null)
     {
 
         GUIPanelGoal panelGoal = _canvasGame.GetPanelGoal(entityData);

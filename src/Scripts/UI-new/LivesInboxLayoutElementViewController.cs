@@ -6,6 +6,7 @@ using CotcSdk;
 using Zenject;
 using System.Linq;
 using Fentaza.Dreamscapes;
+using GlobalSignal = Fentaza.Dreamscapes.GlobalSignal;
 using Fentaza.Dreamscapes.UI;
 
 public class LivesInboxLayoutElementViewController : PrefabBasedMono

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using DOTweenUniRxHelper;
 using Fentaza.Dreamscapes;
+using GlobalSignal = Fentaza.Dreamscapes.GlobalSignal;
 using UniRx;
 using UnityEngine;
 using Zenject;

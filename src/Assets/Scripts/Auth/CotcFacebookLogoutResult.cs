@@ -4,7 +4,7 @@ namespace Fentaza.Auth
 {
     public class CotcFacebookLogoutResult : IFacebookLogoutResult
     {
-        public CotcFacebookLogoutResult(bool isSuccess, Exception error)
+        public CotcFacebookLogoutResult(bool isSuccess, Exception error = null)
         {
             IsSuccess = isSuccess;
             Error = error;

@@ -1,6 +1,7 @@
 using System;
 using Fentaza.Auth.Cotc;
 using Fentaza.Dreamscapes;
+using GlobalSignal = Fentaza.Dreamscapes.GlobalSignal;
 using UniRx;
 using UnityEngine;
 using Zenject;

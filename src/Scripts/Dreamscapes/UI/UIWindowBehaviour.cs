@@ -40,6 +40,7 @@ namespace Fentaza.Dreamscapes.UI
         public event Action OnWindowInactive_Evt;
 
         AnimationClip[] __animationClips = null;
+        AnimationClip[] animationClips { get { if (__animationClips == null && windowTweenable != null && windowTweenable.runtimeAnimatorController != null) __animationClips = windowTweenable.runtimeAnimatorController.animationClips; return __animationClips; } }
 
         private void Reset()
         {
@@ -66,13 +67,13 @@ namespace Fentaza.Dreamscapes.UI
             }
         }
 
-        public void OnWindowShown(Action showCompleteCallback)
+        public void OnWindowShown(Action showCompleteCallback = null)
         {
             OnWindowActive_Evt.SafeInvokeCallback();
             this.PlayAnimationAndListenCallback(ENTER_ANIMATOR_STATE, showCompleteCallback);
         }
 
-        public void OnWindowHidden(Action hideCompleteCallback)
+        public void OnWindowHidden(Action hideCompleteCallback = null)
         {
             OnWindowBeforeInactive_Evt.SafeInvokeCallback();
             this.PlayAnimationAndListenCallback(EXIT_ANIMATOR_STATE, hideCompleteCallback);

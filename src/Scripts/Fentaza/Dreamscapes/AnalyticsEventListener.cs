@@ -245,7 +245,7 @@ namespace Fentaza.Dreamscapes
             {
                 var prizeRewardType = iapPrizeData.iapPrizes[i].RewardType;
 
-                if (prizeRewardType == IAPPrizeType.GOLD_COINS)
+                if (prizeRewardType == IAPPrizeType.COIN)
                 {
                     bookKeepingPlayerData.SetCoinGet(iapPrizeData.iapPrizes[i].Amount, AnalyticsConst.CoinSource.IAP);
                     analyticsService.Trigger_CoinGet();

@@ -198,7 +198,7 @@ namespace Fentaza.Dreamscapes {
             analyticsParams.Add("source", bookKeepingIAPData.iap_source.ToString());
             if (bookKeepingLoadData.currentIAPOffer.Value != null) {
                 analyticsParams.Add("iapScheduleId", bookKeepingLoadData.currentIAPOffer.Value.ID.ToString());
-                if (bookKeepingLoadData.currentIAPOffer.Value.offerBundleType == IAPOfferBundleType.LIVEOPS) {
+                if (bookKeepingLoadData.currentIAPOffer.Value.offerBundleType == OfferBundleTypes.ONLINE) {
                     analyticsParams.Add("dataSource", AnalyticsConst.IAPDataSource.REMOTE.ToString());
                 } else {
                     analyticsParams.Add("dataSource", AnalyticsConst.IAPDataSource.LOCAL.ToString());
@@ -313,7 +313,7 @@ namespace Fentaza.Dreamscapes {
             if (bookKeepingLoadData.currentIAPOffer.Value != null) {
                 analyticsParams.Add("iapScheduleId", bookKeepingLoadData.currentIAPOffer.Value.ID.ToString());                
 
-                if (bookKeepingLoadData.currentIAPOffer.Value.offerBundleType == IAPOfferBundleType.LIVEOPS) {
+                if (bookKeepingLoadData.currentIAPOffer.Value.offerBundleType == OfferBundleTypes.ONLINE) {
                     analyticsParams.Add("dataSource", AnalyticsConst.IAPDataSource.REMOTE.ToString());
                 }
                 else {

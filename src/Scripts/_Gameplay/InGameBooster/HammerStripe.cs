@@ -2,10 +2,10 @@ using TinyCore.Unity.Easing;
 using TinyCore.Unity.Tween;
 using TinyCore.UnityEditor;
 using Fentaza.Dreamscapes;
-using Fentaza.Dreamscapes.Asset;
+// using Fentaza.Dreamscapes.Asset;
 using Fentaza.Dreamscapes.GlobalSignal;
 using Fentaza.Dreamscapes.MatchThreeSignal;
-using Fentaza.Dreamscapes.UI.Facebook;
+// using Fentaza.Dreamscapes.UI.Facebook;
 using UnityEngine;
 using Zenject;
 

@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using TinyCore.UnityEditor;
 using Fentaza.Dreamscapes;
-using Fentaza.Dreamscapes.Asset;
+// using Fentaza.Dreamscapes.Asset;
 using Fentaza.Dreamscapes.Audio;
 using UnityEngine;
 using Zenject;

@@ -7,6 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UniRx;
 using Fentaza.Dreamscapes;
+using GlobalSignal = Fentaza.Dreamscapes.GlobalSignal;
 
 public class PeriodicChallengeWindowViewController : PrefabBasedMono
 {

@@ -1,5 +1,5 @@
 using Fentaza.Dreamscapes;
-using Fentaza.Dreamscapes.GameServices;
+// using Fentaza.Dreamscapes.GameServices;
 using Fentaza.Dreamscapes.UI;
 using UniRx;
 using UnityEngine;

@@ -6,7 +6,7 @@ using ModestTree;
 using UnityEngine.SceneManagement;
 
 using Fentaza.Dreamscapes.UI;
-using Fentaza.ExtensionMethod;
+// using Fentaza.ExtensionMethod;
 
 namespace Fentaza.Dreamscapes.UI
 {

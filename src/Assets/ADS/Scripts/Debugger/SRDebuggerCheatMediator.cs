@@ -386,7 +386,7 @@ namespace Fentaza.Dreamscapes
 				return;
 			}
 
-			if (GameController.Instance.currentGameState == GameController.GameState.PLAY)
+			if (GameController.Instance.currentGameState == GameState.ON_PLAYER_CHOOSE)
 			{
 		        ReshuffleSystem reshuffleSystem = ResolveComponent<ReshuffleSystem>();
 		        if (reshuffleSystem != null)

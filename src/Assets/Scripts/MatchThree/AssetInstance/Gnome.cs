@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Fentaza.Dreamscapes;
+using MatchThreeSignal = Fentaza.Dreamscapes.MatchThreeSignal;
 using Zenject;
 using System;
 

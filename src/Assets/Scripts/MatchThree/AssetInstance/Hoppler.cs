@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Zenject;
 using Fentaza.Dreamscapes;
+using MatchThreeSignal = Fentaza.Dreamscapes.MatchThreeSignal;
 
 public class Hoppler : EntityBehaviour, IImportantGrid {
 	

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Zenject;
 using Fentaza.Dreamscapes;
+using Audio = Fentaza.Dreamscapes.Audio;
 using MatchThreeSignal = Fentaza.Dreamscapes.MatchThreeSignal;
 
 public class ReshuffleSystem : BaseSystem {

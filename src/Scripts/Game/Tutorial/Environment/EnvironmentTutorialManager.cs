@@ -7,7 +7,7 @@ using Fentaza.Dreamscapes.Tutorial;
 using UnityEngine;
 using Zenject;
 using static Fentaza.Dreamscapes.AnalyticsConst;
-using static Fentaza.Dreamscapes.GlobalSignal;
+using Fentaza.Dreamscapes.GlobalSignal;
 using static Fentaza.Dreamscapes.UI.WindowStack;
 using AdvancedInspector;
 

@@ -527,7 +527,7 @@ public class Tile : EntityBehaviour, IImportantGrid {
 	/// <summary>
 	/// Disappear the object and its reference to its Grid is released.
 	/// </summary>
-	public void Disappear(bool disappear, bool fromDespawned = false) {
+	public void Disappear(bool disappear = true, bool fromDespawned = false) {
 		_boxCollider2D.enabled = false;
 		IsAlive = false;
 
@@ -713,22 +713,22 @@ public class Tile : EntityBehaviour, IImportantGrid {
 		if (!IsGrounded && grid != null && tileFrameAnimator != null) {
 			// lower neighbour tile
 			GridTile lowerNeighbour = grid.GetNeighbourGrid(
-				NeighbourDirection.BOTTOM, travelSkippedGrid: false,
-				skipCheckIfHasTile: false, depth: 1);
+				NeighbourDirection.BOTTOM, false,
+				false, 1);
 
 			if (lowerNeighbour == null || !lowerNeighbour.IsMoveAble(false, true) || lowerNeighbour.HasTile()) {
 				IsGrounded = true;
 			} else {
-				GridTile lf = grid.GetNeighbourGrid(NeighbourDirection.LEFT, false, skipCheckIfHasTile: false,
-					depth: 1);
-				GridTile rg = grid.GetNeighbourGrid(NeighbourDirection.RIGHT, false, skipCheckIfHasTile: false,
-					depth: 1);
+				GridTile lf = grid.GetNeighbourGrid(NeighbourDirection.LEFT, false, false,
+					1);
+				GridTile rg = grid.GetNeighbourGrid(NeighbourDirection.RIGHT, false, false,
+					1);
 				GridTile pairSensor = null;
 
 				if (lf == null || !lf.IsMoveAble(false, true)) {
 					// left side
-					pairSensor = lowerNeighbour.GetNeighbourGrid(NeighbourDirection.LEFT, travelSkippedGrid: false,
-						skipCheckIfHasTile: false, depth: 1);
+					pairSensor = lowerNeighbour.GetNeighbourGrid(NeighbourDirection.LEFT, false,
+						false, 1);
 
 					if (pairSensor == null || !pairSensor.IsMoveAble(false, true) || pairSensor.HasTile()) {
 						IsGrounded = true;
@@ -737,8 +737,8 @@ public class Tile : EntityBehaviour, IImportantGrid {
 
 				if (rg == null || !rg.IsMoveAble(false, true)) {
 					// right side
-					pairSensor = lowerNeighbour.GetNeighbourGrid(NeighbourDirection.RIGHT, travelSkippedGrid: false,
-						skipCheckIfHasTile: false, depth: 1);
+					pairSensor = lowerNeighbour.GetNeighbourGrid(NeighbourDirection.RIGHT, false,
+						false, 1);
 
 					if (pairSensor == null || !pairSensor.IsMoveAble(false, true) || pairSensor.HasTile()) {
 						IsGrounded = true;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Fentaza.Dreamscapes;
+using MatchThreeSignal = Fentaza.Dreamscapes.MatchThreeSignal;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Zenject;

@@ -21,7 +21,7 @@ namespace Fentaza.Dreamscapes.Environment
         private readonly string questId;
 
         [Inject] private QuestSystem questSystem;
-        [Inject] private UI.UIEvent uiEvent;
+        [Inject] private Fentaza.Dreamscapes.UI.UIEvent uiEvent;
         [Inject] private ChangeStateSignal uiChangeStateSignal;
         [Inject] private GlobalSignal.TutorialStartSignal tutorialStartSignal;
         [Inject] private GlobalSignal.TutorialFinishedSignal tutorialFinishedSignal;

@@ -19,8 +19,8 @@ namespace Fentaza.Dreamscapes.Environment
         private readonly AsyncProcessor asyncProcessor;
         private readonly string questId;
 
-        [Inject] private UI.UIEvent uiEvent;
-        [Inject] private UI.UIModel uiModel;
+        [Inject] private Fentaza.Dreamscapes.UI.UIEvent uiEvent;
+        [Inject] private Fentaza.Dreamscapes.UI.UIModel uiModel;
 
         [Inject] private QuestDatabase questDatabase;
         [Inject] private DecorationUtils decorationUtils;

@@ -66,7 +66,7 @@ public class ColoredBaseTile : Tile
             }
 
             if (this.ColoredTileEntityData.tileColor == null) {
-                this.ColoredTileEntityData.tileColor = _matchThreeSetting.levelData.GetRandomMatchableTileData (ignoreColor: true);
+                this.ColoredTileEntityData.tileColor = _matchThreeSetting.levelData.GetRandomMatchableTileData ();
             }
         }
 

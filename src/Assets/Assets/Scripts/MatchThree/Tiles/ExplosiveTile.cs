@@ -197,7 +197,7 @@ public class ExplosiveTile : Tile {
             }
 
             if (this.ExplosiveEntityData.tileColor == null) {
-                this.ExplosiveEntityData.tileColor = _matchThreeSetting.levelData.GetRandomMatchableTileData (ignoreColor: false);
+                this.ExplosiveEntityData.tileColor = _matchThreeSetting.levelData.GetRandomMatchableTileData ();
             }
         }
 

@@ -3,6 +3,7 @@ using UnityEngine;
 using System;
 using Zenject;
 using Fentaza.Dreamscapes;
+using MatchThreeSignal = Fentaza.Dreamscapes.MatchThreeSignal;
 using Core;
 
 public class BoosterSystem : BaseSystem, IInitializable, IDisposable

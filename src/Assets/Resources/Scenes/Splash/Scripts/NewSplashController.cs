@@ -6,7 +6,7 @@ using Dreamscapes.Quest;
 using UniRx;
 using UnityEngine;
 using Zenject;
-using GlobalSignal = GlobalSignals.Signal;
+using GlobalSignal = Fentaza.Dreamscapes.GlobalSignal;
 
 namespace Fentaza.Dreamscapes.UI
 {

@@ -495,7 +495,7 @@ namespace Fentaza.Auth.Cotc{
                     }
 
                 }, error => {
-                    var errorResult = new CotcGetTimeResult(isSuccess: false, ex: error);
+                    var errorResult = new CotcGetTimeResult(isSuccess: false, error: error);
                     if (onGetTime != null)
                         onGetTime(errorResult);
 

@@ -1,7 +1,7 @@
 using System;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Dreamscapes.Quest;
-using FentaZa.BuildSystem;
+// using FentaZa.BuildSystem;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;

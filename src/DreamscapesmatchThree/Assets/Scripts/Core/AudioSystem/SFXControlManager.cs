@@ -99,7 +99,7 @@ namespace Fentaza.Dreamscapes.Audio {
 			AudioController.Play( itemID );
 		}
 
-		public void PlaySwapSound( bool swapBack )
+		public void PlaySwapSound( bool swapBack = false )
 		{
 			if( !swapBack )
 			{

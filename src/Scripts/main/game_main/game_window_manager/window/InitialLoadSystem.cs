@@ -1,6 +1,7 @@
 using System;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Fentaza.Dreamscapes;
+using GlobalSignal = Fentaza.Dreamscapes.GlobalSignal;
 using UniRx;
 using UnityEngine;
 using UniRx.Diagnostics;

@@ -3,7 +3,7 @@ using UniRx;
 using Zenject;
 using UnityEngine;
 using Fentaza.Dreamscapes;
-using Fentaza.Dreamscapes.AdManagers;
+// using Fentaza.Dreamscapes.AdManagers;
 using Fentaza.CloudSave;
 using Facebook.Unity;
 using Newtonsoft.Json;

@@ -36,7 +36,7 @@ namespace Fentaza.Dreamscapes.Environment
         IDisposable onDownDisposable;
         IDisposable onUpDisposable;
 
-        [Inject] private UI.UIModel uIModel;
+        [Inject] private Fentaza.Dreamscapes.UI.UIModel uIModel;
         
         public void Activate()
         {
@@ -91,7 +91,7 @@ namespace Fentaza.Dreamscapes.Environment
         {
             var activeState = uIModel.activeState;
             
-            if(activeState.Name != UI.EnumState.MainMenu)
+            if(activeState.Name != Fentaza.Dreamscapes.UI.EnumState.MainMenu)
             {
                 return;
             }

@@ -72,7 +72,7 @@ public class ExplosionComboSuggester : MonoBehaviour
 
     private bool CheckNeighbourExplosive(NeighbourDirection neighbourDir)
     {
-        Tile theNeighbourTile = explosiveTile.GetNeighbourTile(neighbourDir);
+        Tile theNeighbourTile = explosiveTile.GetNeighbourTile(neighbourDir, Tile.TileCompareOption.ALL);
 
         if (theNeighbourTile != null)
         {

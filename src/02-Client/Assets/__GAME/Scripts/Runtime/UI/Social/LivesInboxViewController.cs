@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Fentaza.Dreamscapes;
+using GlobalSignal = Fentaza.Dreamscapes.GlobalSignal;
 using Fentaza.Dreamscapes.UI;
 using UnityEngine;
 using UnityEngine.UI;

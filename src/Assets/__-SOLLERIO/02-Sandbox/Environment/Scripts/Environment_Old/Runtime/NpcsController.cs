@@ -9,7 +9,7 @@ using Zenject;
 using Assets.UltimateIsometricToolkit.Scripts.Core;
 using Game.Data;
 using Fentaza.CloudSave;
-using Fentaza.CloudSave.Data;
+// using Fentaza.CloudSave.Data;
 using UniRx;
 using Random = UnityEngine.Random;
 using Assets.UltimateIsometricToolkit.Scripts.Utils;

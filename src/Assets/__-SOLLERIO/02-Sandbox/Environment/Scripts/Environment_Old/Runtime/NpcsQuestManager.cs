@@ -8,7 +8,7 @@ using Zenject;
 using Assets.UltimateIsometricToolkit.Scripts.Core;
 using Game.Data;
 using Fentaza.CloudSave;
-using Fentaza.CloudSave.Data;
+// using Fentaza.CloudSave.Data;
 using UniRx;
 using AdvancedInspector;
 using Debug = UnityEngine.Debug;

@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Fentaza.Dreamscapes;
+using GlobalSignal = Fentaza.Dreamscapes.GlobalSignal;
 using UniRx;
 using UnityEngine;
 using Zenject;
@@ -289,9 +290,9 @@ namespace Dreamscapes.Quest {
 			finishedQuest = playerQuestData.finishedQuest;
 		}
 
-		private UniRx.IObservable<Unit> LoadQuestIconStream () {
+		private IObservable<Unit> LoadQuestIconStream () {
 			return Observable.Create (
-				delegate (UniRx.IObserver<Unit> obs) {
+				delegate (IObserver<Unit> obs) {
 					LoadQuestIcon ();
 					obs.OnNext (Unit.Default);
 					obs.OnCompleted ();
@@ -308,9 +309,9 @@ namespace Dreamscapes.Quest {
 			}
 		}
 
-		private UniRx.IObservable<Unit> loadLocalizationStream () {
+		private IObservable<Unit> loadLocalizationStream () {
 			return Observable.Create (
-				delegate (UniRx.IObserver<Unit> obs) {
+				delegate (IObserver<Unit> obs) {
 					LoadLocalLocalization ();
 					obs.OnNext (Unit.Default);
 					obs.OnCompleted ();
@@ -319,9 +320,9 @@ namespace Dreamscapes.Quest {
 			);
 		}
 
-		private UniRx.IObservable<Unit> loadQuestStream () {
+		private IObservable<Unit> loadQuestStream () {
 			return Observable.Create (
-				delegate (UniRx.IObserver<Unit> obs) {
+				delegate (IObserver<Unit> obs) {
 					LoadLocalQuest ();
 					HandleMissingActiveQuest ();
 					obs.OnNext (Unit.Default);
@@ -331,9 +332,9 @@ namespace Dreamscapes.Quest {
 			);
 		}
 
-		private UniRx.IObservable<Unit> loadActiveQuestStream () {
+		private IObservable<Unit> loadActiveQuestStream () {
 			return Observable.Create (
-				delegate (UniRx.IObserver<Unit> obs) {
+				delegate (IObserver<Unit> obs) {
 					LoadLocalActiveQuest ();
 					obs.OnNext (Unit.Default);
 					obs.OnCompleted ();
@@ -342,9 +343,9 @@ namespace Dreamscapes.Quest {
 			);
 		}
 
-		private UniRx.IObservable<Unit> loadFinishedQuestStream () {
+		private IObservable<Unit> loadFinishedQuestStream () {
 			return Observable.Create (
-				delegate (UniRx.IObserver<Unit> obs) {
+				delegate (IObserver<Unit> obs) {
 					LoadLocalFinishedQuest ();
 					obs.OnNext (Unit.Default);
 					obs.OnCompleted ();
@@ -353,9 +354,9 @@ namespace Dreamscapes.Quest {
 			);
 		}
 
-		private UniRx.IObservable<Unit> loadQuestProgressStream () {
+		private IObservable<Unit> loadQuestProgressStream () {
 			return Observable.Create (
-				delegate (UniRx.IObserver<Unit> obs) {
+				delegate (IObserver<Unit> obs) {
 					var activeQuests = ActiveQuest;
 					if (activeQuests.Count == 0) {
 						if (finishedQuest.Count == 0) {

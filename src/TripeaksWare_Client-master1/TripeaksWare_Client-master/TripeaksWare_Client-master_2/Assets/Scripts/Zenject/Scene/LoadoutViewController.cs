@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Fentaza.Dreamscapes;
 using UniRx;
-using Vellaro.Utils;
+// using Vellaro.Utils;
 using Zenject;
 
 namespace Fentaza.Dreamscapes.UI

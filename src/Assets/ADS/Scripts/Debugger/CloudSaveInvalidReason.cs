@@ -1,0 +1,10 @@
+// Why a cloud save was judged invalid.
+namespace Fentaza.Dreamscapes
+{
+    public enum CloudSaveInvalidReason
+    {
+        NONE,
+        CORRUPT,
+        OUTDATED
+    }
+}

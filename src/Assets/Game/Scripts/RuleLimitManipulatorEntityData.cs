@@ -1,0 +1,11 @@
+using System;
+
+namespace Fentaza.Dreamscapes
+{
+    /// <summary>Tile that adds to the level's rule limit (moves or time) when it is despawned.</summary>
+    [Serializable]
+    public class RuleLimitManipulatorEntityData : TileEntityData
+    {
+        public int limitAdd = 1;
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+
+namespace Fentaza.Dreamscapes
+{
+    /// <summary>Explosive tile data of a stripe bomb, with the direction it clears.</summary>
+    [Serializable]
+    public class StripeExplosiveEntityData : ExplosiveTileEntityData
+    {
+        public StripeDirection stripeDirection = StripeDirection.HORIZONTAL;
+
+        public StripeExplosiveEntityData()
+        {
+        }
+
+        public StripeExplosiveEntityData(TileData tileData)
+        {
+            entityData = tileData;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+// UI framework signal, declared by UIFrameworkInstaller.
+using Zenject;
+
+namespace Fentaza.Dreamscapes
+{
+    public class AddDialogueSignal : Signal<AddDialogueSignal, BookKeepingDialogueData> { }
+}

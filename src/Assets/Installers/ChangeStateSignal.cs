@@ -1,0 +1,8 @@
+// UI framework signal, declared by UIFrameworkInstaller.
+using Fentaza.Dreamscapes.UI;
+using Zenject;
+
+namespace Fentaza.Dreamscapes
+{
+    public class ChangeStateSignal : Signal<ChangeStateSignal, EnumButtonBehavior, EnumState> { }
+}

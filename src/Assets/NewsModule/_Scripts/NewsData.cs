@@ -1,0 +1,8 @@
+// A news item fetched by the news service.
+namespace Fentaza.News
+{
+    [System.Serializable]
+    public class NewsData
+    {
+    }
+}

@@ -1,0 +1,46 @@
+// Keeps the player's win streak for the win-streak live event: remembers the streak the level started with,
+// adds a win on ON_WIN and breaks the streak on ON_LOSE (normal levels only).
+using System;
+using Fentaza.Dreamscapes;
+using Zenject;
+
+public class MatchThreeWinStreakRewardSystem : IInitializable, IDisposable
+{
+    [Inject] private GameStateSignal _gameStateAfterSignal;
+    [Inject] private BookKeepingMatchThreeData _bookKeepingMatchThreeData;
+    [Inject] private BookKeepingMatchThreeLoadData _bookKeepingMatchThreeLoadData;
+    [Inject] private PlayerStateData _playerStateData;
+    [Inject] private PlayerStateDataMutator _playerStateDataMutator;
+
+    private bool counted;
+
+    public void Initialize()
+    {
+        _bookKeepingMatchThreeData.originWinStreakCount = (int)_playerStateData.playerWinStreakCount.Value;
+        _bookKeepingMatchThreeData.originWinStreakResetableCount = (int)_playerStateData.playerWinStreakResetableCount.Value;
+        _gameStateAfterSignal.Listen(HandleGameStateChanged);
+    }
+
+    public void Dispose()
+    {
+        _gameStateAfterSignal.Unlisten(HandleGameStateChanged);
+    }
+
+    private void HandleGameStateChanged(GameState newGameState)
+    {
+        if (counted || !_bookKeepingMatchThreeLoadData.IsCurrentStateNormalLevel)
+            return;
+
+        if (newGameState == GameState.ON_WIN)
+        {
+            counted = true;
+            _playerStateDataMutator.AddWinStreakCount(1);
+            _playerStateDataMutator.AddWinStreakResetableCount(1);
+        }
+        else if (newGameState == GameState.ON_LOSE)
+        {
+            counted = true;
+            _playerStateDataMutator.ResetWinStreakResetableCount();
+        }
+    }
+}

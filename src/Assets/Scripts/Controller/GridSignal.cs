@@ -1,0 +1,4 @@
+// Match-three signal, declared by MatchThreeInstaller.
+using Zenject;
+
+public class GridSignal : Signal<GridSignal, GridTile> { }

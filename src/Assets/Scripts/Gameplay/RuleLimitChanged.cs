@@ -1,0 +1,6 @@
+using Zenject;
+
+/// <summary>Fired by the GameRule when the remaining moves or time change: (current limit, previous limit).</summary>
+public class RuleLimitChanged : Signal<RuleLimitChanged, float, float>
+{
+}

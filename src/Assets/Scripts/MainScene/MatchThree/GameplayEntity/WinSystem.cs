@@ -1,0 +1,64 @@
+using Fentaza.Dreamscapes;
+using Fentaza.Dreamscapes.MatchThreeSignal;
+using Zenject;
+
+/// <summary>
+/// Ends a level that reached its goals: shows the success message, lets the sugar rush turn the remaining
+/// moves into bonus bombs (BonusBombSystem) and finally switches the game to ON_WIN.
+/// </summary>
+public class WinSystem
+{
+    [Inject] private GameController _gameController;
+    [Inject] private BookKeepingMatchThreeData bookKeepingMatchThreeData;
+    [Inject] private LevelData _levelData;
+    [Inject] private CoroutineManager _coroutineManager;
+    [Inject] private SugarRushBeginSignal sugarRushBeginSignal;
+
+    /// <summary>Seconds the success message stays before the sugar rush starts, if nothing moved the game on earlier.</summary>
+    public float successMessageDuration = 2f;
+
+    /// <summary>All goals are complete.</summary>
+    public void OnSuccess()
+    {
+        if (bookKeepingMatchThreeData.Win)
+        {
+            return;
+        }
+
+        bookKeepingMatchThreeData.Win = true;
+        _gameController.ChangeGameState(GameState.ON_SUCCESS);
+
+        if (_levelData.HasSugarRush)
+        {
+            sugarRushBeginSignal.Fire();
+        }
+        _coroutineManager.StartDelayCoroutine(AfterSuccessMessage, successMessageDuration);
+    }
+
+    private void AfterSuccessMessage()
+    {
+        if (_gameController.currentGameState != GameState.ON_SUCCESS)
+        {
+            return;
+        }
+
+        if (_levelData.HasSugarRush)
+        {
+            _gameController.ChangeGameState(GameState.ON_FINISHING);
+        }
+        else
+        {
+            OnWin();
+        }
+    }
+
+    /// <summary>The sugar rush is over (or skipped): the level is won.</summary>
+    public void OnWin()
+    {
+        if (_gameController.currentGameState == GameState.ON_WIN)
+        {
+            return;
+        }
+        _gameController.ChangeGameState(GameState.ON_WIN);
+    }
+}

@@ -1,0 +1,4 @@
+// Progress view data that carries reward checkpoints.
+public interface IProgressCheckPointData
+{
+}

@@ -1,0 +1,6 @@
+// The match-three sound settings asset bound by MatchThreeAssetsInstaller.
+using UnityEngine;
+
+public class MatchThreeAudioData : ScriptableObject
+{
+}

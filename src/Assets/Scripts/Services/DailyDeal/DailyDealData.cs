@@ -1,0 +1,21 @@
+// One daily deal offered to the player: its id, what it gives, its price in coins, and whether it was bought.
+using System;
+
+namespace Fentaza.Dreamscapes
+{
+    [Serializable]
+    public class DailyDealData
+    {
+        [Serializable]
+        public class DealContent
+        {
+            public int coinPrice;
+            public GenericReward[] dailyDealRewardList = new GenericReward[0];
+        }
+
+        public string id;
+        public DealContent dealData = new DealContent();
+        public bool isPurchased;
+        public DateTime expiryDate;
+    }
+}

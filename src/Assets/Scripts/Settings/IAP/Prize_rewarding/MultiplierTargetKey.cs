@@ -1,0 +1,6 @@
+// What a reward multiplier applies to.
+public enum MultiplierTargetKey
+{
+    NONE,
+    IAP_COIN
+}

@@ -1,0 +1,8 @@
+// The server environment the app runs against.
+public enum AppENV
+{
+    DEVELOPMENT,
+    SANDBOX,
+    STAGING,
+    PRODUCTION
+}

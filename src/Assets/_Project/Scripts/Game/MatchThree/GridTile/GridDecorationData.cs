@@ -1,0 +1,29 @@
+// A kind of grid decoration (e.g. a lotus): whether it lets tiles be touched or moved, its sprite per hit point
+// and the explosion shown when a hit point is taken.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "Match 3/Grid Decoration Data", fileName = "Grid Decoration Data", order = 4)]
+public class GridDecorationData : SpritedAssetData
+{
+    [Serializable]
+    public class GridDecorationAssetData
+    {
+        public Sprite gridDecorationSprite;
+        public GameObject explosionPrefab;
+    }
+
+    public bool interactable = true;
+    public bool moveable = true;
+    public bool destroyable = true;
+
+    /// <summary>One entry per hit point: index hp - 1.</summary>
+    public List<GridDecorationAssetData> gridDecorationAssetData = new List<GridDecorationAssetData>();
+
+    // Decorations of the same kind count for the same goal.
+    public bool IsSameGridDecoration(GridDecorationData other)
+    {
+        return other != null && (ReferenceEquals(this, other) || string.Equals(TileId, other.TileId));
+    }
+}

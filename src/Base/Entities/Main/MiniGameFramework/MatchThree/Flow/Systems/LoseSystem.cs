@@ -1,0 +1,52 @@
+// Decides what happens when the level is lost (out of moves/time, or given up): while a play-on is still on
+// offer the out-of-moves window is shown, otherwise the level ends as lost (ON_LOSE) and the lose window opens.
+using Fentaza.Dreamscapes;
+using Fentaza.Dreamscapes.UI;
+using Zenject;
+
+public class LoseSystem : BaseSystem
+{
+    [Inject] private GameController _gameController;
+    [Inject] private BookKeepingMatchThreeData _bookKeepingMatchThreeData;
+    [Inject] private UIEvent _uiEvent;
+    [Inject] private DiContainer _container;
+
+    public bool IsLost { get; private set; }
+
+    protected override void ExecuteSystem()
+    {
+        if (IsLost || _bookKeepingMatchThreeData.Win)
+            return;
+
+        if (_bookKeepingMatchThreeData.CanPlayOn)
+        {
+            _uiEvent.TriggerChangeActiveState(EnumButtonBehavior.GoToState, EnumState.MatchThree_OutOfMoves);
+        }
+        else
+        {
+            Lose();
+        }
+    }
+
+    // The player declined the play-on offer.
+    public void SurrenderPlayOn()
+    {
+        _bookKeepingMatchThreeData.forceLose = true;
+        Lose();
+    }
+
+    private void Lose()
+    {
+        if (IsLost || _bookKeepingMatchThreeData.Win)
+            return;
+        IsLost = true;
+        _bookKeepingMatchThreeData.loseCount++;
+        _gameController.ChangeGameState(GameState.ON_LOSE);
+
+        var loseWindow = _container.TryResolve<ILoseWindow>();
+        if (loseWindow != null)
+            loseWindow.ShowLoseWindow();
+        else
+            _uiEvent.TriggerChangeActiveState(EnumButtonBehavior.GoToState, EnumState.MatchThree_Lose);
+    }
+}

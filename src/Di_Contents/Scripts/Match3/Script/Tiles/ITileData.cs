@@ -1,0 +1,4 @@
+// Marks asset data that describes a board tile and can be loaded by key.
+public interface ITileData
+{
+}

@@ -1,0 +1,4 @@
+// A view that is built from a prefab (see PrefabBasedMono).
+public interface IPrefabBasedMono
+{
+}

@@ -1,0 +1,54 @@
+// The modal window: shows the text of the ModalStruct sent by SetModalSignal ("UI-new/modal/<id>") and runs its button actions; the back button acts as close.
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using Zenject;
+
+namespace Fentaza.Dreamscapes.UI
+{
+    public class ModalViewController : MonoBehaviour
+    {
+        public static Action OnBackButtonPressed;
+
+        [Inject] SetModalSignal _setModalSignal;
+        [Inject] ChangeStateSignal _changeStateSignal;
+
+        public Text textMessage;
+        public Button buttonYes;
+        public Button buttonNo;
+        public Button buttonClose;
+
+        ModalStruct current;
+
+        void Start()
+        {
+            if (_setModalSignal != null) _setModalSignal.Listen(HandleSetModal);
+            if (buttonYes != null) buttonYes.onClick.AddListener(() => Answer(current.onYesButtonClicked));
+            if (buttonNo != null) buttonNo.onClick.AddListener(() => Answer(current.onNoButtonClicked));
+            if (buttonClose != null) buttonClose.onClick.AddListener(() => Answer(current.onCloseButtonClicked));
+        }
+
+        void OnDestroy()
+        {
+            if (_setModalSignal != null) _setModalSignal.Unlisten(HandleSetModal);
+            OnBackButtonPressed = null;
+        }
+
+        void HandleSetModal(ModalStruct modal)
+        {
+            current = modal;
+            if (textMessage != null) textMessage.text = LocalizationWrapper.GetTranslation("UI-new/modal/" + modal.modalId);
+            if (buttonYes != null) buttonYes.gameObject.SetActive(modal.onYesButtonClicked != null);
+            if (buttonNo != null) buttonNo.gameObject.SetActive(modal.onNoButtonClicked != null);
+            var onBack = modal.onCloseButtonClicked ?? modal.onNoButtonClicked;
+            OnBackButtonPressed = () => { OnBackButtonPressed = null; if (onBack != null) onBack(); };
+        }
+
+        void Answer(Action action)
+        {
+            OnBackButtonPressed = null;
+            if (_changeStateSignal != null) _changeStateSignal.Fire(EnumButtonBehavior.PopState, EnumState.None);
+            if (action != null) action();
+        }
+    }
+}

@@ -1,0 +1,19 @@
+// A loadout booster (ScriptableObject under Resources/ScriptableObject/Booster Data): its kind, icon and the bombs it places.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Fentaza.Dreamscapes
+{
+    [CreateAssetMenu(menuName = "Match 3/Booster Data", fileName = "Booster Data", order = 1)]
+    public class BoosterData : ScriptableObject, IExplosiveBoosterData
+    {
+        public BoosterType boosterType;
+        public Sprite boosterIcon;
+        public List<ExplosiveData> explosives = new List<ExplosiveData>();
+
+        public List<ExplosiveData> Explosives
+        {
+            get { return explosives; }
+        }
+    }
+}

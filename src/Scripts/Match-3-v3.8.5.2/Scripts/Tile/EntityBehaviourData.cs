@@ -1,0 +1,31 @@
+// The level data of one board object: what it is (entityData), where it sits and how many cells it covers.
+using System;
+using UnityEngine;
+
+namespace Fentaza.Dreamscapes
+{
+    [Serializable]
+    public class EntityBehaviourData
+    {
+        public AbstractAssetData entityData;
+        public int col;
+        public int row;
+        public int width = 1;
+        public int height = 1;
+
+        public virtual Sprite Sprite
+        {
+            get { return entityData != null ? entityData.Sprite : null; }
+        }
+
+        public virtual void Init()
+        {
+        }
+
+        public virtual void Init(AbstractAssetData data)
+        {
+            entityData = data;
+            Init();
+        }
+    }
+}

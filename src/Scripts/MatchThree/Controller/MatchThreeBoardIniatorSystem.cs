@@ -1,0 +1,144 @@
+// Builds the match-three board of the level once the scene starts: a grid per cell with its decorations, the
+// level's tiles (random ones drawn from the level's tile set) with theirs, spawners on top of columns, and the
+// level's special entities; then moves the game to ON_START.
+using Fentaza.Dreamscapes;
+using UnityEngine;
+using Zenject;
+
+public class MatchThreeBoardIniatorSystem : BaseSystem
+{
+    [Inject] private DiContainer _container;
+    [Inject] private LevelData _levelData;
+    [Inject] private MatchThreeBoard _board;
+    [Inject] private BoardPool _boardPool;
+    [Inject] private MatchThreeAssets _matchThreeAssets;
+    [Inject] private TileSpawnerSystem _tileSpawnerSystem;
+    [Inject] private GameController _gameController;
+
+    private bool initiated;
+    private Transform boardRoot;
+
+    protected override void ExecuteSystem()
+    {
+        if (initiated)
+            return;
+        initiated = true;
+
+        boardRoot = new GameObject("Board").transform;
+        CreateGrids();
+        CreateTiles();
+        CreateSpecialEntities();
+
+        _gameController.ChangeGameState(GameState.ON_START);
+    }
+
+    private void CreateGrids()
+    {
+        _board.Clear();
+        for (int c = 0; c < _levelData.Column; c++)
+        {
+            var column = new System.Collections.Generic.List<GridTile>();
+            _board.Add(column);
+            for (int r = 0; r < _levelData.Row; r++)
+            {
+                column.Add(CreateGrid(_levelData.TilePropertiesArray[c, r], c, r));
+            }
+        }
+    }
+
+    private GridTile CreateGrid(TileProperties tileProperties, int column, int row)
+    {
+        GridEntityData gridEntityData = tileProperties.GridEntityData ?? new GridEntityData(_matchThreeAssets.gridNone);
+        GridData gridData = gridEntityData.GridData ?? _matchThreeAssets.gridNone;
+        gridEntityData.col = column;
+        gridEntityData.row = row;
+
+        GameObject gridObject = InstantiateOnBoard(gridData != null ? gridData.dataPrefab : null, "Grid " + column + "," + row);
+        GridTile grid = gridObject.GetComponent<GridTile>() ?? _container.InstantiateComponent<GridTile>(gridObject);
+        grid.SetGridEntityData(gridEntityData);
+        if (gridData != null)
+            grid.SetGridData(gridData);
+        grid.SetCoordinate(column, row);
+
+        for (int i = 0; i < tileProperties.GridDecorationDatas.Count; i++)
+        {
+            var decorationEntity = tileProperties.GridDecorationDatas[i];
+            var decorationData = decorationEntity != null ? decorationEntity.GridDecorationData : null;
+            if (decorationData == null || decorationData.dataPrefab == null)
+                continue;
+            var decoration = InstantiateOn(decorationData.dataPrefab, grid.transform).GetComponent<GridDecoration>();
+            if (decoration == null)
+                continue;
+            decoration.SetGridDecorationEntityData(decorationEntity);
+            grid.AddGridDecoration(decoration);
+        }
+
+        if (tileProperties.IsSpawner)
+            _boardPool.SetSpawnerOnGrid<TileSpawner>(grid);
+
+        return grid;
+    }
+
+    private void CreateTiles()
+    {
+        int tileCount = 0;
+        for (int c = 0; c < _levelData.Column; c++)
+        {
+            for (int r = 0; r < _levelData.Row; r++)
+            {
+                GridTile grid = _board[c][r];
+                if (grid.IsNone())
+                    continue;
+
+                TileProperties tileProperties = _levelData.TilePropertiesArray[c, r];
+                TileData tileData = tileProperties.IsRandom ? _levelData.GetRandomTileData(true) : tileProperties.TileData;
+                if (tileData == null || tileData == _matchThreeAssets.noneTileData || tileData.dataPrefab == null)
+                    continue;
+
+                Tile tile = _tileSpawnerSystem.SpawnTileOn(c, r, tileData, false);
+                tileCount++;
+
+                for (int i = 0; i < tileProperties.TileDecorationDatas.Count; i++)
+                {
+                    var decorationEntity = tileProperties.TileDecorationDatas[i];
+                    var decorationData = decorationEntity != null ? decorationEntity.TileDecorationData : null;
+                    if (decorationData == null || decorationData.dataPrefab == null)
+                        continue;
+                    var decoration = InstantiateOn(decorationData.dataPrefab, tile.transform).GetComponent<TileDecoration>();
+                    if (decoration != null)
+                        tile.AddDecoration(decoration, decorationEntity);
+                }
+            }
+        }
+        _boardPool.expectedTileCount = tileCount;
+    }
+
+    private void CreateSpecialEntities()
+    {
+        if (_levelData.specialEntities == null)
+            return;
+        for (int i = 0; i < _levelData.specialEntities.Count; i++)
+        {
+            var entityData = _levelData.specialEntities[i];
+            if (entityData == null || entityData.entityData == null || entityData.entityData.dataPrefab == null)
+                continue;
+            var entity = InstantiateOnBoard(entityData.entityData.dataPrefab, entityData.entityData.name).GetComponent<EntityBehaviour>();
+            if (entity == null)
+                continue;
+            entity.SetEntityData(entityData);
+            _boardPool.specialTiles.Add(entity);
+        }
+    }
+
+    private GameObject InstantiateOnBoard(GameObject prefab, string name)
+    {
+        return InstantiateOn(prefab, boardRoot, name);
+    }
+
+    private GameObject InstantiateOn(GameObject prefab, Transform parent, string name = null)
+    {
+        GameObject instance = prefab != null ? _container.InstantiatePrefab(prefab) : new GameObject(name ?? "Entity");
+        instance.transform.SetParent(parent, false);
+        return instance;
+    }
+}

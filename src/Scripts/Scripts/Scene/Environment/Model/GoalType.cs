@@ -1,0 +1,7 @@
+// The kinds of match-three goal.
+public enum GoalType
+{
+    CLEAR_TILE,
+    CHECK_TILE,
+    GNOME
+}

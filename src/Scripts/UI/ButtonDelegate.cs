@@ -1,0 +1,2 @@
+// What a popup button does when pressed.
+public delegate void ButtonDelegate();

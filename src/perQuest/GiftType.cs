@@ -1,0 +1,12 @@
+// What a quest gift gives.
+public enum GiftType
+{
+    COIN,
+    LIFE,
+    BOOSTER_RAINBOW,
+    BOOSTER_STRIPE_AREA,
+    BOOSTER_DOUBLE_FLYING,
+    BOOSTER_SHOVEL,
+    BOOSTER_SHOVEL_STRIPE,
+    BOOSTER_SHOVEL_AREA
+}

@@ -1,0 +1,229 @@
+// Stand-in for Resources (registered prefabs, JSON ScriptableObjects, TextAssets, blank art placeholders) and JsonUtility (Newtonsoft.Json).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
+
+namespace UnityEngine
+{
+    public class ResourceRequest : AsyncOperation
+    {
+        internal Object m_Asset;
+        public Object asset => m_Asset;
+    }
+
+    public static class Resources
+    {
+        static readonly Dictionary<(string, Type), Object> s_Cache = new Dictionary<(string, Type), Object>();
+        static readonly string[] TextExt = { ".txt", ".json", ".bytes", ".csv", ".xml", ".html", ".htm", ".yaml", ".fnt" };
+        internal static void Reset() => s_Cache.Clear();
+
+        static bool IsArt(Type t) => t == typeof(Sprite) || typeof(Texture).IsAssignableFrom(t) || t == typeof(AudioClip) || t == typeof(Font)
+            || t == typeof(Material) || t == typeof(Shader) || t == typeof(Mesh) || t == typeof(RuntimeAnimatorController) || t == typeof(AnimationClip) || t == typeof(Audio.AudioMixer);
+
+        // Resources paths are matched without regard to case, as on the device.
+        static string FileOf(string path, params string[] exts)
+        {
+            var parts = path.Replace('\\', '/').Split('/');
+            var dir = EngineHost.ResourcesDir;
+            for (int i = 0; i < parts.Length - 1; i++)
+            {
+                if (!Directory.Exists(dir)) return null;
+                var next = Path.Combine(dir, parts[i]);
+                dir = Directory.Exists(next) ? next : Directory.GetDirectories(dir).FirstOrDefault(d => string.Equals(Path.GetFileName(d), parts[i], StringComparison.OrdinalIgnoreCase));
+                if (dir == null) return null;
+            }
+            if (!Directory.Exists(dir)) return null;
+            var last = parts[parts.Length - 1];
+            foreach (var e in exts) if (File.Exists(Path.Combine(dir, last + e))) return Path.Combine(dir, last + e);
+            foreach (var e in exts)
+            {
+                var f = Directory.GetFiles(dir).FirstOrDefault(x => string.Equals(Path.GetFileName(x), last + e, StringComparison.OrdinalIgnoreCase));
+                if (f != null) return f;
+            }
+            return null;
+        }
+
+        public static Object Load(string path) => Load(path, typeof(Object));
+        public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
+        public static Object Load(string path, Type type)
+        {
+            if (path == null) return null;
+            path = path.Trim('/');
+            if (s_Cache.TryGetValue((path, type), out var hit) && hit != null) return hit;
+            var o = LoadUncached(path, type);
+            if (o != null) s_Cache[(path, type)] = o;
+            return o;
+        }
+
+        static Object LoadUncached(string path, Type type)
+        {
+            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type) || type == typeof(Object))
+            {
+                var prefab = EngineHost.LoadPrefab(path);
+                if (prefab != null) return type == typeof(GameObject) || type == typeof(Object) ? prefab : prefab.GetComponent(type);
+                if (type != typeof(Object)) return null;
+            }
+            var name = Path.GetFileName(path);
+            if (IsArt(type)) return Placeholder(type, name);
+            if (typeof(ScriptableObject).IsAssignableFrom(type) || type == typeof(Object))
+            {
+                var f = FileOf(path, ".json", ".asset");
+                if (f != null)
+                {
+                    var json = File.ReadAllText(f);
+                    var t = type;
+                    if (t.IsAbstract || t == typeof(ScriptableObject) || t == typeof(Object))
+                    {
+                        var tn = Newtonsoft.Json.Linq.JObject.Parse(json)["$type"]?.ToString();
+                        t = tn == null ? null : FindType(tn);
+                    }
+                    if (t != null && typeof(ScriptableObject).IsAssignableFrom(t))
+                    {
+                        var so = ScriptableObject.CreateInstance(t);
+                        so.name = name;
+                        JsonUtility.FromJsonOverwrite(json, so);
+                        return so;
+                    }
+                }
+                if (type != typeof(Object)) return null;
+            }
+            if (type == typeof(TextAsset) || type == typeof(Object))
+            {
+                var f = FileOf(path, TextExt);
+                if (f != null) return new TextAsset(File.ReadAllBytes(f), name);
+            }
+            return null;
+        }
+
+        internal static Object Placeholder(Type type, string name)
+        {
+            if (type == typeof(Sprite)) return Sprite.Placeholder(name);
+            if (type == typeof(Texture) || type == typeof(Texture2D)) return new Texture2D(100, 100) { name = name };
+            if (type == typeof(Material)) return new Material { name = name };
+            var o = (Object)Activator.CreateInstance(type, true);
+            o.name = name;
+            return o;
+        }
+
+        internal static Type FindType(string name)
+        {
+            foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                var t = a.GetType(name, false);
+                if (t != null) return t;
+            }
+            foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type[] ts; try { ts = a.GetTypes(); } catch (ReflectionTypeLoadException e) { ts = e.Types.Where(x => x != null).ToArray(); }
+                var t = ts.FirstOrDefault(x => x.Name == name);
+                if (t != null) return t;
+            }
+            return null;
+        }
+
+        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
+        public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
+        public static Object[] LoadAll(string path, Type type)
+        {
+            path = (path ?? "").Trim('/');
+            var result = new List<Object>();
+            var prefix = path.Length == 0 ? "" : path + "/";
+            foreach (var p in EngineHost.PrefabPaths.Where(p => p.StartsWith(prefix, StringComparison.OrdinalIgnoreCase) || string.Equals(p, path, StringComparison.OrdinalIgnoreCase)).OrderBy(p => p).ToList())
+            {
+                var o = Load(p, type == typeof(Object) ? typeof(GameObject) : type);
+                if (o != null && type.IsInstanceOfType(o)) result.Add(o);
+            }
+            var dir = Path.Combine(EngineHost.ResourcesDir, path);
+            if (Directory.Exists(dir))
+            {
+                foreach (var f in Directory.GetFiles(dir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
+                {
+                    var rel = Path.GetRelativePath(EngineHost.ResourcesDir, f).Replace('\\', '/');
+                    var ext = Path.GetExtension(rel).ToLowerInvariant();
+                    if (ext == ".meta") continue;
+                    rel = rel.Substring(0, rel.Length - ext.Length);
+                    Object o = null;
+                    if (typeof(ScriptableObject).IsAssignableFrom(type) && (ext == ".json" || ext == ".asset")) o = Load(rel, type);
+                    else if ((type == typeof(TextAsset) || type == typeof(Object)) && TextExt.Contains(ext)) o = Load(rel, typeof(TextAsset));
+                    else if (IsArt(type) && !TextExt.Contains(ext)) o = Load(rel, type);
+                    if (o != null && !result.Contains(o)) result.Add(o);
+                }
+            }
+            else if (IsArt(type) && result.Count == 0) result.Add(Load(path, type));
+            return result.ToArray();
+        }
+
+        public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
+        public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
+        public static ResourceRequest LoadAsync(string path, Type type)
+        {
+            var r = new ResourceRequest { m_Asset = Load(path, type) };
+            r.Finish();
+            return r;
+        }
+        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Finish(); return op; }
+        public static void UnloadAsset(Object assetToUnload) { }
+        public static T GetBuiltinResource<T>(string path) where T : Object => (T)Placeholder(typeof(T), path);
+    }
+
+    // JSON as Unity's JsonUtility: public and [SerializeField] fields; UnityEngine.Object fields given as Resources paths.
+    public static class JsonUtility
+    {
+        sealed class Resolver : DefaultContractResolver
+        {
+            protected override List<MemberInfo> GetSerializableMembers(Type t)
+            {
+                var list = new List<MemberInfo>();
+                for (var x = t; x != null && x != typeof(object) && x != typeof(Object) && x != typeof(ScriptableObject) && x != typeof(MonoBehaviour); x = x.BaseType)
+                    list.InsertRange(0, x.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(Cloner.IsSerialized));
+                return list;
+            }
+            protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization ms)
+            {
+                var p = base.CreateProperty(member, ms);
+                p.Readable = p.Writable = true;
+                if (typeof(Object).IsAssignableFrom(p.PropertyType)) p.Converter = new ObjectRef();
+                return p;
+            }
+            protected override JsonContract CreateContract(Type t)
+            {
+                var c = base.CreateContract(t);
+                if (c is JsonObjectContract oc && !t.IsValueType && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
+                    oc.DefaultCreator = () => System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+                return c;
+            }
+        }
+        sealed class ObjectRef : JsonConverter
+        {
+            public override bool CanConvert(Type t) => typeof(Object).IsAssignableFrom(t);
+            public override object ReadJson(JsonReader r, Type t, object existing, JsonSerializer s) =>
+                r.TokenType == JsonToken.String ? Resources.Load((string)r.Value, t) : (r.TokenType == JsonToken.Null ? null : Skip(r));
+            static object Skip(JsonReader r) { r.Skip(); return null; }
+            public override void WriteJson(JsonWriter w, object v, JsonSerializer s) { if (v is Object o && o != null) w.WriteValue(o.name); else w.WriteNull(); }
+        }
+        static readonly JsonSerializerSettings s_Settings = new JsonSerializerSettings
+        {
+            ContractResolver = new Resolver(), ObjectCreationHandling = ObjectCreationHandling.Replace,
+            ReferenceLoopHandling = ReferenceLoopHandling.Ignore, MissingMemberHandling = MissingMemberHandling.Ignore,
+            NullValueHandling = NullValueHandling.Include, FloatParseHandling = FloatParseHandling.Double,
+        };
+        public static string ToJson(object obj) => ToJson(obj, false);
+        public static string ToJson(object obj, bool prettyPrint) => obj == null ? "" : JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, s_Settings);
+        public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
+        public static object FromJson(string json, Type type)
+        {
+            if (string.IsNullOrEmpty(json)) return null;
+            if (typeof(Object).IsAssignableFrom(type)) throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + "'.");
+            return JsonConvert.DeserializeObject(json, type, s_Settings);
+        }
+        public static void FromJsonOverwrite(string json, object objectToOverwrite)
+        {
+            if (string.IsNullOrEmpty(json) || objectToOverwrite == null) return;
+            JsonConvert.PopulateObject(json, objectToOverwrite, s_Settings);
+        }
+    }
+}

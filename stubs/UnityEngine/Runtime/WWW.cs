@@ -1,0 +1,90 @@
+// Stand-in for WWW, WWWForm, Hash128 and AssetBundle: local files (file:// or a path) are read; no network requests are made.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+
+namespace UnityEngine
+{
+    public class WWW : CustomYieldInstruction, IDisposable
+    {
+        byte[] m_Bytes = new byte[0];
+        public string url { get; }
+        public string error { get; private set; }
+        public bool isDone => true;
+        public float progress => 1f;
+        public float uploadProgress => 1f;
+        public int bytesDownloaded => m_Bytes.Length;
+        public Dictionary<string, string> responseHeaders { get; } = new Dictionary<string, string>();
+        public override bool keepWaiting => false;
+        public WWW(string url) : this(url, (byte[])null, null) { }
+        public WWW(string url, WWWForm form) : this(url, form?.data, form?.headers) { }
+        public WWW(string url, byte[] postData) : this(url, postData, null) { }
+        public WWW(string url, byte[] postData, Dictionary<string, string> headers)
+        {
+            this.url = url;
+            string path = url.StartsWith("file://") ? new Uri(url).LocalPath : url.Contains("://") ? null : url;
+            if (path != null && File.Exists(path)) { m_Bytes = File.ReadAllBytes(path); responseHeaders["STATUS"] = "HTTP/1.1 200 OK"; }
+            else { error = path == null ? "Cannot connect to destination host (no network in the headless player)" : "404 Not Found"; Debug.LogWarning("WWW " + url + ": " + error); }
+        }
+        public string text => Encoding.UTF8.GetString(m_Bytes);
+        public byte[] bytes => m_Bytes;
+        public Texture2D texture { get { var t = new Texture2D(2, 2) { name = Path.GetFileNameWithoutExtension(url ?? "") }; t.LoadImage(m_Bytes); return t; } }
+        public Texture2D textureNonReadable => texture;
+        public AudioClip GetAudioClip() => new AudioClip { name = Path.GetFileNameWithoutExtension(url ?? "") };
+        public AudioClip GetAudioClip(bool threeD, bool stream = false) => GetAudioClip();
+        public void LoadImageIntoTexture(Texture2D tex) => tex.LoadImage(m_Bytes);
+        public AssetBundle assetBundle => null;
+        public static string EscapeURL(string s) => Uri.EscapeDataString(s ?? "");
+        public static string UnEscapeURL(string s) => Uri.UnescapeDataString(s ?? "");
+        public static WWW LoadFromCacheOrDownload(string url, int version) => new WWW(url);
+        public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) => new WWW(url);
+        public static WWW LoadFromCacheOrDownload(string url, Hash128 hash, uint crc = 0) => new WWW(url);
+        public void Dispose() { }
+    }
+
+    public class WWWForm
+    {
+        readonly List<(string key, string value)> m_Fields = new List<(string, string)>();
+        public Dictionary<string, string> headers { get; } = new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } };
+        public void AddField(string fieldName, string value) => m_Fields.Add((fieldName, value));
+        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
+        public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null) => AddField(fieldName, Convert.ToBase64String(contents));
+        public byte[] data
+        {
+            get
+            {
+                var sb = new StringBuilder();
+                foreach (var (k, v) in m_Fields) sb.Append(sb.Length > 0 ? "&" : "").Append(WWW.EscapeURL(k)).Append('=').Append(WWW.EscapeURL(v));
+                return Encoding.UTF8.GetBytes(sb.ToString());
+            }
+        }
+    }
+
+    public struct Hash128
+    {
+        readonly string m_Hex;
+        public Hash128(string hex) { m_Hex = hex; }
+        public static Hash128 Parse(string hashString) => new Hash128(hashString);
+        public bool isValid => !string.IsNullOrEmpty(m_Hex);
+        public override string ToString() => m_Hex ?? "00000000000000000000000000000000";
+    }
+
+    public class AssetBundle : Object
+    {
+        public bool isStreamedSceneAssetBundle => false;
+        public static AssetBundle LoadFromFile(string path) => null;
+        public static AssetBundle LoadFromMemory(byte[] binary) => null;
+        public Object LoadAsset(string name) => null;
+        public T LoadAsset<T>(string name) where T : Object => null;
+        public Object LoadAsset(string name, Type type) => null;
+        public Object[] LoadAllAssets() => new Object[0];
+        public T[] LoadAllAssets<T>() where T : Object => new T[0];
+        public string[] GetAllAssetNames() => new string[0];
+        public string[] GetAllScenePaths() => new string[0];
+        public bool Contains(string name) => false;
+        public void Unload(bool unloadAllLoadedObjects) { }
+        public static void UnloadAllAssetBundles(bool unloadAllObjects) { }
+    }
+}
