@@ -20,6 +20,7 @@ namespace Fentaza.Dreamscapes
         public string lastFinishedQuestId
         {
             get { return (string)playerQuestData.unseenFinishQuest.Value; }
+            set { playerQuestDataMutator.SetUnseenFinishQuestId(value); }
         }
 
         // The quests that opened with it and still wait for their "new" animation.

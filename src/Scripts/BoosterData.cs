@@ -9,6 +9,10 @@ namespace Fentaza.Dreamscapes
     {
         public BoosterType boosterType;
         public Sprite boosterIcon;
+        // Hammers are used during a level; the others are picked in the loadout before it.
+        public bool inGameBooster;
+        // Shown over the board while the booster's bombs are placed at the start of a level.
+        public GameObject boosterViewPrefab;
         public List<ExplosiveData> explosives = new List<ExplosiveData>();
 
         public List<ExplosiveData> Explosives

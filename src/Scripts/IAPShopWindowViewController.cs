@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using IxrotraExtensions;
+// using IxrotraExtensions;
 using Fentaza.Dreamscapes;
 using Fentaza.Dreamscapes.UI;
 // using Fentaza.Dreamscapes.UI.Components;

@@ -84,7 +84,7 @@ namespace Fentaza.Economy
         {
             if (!Debug.isDebugBuild)
             {
-                UniRx.IObservable<PFInventory> iapSequence = null;
+                System.IObservable<PFInventory> iapSequence = null;
 
                 if (receipt.AppStore == AppStoreType.GooglePlay)
                 {
@@ -292,7 +292,7 @@ namespace Fentaza.Economy
             UnlockContainerWithIAP(receipt, OnUnlockIAP);
         }
 
-        private UniRx.IObservable<Auth.IAuthResult> WaitLogin()
+        private System.IObservable<Auth.IAuthResult> WaitLogin()
         {
             return Singleton<Auth.TTAuth>.Instance.LoginStream();
         }

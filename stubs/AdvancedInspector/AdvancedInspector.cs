@@ -11,6 +11,13 @@ namespace AdvancedInspector
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
     public abstract class FieldAttribute : Attribute { }
 
+    // An object whose data changes raise OnDataChanged (the inspector refreshes on it).
+    public delegate void GenericEventHandler();
+    public interface IDataChanged
+    {
+        event GenericEventHandler OnDataChanged;
+    }
+
     // Marks an attribute that applies to each item of a list rather than to the list.
     public interface IListAttribute { }
 
@@ -22,26 +29,19 @@ namespace AdvancedInspector
         public InspectAttribute() { }
         public InspectAttribute(int priority) { Priority = priority; }
         public InspectAttribute(string methodName) { MethodName = methodName; }
-        public InspectAttribute(string methodName, int priority) { MethodName = methodName; Priority = priority; }
     }
 
     [AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
     public class GroupAttribute : Attribute
     {
         public string Name { get; set; }
-        public int Priority { get; set; }
-        public bool Expandable { get; set; } = true;
         public GroupAttribute(string name) { Name = name; }
-        public GroupAttribute(string name, int priority) { Name = name; Priority = priority; }
     }
 
     [AttributeUsage(AttributeTargets.All)]
     public class DescriptorAttribute : Attribute
     {
         public string Name { get; set; }
-        public string Description { get; set; }
-        public DescriptorAttribute() { }
-        public DescriptorAttribute(string name, string description = "") { Name = name; Description = description; }
     }
 
     [AttributeUsage(AttributeTargets.All)] public class ReadOnlyAttribute : Attribute { }
@@ -75,10 +75,7 @@ namespace AdvancedInspector
     public class HelpAttribute : Attribute
     {
         public string MethodName { get; set; }
-        public HelpType Type { get; set; }
-        public string Message { get; set; }
         public HelpAttribute(string methodName) { MethodName = methodName; }
-        public HelpAttribute(HelpType type, string message) { Type = type; Message = message; }
     }
 
     public class HelpItem
@@ -97,5 +94,8 @@ namespace AdvancedInspector
 
     // A dictionary that the engine can serialize (the game subclasses it per key/value pair).
     [Serializable]
-    public class UDictionary<TKey, TValue> : Dictionary<TKey, TValue> { }
+    public class UDictionary<TKey, TValue> : Dictionary<TKey, TValue>
+    {
+        public bool Remove(KeyValuePair<TKey, TValue> item) => ((ICollection<KeyValuePair<TKey, TValue>>)this).Remove(item);
+    }
 }

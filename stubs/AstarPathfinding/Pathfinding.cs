@@ -56,6 +56,20 @@ namespace Pathfinding
         public static explicit operator Int3(Vector3 v) => new Int3(v);
     }
 
+    /// <summary>Integer 2D grid key (x, y); value equality so it can key a dictionary.</summary>
+    [Serializable]
+    public struct Int2 : IEquatable<Int2>
+    {
+        public int x, y;
+        public Int2(int x, int y) { this.x = x; this.y = y; }
+        public bool Equals(Int2 other) => x == other.x && y == other.y;
+        public override bool Equals(object o) => o is Int2 other && Equals(other);
+        public override int GetHashCode() => x * 73856093 ^ y * 19349663;
+        public static bool operator ==(Int2 a, Int2 b) => a.Equals(b);
+        public static bool operator !=(Int2 a, Int2 b) => !a.Equals(b);
+        public override string ToString() => "(" + x + ", " + y + ")";
+    }
+
     public class GraphNode
     {
         public Int3 position;

@@ -13,8 +13,6 @@ namespace Spine
         public string name;
         public float duration;
         public Animation(string name, float duration) { this.name = name; this.duration = duration; }
-        public string Name => name;
-        public float Duration { get => duration; set => duration = value; }
     }
 
     public class EventData
@@ -65,12 +63,8 @@ namespace Spine
     {
         public SkeletonData Data { get; }
         public Skin Skin { get; private set; }
-        public float R = 1, G = 1, B = 1, A = 1;
         public Skeleton(SkeletonData data) { Data = data; }
         public void SetSkin(string skinName) => Skin = Data.FindSkin(skinName) ?? new Skin(skinName);
-        public void SetSkin(Skin skin) => Skin = skin;
-        public void SetToSetupPose() { }
-        public void SetSlotsToSetupPose() { }
     }
 
     public class TrackEntry
@@ -80,13 +74,6 @@ namespace Spine
         public bool loop;
         public float timeScale = 1f, trackTime;
         internal int completedCount;
-
-        public Animation Animation => animation;
-        public int TrackIndex => trackIndex;
-        public bool Loop { get => loop; set => loop = value; }
-        public float TimeScale { get => timeScale; set => timeScale = value; }
-        public float TrackTime { get => trackTime; set => trackTime = value; }
-        public bool IsComplete => trackTime >= animation.duration;
 
         public event AnimationState.TrackEntryDelegate Start, End, Complete;
         internal void OnStart() => Start?.Invoke(this);
@@ -102,7 +89,6 @@ namespace Spine
 
         readonly List<TrackEntry> tracks = new List<TrackEntry>();
         public SkeletonData Data { get; }
-        public float TimeScale { get; set; } = 1f;
 
         public AnimationState(SkeletonData data) { Data = data; }
 
@@ -130,15 +116,13 @@ namespace Spine
             End?.Invoke(entry);
         }
 
-        public void ClearTracks() { for (int i = 0; i < tracks.Count; i++) ClearTrack(i); }
-
         // Advances every track; Complete fires each time a track reaches the end of its animation (each loop when looping).
         public void Update(float delta)
         {
             foreach (var entry in tracks.ToArray())
             {
                 if (entry == null) continue;
-                entry.trackTime += delta * TimeScale * entry.timeScale;
+                entry.trackTime += delta * entry.timeScale;
                 float duration = entry.animation.duration;
                 int completed = duration <= 0f ? 1 : (int)(entry.trackTime / duration);
                 if (!entry.loop) completed = System.Math.Min(completed, 1);

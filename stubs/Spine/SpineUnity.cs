@@ -32,8 +32,6 @@ namespace Spine.Unity
             foreach (var s in skins) data.Skins.Add(new Skin(s));
             return data;
         }
-
-        public void Clear() => data = null;
     }
 
     // What SkeletonAnimation and SkeletonGraphic share: the skeleton and animation state built from the data asset.
@@ -60,8 +58,6 @@ namespace Spine.Unity
 
         public SkeletonDataAsset SkeletonDataAsset => skeletonDataAsset;
         public Skeleton Skeleton { get { if (instance == null) Initialize(false); return instance.skeleton; } }
-        public Skeleton skeleton => Skeleton;
-        public bool valid => instance != null;
 
         public virtual void Initialize(bool overwrite)
         {
@@ -118,7 +114,6 @@ namespace Spine.Unity
         public SkeletonDataAsset SkeletonDataAsset => skeletonDataAsset;
         public Skeleton Skeleton { get { if (instance == null) Initialize(false); return instance.skeleton; } }
         public AnimationState AnimationState { get { if (instance == null) Initialize(false); return instance.state; } }
-        public bool IsValid => instance != null;
 
         public void Initialize(bool overwrite)
         {

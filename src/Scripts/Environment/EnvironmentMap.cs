@@ -7,7 +7,7 @@ namespace Fentaza.Dreamscapes.Environment
     using Assets.UltimateIsometricToolkit.Scripts.Utils;
     using Vellaro.Extension;
     using AdvancedInspector;
-    using Pathfinding;
+    using global::Pathfinding;
     using UltimateIsometricToolkit.physics;
     using UnityEngine;
     using UnityEngine.Serialization;

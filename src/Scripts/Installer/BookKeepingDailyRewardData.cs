@@ -1,31 +1,29 @@
 // The daily login reward as last answered by the server (its JSON and parsed form), and whether the player may get it.
 using Newtonsoft.Json;
 using UniRx;
+using Fentaza.Dreamscapes;
 using Zenject;
 
-namespace Fentaza.Dreamscapes
+public class BookKeepingDailyRewardData
 {
-    public class BookKeepingDailyRewardData
+    [Inject] private PlayerLevelProgressSystem playerLevelProgressSystem;
+    [Inject] private GameConfigGetter gameConfigGetter;
+
+    public string currentJsonResult;
+    public ReactiveProperty<DailyRewardResultData> dailyRewardResultData = new ReactiveProperty<DailyRewardResultData>();
+    // A claimed reward the player has not been shown yet.
+    public DailyRewardResultData unseenDailyRewardResultData;
+
+    public bool IsLevelValidForDailyReward
     {
-        [Inject] private PlayerLevelProgressSystem playerLevelProgressSystem;
-        [Inject] private GameConfigGetter gameConfigGetter;
+        get { return playerLevelProgressSystem.GetLevelValue() >= (int)gameConfigGetter.GameConfig_Misc_GetDailyRewardLevel().Value; }
+    }
 
-        public string currentJsonResult;
-        public ReactiveProperty<DailyRewardResultData> dailyRewardResultData = new ReactiveProperty<DailyRewardResultData>();
-        // A claimed reward the player has not been shown yet.
-        public DailyRewardResultData unseenDailyRewardResultData;
-
-        public bool IsLevelValidForDailyReward
-        {
-            get { return playerLevelProgressSystem.GetLevelValue() >= (int)gameConfigGetter.GameConfig_Misc_GetDailyRewardLevel().Value; }
-        }
-
-        public void SetDailyRewardDataFromJson(string json)
-        {
-            currentJsonResult = json;
-            DailyRewardResultData result = string.IsNullOrEmpty(json) ? null : JsonConvert.DeserializeObject<DailyRewardResultData>(json);
-            dailyRewardResultData.Value = result;
-            unseenDailyRewardResultData = result != null && result.GetCurrentDayReward != null ? result : null;
-        }
+    public void SetDailyRewardDataFromJson(string json)
+    {
+        currentJsonResult = json;
+        DailyRewardResultData result = string.IsNullOrEmpty(json) ? null : JsonConvert.DeserializeObject<DailyRewardResultData>(json);
+        dailyRewardResultData.Value = result;
+        unseenDailyRewardResultData = result != null && result.GetCurrentDayReward != null ? result : null;
     }
 }

@@ -108,3 +108,28 @@ namespace UnityEngine.SocialPlatforms
     public interface IScore { void ReportScore(Action<bool> callback); string leaderboardID { get; set; } long value { get; set; } DateTime date { get; } string formattedValue { get; } string userID { get; } int rank { get; } }
     public interface ILeaderboard { void SetUserFilter(string[] userIDs); void LoadScores(Action<bool> callback); bool loading { get; } string id { get; set; } UserScope userScope { get; set; } Range range { get; set; } TimeScope timeScope { get; set; } IScore localUserScore { get; } uint maxRange { get; } IScore[] scores { get; } string title { get; } }
 }
+
+namespace UnityEngine
+{
+    // Immediate-mode GUI drawing: nothing is drawn headless; layout rects are handed out as asked.
+    public static class GUI
+    {
+        public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords) { }
+    }
+    public static class GUILayoutUtility
+    {
+        public static Rect GetRect(float width, float height) => new Rect(0, 0, width, height);
+    }
+
+    public class ShaderVariantCollection : Object
+    {
+        public bool isWarmedUp { get; private set; }
+        public void WarmUp() => isWarmedUp = true;
+    }
+
+    // Unity's remote settings: no server values here, so a key answers its default.
+    public static class RemoteSettings
+    {
+        public static string GetString(string key, string defaultValue) => defaultValue;
+    }
+}

@@ -32,9 +32,9 @@ public class MatchThreeSetting : ScriptableObject
     public List<FlipPair> flipPairs = new List<FlipPair>();
 
     [Header("Layers")]
-    public LayerMask tileLayerMask;
-    public LayerMask gridMask;
-    public LayerMask blockerMask;
+    public LayerMask tileLayerMask = LayerMask.GetMask("Tile");
+    public LayerMask gridMask = LayerMask.GetMask("Grid");
+    public LayerMask blockerMask = LayerMask.GetMask("Blocker");
 
     [Header("Tile movement")]
     public float tileSpeed = 10f;

@@ -202,7 +202,7 @@ public static class SceneLoaderWrapper
 		asyncOp.allowSceneActivation = false;
 	}
 
-	private static IEnumerator LoadScreenCoroutine(AsyncOperation asyncOp, UniRx.IObserver<float> obs) {
+	private static IEnumerator LoadScreenCoroutine(AsyncOperation asyncOp, System.IObserver<float> obs) {
 		while (!asyncOp.isDone) {
 			obs.OnNext (asyncOp.progress);
 

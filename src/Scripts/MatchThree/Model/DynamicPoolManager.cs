@@ -65,6 +65,11 @@ public class DynamicPoolManager : MonoBehaviour
     // A free copy, growing the pool as its expand method allows, or else recycling the oldest copy in use.
     private DynamicPoolObject TakeFree(Pool pool)
     {
+        pool.inUse.RemoveAll(x => x == null);
+        while (pool.free.Count > 0 && pool.free.Peek() == null)
+        {
+            pool.free.Dequeue();
+        }
         if (pool.free.Count == 0)
         {
             int size = pool.free.Count + pool.inUse.Count;

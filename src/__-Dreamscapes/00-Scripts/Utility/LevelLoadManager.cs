@@ -6,7 +6,7 @@ using Zenject;
 using UnityEngine.Events;
 using PepperJack.ScreenPresenterFactory;
 using Fentaza.Dreamscapes;
-using Kahuna;
+// using Kahuna;
 
 namespace Fentaza.Dreamscapes
 {

@@ -1,3 +1,4 @@
+using System;
 using CodeBureau;
 using Dreamscapes.Quest;
 using I2.Loc;

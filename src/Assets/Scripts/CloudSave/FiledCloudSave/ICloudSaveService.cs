@@ -8,8 +8,8 @@ namespace Fentaza.CloudSave
         void SaveToCloud(string key, string value, Action<ICloudSaveResult<string>> resultCallback);
         void LoadFromCloud(string key, Action<ICloudSaveResult<string>> resultCallback);
         void CheckDataConflict(Action<CloudSaveErrorType> onCheckComplete);
-        UniRx.IObservable<Unit> MigrateCloudData();
-        UniRx.IObservable<bool> IsAccountNeedingDataMigration();
-        UniRx.IObservable<Unit> SaveLoginVersionData();
+        System.IObservable<Unit> MigrateCloudData();
+        System.IObservable<bool> IsAccountNeedingDataMigration();
+        System.IObservable<Unit> SaveLoginVersionData();
     }
 }

@@ -22,6 +22,18 @@ public class SwapTilePairList : List<SwapTilePair>
         return count;
     }
 
+    public bool ContainTile(Tile tile)
+    {
+        for (int i = 0; i < Count; i++)
+        {
+            if (Shares(tile, this[i]))
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+
     /// <summary>True when a tile of this list also takes part in the other list.</summary>
     public bool Intersect(SwapTilePairList other)
     {

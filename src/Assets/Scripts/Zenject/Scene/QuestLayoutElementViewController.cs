@@ -15,6 +15,11 @@ namespace Dreamscapes.UI
         public Text textCost;
         public Text textButton;
         public Button buttonClear;
+        /// <summary>Check mark shown when the quest is completed.</summary>
+        public GameObject checkMark;
+        /// <summary>The row's visible panel (hidden until a newly added quest is animated in).</summary>
+        public GameObject panel;
+        public Animator animator;
 
         private Action buttonClearAction;
 
@@ -55,6 +60,47 @@ namespace Dreamscapes.UI
             if (textCost != null)
             {
                 textCost.text = string.Empty;
+            }
+        }
+
+        /// <summary>A quest that was just added waits hidden until AnimatePanel(true) shows it.</summary>
+        public void InitAnimateNewQuest()
+        {
+            SetCheck(false);
+            SetPanel(false);
+        }
+
+        public void AnimateCheckProgress(bool isChecked)
+        {
+            SetCheck(isChecked);
+            if (animator != null && animator.runtimeAnimatorController != null)
+            {
+                animator.SetBool("Check", isChecked);
+            }
+        }
+
+        public void AnimatePanel(bool show)
+        {
+            SetPanel(show);
+            if (animator != null && animator.runtimeAnimatorController != null)
+            {
+                animator.SetBool("Show", show);
+            }
+        }
+
+        private void SetCheck(bool isChecked)
+        {
+            if (checkMark != null)
+            {
+                checkMark.SetActive(isChecked);
+            }
+        }
+
+        private void SetPanel(bool show)
+        {
+            if (panel != null)
+            {
+                panel.SetActive(show);
             }
         }
 

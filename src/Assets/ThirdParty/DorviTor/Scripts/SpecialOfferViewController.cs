@@ -1,5 +1,5 @@
 using UnityEngine;
-using UniRx.Async;
+// using UniRx.Async;
 using System;
 using System.Linq;
 using System.Collections;

@@ -15,7 +15,8 @@ public class ReactiveProgress
     {
         Total = new ReactiveProperty<int>(total);
         Current = new ReactiveProperty<int>(startValue);
-        CurrentPercent = Current.Select(x => (float) x / Total.Value).ToReactiveProperty();
+        CurrentPercent = new ReactiveProperty<float>();
+        Current.Select(x => (float) x / Total.Value).Subscribe(x => CurrentPercent.Value = x);
         CurrentMessage = new ReactiveProperty<string>(startMessage);
     }
 

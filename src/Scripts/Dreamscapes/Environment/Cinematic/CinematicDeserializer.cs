@@ -54,7 +54,7 @@ namespace Fentaza.Dreamscapes.Environment.Cinematic
     public class CinematicDeserializer : MonoBehaviour
     {
         const int trackAddedPerFrame = 6;
-        static IEnumerator DeserializeCutSceneCoroutine(string questID, SerializedCinematicData cinematicData, IDecorationObjectFinder finder, int trackGeneratedPerFrameLimit, UniRx.IObserver<Cutscene> observer)
+        static IEnumerator DeserializeCutSceneCoroutine(string questID, SerializedCinematicData cinematicData, IDecorationObjectFinder finder, int trackGeneratedPerFrameLimit, System.IObserver<Cutscene> observer)
         {
             var rootCutscene = Cutscene.Create(null);
             rootCutscene.gameObject.name = questID;

@@ -8,7 +8,7 @@ using UnityEngine;
 using Zenject;
 using static Fentaza.Dreamscapes.AnalyticsConst;
 using Fentaza.Dreamscapes.GlobalSignal;
-using static Fentaza.Dreamscapes.UI.WindowStack;
+// using static Fentaza.Dreamscapes.UI.WindowStack;
 using AdvancedInspector;
 
 namespace Fentaza.Dreamscapes.Tutorial

@@ -13,6 +13,16 @@ namespace Fentaza.Dreamscapes
         public int width = 1;
         public int height = 1;
 
+        // The name of what this is ("None" when empty), as the level tools list it.
+        public string EntityDataName
+        {
+            get
+            {
+                if (entityData == null) return "None";
+                return string.IsNullOrEmpty(entityData.dataName) ? entityData.name : entityData.dataName;
+            }
+        }
+
         public virtual Sprite Sprite
         {
             get { return entityData != null ? entityData.Sprite : null; }

@@ -10,19 +10,22 @@ namespace Fentaza.Dreamscapes.UI
     {
         public static Action OnBackButtonPressed;
 
-        [Inject] SetModalSignal _setModalSignal;
-        [Inject] ChangeStateSignal _changeStateSignal;
-
         public Text textMessage;
         public Button buttonYes;
         public Button buttonNo;
         public Button buttonClose;
 
+        SetModalSignal _setModalSignal;
+        ChangeStateSignal _changeStateSignal;
         ModalStruct current;
 
-        void Start()
+        // Injected while the window may still be hidden: the modal is set before the window is shown.
+        [Inject]
+        void Construct(SetModalSignal setModalSignal, ChangeStateSignal changeStateSignal)
         {
-            if (_setModalSignal != null) _setModalSignal.Listen(HandleSetModal);
+            _setModalSignal = setModalSignal;
+            _changeStateSignal = changeStateSignal;
+            _setModalSignal.Listen(HandleSetModal);
             if (buttonYes != null) buttonYes.onClick.AddListener(() => Answer(current.onYesButtonClicked));
             if (buttonNo != null) buttonNo.onClick.AddListener(() => Answer(current.onNoButtonClicked));
             if (buttonClose != null) buttonClose.onClick.AddListener(() => Answer(current.onCloseButtonClicked));

@@ -1,3 +1,4 @@
+using System;
 using Fentaza.Dreamscapes;
 using Dreamscapes.UI;
 

@@ -1,3 +1,4 @@
+using System;
 using Fentaza.Auth;
 using UniRx;
 using Zenject;

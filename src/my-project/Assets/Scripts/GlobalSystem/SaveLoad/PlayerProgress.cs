@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using HW.Purchasing;
+// using HW.Purchasing;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Fentaza.CloudSave;

@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using Zenject;
 using Assets.UltimateIsometricToolkit.Scripts.Core;
-using Game.Data;
+// using Game.Data;
 using Fentaza.CloudSave;
 // using Fentaza.CloudSave.Data;
 using UniRx;

@@ -10,6 +10,7 @@ public class LoseSystem : BaseSystem
     [Inject] private BookKeepingMatchThreeData _bookKeepingMatchThreeData;
     [Inject] private UIEvent _uiEvent;
     [Inject] private DiContainer _container;
+    [Inject] private Fentaza.Dreamscapes.MatchThreeSignal.PlayerLoseSignal _playerLoseSignal;
 
     public bool IsLost { get; private set; }
 
@@ -42,6 +43,7 @@ public class LoseSystem : BaseSystem
         IsLost = true;
         _bookKeepingMatchThreeData.loseCount++;
         _gameController.ChangeGameState(GameState.ON_LOSE);
+        _playerLoseSignal.Fire();
 
         var loseWindow = _container.TryResolve<ILoseWindow>();
         if (loseWindow != null)
