@@ -1,8 +1,2 @@
-// Stand-in for HOTween (Holoville.HOTween): the game only imports the namespace and calls nothing in it.
-namespace Holoville.HOTween
-{
-    public static class HOTween
-    {
-        public static void Init() { }
-    }
-}
+// Stand-in for HOTween (Holoville.HOTween): the game only imports the namespace and uses nothing in it.
+namespace Holoville.HOTween { }

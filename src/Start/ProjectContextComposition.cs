@@ -1,0 +1,108 @@
+// The "ProjectContext" prefab composed in code: Zenject's ProjectContext with the app-wide installers and the audio holder.
+using Fentaza.Dreamscapes.Audio;
+using UnityEngine;
+using UnityEngine.Audio;
+using Zenject;
+
+public static class ProjectContextComposition
+{
+    [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.BeforeSceneLoad)]
+    static void Register() => EngineHost.RegisterPrefab("ProjectContext", Build);
+
+    static GameObject Build()
+    {
+        var go = new GameObject("ProjectContext");
+        var context = go.AddComponent<ProjectContext>();
+        var ads = go.AddComponent<AdsInstaller>();
+        ads.ironSourceSettings = new AdsServiceSettings.IronSource();
+        context.Installers = new MonoInstaller[]
+        {
+            go.AddComponent<GlobalInitInstaller>(),
+            go.AddComponent<QuestDialogInstaller>(),
+            ads,
+            go.AddComponent<SegmentedOfferInstaller>(),
+            go.AddComponent<LocalNotificationInstaller>(),
+            go.AddComponent<IAPInstaller>(),
+        };
+        context.ScriptableObjectInstallers = new ScriptableObjectInstaller[]
+        {
+            ScriptableObject.CreateInstance<GlobalDataInstaller>(),
+            Resources.Load<DialogueSettingsInstaller>("Installers/DialogueSettingsInstaller"),
+            Resources.Load<RewardInstaller>("Installers/RewardInstaller"),
+            Resources.Load<AppBuildIdentifierInstaller>("Installers/AppBuildIdentifierInstaller"),
+            Resources.Load<MatchThreeGlobalAssetInstaller>("Installers/MatchThreeGlobalAssetInstaller"),
+        };
+        BuildAudio(go.transform);
+        return go;
+    }
+
+    // The audio holder (AudioControlManager.Instance finds it): the audio toolkit's controller with the categories the game
+    // plays, and the music, sound-effect and UI managers, all on one mixer.
+    static void BuildAudio(Transform parent)
+    {
+        var audio = new GameObject("AudioControlManager");
+        audio.transform.SetParent(parent, false);
+        var mixer = new AudioMixer { name = "GameAudioMixer" };
+        var controller = audio.AddComponent<AudioController>();
+        controller.AudioCategories = new[]
+        {
+            Category("Music", true, "Music Splash", "Music Decoration", "Music Match Three", "Jingle Match Three",
+                "Music Sugar Rush", "Jingle Sugar Rush", "Win Fanfare", "Lose Retry"),
+            Category("BGM", true),
+            Category("Ambient", false, "Lose Continue", "Day Completed", "Area Restored", "New Day"),
+            Category("UI", false, "Button Click", "Open Window", "Close Window", "Play On Effect"),
+            Category("Match Three Tile", false, "Swap 1", "Swap 2", "Reshuffle", "Reshuffle Move", "Tile Selected"),
+            Category("Match Three Tile Drop", false, "Tile Drop"),
+            Category("Match Three Tile Match", false, "Tile Match"),
+            Category("Match Three Explosion", false, "Explosion"),
+            Category("Match Three Tile Decoration", false, "Tile Decoration"),
+            Category("VO", false, "Voice"),
+            Category("Environment", false, "Environment"),
+            Category("Environment Footstep", false, "Footstep"),
+        };
+        var manager = audio.AddComponent<AudioControlManager>();
+        var bgm = audio.AddComponent<BGMControlManager>();
+        bgm.gameAudioMixer = mixer;
+        bgm.firstTimePlayAudioItemName = "Music Splash";
+        bgm.initialAudioItemName = "Music Splash";
+        bgm.splashAudioItemName = "Music Splash";
+        bgm.decorationAudioItemName = "Music Decoration";
+        bgm.matchThreeAudioItemName = "Music Match Three";
+        bgm.jingleMatchThreeAudioItemName = "Jingle Match Three";
+        bgm.sugarRushAudioItemName = "Music Sugar Rush";
+        bgm.jingleSugarRushAudioItemName = "Jingle Sugar Rush";
+        bgm.winFanfareAudioItemName = "Win Fanfare";
+        bgm.loseContinueAudioItemName = "Lose Continue";
+        bgm.loseRetryAudioItemName = "Lose Retry";
+        bgm.dayCompletedAudioItemName = "Day Completed";
+        bgm.areaRestoredAudioItemName = "Area Restored";
+        bgm.newDayAudioItemName = "New Day";
+        var sfx = audio.AddComponent<SFXControlManager>();
+        sfx.gameAudioMixer = mixer;
+        EngineHost.SetField(sfx, "audioItemSwapSound1", "Swap 1");
+        EngineHost.SetField(sfx, "audioItemSwapSound2", "Swap 2");
+        EngineHost.SetField(sfx, "audioItemReshuffle", "Reshuffle");
+        EngineHost.SetField(sfx, "audioItemReshuffleMove", "Reshuffle Move");
+        EngineHost.SetField(sfx, "audioItemTileSelected", "Tile Selected");
+        EngineHost.SetField(sfx, "audioItemTileDrop", "Tile Drop");
+        var ui = audio.AddComponent<UIAudioControlManager>();
+        EngineHost.SetField(ui, "audioItemPlayOnEffect", "Play On Effect");
+        manager.audioController = controller;
+        manager.bgmManager = bgm;
+        manager.sfxManager = sfx;
+        manager.uiAudioManager = ui;
+    }
+
+    static AudioCategory Category(string name, bool loop, params string[] items)
+    {
+        var category = new AudioCategory { Name = name, AudioItems = new AudioItem[items.Length] };
+        for (int i = 0; i < items.Length; i++)
+            category.AudioItems[i] = new AudioItem
+            {
+                Name = items[i],
+                Clip = Resources.Load<AudioClip>("Audio/" + items[i]),
+                Loop = loop ? AudioItem.LoopMode.LoopSubitem : AudioItem.LoopMode.DoNotLoop,
+            };
+        return category;
+    }
+}
