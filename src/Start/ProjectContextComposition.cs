@@ -1,4 +1,5 @@
 // The "ProjectContext" prefab composed in code: Zenject's ProjectContext with the app-wide installers and the audio holder.
+using System.Collections.Generic;
 using Fentaza.Dreamscapes.Audio;
 using UnityEngine;
 using UnityEngine.Audio;
@@ -33,6 +34,15 @@ public static class ProjectContextComposition
             Resources.Load<MatchThreeGlobalAssetInstaller>("Installers/MatchThreeGlobalAssetInstaller"),
         };
         BuildAudio(go.transform);
+
+        // The analytics hub (the game's IAnalyticsModule) with no backend here: events are only logged.
+        var analytics = new GameObject("Analytics");
+        analytics.transform.SetParent(go.transform, false);
+        var hub = analytics.AddComponent<Fentaza.Analytics.TTAnalytics>();
+        hub.analyticsPrefabs = new GameObject[0];
+        var binding = analytics.AddComponent<ZenjectBinding>();
+        binding.Components = new Component[] { hub };
+        binding.BindType = ZenjectBinding.BindTypes.AllInterfaces;
         return go;
     }
 
@@ -50,14 +60,14 @@ public static class ProjectContextComposition
                 "Music Sugar Rush", "Jingle Sugar Rush", "Win Fanfare", "Lose Retry"),
             Category("BGM", true),
             Category("Ambient", false, "Lose Continue", "Day Completed", "Area Restored", "New Day"),
-            Category("UI", false, "Button Click", "Open Window", "Close Window", "Play On Effect"),
+            Category("UI", false, "Button Click", "Close Button", "Open Window", "Confirm Decoration", "Hammer Button", "Play On Effect"),
             Category("Match Three Tile", false, "Swap 1", "Swap 2", "Reshuffle", "Reshuffle Move", "Tile Selected"),
             Category("Match Three Tile Drop", false, "Tile Drop"),
             Category("Match Three Tile Match", false, "Tile Match"),
-            Category("Match Three Explosion", false, "Explosion"),
-            Category("Match Three Tile Decoration", false, "Tile Decoration"),
-            Category("VO", false, "Voice"),
-            Category("Environment", false, "Environment"),
+            Category("Match Three Explosion", false),
+            Category("Match Three Tile Decoration", false),
+            Category("VO", false),
+            Category("Environment", false),
             Category("Environment Footstep", false, "Footstep"),
         };
         var manager = audio.AddComponent<AudioControlManager>();
@@ -87,6 +97,14 @@ public static class ProjectContextComposition
         EngineHost.SetField(sfx, "audioItemTileDrop", "Tile Drop");
         var ui = audio.AddComponent<UIAudioControlManager>();
         EngineHost.SetField(ui, "audioItemPlayOnEffect", "Play On Effect");
+        EngineHost.SetField(ui, "uiAudioItemDataList", new List<UIAudioItemData>
+        {
+            new UIAudioItemData { buttonSoundType = ButtonSoundType.NORMAL_BUTTON, audioItemUIName = "Button Click" },
+            new UIAudioItemData { buttonSoundType = ButtonSoundType.CLOSE_BUTTON, audioItemUIName = "Close Button" },
+            new UIAudioItemData { buttonSoundType = ButtonSoundType.OPEN_WINDOW, audioItemUIName = "Open Window" },
+            new UIAudioItemData { buttonSoundType = ButtonSoundType.CONFIRM_DECORATION_BUTTON, audioItemUIName = "Confirm Decoration" },
+            new UIAudioItemData { buttonSoundType = ButtonSoundType.HAMMER_BUTTON, audioItemUIName = "Hammer Button" },
+        });
         manager.audioController = controller;
         manager.bgmManager = bgm;
         manager.sfxManager = sfx;

@@ -17,6 +17,10 @@ namespace I2.Loc
         public delegate void OnLocalizeCallback();
         public static event OnLocalizeCallback OnLocalizeEvent;
 
+        // A new start (EngineHost.Start) reads the languages and the saved choice again.
+        [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.BeforeSceneLoad)]
+        static void ResetState() { terms = null; languages = null; current = null; OnLocalizeEvent = null; }
+
         static void Load()
         {
             if (terms != null) return;

@@ -49,6 +49,7 @@ namespace UnityEngine
         public static bool Click(GameObject go)
         {
             if (go == null || !go.activeInHierarchy || BlockedByCanvasGroup(go.transform)) return false;
+            foreach (var cv in go.GetComponentsInParent<Canvas>(true)) if (!cv.enabled) return false;   // a disabled Canvas takes no taps
             var pos = ScreenPointOf(go);
             var es = EventSystem.current;
             bool ui = !EventSystem.InputBlocked && (ExecuteEvents.GetEventHandler<IPointerClickHandler>(go) != null
@@ -85,6 +86,7 @@ namespace UnityEngine
             var pressed = ExecuteEvents.ExecuteHierarchy(go, ped, ExecuteEvents.pointerDownHandler);
             var clickTarget = ExecuteEvents.GetEventHandler<IPointerClickHandler>(go);
             if (pressed == null) pressed = clickTarget;
+            var took = Takes(pressed) || Takes(clickTarget);   // before the click, which may hide the button
             ped.pointerPress = pressed; ped.rawPointerPress = go; ped.pointerClick = clickTarget;
             ped.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(go);
             if (ped.pointerDrag != null) ExecuteEvents.Execute(ped.pointerDrag, ped, ExecuteEvents.initializePotentialDrag);
@@ -99,7 +101,7 @@ namespace UnityEngine
             // a finger lifts: exit from everything hovered
             foreach (var h in ped.hovered) ExecuteEvents.Execute(h, ped, ExecuteEvents.pointerExitHandler);
             ped.hovered.Clear(); ped.pointerEnter = null;
-            return Takes(pressed) || Takes(clickTarget);
+            return took;
         }
 
         // a handler takes the tap unless it is only a Selectable that is not interactable (as a disabled Button)

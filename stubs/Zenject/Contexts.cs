@@ -107,6 +107,7 @@ namespace Zenject
             instance = go.GetComponent<ProjectContext>() ?? go.AddComponent<ProjectContext>();
             instance.Initialize();
             go.SetActive(wasActive);
+            instance.Kernel.Initialize();   // after activation, as Unity's Start would: the prefab's objects are awake; before any scene's
         }
 
         void Initialize()
@@ -114,7 +115,6 @@ namespace Zenject
             Container = new DiContainer(null) { Context = this, DefaultParent = transform };
             Container.BindInstance(new ZenjectSceneLoader());
             InstallAndInject(new[] { gameObject });
-            Kernel.Initialize();   // the project's IInitializables run before any scene's
         }
     }
 

@@ -10,7 +10,7 @@ public class StartupLoaderTests
     {
         EngineHost.RegisterScene("Test-Boot", () => new GameObject("Loader").AddComponent<StartupLoader>().SceneToLoad = "Test-Target");
         EngineHost.RegisterScene("Test-Target", () => new GameObject("Marker"));
-        EngineHost.Start(Path.Combine(Path.GetTempPath(), "dreamscapes-startup-test"));
+        GameProcess.Start(Path.Combine(Path.GetTempPath(), "dreamscapes-startup-test"));
         SceneManager.LoadScene("Test-Boot");
         EngineHost.Frames(5);
 

@@ -127,9 +127,16 @@ namespace UnityEngine
         public void WarmUp() => isWarmedUp = true;
     }
 
-    // Unity's remote settings: no server values here, so a key answers its default.
+    // Unity's remote settings, as the device keeps them: the values in RemoteSettings.json ({"key": "value"}) of the data
+    // folder (Application.persistentDataPath); no server here, so with no such file or key a key answers its default.
     public static class RemoteSettings
     {
-        public static string GetString(string key, string defaultValue) => defaultValue;
+        public static string GetString(string key, string defaultValue)
+        {
+            var path = System.IO.Path.Combine(Application.persistentDataPath, "RemoteSettings.json");
+            if (!System.IO.File.Exists(path)) return defaultValue;
+            var value = Newtonsoft.Json.Linq.JObject.Parse(System.IO.File.ReadAllText(path))[key];
+            return value != null ? (string)value : defaultValue;
+        }
     }
 }

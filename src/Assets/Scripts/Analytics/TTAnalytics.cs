@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace Fentaza.Analytics
 {
-    public class TTAnalytics : Singleton<TTAnalytics>
+    public class TTAnalytics : Singleton<TTAnalytics>, Fentaza.Dreamscapes.IAnalyticsModule
     {
         public GameObject[] analyticsPrefabs;
 

@@ -87,6 +87,7 @@ public class GlobalInitInstaller : MonoInstaller<GlobalInitInstaller>
         Container.DeclareSignal<SendSocialEventSignal>();
         Container.DeclareSignal<ReceiveSocialEventSignal>();
         Container.DeclareSignal<ClaimLifeSignal>();
+        Container.DeclareSignal<AnalyticsEventFireSignal>();
 
     }
 

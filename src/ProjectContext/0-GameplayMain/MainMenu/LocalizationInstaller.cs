@@ -8,6 +8,7 @@ namespace Fentaza.Dreamscapes
         public override void InstallBindings()
         {
             Container.BindInterfacesAndSelfTo<LocalizationSystem>().AsSingle();
+            Container.DeclareSignal<OnLocalizeSignal>();
         }
     }
 }

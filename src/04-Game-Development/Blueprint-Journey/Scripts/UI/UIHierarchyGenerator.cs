@@ -10,6 +10,7 @@ using Fentaza.Dreamscapes.UI;
 
 namespace Fentaza.Dreamscapes.UI
 {
+	[DefaultExecutionOrder(-100)]   // the project's script execution order: the UI hierarchy is up before the scene controllers start
 	public class UIHierarchyGenerator : MonoBehaviour
 	{
 		private const string ADDITIONAL_WINDOW_GROUP_NAME = "Additional-Window-Group";

@@ -1,9 +1,9 @@
-// The game's store: the shop items built from the IAP prize data assets, purchases and the claiming of what a
-// purchase gives. No store is linked in this build: a purchase answers "not paid" (cancelled) unless a test sets
-// PurchasesSucceed, and prices are unknown (empty).
+// The game's store: shop items from the IAP prize data assets; purchases and prices go through the store client
+// (Fentaza.IAP.UIAPService over Unity IAP, initialised once); a paid purchase's prize is given by ClaimIapReward.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Fentaza.IAP;
 using UniRx;
 using UnityEngine;
 using Zenject;
@@ -15,20 +15,36 @@ namespace Fentaza.Dreamscapes
         private const string PrizeDataPath = "ScriptableObject/IAP Prize Data";
 
         [Inject] private IAPPrizeClaimer iapPrizeClaimer;
+        [Inject] private IAPSuccessSignal iapSuccessSignal;
 
-        // Set only by tests: purchases then succeed as if paid.
-        public bool PurchasesSucceed { get; set; }
-
+        private readonly UIAPService store = new UIAPService();
+        private readonly AsyncSubject<Unit> initialized = new AsyncSubject<Unit>();
+        private readonly Subject<IAPPurchaseResult> purchaseResults = new Subject<IAPPurchaseResult>();
+        private List<IAPPrice> prices = new List<IAPPrice>();
         private List<IAPPrizeData> prizeDatas;
+
+        public IAPService()
+        {
+            store.onInit += (result, catalog) =>
+            {
+                if (!result.IsSuccess)
+                {
+                    initialized.OnError(result.Error);
+                    return;
+                }
+                prices = catalog;
+                initialized.OnNext(Unit.Default);
+                initialized.OnCompleted();
+            };
+            store.onPurchaseComplete += (result, receipt) => purchaseResults.OnNext(new IAPPurchaseResult(
+                result.IsSuccess ? null : result.Error ?? new Exception("Purchase failed"), result.IsCancelled,
+                receipt.Price, receipt.CurrencyCode, receipt.ItemId));
+            store.Init();
+        }
 
         private List<IAPPrizeData> PrizeDatas
         {
-            get
-            {
-                if (prizeDatas == null)
-                    prizeDatas = Resources.LoadAll<IAPPrizeData>(PrizeDataPath).Where(x => x != null).ToList();
-                return prizeDatas;
-            }
+            get { return prizeDatas ?? (prizeDatas = Resources.LoadAll<IAPPrizeData>(PrizeDataPath).ToList()); }
         }
 
         public List<IAPShopItemViewModel> IapShopItemViewModels
@@ -41,55 +57,54 @@ namespace Fentaza.Dreamscapes
             get { return PrizeDatas.Where(x => x.type == IAPPrizeDataType.BUNDLE).Select(CreateViewModel).ToList(); }
         }
 
-        // The prize data for each product id, in the order given; unknown ids are left out when skipMissing.
         public List<IAPPrizeData> GetIAPPrizeDataFromNames(List<string> productIds, bool skipMissing)
         {
-            var result = new List<IAPPrizeData>();
-            if (productIds == null)
-                return result;
-            foreach (var id in productIds)
-            {
-                var data = GetPrizeData(id);
-                if (data != null || !skipMissing)
-                    result.Add(data);
-            }
-            return result;
+            return (productIds ?? new List<string>()).Select(GetPrizeData).Where(x => x != null || !skipMissing).ToList();
         }
 
+        // Answers once the store has answered the purchase (paid, failed or cancelled).
         public IObservable<IAPPurchaseResult> Purchase(string iapId)
         {
-            return Observable.Defer(() =>
+            return initialized.SelectMany(_ => Observable.Create<IAPPurchaseResult>(observer =>
             {
-                Debug.Log("[IAP] Purchase " + iapId + (PurchasesSucceed ? ": paid (test)" : ": not paid"));
-                var result = PurchasesSucceed
-                    ? new IAPPurchaseResult(null, false, 0m, string.Empty, iapId)
-                    : new IAPPurchaseResult(null, true, 0m, string.Empty, iapId);
-                return Observable.Return(result);
-            });
+                var answer = purchaseResults.Where(x => x.IapID == iapId).Take(1).Subscribe(observer);
+                store.Purchase(iapId);
+                return answer;
+            }));
         }
 
-        // Gives the player what the product contains.
         public void ClaimIapReward(string iapId)
         {
             var data = GetPrizeData(iapId);
-            if (data != null)
-                iapPrizeClaimer.ClaimPrize(data);
+            if (data == null)
+                return;
+            iapPrizeClaimer.ClaimPrize(data);
+            iapSuccessSignal.Fire(data);
         }
 
         public string GetLocalizedPriceFromIAPCatalog(string iapId)
         {
-            return string.Empty;
+            var price = GetPrice(iapId);
+            return price != null ? price.LocalPrice : string.Empty;
         }
 
+        // The discount of a bundle against its parent product, in whole percent.
         public string GetDiscountValueString(string parentIapId, string iapId)
         {
-            return "0";
+            var parent = GetPrice(parentIapId);
+            var item = GetPrice(iapId);
+            if (parent == null || item == null || parent.Price <= 0)
+                return "0";
+            return Math.Round((1 - item.Price / parent.Price) * 100).ToString("0");
+        }
+
+        private IAPPrice GetPrice(string iapId)
+        {
+            return prices.Find(x => x.ItemId == iapId);
         }
 
         private IAPPrizeData GetPrizeData(string productId)
         {
-            if (string.IsNullOrEmpty(productId))
-                return null;
             return PrizeDatas.Find(x => x.productId == productId);
         }
 
@@ -99,7 +114,7 @@ namespace Fentaza.Dreamscapes
             {
                 IapID = data.productId,
                 LocalPrice = GetLocalizedPriceFromIAPCatalog(data.productId),
-                parentIap = string.IsNullOrEmpty(data.parentProductId) ? null
+                parentIap = IAPUtility.IsBundleNone(data.parentProductId) ? null
                     : new ParentIAPViewModel(data.parentProductId, GetLocalizedPriceFromIAPCatalog(data.parentProductId)),
                 IapPrizes = data.iapPrizes,
                 BannerText = data.bannerText,

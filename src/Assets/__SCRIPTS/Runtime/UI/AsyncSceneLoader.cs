@@ -1,5 +1,6 @@
 // The driver of the 03-Loading scene: shows the loading overlay with a tip, lets the previous scene be unloaded,
-// then loads the target scene (LoadingScreenData) in its place.
+// then loads the target scene (LoadingScreenData) in its place. Without a target (SceneLoaderWrapper refused the name)
+// it takes the loading screen away again and leaves the current scene as it is.
 using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -9,7 +10,7 @@ public class AsyncSceneLoader : MonoBehaviour
 {
     const float MaxWaitForPreviousUnload = 3f;
 
-    [Inject] private SceneLoaderWrapper.LoadingScreenData loadingScreenData;
+    [InjectOptional] private SceneLoaderWrapper.LoadingScreenData loadingScreenData;
     [Inject] private ZenjectSceneLoader sceneLoader;
     [InjectOptional] private LoadingViewController loadingViewController;
     [InjectOptional] private TipsSystem tipsSystem;
@@ -21,6 +22,14 @@ public class AsyncSceneLoader : MonoBehaviour
 
     IEnumerator LoadTargetScene()
     {
+        if (string.IsNullOrEmpty(loadingScreenData.sceneName))
+        {
+            if (loadingViewController != null)
+                loadingViewController.DestroyContainer();
+            SceneManager.UnloadSceneAsync(gameObject.scene);
+            yield break;
+        }
+
         // Becoming the active scene lets SceneLoaderWrapper unload the scene we came from.
         SceneManager.SetActiveScene(gameObject.scene);
 
@@ -29,11 +38,9 @@ public class AsyncSceneLoader : MonoBehaviour
             loadingViewController.PlayEnterAnimation();
             if (tipsSystem != null)
             {
-                GameObject tips = null;
-                try { tips = tipsSystem.GetRandomTipsGO(); }
-                catch (System.IndexOutOfRangeException) { Debug.LogWarning("AsyncSceneLoader: no loading tips found"); }
-                if (tips != null)
-                    loadingViewController.ChangeTips(tips);
+                // A tip only decorates the wait: without one the scene still changes.
+                try { loadingViewController.ChangeTips(tipsSystem.GetRandomTipsGO()); }
+                catch (System.Exception e) { Debug.LogWarning("AsyncSceneLoader: no loading tip shown (" + e.GetType().Name + ")"); }
             }
         }
 

@@ -32,6 +32,9 @@ public class GlobalDataInstaller : ScriptableObjectInstaller<GlobalDataInstaller
         Installer<DailyDealSystemInstaller>.Install(Container);
         
         Installer<CloudDataMigrationInstaller>.Install(Container);
+
+        Container.Bind<AnalyticsService>().AsSingle();
+        Container.BindInterfacesAndSelfTo<AnalyticsEventListener>().AsSingle();
     }
 
     public static void InstallGlobalData(DiContainer Container)

@@ -1,4 +1,4 @@
-// Binds the social service (friends, life requests) and its bookkeeping in the ProjectContext.
+// Binds the social service (friends, life requests), its bookkeeping and the platform game services sign-in in the ProjectContext.
 using Zenject;
 
 namespace Fentaza.Dreamscapes
@@ -9,6 +9,7 @@ namespace Fentaza.Dreamscapes
         {
             Container.Bind<BookKeepingSocialData>().AsSingle();
             Container.Bind<SocialService>().AsSingle();
+            Container.Bind<AppStoreServices>().AsSingle();
         }
     }
 }
