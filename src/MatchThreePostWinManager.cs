@@ -1,5 +1,4 @@
-// Leaves the level once its result has been shown: the first request goes back to the scene the level was
-// started from (through QuitSystem); later requests are ignored.
+// Leaves the level once its result has been shown, back to the scene it was started from (once).
 using Zenject;
 
 public class MatchThreePostWinManager

@@ -19,17 +19,6 @@ namespace Fentaza.Dreamscapes
 
         private TileData tileData;
 
-        public RandomTileData()
-        {
-        }
-
-        public RandomTileData(TileData tileData, int limit = -1, bool sugarRushOnly = false)
-        {
-            TileData = tileData;
-            Limit = limit;
-            SugarRushOnly = sugarRushOnly;
-        }
-
         public TileData TileData
         {
             get
@@ -39,11 +28,6 @@ namespace Fentaza.Dreamscapes
                     tileData = AbstractAssetDataLoader.GetData<TileData>(TileDataName);
                 }
                 return tileData;
-            }
-            set
-            {
-                tileData = value;
-                TileDataName = value != null ? value.TileId : null;
             }
         }
     }

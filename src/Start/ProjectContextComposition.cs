@@ -43,6 +43,13 @@ public static class ProjectContextComposition
         var binding = analytics.AddComponent<ZenjectBinding>();
         binding.Components = new Component[] { hub };
         binding.BindType = ZenjectBinding.BindTypes.AllInterfaces;
+
+        // The log-in front (TTAuth.Instance finds it) after its back ends: CotC/XtraLife (primary), PlayFab.
+        var auth = new GameObject("Auth");
+        auth.transform.SetParent(go.transform, false);
+        auth.AddComponent<Fentaza.Auth.CotcAuth>();
+        auth.AddComponent<Fentaza.Auth.PFAuth>();
+        auth.AddComponent<Fentaza.Auth.TTAuth>();
         return go;
     }
 

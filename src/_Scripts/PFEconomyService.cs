@@ -1,3 +1,4 @@
+// Economy service kept locally (no server): currencies and items in memory, no container or coupon contents, receipts never validated.
 using System;
 using System.Collections.Generic;
 using PlayFab.ClientModels;
@@ -5,10 +6,6 @@ using UniRx;
 
 namespace Fentaza.Economy
 {
-    /// <summary>
-    /// Economy service kept locally (no server here): virtual currencies and item instances live in memory,
-    /// containers and coupons have no contents, and store receipts cannot be validated.
-    /// </summary>
     public class PFEconomyService
     {
         private readonly PFInventory inventory = new PFInventory();

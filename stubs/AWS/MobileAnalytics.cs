@@ -16,7 +16,6 @@ namespace Amazon
         RegionEndpoint(string systemName) { SystemName = systemName; }
         public string SystemName { get; }
         public static RegionEndpoint GetBySystemName(string systemName) => new RegionEndpoint(systemName);
-        public static readonly RegionEndpoint USEast1 = new RegionEndpoint("us-east-1");
         public override string ToString() => SystemName;
     }
 

@@ -65,15 +65,12 @@ namespace Pathfinding
         public bool Equals(Int2 other) => x == other.x && y == other.y;
         public override bool Equals(object o) => o is Int2 other && Equals(other);
         public override int GetHashCode() => x * 73856093 ^ y * 19349663;
-        public static bool operator ==(Int2 a, Int2 b) => a.Equals(b);
-        public static bool operator !=(Int2 a, Int2 b) => !a.Equals(b);
         public override string ToString() => "(" + x + ", " + y + ")";
     }
 
     public class GraphNode
     {
         public Int3 position;
-        public bool Walkable = true;
         public GameObject gameObject;
     }
 
@@ -88,7 +85,6 @@ namespace Pathfinding
 
     public abstract class NavGraph
     {
-        public string name;
         public abstract void GetNodes(Action<GraphNode> action);
         internal abstract void ScanInternal();
     }
@@ -128,9 +124,7 @@ namespace Pathfinding
     public class Path
     {
         public bool error;
-        public string errorLog = "";
         public List<Vector3> vectorPath = new List<Vector3>();
-        public List<GraphNode> path = new List<GraphNode>();
     }
 
     /// <summary>Finds paths for its object: the straight line from start to end.</summary>

@@ -6,8 +6,6 @@ using UnityEngine;
 public class AudioCategory
 {
     public string Name;
-    public float Volume = 1f;
-    public bool Muted;
     public AudioItem[] AudioItems = new AudioItem[0];
 
     [NonSerialized] float m_FadeFrom = 1f, m_FadeTo = 1f, m_FadeStart, m_FadeLength;
@@ -22,8 +20,6 @@ public class AudioCategory
             return Mathf.Lerp(m_FadeFrom, m_FadeTo, t);
         }
     }
-
-    public float VolumeTotal => Muted ? 0f : Volume * FadeFactor;
 
     internal void FadeTo(float target, float length)
     {

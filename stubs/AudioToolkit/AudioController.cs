@@ -10,7 +10,6 @@ public class AudioController : MonoBehaviour
     static AudioObject s_Music;
 
     public AudioCategory[] AudioCategories = new AudioCategory[0];
-    public float Volume = 1f;
     public float musicCrossFadeTime = 0f;
 
     public static AudioController Instance
@@ -106,17 +105,6 @@ public class AudioController : MonoBehaviour
         return obj;
     }
 
-    public static bool StopMusic() => StopMusic(0f);
-    public static bool StopMusic(float fadeOut)
-    {
-        if (s_Music == null || !s_Music.IsPlaying()) { s_Music = null; return false; }
-        s_Music.Stop(fadeOut);
-        s_Music = null;
-        return true;
-    }
-
-    public static AudioObject GetCurrentMusic() => s_Music != null && s_Music.IsPlaying() ? s_Music : null;
-
     public static bool IsPlaying(string audioID)
     {
         Prune();
@@ -138,26 +126,6 @@ public class AudioController : MonoBehaviour
         return any;
     }
 
-    public static void StopCategory(string categoryName, float fadeOutLength = 0f)
-    {
-        foreach (var o in GetPlayingAudioObjects())
-            if (o.category != null && o.category.Name == categoryName) o.Stop(fadeOutLength);
-    }
-
-    public static void StopAll(float fadeOutLength = 0f)
-    {
-        foreach (var o in GetPlayingAudioObjects()) o.Stop(fadeOutLength);
-        s_Music = null;
-    }
-
     public static void FadeOutCategory(string categoryName, float fadeOutLength) => GetCategory(categoryName)?.FadeTo(0f, fadeOutLength);
     public static void FadeInCategory(string categoryName, float fadeInTime) => GetCategory(categoryName)?.FadeTo(1f, fadeInTime);
-
-    public static void SetCategoryVolume(string categoryName, float volume)
-    {
-        var c = GetCategory(categoryName);
-        if (c != null) c.Volume = volume;
-    }
-
-    public static float GetCategoryVolume(string categoryName) => GetCategory(categoryName)?.Volume ?? 0f;
 }

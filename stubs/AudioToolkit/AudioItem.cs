@@ -10,12 +10,9 @@ public class AudioItem
     public string Name;
     public AudioClip Clip;
     public LoopMode Loop = LoopMode.DoNotLoop;
-    public float Volume = 1f;
     public float MinTimeBetweenPlayCalls = 0.1f;
     public int MaxInstanceCount;
 
     [NonSerialized] internal AudioCategory category;
     [NonSerialized] internal float lastPlayTime = -1f;
-
-    public AudioCategory Category => category;
 }

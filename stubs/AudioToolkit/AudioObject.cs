@@ -25,9 +25,6 @@ public class AudioObject
         if (item.Loop == AudioItem.LoopMode.DoNotLoop) m_End = now + (item.Clip != null ? item.Clip.length : 0f);
     }
 
-    public AudioClip clip => audioItem.Clip;
-    public float audioTime => AudioController.Now - m_Start;
-
     // Same frame counts as playing even for a zero-length clip.
     public bool IsPlaying()
     {
@@ -36,16 +33,6 @@ public class AudioObject
         return now <= m_Start || now < m_End;
     }
 
-    public float volumeTotal
-    {
-        get
-        {
-            var ctl = AudioController.Instance;
-            return volume * audioItem.Volume * (category != null ? category.VolumeTotal : 1f) * (ctl != null ? ctl.Volume : 1f);
-        }
-    }
-
-    public void Stop() => Stop(0f);
     public void Stop(float fadeOutLength)
     {
         if (fadeOutLength <= 0f) { m_Stopped = true; return; }

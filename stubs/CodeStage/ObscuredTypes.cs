@@ -25,20 +25,16 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         static int Encrypt(int value, int key) => value ^ key;
         public int GetDecrypted() => hiddenValue ^ currentCryptoKey;
-        public void RandomizeCryptoKey() { var v = GetDecrypted(); currentCryptoKey = ObscuredKey.Nextint(); hiddenValue = Encrypt(v, currentCryptoKey); }
         object IObscuredValue.Value => GetDecrypted();
 
         public static implicit operator ObscuredInt(int value) => new ObscuredInt(value);
         public static implicit operator int(ObscuredInt value) => value.GetDecrypted();
-        public static ObscuredInt operator ++(ObscuredInt v) => new ObscuredInt(v.GetDecrypted() + 1);
-        public static ObscuredInt operator --(ObscuredInt v) => new ObscuredInt(v.GetDecrypted() - 1);
 
         public bool Equals(ObscuredInt other) => GetDecrypted().Equals(other.GetDecrypted());
         public override bool Equals(object obj) => obj is ObscuredInt o ? Equals(o) : obj is int v && GetDecrypted().Equals(v);
         public override int GetHashCode() => GetDecrypted().GetHashCode();
         public int CompareTo(ObscuredInt other) => GetDecrypted().CompareTo(other.GetDecrypted());
         public override string ToString() => GetDecrypted().ToString();
-        public string ToString(string format) => GetDecrypted().ToString(format);
         public string ToString(string format, IFormatProvider provider) => GetDecrypted().ToString(format, provider);
     }
 
@@ -52,20 +48,16 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         static int Encrypt(float value, int key) => BitConverter.SingleToInt32Bits(value) ^ key;
         public float GetDecrypted() => BitConverter.Int32BitsToSingle(hiddenValue ^ currentCryptoKey);
-        public void RandomizeCryptoKey() { var v = GetDecrypted(); currentCryptoKey = ObscuredKey.Nextint(); hiddenValue = Encrypt(v, currentCryptoKey); }
         object IObscuredValue.Value => GetDecrypted();
 
         public static implicit operator ObscuredFloat(float value) => new ObscuredFloat(value);
         public static implicit operator float(ObscuredFloat value) => value.GetDecrypted();
-        public static ObscuredFloat operator ++(ObscuredFloat v) => new ObscuredFloat(v.GetDecrypted() + 1);
-        public static ObscuredFloat operator --(ObscuredFloat v) => new ObscuredFloat(v.GetDecrypted() - 1);
 
         public bool Equals(ObscuredFloat other) => GetDecrypted().Equals(other.GetDecrypted());
         public override bool Equals(object obj) => obj is ObscuredFloat o ? Equals(o) : obj is float v && GetDecrypted().Equals(v);
         public override int GetHashCode() => GetDecrypted().GetHashCode();
         public int CompareTo(ObscuredFloat other) => GetDecrypted().CompareTo(other.GetDecrypted());
         public override string ToString() => GetDecrypted().ToString();
-        public string ToString(string format) => GetDecrypted().ToString(format);
         public string ToString(string format, IFormatProvider provider) => GetDecrypted().ToString(format, provider);
     }
 
@@ -79,20 +71,16 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         static long Encrypt(double value, long key) => BitConverter.DoubleToInt64Bits(value) ^ key;
         public double GetDecrypted() => BitConverter.Int64BitsToDouble(hiddenValue ^ currentCryptoKey);
-        public void RandomizeCryptoKey() { var v = GetDecrypted(); currentCryptoKey = ObscuredKey.Nextlong(); hiddenValue = Encrypt(v, currentCryptoKey); }
         object IObscuredValue.Value => GetDecrypted();
 
         public static implicit operator ObscuredDouble(double value) => new ObscuredDouble(value);
         public static implicit operator double(ObscuredDouble value) => value.GetDecrypted();
-        public static ObscuredDouble operator ++(ObscuredDouble v) => new ObscuredDouble(v.GetDecrypted() + 1);
-        public static ObscuredDouble operator --(ObscuredDouble v) => new ObscuredDouble(v.GetDecrypted() - 1);
 
         public bool Equals(ObscuredDouble other) => GetDecrypted().Equals(other.GetDecrypted());
         public override bool Equals(object obj) => obj is ObscuredDouble o ? Equals(o) : obj is double v && GetDecrypted().Equals(v);
         public override int GetHashCode() => GetDecrypted().GetHashCode();
         public int CompareTo(ObscuredDouble other) => GetDecrypted().CompareTo(other.GetDecrypted());
         public override string ToString() => GetDecrypted().ToString();
-        public string ToString(string format) => GetDecrypted().ToString(format);
         public string ToString(string format, IFormatProvider provider) => GetDecrypted().ToString(format, provider);
     }
 
@@ -104,7 +92,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public ObscuredBool(bool value) { currentCryptoKey = ObscuredKey.Nextint(); hiddenValue = (value ? 1 : 0) ^ currentCryptoKey; }
         public bool GetDecrypted() => (hiddenValue ^ currentCryptoKey) == 1;
-        public void RandomizeCryptoKey() => this = new ObscuredBool(GetDecrypted());
         object IObscuredValue.Value => GetDecrypted();
 
         public static implicit operator ObscuredBool(bool value) => new ObscuredBool(value);
@@ -132,9 +119,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             return chars;
         }
         public string GetDecrypted() => hiddenChars == null ? string.Empty : new string(Crypt(new string(hiddenChars), currentCryptoKey));
-        public void RandomizeCryptoKey() { var v = GetDecrypted(); currentCryptoKey = ObscuredKey.Nextint(); hiddenChars = Crypt(v, currentCryptoKey); }
         object IObscuredValue.Value => GetDecrypted();
-        public int Length => hiddenChars?.Length ?? 0;
 
         public static implicit operator ObscuredString(string value) => value == null ? null : new ObscuredString(value);
         public static implicit operator string(ObscuredString value) => value?.GetDecrypted();

@@ -15,7 +15,6 @@ namespace CotcSdk
         internal Bundle(JToken token) { Token = token; }
 
         public static Bundle CreateObject() => new Bundle(new JObject());
-        public static Bundle CreateArray() => new Bundle(new JArray());
         public static Bundle FromJson(string json) => string.IsNullOrEmpty(json) ? Empty : new Bundle(JToken.Parse(json));
 
         public bool IsEmpty => Token == null || Token.Type == JTokenType.Null;
@@ -26,14 +25,7 @@ namespace CotcSdk
             set { if (Token is JObject o) o[key] = value?.Token ?? JValue.CreateNull(); }
         }
 
-        public Bundle this[int index] => Token is JArray a && index >= 0 && index < a.Count ? new Bundle(a[index]) : Empty;
-
-        public bool Has(string key) => Token is JObject o && o.ContainsKey(key);
-        public void Add(Bundle value) { if (Token is JArray a) a.Add(value?.Token ?? JValue.CreateNull()); }
-
         public List<Bundle> AsArray() => Token is JArray a ? a.Select(t => new Bundle(t)).ToList() : new List<Bundle>();
-        public Dictionary<string, Bundle> AsDictionary() =>
-            Token is JObject o ? o.Properties().ToDictionary(p => p.Name, p => new Bundle(p.Value)) : new Dictionary<string, Bundle>();
         public string AsString(string defaultValue = null) => IsEmpty ? defaultValue : Token.Type == JTokenType.String ? (string)Token : Token.ToString(Formatting.None);
         public int AsInt(int defaultValue = 0) => IsEmpty ? defaultValue : Token.Value<int>();
         public long AsLong(long defaultValue = 0) => IsEmpty ? defaultValue : Token.Value<long>();
@@ -41,7 +33,6 @@ namespace CotcSdk
         public bool AsBool(bool defaultValue = false) => IsEmpty ? defaultValue : Token.Value<bool>();
 
         public override string ToString() => Token == null ? "null" : Token.ToString(Formatting.None);
-        public string ToJson() => ToString();
 
         public static implicit operator Bundle(string value) => new Bundle(value == null ? JValue.CreateNull() : new JValue(value));
         public static implicit operator Bundle(bool value) => new Bundle(new JValue(value));

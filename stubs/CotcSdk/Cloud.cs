@@ -46,12 +46,8 @@ namespace CotcSdk
     /// <summary>Event loop of a gamer's domain: no server pushes events here, so it only keeps its state.</summary>
     public class DomainEventLoop
     {
-        public DomainEventLoop(Gamer gamer, string domain = "private") { Gamer = gamer; Domain = domain; }
-        public Gamer Gamer { get; }
-        public string Domain { get; }
         public bool Running { get; private set; }
         public DomainEventLoop Start() { Running = true; return this; }
-        public void Stop() { Running = false; }
     }
 
     public class Cloud
@@ -117,7 +113,6 @@ namespace CotcSdk
         public GamerAccountMethods Account { get; }
         public GamerBatches Batches { get; }
         public GamerVfs GamerVfs { get; }
-        public DomainEventLoop StartEventLoop(string domain = "private") => new DomainEventLoop(this, domain).Start();
     }
 
     public class GamerProfileMethods
@@ -197,29 +192,6 @@ namespace CotcSdk
         readonly Gamer gamer;
         internal GamerVfs(Gamer gamer) { this.gamer = gamer; }
 
-        public Promise<Bundle> GetValue(string key = null)
-        {
-            var vfs = LocalServer.Load()[gamer.GamerId]?["vfs"] as JObject ?? new JObject();
-            var result = new JObject { ["result"] = key == null ? vfs.DeepClone() : new JObject { [key] = vfs[key]?.DeepClone() } };
-            return Promise<Bundle>.Resolved(new Bundle(result));
-        }
-
-        public Promise<Done> SetValue(string key, Bundle value)
-        {
-            var data = LocalServer.Load();
-            if (!(data[gamer.GamerId] is JObject g)) return Promise<Done>.Rejected(new CotcException(ErrorCode.NotLoggedIn, "Unknown gamer"));
-            var vfs = g["vfs"] as JObject ?? (JObject)(g["vfs"] = new JObject());
-            vfs[key] = value?.Token?.DeepClone() ?? JValue.CreateNull();
-            LocalServer.Save(data);
-            return Promise<Done>.Resolved(new Done(true));
-        }
-
-        public Promise<Done> DeleteValue(string key)
-        {
-            var data = LocalServer.Load();
-            if (data[gamer.GamerId]?["vfs"] is JObject vfs) { vfs.Remove(key); LocalServer.Save(data); }
-            return Promise<Done>.Resolved(new Done(true));
-        }
     }
 
     /// <summary>The gamers of the local server: {gamerId: {secret, network, networkId, profile, vfs}} in cotc/gamers.json.</summary>

@@ -55,13 +55,6 @@ namespace CotcSdk
             return this;
         }
 
-        public Promise<TOut> Then<TOut>(Func<T, Promise<TOut>> next)
-        {
-            var p = new Promise<TOut>();
-            Done(r => next(r).Done(p.PostResult, p.Reject), p.Reject);
-            return p;
-        }
-
         public void PostResult(T value)
         {
             if (posted) return;

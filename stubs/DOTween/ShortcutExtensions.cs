@@ -36,9 +36,6 @@ namespace DG.Tweening
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
             => V3(target, () => target.localScale, v => target.localScale = v, endValue, duration);
 
-        public static Tweener DOScale(this Transform target, float endValue, float duration)
-            => target.DOScale(new Vector3(endValue, endValue, endValue), duration);
-
         public static Tweener DOScaleX(this Transform target, float endValue, float duration)
             => F(target, () => target.localScale.x, x => { var s = target.localScale; s.x = x; target.localScale = s; }, endValue, duration);
 

@@ -13,7 +13,6 @@ public class ES2Settings
     public enum Format { Binary, JSON }
 
     public bool encrypt;
-    public string encryptionPassword = "65w84e4p994z3Oq";
     public EncryptionType encryptionType;
     public SaveLocation saveLocation = SaveLocation.File;
     public Format format;

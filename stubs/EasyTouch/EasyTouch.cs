@@ -5,7 +5,6 @@ namespace HedgehogTeam.EasyTouch
 {
     public class Gesture
     {
-        public int fingerIndex;
         public Vector2 position;
         public Vector2 startPosition;
         public float actionTime;

@@ -17,19 +17,15 @@ namespace Facebook.Unity
     {
         string Error { get; }
         string RawResult { get; }
-        bool Cancelled { get; }
     }
-    public interface ILoginResult : IResult { AccessToken AccessToken { get; } }
-    public interface IGraphResult : IResult { IDictionary<string, object> ResultDictionary { get; } }
+    public interface ILoginResult : IResult { }
+    public interface IGraphResult : IResult { }
 
     class Result : ILoginResult, IGraphResult
     {
         public string Error { get; set; }
         public string RawResult { get; set; }
-        public bool Cancelled { get; set; }
         public AccessToken AccessToken { get; set; }
-        public IDictionary<string, object> ResultDictionary =>
-            RawResult == null ? null : JObject.Parse(RawResult).ToObject<Dictionary<string, object>>();
     }
 
     public class AccessToken

@@ -59,8 +59,6 @@ namespace I2.Loc
         public static string CurrentLanguageCode { get => GetLanguageCode(CurrentLanguage); set => CurrentLanguage = GetLanguageFromCode(value); }
 
         public static bool HasLanguage(string language) { Load(); return !string.IsNullOrEmpty(language) && languages.Contains(language); }
-        public static List<string> GetAllLanguages() { Load(); return new List<string>(languages); }
-        public static List<string> GetAllLanguagesCode() => GetAllLanguages();
         // A language's name is its code, as the game has them ("en-US", "zh"...).
         public static string GetLanguageCode(string language) => language;
         public static string GetLanguageFromCode(string code) => code;
@@ -83,7 +81,6 @@ namespace I2.Loc
         }
 
         public static string GetTermTranslation(string term) => GetTranslation(term);
-        public static bool TryGetTranslation(string term, out string translation) => (translation = GetTranslation(term)) != null;
 
         public static void LocalizeAll(bool force = false) => OnLocalizeEvent?.Invoke();
     }

@@ -25,10 +25,4 @@ namespace SRF
 namespace SRF.Service
 {
     // Marks a class as the implementation of a debugger service (the game only imports the namespace).
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class ServiceAttribute : Attribute
-    {
-        public Type ServiceType { get; }
-        public ServiceAttribute(Type serviceType) { ServiceType = serviceType; }
-    }
 }

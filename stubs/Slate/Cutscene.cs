@@ -55,8 +55,6 @@ namespace Slate
             Advance(0f);
         }
 
-        public void Skip() { if (isActive) Advance(length - currentTime); }
-
         public void Stop()
         {
             if (!isActive) return;
@@ -156,7 +154,6 @@ namespace Slate
     [Serializable]
     public class AnimatedParameter
     {
-        public string parameterName;
     }
 
     [Serializable]

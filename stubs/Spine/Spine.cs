@@ -15,23 +15,13 @@ namespace Spine
         public Animation(string name, float duration) { this.name = name; this.duration = duration; }
     }
 
-    public class EventData
-    {
-        public string Name { get; }
-        public EventData(string name) { Name = name; }
-    }
-
     public class Event
     {
-        public EventData Data { get; }
-        public float Time { get; }
-        public Event(float time, EventData data) { Time = time; Data = data; }
     }
 
     // A texture page of an atlas (no textures are loaded here).
     public class AtlasPage
     {
-        public string name;
     }
 
     public class Skin

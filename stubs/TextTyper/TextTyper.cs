@@ -19,9 +19,6 @@ namespace RedBlueGames.Tools.TextTyper
         float printDelay, timer;
         bool typing;
 
-        public UnityEvent PrintCompleted => printCompleted;
-        public CharacterPrintedEvent CharacterPrinted => characterPrinted;
-        public bool IsTyping => typing;
         Text TextComponent => GetComponent<Text>();
 
         public void TypeText(string text, float printDelay = -1f)

@@ -17,12 +17,6 @@ namespace Assets.UltimateIsometricToolkit.Scripts.Core
             set { _position = value; transform.position = Isometric.IsoToUnitySpace(value); }
         }
 
-        public Vector3 Size
-        {
-            get => _size;
-            set => _size = new Vector3(Mathf.Abs(value.x), Mathf.Abs(value.y), Mathf.Abs(value.z));
-        }
-
         public void Translate(Vector3 delta) => Position = Position + delta;
     }
 }

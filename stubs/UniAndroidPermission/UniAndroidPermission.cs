@@ -22,8 +22,6 @@ public class UniAndroidPermission : MonoBehaviour
 
     public static bool IsPermitted(AndroidPermission permission) => State(permission.ToString()) == Granted;
 
-    public static void SetPermitted(AndroidPermission permission, bool granted) => PlayerPrefs.SetInt(Key(permission.ToString()), granted ? Granted : Denied);
-
     /// <summary>
     /// Asks for the permission as the system does: granted already, or denied with "don't ask again", answers at once; otherwise the
     /// system dialog "AndroidPermissionDialog" (Allow / Deny / DontAskAgain) shows and the app pauses until the person answers.

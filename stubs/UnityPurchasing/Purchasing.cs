@@ -47,7 +47,6 @@ namespace UnityEngine.Purchasing
         public bool availableToPurchase => true;
         public string transactionID { get; internal set; }
         public string receipt { get; internal set; }
-        public bool hasReceipt => !string.IsNullOrEmpty(receipt);
     }
 
     public class ProductCollection

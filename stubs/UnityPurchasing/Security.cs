@@ -8,24 +8,15 @@ namespace UnityEngine.Purchasing.Security
 
     public interface IPurchaseReceipt
     {
-        string productID { get; }
-        DateTime purchaseDate { get; }
-        string transactionID { get; }
     }
 
     public class GooglePlayReceipt : IPurchaseReceipt
     {
-        public string productID { get; set; }
-        public DateTime purchaseDate { get; set; }
-        public string transactionID { get; set; }
         public GooglePurchaseState purchaseState { get; set; }
     }
 
     public class AppleInAppPurchaseReceipt : IPurchaseReceipt
     {
-        public string productID { get; set; }
-        public DateTime purchaseDate { get; set; }
-        public string transactionID { get; set; }
         public DateTime subscriptionExpirationDate { get; set; }
         public DateTime cancellationDate { get; set; }
     }

@@ -47,14 +47,10 @@ namespace ModestTree
     public static class TypeExtensions
     {
         public static Type[] Interfaces(this Type type) => type.GetInterfaces();
-        public static bool DerivesFrom<T>(this Type type) => typeof(T) != type && typeof(T).IsAssignableFrom(type);
-        public static bool DerivesFromOrEqual<T>(this Type type) => typeof(T).IsAssignableFrom(type);
     }
 
     public static class Assert
     {
         public static Zenject.ZenjectException CreateException(string message) => new Zenject.ZenjectException(message);
-        public static void That(bool condition, string message = "Assert hit!") { if (!condition) throw CreateException(message); }
-        public static void IsNotNull(object value, string message = "Unexpected null value") { if (value == null) throw CreateException(message); }
     }
 }

@@ -22,9 +22,7 @@ namespace Zenject
             Binding.Concrete = concreteType;
             return this;
         }
-        public ConcreteIdBinder ToSelf() { Binding.Concrete = null; return this; }
 
-        public ConcreteIdBinder FromNew() { Binding.Source = BindSource.New; return this; }
         public ConcreteIdBinder FromInstance(object instance)
         {
             foreach (var c in Binding.Contracts)
@@ -43,26 +41,18 @@ namespace Zenject
             Binding.Prefab = prefab;
             return this;
         }
-        public ConcreteIdBinder FromComponentInNewPrefabResource(string resourcePath)
-            => FromComponentInNewPrefab(Resources.Load<GameObject>(resourcePath));
 
         public ConcreteIdBinder UnderTransform(Transform parent) { Binding.Parent = parent; return this; }
         public ConcreteIdBinder UnderTransformGroup(string group) { Binding.Group = group; return this; }
-        public ConcreteIdBinder WithGameObjectName(string name) { Binding.GameObjectName = name; return this; }
 
         public ConcreteIdBinder AsSingle() { Binding.Scope = BindScope.Single; return this; }
         public ConcreteIdBinder AsCached() { Binding.Scope = BindScope.Cached; return this; }
-        public ConcreteIdBinder AsTransient() { Binding.Scope = BindScope.Transient; return this; }
-        public ConcreteIdBinder NonLazy() { Binding.NonLazy = true; return this; }
-        public ConcreteIdBinder Lazy() { Binding.NonLazy = false; return this; }
 
-        public ConcreteIdBinder WithArguments(params object[] args) { Binding.Args = args ?? new object[0]; return this; }
         public ConcreteIdBinder WhenInjectedInto<T>() => WhenInjectedInto(typeof(T));
         public ConcreteIdBinder WhenInjectedInto(params Type[] targets)
             => When(ctx => ctx.ObjectType != null && targets.Any(t => t.IsAssignableFrom(ctx.ObjectType)));
         public ConcreteIdBinder When(Func<InjectContext, bool> condition) { Binding.Condition = condition; return this; }
 
         // Signals declared with DeclareSignal: no handler bookkeeping needed here.
-        public ConcreteIdBinder RequireHandler() => this;
     }
 }

@@ -15,7 +15,6 @@ namespace Zenject
 
         public IEnumerable<MonoInstaller> Installers { get => _monoInstallers; set => _monoInstallers = value?.ToList() ?? new List<MonoInstaller>(); }
         public IEnumerable<ScriptableObjectInstaller> ScriptableObjectInstallers { get => _scriptableObjectInstallers; set => _scriptableObjectInstallers = value?.ToList() ?? new List<ScriptableObjectInstaller>(); }
-        public IEnumerable<MonoInstaller> InstallerPrefabs { get => _installerPrefabs; set => _installerPrefabs = value?.ToList() ?? new List<MonoInstaller>(); }
 
         public DiContainer Container { get; protected set; }
         public MonoKernel Kernel { get; private set; }
@@ -65,8 +64,6 @@ namespace Zenject
         public const string ProjectContextResourcePath = "ProjectContext";
         static ProjectContext instance;
 
-        public static bool HasInstance => instance != null;
-
         public static ProjectContext Instance
         {
             get
@@ -75,8 +72,6 @@ namespace Zenject
                 return instance;
             }
         }
-
-        public void EnsureIsInitialized() { }
 
         [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.BeforeSceneLoad)]
         static void ResetStatics()
@@ -122,7 +117,6 @@ namespace Zenject
     public class SceneContext : Context
     {
         bool installed;
-        public bool HasInstalled => installed;
 
         void Awake() => Install();
 
@@ -240,7 +234,6 @@ namespace Zenject
         // Extra bindings waiting for the SceneContext of the named scene.
         internal static readonly Dictionary<string, Action<DiContainer>> Pending = new Dictionary<string, Action<DiContainer>>();
 
-        public void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single, null);
         public void LoadScene(string sceneName, LoadSceneMode loadMode) => LoadScene(sceneName, loadMode, null);
         public void LoadScene(string sceneName, LoadSceneMode loadMode, Action<DiContainer> extraBindings)
         {
@@ -248,8 +241,6 @@ namespace Zenject
             SceneManager.LoadScene(sceneName, loadMode);
         }
 
-        public AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single, null);
-        public AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode loadMode) => LoadSceneAsync(sceneName, loadMode, null);
         public AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode loadMode, Action<DiContainer> extraBindings)
         {
             Pending[sceneName] = extraBindings;

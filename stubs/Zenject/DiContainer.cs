@@ -56,22 +56,18 @@ namespace Zenject
         public DiContainer(DiContainer parentContainer) { ParentContainer = parentContainer; }
 
         public DiContainer ParentContainer { get; }
-        public IEnumerable<DiContainer> ParentContainers => ParentContainer == null ? new DiContainer[0] : new[] { ParentContainer };
         public Transform DefaultParent { get; set; }
         internal Context Context { get; set; }
-        public bool IsValidating => false;
 
         // ---------------------------------------------------------------- binding
 
         public ConcreteIdBinder Bind<TContract>() => Bind(typeof(TContract));
         public ConcreteIdBinder Bind(params Type[] contractTypes) => AddBinding(contractTypes, null);
-        public ConcreteIdBinder Bind(IEnumerable<Type> contractTypes) => AddBinding(contractTypes.ToArray(), null);
         public ConcreteIdBinder BindInterfacesTo<T>() => BindInterfacesTo(typeof(T));
         public ConcreteIdBinder BindInterfacesTo(Type type) => AddBinding(type.GetInterfaces(), type);
         public ConcreteIdBinder BindInterfacesAndSelfTo<T>() => BindInterfacesAndSelfTo(typeof(T));
         public ConcreteIdBinder BindInterfacesAndSelfTo(Type type) => AddBinding(type.GetInterfaces().Concat(new[] { type }).ToArray(), type);
         public ConcreteIdBinder BindInstance<TContract>(TContract instance) => Bind(typeof(TContract)).FromInstance(instance);
-        public ConcreteIdBinder BindAllInterfaces<T>() => BindInterfacesTo<T>();
 
         public ConcreteIdBinder DeclareSignal<TSignal>() => DeclareSignal(typeof(TSignal));
         public ConcreteIdBinder DeclareSignal(Type signalType)
@@ -90,7 +86,6 @@ namespace Zenject
             factory.FactoryValueType = typeof(TValue);
             return new ConcreteIdBinder(value);
         }
-        public ConcreteIdBinder BindFactory<TParam1, TValue, TFactory>() => BindFactory<TValue, TFactory>();
 
         ConcreteIdBinder AddBinding(Type[] contracts, Type concrete)
         {
@@ -108,8 +103,6 @@ namespace Zenject
         public void Install<TInstaller>(object[] extraArgs) where TInstaller : InstallerBase
             => ((TInstaller)Instantiate(typeof(TInstaller), extraArgs)).InstallBindings();
 
-        public bool HasBinding<TContract>() => HasBindingId(typeof(TContract), null);
-        public bool HasBinding(Type contractType) => HasBindingId(contractType, null);
         public bool HasBindingId<TContract>(object identifier) => HasBindingId(typeof(TContract), identifier);
         public bool HasBindingId(Type contractType, object identifier)
             => FindMatches(new InjectContext { Container = this, MemberType = contractType, Identifier = identifier, Optional = true }).Item2.Count > 0;
@@ -123,13 +116,8 @@ namespace Zenject
             => Resolve(new InjectContext { Container = this, MemberType = contractType, Identifier = identifier });
         public TContract TryResolve<TContract>() where TContract : class => (TContract)TryResolve(typeof(TContract));
         public object TryResolve(Type contractType) => TryResolveId(contractType, null);
-        public TContract TryResolveId<TContract>(object identifier) where TContract : class => (TContract)TryResolveId(typeof(TContract), identifier);
         public object TryResolveId(Type contractType, object identifier)
             => Resolve(new InjectContext { Container = this, MemberType = contractType, Identifier = identifier, Optional = true });
-        public List<TContract> ResolveAll<TContract>() => ResolveAll(typeof(TContract)).Cast<TContract>().ToList();
-        public IList ResolveAll(Type contractType) => ResolveAllId(contractType, null);
-        public IList ResolveAllId(Type contractType, object identifier)
-            => ResolveList(new InjectContext { Container = this, MemberType = contractType, Identifier = identifier, Optional = true }, contractType);
 
         public object Resolve(InjectContext ctx)
         {
@@ -305,9 +293,7 @@ namespace Zenject
 
         // ---------------------------------------------------------------- instantiation
 
-        public T Instantiate<T>() => (T)Instantiate(typeof(T), NoArgs);
         public T Instantiate<T>(IEnumerable<object> extraArgs) => (T)Instantiate(typeof(T), extraArgs);
-        public object Instantiate(Type concreteType) => Instantiate(concreteType, NoArgs);
         public object Instantiate(Type concreteType, IEnumerable<object> extraArgs) => Instantiate(concreteType, extraArgs, null);
 
         object Instantiate(Type type, IEnumerable<object> extraArgs, Action<object> register)
@@ -344,13 +330,6 @@ namespace Zenject
         public GameObject InstantiatePrefab(Object prefab) => InstantiatePrefab(prefab, null);
         public GameObject InstantiatePrefab(Object prefab, Transform parentTransform)
             => CreateFromPrefab(prefab, parentTransform ?? DefaultParent, NoArgs, null, null);
-        public GameObject InstantiatePrefab(Object prefab, Vector3 position, Quaternion rotation, Transform parentTransform)
-        {
-            var go = InstantiatePrefab(prefab, parentTransform);
-            go.transform.position = position;
-            go.transform.rotation = rotation;
-            return go;
-        }
         public GameObject InstantiatePrefabResource(string resourcePath) => InstantiatePrefabResource(resourcePath, null);
         public GameObject InstantiatePrefabResource(string resourcePath, Transform parentTransform)
         {
@@ -359,8 +338,6 @@ namespace Zenject
             return InstantiatePrefab(prefab, parentTransform);
         }
         public T InstantiatePrefabForComponent<T>(Object prefab) => InstantiatePrefabForComponent<T>(prefab, null, NoArgs);
-        public T InstantiatePrefabForComponent<T>(Object prefab, Transform parentTransform) => InstantiatePrefabForComponent<T>(prefab, parentTransform, NoArgs);
-        public T InstantiatePrefabForComponent<T>(Object prefab, IEnumerable<object> extraArgs) => InstantiatePrefabForComponent<T>(prefab, null, extraArgs);
         public T InstantiatePrefabForComponent<T>(Object prefab, Transform parentTransform, IEnumerable<object> extraArgs)
         {
             var go = CreateFromPrefab(prefab, parentTransform ?? DefaultParent, extraArgs, typeof(T), null);
@@ -368,8 +345,6 @@ namespace Zenject
             if (comp == null) throw new ZenjectException("Prefab '" + go.name + "' has no component '" + Name(typeof(T)) + "'.");
             return (T)(object)comp;
         }
-        public T InstantiatePrefabResourceForComponent<T>(string resourcePath)
-            => InstantiatePrefabForComponent<T>(Resources.Load<GameObject>(resourcePath) ?? throw new ZenjectException("No prefab at Resources path '" + resourcePath + "'."));
 
         public T InstantiateComponent<T>(GameObject gameObject) where T : Component => InstantiateComponent<T>(gameObject, NoArgs);
         public T InstantiateComponent<T>(GameObject gameObject, IEnumerable<object> extraArgs) where T : Component
@@ -379,15 +354,6 @@ namespace Zenject
             var comp = gameObject.AddComponent(componentType);
             MarkInjected(comp);
             InjectExplicit(comp, extraArgs);
-            return comp;
-        }
-        public T InstantiateComponentOnNewGameObject<T>(string gameObjectName = null) where T : Component
-        {
-            var go = new GameObject(gameObjectName ?? typeof(T).Name);
-            go.SetActive(false);
-            if (DefaultParent != null) go.transform.SetParent(DefaultParent, false);
-            var comp = InstantiateComponent<T>(go);
-            go.SetActive(true);
             return comp;
         }
 
@@ -418,17 +384,11 @@ namespace Zenject
         // ---------------------------------------------------------------- injection
 
         public void Inject(object injectable) => InjectExplicit(injectable, NoArgs);
-        public void Inject(object injectable, IEnumerable<object> extraArgs) => InjectExplicit(injectable, extraArgs);
 
         public void InjectGameObject(GameObject gameObject)
         {
             foreach (var mb in gameObject.GetComponentsInChildren<MonoBehaviour>(true))
                 if (mb != null) { MarkInjected(mb); Inject(mb); }
-        }
-        public T InjectGameObjectForComponent<T>(GameObject gameObject) where T : Component
-        {
-            InjectGameObject(gameObject);
-            return gameObject.GetComponentInChildren<T>(true);
         }
 
         void InjectExplicit(object injectable, IEnumerable<object> extraArgs)

@@ -23,7 +23,6 @@ namespace Zenject
 
     public abstract class Installer<TParam1, TDerived> : InstallerBase where TDerived : Installer<TParam1, TDerived>
     {
-        public static void Install(DiContainer container, TParam1 p1) => container.Install<TDerived>(new object[] { p1 });
     }
 
     public class MonoInstaller : MonoBehaviour, IInstaller

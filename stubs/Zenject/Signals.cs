@@ -50,9 +50,6 @@ namespace Zenject
 
     public class Signal<TDerived, TParam1, TParam2, TParam3, TParam4> : SignalBase where TDerived : Signal<TDerived, TParam1, TParam2, TParam3, TParam4>
     {
-        public void Listen(Action<TParam1, TParam2, TParam3, TParam4> listener) => Add(listener);
-        public void Unlisten(Action<TParam1, TParam2, TParam3, TParam4> listener) => Remove(listener);
-        public void Fire(TParam1 p1, TParam2 p2, TParam3 p3, TParam4 p4) { foreach (Action<TParam1, TParam2, TParam3, TParam4> l in Snapshot()) l(p1, p2, p3, p4); }
     }
 
     public interface IFactory<TValue> { TValue Create(); }
@@ -87,5 +84,4 @@ namespace Zenject
     }
 
     public class PlaceholderFactory<TValue> : Factory<TValue> { }
-    public class PlaceholderFactory<TParam1, TValue> : Factory<TParam1, TValue> { }
 }

@@ -1,4 +1,4 @@
-// The start of the game (01-Disclaimer on the ProjectContext): disclaimer and permission (J1), language choice (J37), local save (J7).
+// The start of the game (01-Disclaimer on the ProjectContext): disclaimer and permission (J1), language choice (J37), local save (J7), log-in (J35).
 using System;
 using System.Globalization;
 using System.IO;
@@ -81,5 +81,24 @@ public class StartTests
         Assert.Equal(2, (int)ProjectContext.Instance.Container.Resolve<PlayerAnalyticsData>().sessionCount.Value);   // one per start
         EngineHost.Frames(10);
         Assert.Equal("02-Splash", SceneManager.GetActiveScene().name);   // no language window, no disclaimer this time
+    }
+
+    [Fact]
+    public void J35_TheSplashLogsInAsACotcGamerAndTheNextStartResumesTheSameOne()
+    {
+        var dataDir = NewDataDir();
+        Func<string> startSplash = () =>
+        {
+            GameProcess.Start(dataDir);
+            SceneManager.LoadScene("02-Splash");
+            EngineHost.Frames(150);
+            return Fentaza.Auth.TTAuth.Instance.PrimaryUserId;
+        };
+        Func<Newtonsoft.Json.Linq.JObject> gamers = () =>
+            Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(dataDir, "cotc", "gamers.json")));
+        var gamer = startSplash();
+        Assert.True(gamers().ContainsKey(gamer ?? ""), "not a gamer of the local CotC server: " + gamer);
+        Assert.Equal(gamer, startSplash());
+        Assert.Single(gamers().Properties());   // resumed, no new gamer
     }
 }

@@ -42,7 +42,6 @@ namespace Fentaza.Dreamscapes.MatchThreeSignal
         public enum EndPlaySource
         {
             WIN,
-            LOSE,
             QUIT_NO_MOVE
         }
     }

@@ -1,5 +1,4 @@
-// Reports home-scene achievements to the platform's achievement service when one is bound (each finished quest
-// is a step of the "quests finished" achievement); without a service nothing is reported.
+// Reports each finished quest as a step of the "quests finished" achievement when an achievement service is bound.
 using System;
 using Fentaza.Leaderboard;
 using UnityEngine;

@@ -19,8 +19,6 @@ namespace Dreamscapes.Dialogue
         private readonly Dictionary<string, List<Dialogue>> groups = new Dictionary<string, List<Dialogue>>();
         private readonly Dictionary<string, Dialogue> dialogues = new Dictionary<string, Dialogue>();
 
-        public bool IsLoaded { get; private set; }
-
         // Each entry: { "group": "A01-D01-01", "id": "A01-D01-01-0", "dialogue": [ {"actor":..,"expression":..}, ...], "next": "" }.
         public void Init(LocalizationLang lang, GenericCallback callback)
         {
@@ -50,7 +48,6 @@ namespace Dreamscapes.Dialogue
                     list.Add(dialogue);
                 }
             }
-            IsLoaded = true;
             if (callback != null) callback(true, null);
         }
 

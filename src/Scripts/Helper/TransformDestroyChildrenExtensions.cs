@@ -1,5 +1,4 @@
-// Destroys all children of a transform (lists and layouts that are filled again): each is hidden and detached at once,
-// destroyed at the end of the frame (or at once when immediate).
+// Destroys all children of a transform (hidden and detached at once, destroyed at the end of the frame unless immediate).
 using UnityEngine;
 
 public static class TransformDestroyChildrenExtensions

@@ -9,12 +9,6 @@ using Newtonsoft.Json.Serialization;
 
 namespace UnityEngine
 {
-    public class ResourceRequest : AsyncOperation
-    {
-        internal Object m_Asset;
-        public Object asset => m_Asset;
-    }
-
     public static class Resources
     {
         static readonly Dictionary<(string, Type), Object> s_Cache = new Dictionary<(string, Type), Object>();
@@ -47,7 +41,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static Object Load(string path) => Load(path, typeof(Object));
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
         public static Object Load(string path, Type type)
         {
@@ -125,7 +118,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
         public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
         public static Object[] LoadAll(string path, Type type)
         {
@@ -156,18 +148,6 @@ namespace UnityEngine
             else if (IsArt(type) && result.Count == 0) result.Add(Load(path, type));
             return result.ToArray();
         }
-
-        public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
-        public static ResourceRequest LoadAsync(string path, Type type)
-        {
-            var r = new ResourceRequest { m_Asset = Load(path, type) };
-            r.Finish();
-            return r;
-        }
-        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Finish(); return op; }
-        public static void UnloadAsset(Object assetToUnload) { }
-        public static T GetBuiltinResource<T>(string path) where T : Object => (T)Placeholder(typeof(T), path);
     }
 
     // JSON as Unity's JsonUtility: public and [SerializeField] fields; UnityEngine.Object fields given as Resources paths.
@@ -175,13 +155,6 @@ namespace UnityEngine
     {
         sealed class Resolver : DefaultContractResolver
         {
-            protected override List<MemberInfo> GetSerializableMembers(Type t)
-            {
-                var list = new List<MemberInfo>();
-                for (var x = t; x != null && x != typeof(object) && x != typeof(Object) && x != typeof(ScriptableObject) && x != typeof(MonoBehaviour); x = x.BaseType)
-                    list.InsertRange(0, x.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Where(Cloner.IsSerialized));
-                return list;
-            }
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization ms)
             {
                 var p = base.CreateProperty(member, ms);
@@ -211,8 +184,6 @@ namespace UnityEngine
             ReferenceLoopHandling = ReferenceLoopHandling.Ignore, MissingMemberHandling = MissingMemberHandling.Ignore,
             NullValueHandling = NullValueHandling.Include, FloatParseHandling = FloatParseHandling.Double,
         };
-        public static string ToJson(object obj) => ToJson(obj, false);
-        public static string ToJson(object obj, bool prettyPrint) => obj == null ? "" : JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, s_Settings);
         public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
         public static object FromJson(string json, Type type)
         {

@@ -7,16 +7,13 @@ namespace UnityEngine.EventSystems
     public abstract class AbstractEventData
     {
         protected bool m_Used;
-        public virtual void Reset() => m_Used = false;
         public virtual void Use() => m_Used = true;
-        public virtual bool used => m_Used;
     }
 
     public class BaseEventData : AbstractEventData
     {
         readonly EventSystem m_EventSystem;
         public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
-        public BaseInputModule currentInputModule => m_EventSystem != null ? m_EventSystem.currentInputModule : null;
         public GameObject selectedObject
         {
             get => m_EventSystem != null ? m_EventSystem.currentSelectedGameObject : null;
@@ -28,9 +25,9 @@ namespace UnityEngine.EventSystems
 
     public class AxisEventData : BaseEventData
     {
+        public AxisEventData(EventSystem eventSystem) : base(eventSystem) { moveVector = Vector2.zero; moveDir = MoveDirection.None; }
         public Vector2 moveVector { get; set; }
         public MoveDirection moveDir { get; set; }
-        public AxisEventData(EventSystem eventSystem) : base(eventSystem) { moveVector = Vector2.zero; moveDir = MoveDirection.None; }
     }
 
     public struct RaycastResult
@@ -38,19 +35,15 @@ namespace UnityEngine.EventSystems
         GameObject m_GameObject;
         public GameObject gameObject { get => m_GameObject; set => m_GameObject = value; }
         public BaseRaycaster module;
-        public float distance, index;
-        public int depth, sortingLayer, sortingOrder, displayIndex;
-        public Vector3 worldPosition, worldNormal;
+        public Vector3 worldPosition;
         public Vector2 screenPosition;
         public bool isValid => module != null && gameObject != null;
-        public void Clear() => this = default;
         public override string ToString() => isValid ? "Name: " + gameObject.name : "";
     }
 
     public class PointerEventData : BaseEventData
     {
         public enum InputButton { Left = 0, Right = 1, Middle = 2 }
-        public enum FramePressState { Pressed, Released, PressedAndReleased, NotChanged }
 
         GameObject m_PointerPress;
         public GameObject pointerEnter { get; set; }
@@ -66,15 +59,12 @@ namespace UnityEngine.EventSystems
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
         public Vector2 pressPosition { get; set; }
-        public Vector3 worldPosition { get; set; }
-        public Vector3 worldNormal { get; set; }
         public float clickTime { get; set; }
         public int clickCount { get; set; }
         public Vector2 scrollDelta { get; set; }
         public bool useDragThreshold { get; set; }
         public bool dragging { get; set; }
         public InputButton button { get; set; }
-        public float pressure { get; set; } = 1f;
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
@@ -85,10 +75,6 @@ namespace UnityEngine.EventSystems
             get => m_PointerPress;
             set { if (m_PointerPress == value) return; lastPress = m_PointerPress; m_PointerPress = value; }
         }
-        public Camera enterEventCamera => pointerCurrentRaycast.module != null ? pointerCurrentRaycast.module.eventCamera : null;
-        public Camera pressEventCamera => pointerPressRaycast.module != null ? pointerPressRaycast.module.eventCamera : null;
-        public bool IsPointerMoving() => delta.sqrMagnitude > 0f;
-        public bool IsScrolling() => scrollDelta.sqrMagnitude > 0f;
         public override string ToString() => $"<b>Position</b>: {position}\n<b>delta</b>: {delta}\n<b>pointerEnter</b>: {pointerEnter}\n<b>pointerPress</b>: {pointerPress}\n<b>clickCount</b>: {clickCount}";
     }
 

@@ -11,9 +11,6 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
     public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 
-    public enum UnityEventCallState { Off = 0, EditorAndRuntime = 1, RuntimeOnly = 2 }
-    public enum PersistentListenerMode { EventDefined, Void, Object, Int, Float, String, Bool }
-
     [Serializable]
     public abstract class UnityEventBase
     {
@@ -23,11 +20,6 @@ namespace UnityEngine.Events
         protected void AddCall(Delegate d) { if (d != null) listeners.Add(d); }
         protected void RemoveCall(Delegate d) { var i = listeners.FindIndex(x => x.Equals(d)); if (i >= 0) listeners.RemoveAt(i); }
         public void RemoveAllListeners() => listeners.Clear();
-        public int GetPersistentEventCount() => 0;
-        public string GetPersistentMethodName(int index) => null;
-        public Object GetPersistentTarget(int index) => null;
-        public void SetPersistentListenerState(int index, UnityEventCallState state) { }
-        internal int ListenerCount => listeners.Count;
         // listeners added or removed during Invoke take effect on the next Invoke, as in Unity
         protected void InvokeAll(Action<Delegate> call) { foreach (var d in listeners.ToArray()) call(d); }
         public override string ToString() => base.ToString() + " " + GetType().FullName;
@@ -62,7 +54,6 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0, T1, T2> call) => AddCall(call);
         public void RemoveListener(UnityAction<T0, T1, T2> call) => RemoveCall(call);
-        public void Invoke(T0 a0, T1 a1, T2 a2) => InvokeAll(d => ((UnityAction<T0, T1, T2>)d)(a0, a1, a2));
     }
 
     [Serializable]
@@ -70,6 +61,5 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0, T1, T2, T3> call) => AddCall(call);
         public void RemoveListener(UnityAction<T0, T1, T2, T3> call) => RemoveCall(call);
-        public void Invoke(T0 a0, T1 a1, T2 a2, T3 a3) => InvokeAll(d => ((UnityAction<T0, T1, T2, T3>)d)(a0, a1, a2, a3));
     }
 }

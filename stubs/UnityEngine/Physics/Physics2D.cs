@@ -6,10 +6,6 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
-    public enum ForceMode2D { Force = 0, Impulse = 1 }
-    public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezeRotation = 4, FreezePosition = 3, FreezeAll = 7 }
-    public enum CollisionDetectionMode2D { Discrete = 0, Continuous = 1 }
-    public enum RigidbodyInterpolation2D { None = 0, Interpolate = 1, Extrapolate = 2 }
 
     public struct RaycastHit2D
     {
@@ -18,9 +14,7 @@ namespace UnityEngine
         public Vector2 normal { get; internal set; }
         public float distance { get; internal set; }
         public float fraction { get; internal set; }
-        public Vector2 centroid { get => point; }
         public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
@@ -28,11 +22,7 @@ namespace UnityEngine
     {
         public Vector2 offset { get; set; }
         public bool isTrigger { get; set; }
-        public bool usedByEffector { get; set; }
-        public float density { get; set; } = 1;
-        public PhysicsMaterial2D sharedMaterial { get; set; }
         public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
-        public int shapeCount => 1;
         internal virtual bool ContainsLocal(Vector2 p) => false;
         internal virtual Rect LocalRect => new Rect(offset, Vector2.zero);
         // Points of the outline in local space (for segment tests); circles answer analytically.
@@ -48,9 +38,6 @@ namespace UnityEngine
                 return new Bounds(new Vector3((x0 + x1) / 2, (y0 + y1) / 2, transform.position.z), new Vector3(x1 - x0, y1 - y0, 0));
             }
         }
-        public bool IsTouching(Collider2D other) => bounds.Intersects(other.bounds);
-        public bool IsTouchingLayers(int layerMask = -1) => Physics2D.Colliders(layerMask).Any(c => c != this && IsTouching(c));
-        public Vector2 ClosestPoint(Vector2 position) => bounds.ClosestPoint(position);
         // First crossing of the local-space segment a->b with the outline, as a fraction of the segment; -1 if none.
         internal virtual float Cast(Vector2 a, Vector2 b)
         {
@@ -71,37 +58,15 @@ namespace UnityEngine
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size { get; set; } = Vector2.one;
-        public float edgeRadius { get; set; }
-        public bool autoTiling { get; set; }
         internal override Rect LocalRect => new Rect(offset - size / 2, size);
         internal override bool ContainsLocal(Vector2 p) => LocalRect.Contains(p);
         internal override Vector2[] Outline { get { var r = LocalRect; return new[] { new Vector2(r.xMin, r.yMin), new Vector2(r.xMax, r.yMin), new Vector2(r.xMax, r.yMax), new Vector2(r.xMin, r.yMax) }; } }
-    }
-
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius { get; set; } = 0.5f;
-        internal override Rect LocalRect => new Rect(offset - Vector2.one * radius, Vector2.one * radius * 2);
-        internal override bool ContainsLocal(Vector2 p) => (p - offset).sqrMagnitude <= radius * radius;
-        internal override float Cast(Vector2 a, Vector2 b)
-        {
-            if (ContainsLocal(a)) return 0;
-            var d = b - a; var f = a - offset;
-            float A = Vector2.Dot(d, d), B = 2 * Vector2.Dot(f, d), C = Vector2.Dot(f, f) - radius * radius, disc = B * B - 4 * A * C;
-            if (A < 1e-12f || disc < 0) return -1;
-            float t = (-B - (float)Math.Sqrt(disc)) / (2 * A);
-            return t >= 0 && t <= 1 ? t : -1;
-        }
     }
 
     public class PolygonCollider2D : Collider2D
     {
         List<Vector2[]> m_Paths = new List<Vector2[]> { new[] { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) } };
         public Vector2[] points { get => m_Paths[0]; set => m_Paths[0] = value ?? new Vector2[0]; }
-        public int pathCount { get => m_Paths.Count; set { while (m_Paths.Count < value) m_Paths.Add(new Vector2[0]); if (m_Paths.Count > value) m_Paths.RemoveRange(value, m_Paths.Count - value); } }
-        public Vector2[] GetPath(int index) => m_Paths[index];
-        public void SetPath(int index, Vector2[] points) { pathCount = Math.Max(pathCount, index + 1); m_Paths[index] = points; }
-        public int GetTotalPointCount() => m_Paths.Sum(p => p.Length);
         internal override Vector2[] Outline => m_Paths[0].Select(p => p + offset).ToArray();
         internal override Rect LocalRect
         {
@@ -121,61 +86,27 @@ namespace UnityEngine
             return inside;
         }
     }
-    public class EdgeCollider2D : Collider2D { public Vector2[] points { get; set; } = new Vector2[0]; public float edgeRadius { get; set; } internal override Vector2[] Outline => points; }
-    public class CapsuleCollider2D : BoxCollider2D { }
-    public sealed class PhysicsMaterial2D : Object { public float friction { get; set; } = 0.4f; public float bounciness { get; set; } }
 
     public sealed class Rigidbody2D : Component
     {
         public Vector2 velocity { get; set; }
-        public float angularVelocity { get; set; }
         public RigidbodyType2D bodyType { get; set; }
-        public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
         public bool simulated { get; set; } = true;
         public float gravityScale { get; set; } = 1;
-        public float mass { get; set; } = 1;
-        public float drag { get; set; }
-        public float angularDrag { get; set; } = 0.05f;
-        public bool freezeRotation { get; set; }
-        public bool useFullKinematicContacts { get; set; }
-        public RigidbodyConstraints2D constraints { get; set; }
-        public CollisionDetectionMode2D collisionDetectionMode { get; set; }
-        public RigidbodyInterpolation2D interpolation { get; set; }
         public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
-        public float rotation { get => transform.eulerAngles.z; set => transform.eulerAngles = new Vector3(0, 0, value); }
-        public void MovePosition(Vector2 p) => position = p;
-        public void MoveRotation(float angle) => rotation = angle;
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) => velocity += mode == ForceMode2D.Impulse ? force / Math.Max(mass, 1e-6f) : force * Time.fixedDeltaTime / Math.Max(mass, 1e-6f);
-        public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force) { }
-        public bool IsSleeping() => velocity == Vector2.zero;
-        public bool IsAwake() => !IsSleeping();
-        public void Sleep() => velocity = Vector2.zero;
-        public void WakeUp() { }
     }
 
-    public class Joint2D : Behaviour { public Rigidbody2D connectedBody { get; set; } public bool enableCollision { get; set; } }
+    public class Joint2D : Behaviour { }
     public class Collision2D
     {
-        public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
-        public Rigidbody2D rigidbody => collider?.attachedRigidbody;
-        public GameObject gameObject => collider?.gameObject;
-        public Transform transform => collider?.transform;
-        public Vector2 relativeVelocity { get; internal set; }
-        public bool enabled => true;
     }
-
-    public struct ContactFilter2D { public bool useTriggers; public bool useLayerMask; public LayerMask layerMask; public void SetLayerMask(LayerMask m) { layerMask = m; useLayerMask = true; } }
 
     public static class Physics2D
     {
-        public const int DefaultRaycastLayers = -5, AllLayers = -1, IgnoreRaycastLayer = 4;
+        public const int DefaultRaycastLayers = -5, AllLayers = -1;
         public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
         public static bool queriesHitTriggers { get; set; } = true;
-        public static bool queriesStartInColliders { get; set; } = true;
         public static bool autoSimulation { get; set; } = true;
-        public static bool autoSyncTransforms { get; set; } = true;
-        public static void SyncTransforms() { }
 
         // The only simulation: bodies move by their velocity (gravity on dynamic ones) and trigger overlaps send
         // OnTriggerEnter2D/Stay2D/Exit2D; there is no collision response.
@@ -222,8 +153,6 @@ namespace UnityEngine
             foreach (var mb in self.gameObject.m_Components.OfType<MonoBehaviour>().ToList())
                 if (mb.m_EnableCalled && Messages.FindMethod(mb.GetType(), message, 1) != null) Messages.Send(mb, message, other);
         }
-        public static void IgnoreCollision(Collider2D a, Collider2D b, bool ignore = true) { }
-        public static void IgnoreLayerCollision(int a, int b, bool ignore = true) { }
 
         // Enabled colliders on active objects of the loaded scenes, the front-most (highest z order last drawn) first by lowest z.
         internal static IEnumerable<Collider2D> Colliders(int layerMask) =>
@@ -235,11 +164,6 @@ namespace UnityEngine
             OverlapPointAll(point, layerMask, minDepth, maxDepth).FirstOrDefault();
         public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) =>
             Colliders(layerMask).Where(c => Z(c, minDepth, maxDepth) && c.OverlapPoint(point)).OrderBy(c => c.transform.position.z).ToArray();
-        public static int OverlapPointNonAlloc(Vector2 point, Collider2D[] results, int layerMask = DefaultRaycastLayers) => Fill(OverlapPointAll(point, layerMask), results);
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) => OverlapCircleAll(point, radius, layerMask).FirstOrDefault();
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) =>
-            Colliders(layerMask).Where(c => c.OverlapPoint(point) || ((Vector2)c.bounds.ClosestPoint(point) - point).sqrMagnitude <= radius * radius).ToArray();
-        public static Collider2D OverlapArea(Vector2 a, Vector2 b, int layerMask = DefaultRaycastLayers) => OverlapAreaAll(a, b, layerMask).FirstOrDefault();
         public static Collider2D[] OverlapAreaAll(Vector2 a, Vector2 b, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity)
         {
             var r = Rect.MinMaxRect(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Max(a.x, b.x), Math.Max(a.y, b.y));
@@ -265,11 +189,7 @@ namespace UnityEngine
             }
             return hits.OrderBy(h => h.distance).ToArray();
         }
-        public static int RaycastNonAlloc(Vector2 origin, Vector2 direction, RaycastHit2D[] results, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) => Fill(RaycastAll(origin, direction, distance, layerMask), results);
         public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers, float minDepth = float.NegativeInfinity, float maxDepth = float.PositiveInfinity) =>
             Raycast(start, end - start, (end - start).magnitude, layerMask, minDepth, maxDepth);
-        public static RaycastHit2D[] LinecastAll(Vector2 start, Vector2 end, int layerMask = DefaultRaycastLayers) => RaycastAll(start, end - start, (end - start).magnitude, layerMask);
-        public static RaycastHit2D GetRayIntersection(Ray ray, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) => GetRayIntersectionAll(ray, distance, layerMask).FirstOrDefault();
-        public static RaycastHit2D[] GetRayIntersectionAll(Ray ray, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) => RaycastAll(ray.origin, Vector2.zero, 0, layerMask);
     }
 }

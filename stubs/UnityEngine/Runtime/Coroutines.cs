@@ -35,13 +35,11 @@ namespace UnityEngine
     public sealed class WaitUntil : CustomYieldInstruction
     {
         readonly Func<bool> m_Predicate;
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
         public override bool keepWaiting => !m_Predicate();
     }
     public sealed class WaitWhile : CustomYieldInstruction
     {
         readonly Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
         public override bool keepWaiting => m_Predicate();
     }
     public class WaitForSecondsRealtime : CustomYieldInstruction
@@ -70,9 +68,7 @@ namespace UnityEngine
         internal bool m_Done;
         public bool isDone => m_Done;
         public float progress => m_Done ? 1f : m_Progress;
-        public int priority { get; set; }
         public bool allowSceneActivation { get; set; } = true;
-        public event Action<AsyncOperation> completed { add { if (m_Done) value(this); else m_Completed += value; } remove { m_Completed -= value; } }
         Action<AsyncOperation> m_Completed;
         internal void Finish() { m_Done = true; m_Progress = 1; var c = m_Completed; m_Completed = null; try { c?.Invoke(this); } catch (Exception e) { Debug.LogException(e); } }
     }

@@ -5,8 +5,6 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
-    public enum TouchType { Direct = 0, Indirect = 1, Stylus = 2 }
-    public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
 
     public struct Touch
     {
@@ -17,9 +15,7 @@ namespace UnityEngine
         public float deltaTime { get; set; }
         public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
-        public TouchType type { get; set; }
         public float pressure { get; set; }
-        public float radius { get; set; }
     }
 
     public static class Input
@@ -66,39 +62,18 @@ namespace UnityEngine
 
         public static int touchCount => s_Touches.Length;
         public static Touch[] touches => (Touch[])s_Touches.Clone();
-        public static Touch GetTouch(int index) => s_Touches[index];
-        public static bool touchSupported => true;
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static bool simulateMouseWithTouches { get; set; } = true;
-        public static bool mousePresent => false;
         public static Vector3 mousePosition => s_Mouse;
-        public static Vector2 mouseScrollDelta => Vector2.zero;
-        public static Vector3 acceleration => Vector3.zero;
-        public static DeviceOrientation deviceOrientation => DeviceOrientation.Portrait;
-        public static string inputString => "";
-        public static bool anyKey => s_Held.Count > 0;
-        public static bool anyKeyDown => s_Down.Count > 0;
         public static bool GetMouseButton(int button) => button == 0 && s_MouseHeld;
         public static bool GetMouseButtonDown(int button) => button == 0 && s_MouseDown;
         public static bool GetMouseButtonUp(int button) => button == 0 && s_MouseUp;
         public static bool GetKey(KeyCode key) => s_Held.Contains(key);
-        public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => s_Up.Contains(key) && !s_Held.Contains(key);
-        public static bool GetKey(string name) => GetKey(Parse(name));
-        public static bool GetKeyDown(string name) => GetKeyDown(Parse(name));
-        public static bool GetKeyUp(string name) => GetKeyUp(Parse(name));
         static KeyCode Parse(string n) => System.Enum.TryParse<KeyCode>(n.Replace(" ", ""), true, out var k) ? k : n == "escape" ? KeyCode.Escape : KeyCode.None;
-        static KeyCode ButtonKey(string b) => b == "Cancel" ? KeyCode.Escape : b == "Submit" ? KeyCode.Return : b == "Jump" ? KeyCode.Space : b == "Fire1" ? KeyCode.Mouse0 : KeyCode.None;
-        public static bool GetButton(string buttonName) => GetKey(ButtonKey(buttonName));
-        public static bool GetButtonDown(string buttonName) => GetKeyDown(ButtonKey(buttonName));
-        public static bool GetButtonUp(string buttonName) => GetKeyUp(ButtonKey(buttonName));
         public static float GetAxisRaw(string axisName)
         {
             if (axisName == "Horizontal") return (GetKey(KeyCode.RightArrow) || GetKey(KeyCode.D) ? 1 : 0) - (GetKey(KeyCode.LeftArrow) || GetKey(KeyCode.A) ? 1 : 0);
             if (axisName == "Vertical") return (GetKey(KeyCode.UpArrow) || GetKey(KeyCode.W) ? 1 : 0) - (GetKey(KeyCode.DownArrow) || GetKey(KeyCode.S) ? 1 : 0);
             return 0;
         }
-        public static float GetAxis(string axisName) => GetAxisRaw(axisName);
-        public static void ResetInputAxes() { s_Held.Clear(); s_Down.Clear(); }
     }
 }

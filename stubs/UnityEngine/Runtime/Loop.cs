@@ -107,9 +107,7 @@ namespace UnityEngine
             if (c is MonoBehaviour mb) { foreach (var co in mb.m_Coroutines.ToArray()) Coroutines.Stop(co); CancelInvoke(mb, null); }
         }
 
-        internal static void AddInvoke(MonoBehaviour mb, string method, float time, float repeat) => s_Invokes.Add(new Invocation { mb = mb, method = method, due = Time.time + time, repeat = repeat });
         internal static void CancelInvoke(MonoBehaviour mb, string method) => s_Invokes.RemoveAll(i => i.mb == (object)mb && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour mb, string method) => s_Invokes.Any(i => i.mb == (object)mb && (method == null || i.method == method));
         static void RunInvokes()
         {
             foreach (var i in s_Invokes.Where(i => i.due <= Time.time).ToList())
@@ -132,23 +130,13 @@ namespace UnityEngine
         internal const float Step = 1f / 30f;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float smoothDeltaTime => deltaTime;
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static double realtimeSinceStartupAsDouble => realtimeSinceStartup;
-        public static double timeAsDouble => time;
-        public static float timeSinceLevelLoad => time;
         public static int frameCount { get; private set; }
-        public static int renderedFrameCount => frameCount;
         public static float timeScale { get; set; } = 1f;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
         public static float fixedTime { get; internal set; }
-        public static float fixedUnscaledTime => fixedTime;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
-        public static int captureFramerate { get; set; }
-        public static bool inFixedTimeStep => false;
         internal static void Reset() { deltaTime = unscaledDeltaTime = time = unscaledTime = realtimeSinceStartup = fixedTime = 0; frameCount = 0; timeScale = 1; fixedDeltaTime = 0.02f; }
         internal static void Advance()
         {

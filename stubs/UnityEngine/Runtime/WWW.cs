@@ -14,8 +14,6 @@ namespace UnityEngine
         public string error { get; private set; }
         public bool isDone => true;
         public float progress => 1f;
-        public float uploadProgress => 1f;
-        public int bytesDownloaded => m_Bytes.Length;
         public Dictionary<string, string> responseHeaders { get; } = new Dictionary<string, string>();
         public override bool keepWaiting => false;
         public WWW(string url) : this(url, (byte[])null, null) { }
@@ -31,13 +29,8 @@ namespace UnityEngine
         public string text => Encoding.UTF8.GetString(m_Bytes);
         public byte[] bytes => m_Bytes;
         public Texture2D texture { get { var t = new Texture2D(2, 2) { name = Path.GetFileNameWithoutExtension(url ?? "") }; t.LoadImage(m_Bytes); return t; } }
-        public Texture2D textureNonReadable => texture;
-        public AudioClip GetAudioClip() => new AudioClip { name = Path.GetFileNameWithoutExtension(url ?? "") };
-        public AudioClip GetAudioClip(bool threeD, bool stream = false) => GetAudioClip();
-        public void LoadImageIntoTexture(Texture2D tex) => tex.LoadImage(m_Bytes);
         public AssetBundle assetBundle => null;
         public static string EscapeURL(string s) => Uri.EscapeDataString(s ?? "");
-        public static string UnEscapeURL(string s) => Uri.UnescapeDataString(s ?? "");
         public static WWW LoadFromCacheOrDownload(string url, int version) => new WWW(url);
         public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) => new WWW(url);
         public static WWW LoadFromCacheOrDownload(string url, Hash128 hash, uint crc = 0) => new WWW(url);
@@ -48,9 +41,6 @@ namespace UnityEngine
     {
         readonly List<(string key, string value)> m_Fields = new List<(string, string)>();
         public Dictionary<string, string> headers { get; } = new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } };
-        public void AddField(string fieldName, string value) => m_Fields.Add((fieldName, value));
-        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null) => AddField(fieldName, Convert.ToBase64String(contents));
         public byte[] data
         {
             get
@@ -65,26 +55,10 @@ namespace UnityEngine
     public struct Hash128
     {
         readonly string m_Hex;
-        public Hash128(string hex) { m_Hex = hex; }
-        public static Hash128 Parse(string hashString) => new Hash128(hashString);
-        public bool isValid => !string.IsNullOrEmpty(m_Hex);
         public override string ToString() => m_Hex ?? "00000000000000000000000000000000";
     }
 
     public class AssetBundle : Object
     {
-        public bool isStreamedSceneAssetBundle => false;
-        public static AssetBundle LoadFromFile(string path) => null;
-        public static AssetBundle LoadFromMemory(byte[] binary) => null;
-        public Object LoadAsset(string name) => null;
-        public T LoadAsset<T>(string name) where T : Object => null;
-        public Object LoadAsset(string name, Type type) => null;
-        public Object[] LoadAllAssets() => new Object[0];
-        public T[] LoadAllAssets<T>() where T : Object => new T[0];
-        public string[] GetAllAssetNames() => new string[0];
-        public string[] GetAllScenePaths() => new string[0];
-        public bool Contains(string name) => false;
-        public void Unload(bool unloadAllLoadedObjects) { }
-        public static void UnloadAllAssetBundles(bool unloadAllObjects) { }
     }
 }

@@ -101,13 +101,7 @@ namespace UnityEngine
 namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode { Single = 0, Additive = 1 }
-    public enum LocalPhysicsMode { None = 0, Physics2D = 1, Physics3D = 2 }
     public enum UnloadSceneOptions { None = 0, UnloadAllEmbeddedSceneObjects = 1 }
-    public struct LoadSceneParameters
-    {
-        public LoadSceneMode loadSceneMode; public LocalPhysicsMode localPhysicsMode;
-        public LoadSceneParameters(LoadSceneMode mode) { loadSceneMode = mode; localPhysicsMode = LocalPhysicsMode.None; }
-    }
 
     public struct Scene : IEquatable<Scene>
     {
@@ -115,19 +109,10 @@ namespace UnityEngine.SceneManagement
         internal Scene(SceneData d) { m_Data = d; }
         public int handle => m_Data?.handle ?? 0;
         public string name => m_Data?.name;
-        public string path => m_Data == null ? null : "Assets/Scenes/" + m_Data.name + ".unity";
-        public int buildIndex => m_Data?.buildIndex ?? -1;
-        public bool isLoaded => m_Data != null && m_Data.isLoaded;
-        public bool isDirty => false;
-        public int rootCount => m_Data?.roots.Count ?? 0;
-        public bool IsValid() => m_Data != null && !m_Data.isAsset;
         public GameObject[] GetRootGameObjects() => m_Data?.roots.ToArray() ?? new GameObject[0];
-        public void GetRootGameObjects(List<GameObject> roots) { roots.Clear(); roots.AddRange(GetRootGameObjects()); }
         public bool Equals(Scene other) => m_Data == other.m_Data;
         public override bool Equals(object o) => o is Scene s && Equals(s);
         public override int GetHashCode() => handle;
-        public static bool operator ==(Scene a, Scene b) => a.m_Data == b.m_Data;
-        public static bool operator !=(Scene a, Scene b) => a.m_Data != b.m_Data;
         public override string ToString() => name;
     }
 
@@ -143,7 +128,6 @@ namespace UnityEngine.SceneManagement
         internal static void ClearEvents() { sceneLoaded = null; sceneUnloaded = null; activeSceneChanged = null; }
 
         public static int sceneCount => Scenes.Loaded.Count;
-        public static int sceneCountInBuildSettings => Scenes.BuildOrder.Count;
         public static Scene GetActiveScene() => new Scene(Scenes.Active);
         public static bool SetActiveScene(Scene scene)
         {
@@ -154,23 +138,10 @@ namespace UnityEngine.SceneManagement
         }
         public static Scene GetSceneAt(int index) => new Scene(Scenes.Loaded[index]);
         public static Scene GetSceneByName(string name) => new Scene(Scenes.Loaded.FirstOrDefault(s => s.name == name || s.name == System.IO.Path.GetFileNameWithoutExtension(name ?? "")));
-        public static Scene GetSceneByPath(string path) => GetSceneByName(path);
-        public static Scene GetSceneByBuildIndex(int index) => new Scene(Scenes.Loaded.FirstOrDefault(s => s.buildIndex == index));
-        public static Scene CreateScene(string name)
-        {
-            var s = new SceneData { name = name, isLoaded = true };
-            Scenes.Loaded.Add(s);
-            return new Scene(s);
-        }
-        public static void MoveGameObjectToScene(GameObject go, Scene scene) { if (go != null && scene.m_Data != null && go.transform.parent == null) Scenes.MoveRoot(go, scene.m_Data); }
 
         static string NameOf(int index) => index >= 0 && index < Scenes.BuildOrder.Count ? Scenes.BuildOrder[index] : "#" + index;
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => LoadScene(NameOf(sceneBuildIndex), mode);
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => Queue(sceneName, mode, null);
-        public static Scene LoadScene(string sceneName, LoadSceneParameters p) { Queue(sceneName, p.loadSceneMode, null); return default; }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) => LoadSceneAsync(NameOf(sceneBuildIndex), mode);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => Queue(sceneName, mode, new AsyncOperation());
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneParameters p) => LoadSceneAsync(sceneName, p.loadSceneMode);
         static AsyncOperation Queue(string name, LoadSceneMode mode, AsyncOperation op)
         {
             name = System.IO.Path.GetFileNameWithoutExtension(name ?? "");
@@ -183,7 +154,6 @@ namespace UnityEngine.SceneManagement
             return op;
         }
         public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadSceneAsync(GetSceneByName(sceneName));
-        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) => UnloadSceneAsync(GetSceneByBuildIndex(sceneBuildIndex));
         public static AsyncOperation UnloadSceneAsync(Scene scene, UnloadSceneOptions options = UnloadSceneOptions.None)
         {
             if (scene.m_Data == null || !scene.m_Data.isLoaded) { Debug.LogError("Scene to unload is invalid"); return null; }
@@ -191,7 +161,5 @@ namespace UnityEngine.SceneManagement
             Scenes.Pending.Add((scene.name, LoadSceneMode.Additive, op, scene.m_Data));
             return op;
         }
-        [Obsolete] public static bool UnloadScene(string sceneName) { var s = GetSceneByName(sceneName); if (s.m_Data == null) return false; Scenes.Unload(s.m_Data); return true; }
-        [Obsolete] public static bool UnloadScene(Scene scene) { if (scene.m_Data == null) return false; Scenes.Unload(scene.m_Data); return true; }
     }
 }

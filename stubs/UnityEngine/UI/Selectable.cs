@@ -28,8 +28,6 @@ namespace UnityEngine.UI
             && selectedColor == o.selectedColor && disabledColor == o.disabledColor && colorMultiplier == o.colorMultiplier && fadeDuration == o.fadeDuration;
         public override bool Equals(object o) => o is ColorBlock c && Equals(c);
         public override int GetHashCode() => base.GetHashCode();
-        public static bool operator ==(ColorBlock a, ColorBlock b) => a.Equals(b);
-        public static bool operator !=(ColorBlock a, ColorBlock b) => !a.Equals(b);
     }
 
     [Serializable]
@@ -58,10 +56,8 @@ namespace UnityEngine.UI
     {
         [Flags] public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
         [SerializeField] Mode m_Mode;
-        [SerializeField] bool m_WrapAround;
         [SerializeField] Selectable m_SelectOnUp, m_SelectOnDown, m_SelectOnLeft, m_SelectOnRight;
         public Mode mode { get => m_Mode; set => m_Mode = value; }
-        public bool wrapAround { get => m_WrapAround; set => m_WrapAround = value; }
         public Selectable selectOnUp { get => m_SelectOnUp; set => m_SelectOnUp = value; }
         public Selectable selectOnDown { get => m_SelectOnDown; set => m_SelectOnDown = value; }
         public Selectable selectOnLeft { get => m_SelectOnLeft; set => m_SelectOnLeft = value; }
@@ -76,11 +72,7 @@ namespace UnityEngine.UI
         protected enum SelectionState { Normal, Highlighted, Pressed, Selected, Disabled }
 
         static readonly List<Selectable> s_Selectables = new List<Selectable>();
-        public static List<Selectable> allSelectables => s_Selectables;
-        public static Selectable[] allSelectablesArray => s_Selectables.ToArray();
-        public static int allSelectableCount => s_Selectables.Count;
         internal static void ResetState() => s_Selectables.Clear();
-        public static int AllSelectablesNoAlloc(Selectable[] selectables) { int n = Math.Min(selectables.Length, s_Selectables.Count); s_Selectables.CopyTo(0, selectables, 0, n); return n; }
 
         [SerializeField] Navigation m_Navigation = Navigation.defaultNavigation;
         [SerializeField] Transition m_Transition = Transition.ColorTint;
@@ -91,12 +83,6 @@ namespace UnityEngine.UI
         [SerializeField] Graphic m_TargetGraphic;
         bool isPointerInside, isPointerDown, hasSelection;
 
-        public Navigation navigation { get => m_Navigation; set => m_Navigation = value; }
-        public Transition transition { get => m_Transition; set { m_Transition = value; OnSetProperty(); } }
-        public ColorBlock colors { get => m_Colors; set { m_Colors = value; OnSetProperty(); } }
-        public SpriteState spriteState { get => m_SpriteState; set { m_SpriteState = value; OnSetProperty(); } }
-        public AnimationTriggers animationTriggers { get => m_AnimationTriggers; set { m_AnimationTriggers = value; OnSetProperty(); } }
-        public Graphic targetGraphic { get => m_TargetGraphic; set { m_TargetGraphic = value; OnSetProperty(); } }
         public Image image { get => m_TargetGraphic as Image; set => m_TargetGraphic = value; }
         public Animator animator => GetComponent<Animator>();
         public bool interactable
@@ -198,20 +184,10 @@ namespace UnityEngine.UI
             a.SetTrigger(name);
         }
 
-        protected bool IsHighlighted() => IsActive() && IsInteractable() && isPointerInside && !isPointerDown && !hasSelection;
-        protected bool IsPressed() => IsActive() && IsInteractable() && isPointerDown;
-
         public virtual Selectable FindSelectableOnLeft() => m_Navigation.mode == Navigation.Mode.Explicit ? m_Navigation.selectOnLeft : null;
         public virtual Selectable FindSelectableOnRight() => m_Navigation.mode == Navigation.Mode.Explicit ? m_Navigation.selectOnRight : null;
         public virtual Selectable FindSelectableOnUp() => m_Navigation.mode == Navigation.Mode.Explicit ? m_Navigation.selectOnUp : null;
         public virtual Selectable FindSelectableOnDown() => m_Navigation.mode == Navigation.Mode.Explicit ? m_Navigation.selectOnDown : null;
-
-        public virtual void Select()
-        {
-            var es = EventSystem.current;
-            if (es == null || es.alreadySelecting) return;
-            es.SetSelectedGameObject(gameObject);
-        }
 
         public virtual void OnMove(AxisEventData eventData)
         {

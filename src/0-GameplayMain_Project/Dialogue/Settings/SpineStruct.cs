@@ -1,8 +1,8 @@
+// The Spine skeleton and starting skin used to draw a dialogue actor's portrait.
 using Spine.Unity;
 
 namespace Dreamscapes.Dialogue.Settings
 {
-    /// <summary>The Spine skeleton and starting skin used to draw a dialogue actor's portrait.</summary>
     [System.Serializable]
     public struct SpineStruct
     {

@@ -1,5 +1,4 @@
-// Stores downloaded level files in the data folder and loads a level's content by id
-// (the stored file first, else the copy shipped in Resources/Data/Hashed-Levels).
+// Level files: stores downloaded ones in the data folder and loads a level by id (stored file, else Resources/Data/Hashed-Levels).
 using System.IO;
 using UnityEngine;
 

@@ -6,13 +6,6 @@ public class LevelDataManifestModel
 {
     public string levelID;
 
-    public LevelDataManifestModel() { }
-
-    public LevelDataManifestModel(string levelID)
-    {
-        this.levelID = levelID;
-    }
-
     public override bool Equals(object obj)
     {
         var other = obj as LevelDataManifestModel;

@@ -7,11 +7,8 @@ public class NumberRenderer : MonoBehaviour
     public Sprite[] digitSprites = new Sprite[10];
     public List<SpriteRenderer> digitRenderers = new List<SpriteRenderer>();
 
-    public int CurrentNumber { get; private set; }
-
     public void RenderNumber(int number)
     {
-        CurrentNumber = number;
         string digits = Mathf.Abs(number).ToString();
         int count = digitRenderers.Count;
         for (int i = 0; i < count; i++)

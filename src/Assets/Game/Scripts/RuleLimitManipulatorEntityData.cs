@@ -1,8 +1,8 @@
+// Tile that adds to the level's rule limit (moves or time) when it is despawned.
 using System;
 
 namespace Fentaza.Dreamscapes
 {
-    /// <summary>Tile that adds to the level's rule limit (moves or time) when it is despawned.</summary>
     [Serializable]
     public class RuleLimitManipulatorEntityData : TileEntityData
     {

@@ -1,8 +1,8 @@
+// Explosive tile data of a stripe bomb, with the direction it clears.
 using System;
 
 namespace Fentaza.Dreamscapes
 {
-    /// <summary>Explosive tile data of a stripe bomb, with the direction it clears.</summary>
     [Serializable]
     public class StripeExplosiveEntityData : ExplosiveTileEntityData
     {

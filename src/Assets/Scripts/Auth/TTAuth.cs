@@ -1,89 +1,86 @@
-// The game's login singleton: a local account kept in PlayerPrefs (anonymous id, optional local Facebook link), server time from the clock.
+// The game's log-in front over the AuthBase back ends on its object: the first (CotC/XtraLife) is primary, the others (PlayFab) log in alongside.
 using System;
+using System.Linq;
 using UniRx;
-using UnityEngine;
 
 namespace Fentaza.Auth
 {
     public class TTAuth : Singleton<TTAuth>
     {
-        const string UserIdKey = "TTAuth.UserId";
-        const string FacebookIdKey = "TTAuth.FacebookId";
-
         public static event Action OnLoginE;
         public static event Action OnLogoutE;
 
-        AppEnvironmentData envData;
+        AuthBase[] backEnds;
+        AuthBase primary;
+        Action<IFacebookAuthResult> onFacebookLogin;
+        Action<IFacebookLogoutResult> onFacebookLogout;
 
-        public bool IsLoggedIn { get; private set; }
-        public string PrimaryUserId { get; private set; }
-        public string XtralifeId { get { return PrimaryUserId; } }
-        public string FacebookId { get { return PlayerPrefs.GetString(FacebookIdKey, string.Empty); } }
-        public bool IsFacebookLoggedIn { get { return !string.IsNullOrEmpty(FacebookId); } }
+        public string PrimaryUserId { get { return primary.UserId; } }
+        public string XtralifeId { get { return GetComponent<CotcAuth>().UserId; } }
+        public string FacebookId { get { return primary.FacebookId; } }
+        public bool IsFacebookLoggedIn { get { return primary.IsFacebookLoggedIn; } }
+
+        void Awake()
+        {
+            backEnds = GetComponents<AuthBase>();
+            primary = backEnds[0];
+            foreach (var backEnd in backEnds)
+                backEnd.Init();
+            primary.OnLogin += res => { if (res.IsSuccess && OnLoginE != null) OnLoginE(); };
+            primary.OnLogout += done => { if (done && OnLogoutE != null) OnLogoutE(); };
+            primary.OnFacebookLogin += res => Take(ref onFacebookLogin)?.Invoke(res);
+            primary.OnFacebookLogout += res => Take(ref onFacebookLogout)?.Invoke(res);
+        }
+
+        static T Take<T>(ref T pending) where T : class
+        {
+            var taken = pending;
+            pending = null;
+            return taken;
+        }
 
         public void SetAppEnvData(AppEnvironmentData data)
         {
-            envData = data;
+            foreach (var backEnd in backEnds)
+                backEnd.Env = data.ENV;
         }
 
         public void Login()
         {
-            Login(null);
+            foreach (var backEnd in backEnds)
+                backEnd.Login();
         }
 
-        void Login(Action<IAuthResult> onDone)
-        {
-            var id = PlayerPrefs.GetString(UserIdKey, string.Empty);
-            if (string.IsNullOrEmpty(id))
-            {
-                id = Guid.NewGuid().ToString("N");
-                PlayerPrefs.SetString(UserIdKey, id);
-                PlayerPrefs.Save();
-            }
-            PrimaryUserId = id;
-            IsLoggedIn = true;
-            if (onDone != null) onDone(new CotcAuthResult(id, FacebookId));
-            if (OnLoginE != null) OnLoginE();
-        }
-
+        // Logs in every back end; gives the primary's result once all have answered, or fails when the primary did.
         public IObservable<IAuthResult> LoginStream()
         {
             return Observable.Create<IAuthResult>(obs =>
             {
-                Login(res =>
-                {
-                    obs.OnNext(res);
-                    obs.OnCompleted();
-                });
-                return Disposable.Empty;
+                var answers = backEnds.Select(b => Observable.FromEvent<IAuthResult>(h => b.OnLogin += h, h => b.OnLogin -= h).Take(1));
+                var subscription = Observable.Zip(answers.ToArray())
+                    .Select(results => results[0])
+                    .SelectMany(res => res.IsSuccess ? Observable.Return(res) : Observable.Throw<IAuthResult>(res.Error ?? new Exception("Login failed")))
+                    .Subscribe(obs);
+                Login();
+                return subscription;
             });
         }
 
         public void LoginWithFacebook(Action<IFacebookAuthResult> onResult)
         {
-            if (!IsLoggedIn) Login(null);
-            bool first = !IsFacebookLoggedIn;
-            if (first)
-            {
-                PlayerPrefs.SetString(FacebookIdKey, "fb-" + PrimaryUserId);
-                PlayerPrefs.Save();
-            }
-            var result = new CotcFacebookAuthResult(string.Empty, FacebookId, first);
-            if (onResult != null) onResult(result);
-            if (OnLoginE != null) OnLoginE();
+            onFacebookLogin += onResult;
+            primary.LoginWithFacebook();
         }
 
         public void LogoutFacebook(Action<IFacebookLogoutResult> onResult)
         {
-            PlayerPrefs.DeleteKey(FacebookIdKey);
-            PlayerPrefs.Save();
-            if (onResult != null) onResult(new CotcFacebookLogoutResult(true, null));
-            if (OnLogoutE != null) OnLogoutE();
+            onFacebookLogout += onResult;
+            primary.LogoutFromFacebook();
         }
 
         public void GetServerTime(Action<IGetTimeResult> onGetTime)
         {
-            if (onGetTime != null) onGetTime(new CotcGetTimeResult(DateTime.UtcNow));
+            primary.GetServerTime(onGetTime);
         }
     }
 }

@@ -1,5 +1,4 @@
-// A booster toggle of the level loadout window: the loadout version of ToggleBooster (icon, amount, switches
-// itself off when the player has none), which the window can also switch on itself.
+// A booster toggle of the level loadout window (a ToggleBooster the window can also switch on itself).
 using UnityEngine.UI;
 
 public class GUIToggleBooster : ToggleBooster

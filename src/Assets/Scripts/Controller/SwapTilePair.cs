@@ -1,6 +1,6 @@
+// Two tiles whose board positions are exchanged by a swap move or a reshuffle.
 using UnityEngine;
 
-/// <summary>Two tiles whose board positions are exchanged by a swap move or a reshuffle.</summary>
 public class SwapTilePair
 {
     public Tile tile1;

@@ -1,5 +1,4 @@
-// The match-three board settings: the level being played, board geometry (tile gap, board centre), input
-// mechanic, flip pairs, layer masks and the timings of tile moves, explosions, reshuffle and rule-limit UI.
+// The match-three board settings: current level, board geometry, input mechanic, flip pairs, layer masks and timings.
 using System.Collections.Generic;
 using Fentaza.Dreamscapes;
 using UnityEngine;
@@ -7,13 +6,6 @@ using UnityEngine;
 [CreateAssetMenu(fileName = "MatchThreeSetting", menuName = "Match 3/Match Three Setting")]
 public class MatchThreeSetting : ScriptableObject
 {
-    [System.Serializable]
-    public class FlipPair
-    {
-        public TileData first;
-        public TileData second;
-    }
-
     [System.NonSerialized]
     public LevelData levelData;
 
@@ -124,13 +116,9 @@ public class MatchThreeSetting : ScriptableObject
             return null;
         for (int i = 0; i < flipPairs.Count; i++)
         {
-            var pair = flipPairs[i];
-            if (pair == null)
-                continue;
-            if (pair.first != null && pair.first.Equals(tileData))
-                return pair.second;
-            if (pair.second != null && pair.second.Equals(tileData))
-                return pair.first;
+            TileData flip = flipPairs[i] != null ? flipPairs[i].GetFlipPair(tileData) : null;
+            if (flip != null)
+                return flip;
         }
         return null;
     }

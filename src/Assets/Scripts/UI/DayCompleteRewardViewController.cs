@@ -7,11 +7,8 @@ public class DayCompleteRewardViewController : MonoBehaviour
     [SerializeField] private Image rewardImage;
     [SerializeField] private Text rewardAmountText;
 
-    public IRewardViewData Reward { get; private set; }
-
     public void SetReward(IRewardViewData reward)
     {
-        Reward = reward;
         if (reward == null) return;
         if (rewardImage != null) rewardImage.sprite = reward.Sprite;
         if (rewardAmountText != null) rewardAmountText.text = "x" + reward.Amount;

@@ -7,8 +7,6 @@ namespace Fentaza.Dreamscapes
 {
     public static class EmailHelpSupport
     {
-        public static string SupportAddress = string.Empty;
-
         public static void SendSupportEmail()
         {
             var playerId = TTAuth.Instance != null ? TTAuth.Instance.PrimaryUserId : string.Empty;
@@ -17,7 +15,7 @@ namespace Fentaza.Dreamscapes
                 + "\nVersion: " + Application.version
                 + "\nDevice: " + SystemInfo.deviceModel
                 + "\nOS: " + SystemInfo.operatingSystem;
-            Application.OpenURL("mailto:" + SupportAddress + "?subject=" + Uri.EscapeDataString(subject) + "&body=" + Uri.EscapeDataString(body));
+            Application.OpenURL("mailto:?subject=" + Uri.EscapeDataString(subject) + "&body=" + Uri.EscapeDataString(body));
         }
     }
 }

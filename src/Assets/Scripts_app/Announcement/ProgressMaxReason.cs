@@ -1,4 +1,4 @@
-/// <summary>Why the player cannot progress further for now (shown by the Coming Soon window).</summary>
+// Why the player cannot progress further for now (shown by the Coming Soon window).
 public enum ProgressMaxReason
 {
     LEVEL,

@@ -1,5 +1,4 @@
-// The game's languages: the list of choosable languages, setting (and saving) the current one, picking the
-// device language when it is one of them, and level-title texts with the level number filled in.
+// The game's languages: the choosable list, setting and saving the current one, the device language, level-number texts.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;

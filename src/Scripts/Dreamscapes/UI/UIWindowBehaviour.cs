@@ -40,7 +40,17 @@ namespace Fentaza.Dreamscapes.UI
         public event Action OnWindowInactive_Evt;
 
         AnimationClip[] __animationClips = null;
-        AnimationClip[] animationClips { get { if (__animationClips == null && windowTweenable != null && windowTweenable.runtimeAnimatorController != null) __animationClips = windowTweenable.runtimeAnimatorController.animationClips; return __animationClips; } }
+        AnimationClip[] animationClips
+        {
+            get {
+                if (__animationClips == null && windowTweenable != null && windowTweenable.runtimeAnimatorController != null)
+                {
+                    __animationClips = windowTweenable.runtimeAnimatorController.animationClips;
+                }
+
+                return __animationClips;
+            }
+        }
 
         private void Reset()
         {

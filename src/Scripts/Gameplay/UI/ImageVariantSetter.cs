@@ -14,8 +14,6 @@ public class ImageVariantSetter : MonoBehaviour
     public Sprite[] variants;
     public VariantOverlapMode overlapMode = VariantOverlapMode.LOOP;
 
-    public int CurrentVariant { get; private set; }
-
     public void SetVariant(int index)
     {
         if (variants == null || variants.Length == 0)
@@ -25,7 +23,6 @@ public class ImageVariantSetter : MonoBehaviour
         if (index >= variants.Length)
             index = overlapMode == VariantOverlapMode.CLAMP_MAX ? variants.Length - 1 : index % variants.Length;
 
-        CurrentVariant = index;
         Image image = targetImage != null ? targetImage : GetComponent<Image>();
         if (image != null)
             image.sprite = variants[index];

@@ -1,6 +1,4 @@
-// Builds the match-three board of the level once the scene starts: a grid per cell with its decorations, the
-// level's tiles (random ones drawn from the level's tile set) with theirs, spawners on top of columns, and the
-// level's special entities; then moves the game to ON_START.
+// Builds the level's match-three board once (grids, tiles, decorations, spawners, special entities), then moves the game to ON_START.
 using Fentaza.Dreamscapes;
 using UnityEngine;
 using Zenject;

@@ -16,14 +16,6 @@ namespace Fentaza.Dreamscapes
         public ProducerFillType fillType = ProducerFillType.RANDOM;
         public int Hp = 1;
 
-        public TileProducerEntityData()
-        {
-        }
-
-        public TileProducerEntityData(TileData tileData) : base(tileData)
-        {
-        }
-
         public TileProducerData TileProducerData
         {
             get { return entityData as TileProducerData; }

@@ -1,10 +1,8 @@
+// One persistent instance of a MonoBehaviour: the one already in the scene, or a new object that survives scene loads.
 using UnityEngine;
 
 namespace Fentaza
 {
-    /// <summary>
-    /// One persistent instance of a MonoBehaviour: the one already in the scene, or a new GameObject that survives scene loads.
-    /// </summary>
     public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
     {
         private static T _instance;

@@ -3,8 +3,6 @@ namespace Fentaza.Dreamscapes
 {
     public enum CloudSaveInvalidReason
     {
-        NONE,
-        CORRUPT,
-        OUTDATED
+        NONE
     }
 }

@@ -1,5 +1,4 @@
-// Suggests the hammer (shovel booster) when the player is running out of moves and has it unlocked; the
-// suggestion is withdrawn when the level ends.
+// Suggests the hammer (shovel booster) when few moves are left and it is unlocked; withdraws it when the level ends.
 using System;
 using Fentaza.Dreamscapes;
 using Zenject;

@@ -1,5 +1,4 @@
-// Gives the extra moves the player earned in the loadout window (by watching an ad) once the level starts,
-// and uses the bonus up.
+// Gives the extra moves earned by an ad in the loadout window once the level starts, and uses the bonus up.
 using System;
 using Fentaza.Dreamscapes;
 using Zenject;

@@ -1,6 +1,4 @@
-// Once the board is built (ON_START), draws the board outline: each grid shows a border on the sides where the
-// board ends, outer corners where two such sides meet and inner corners where only the diagonal cell is missing;
-// empty cells next to the board draw the inner outline.
+// Draws the board outline (borders, outer and inner corners) on every grid once the board is built (ON_START).
 using System;
 using Zenject;
 

@@ -1,5 +1,4 @@
-// Charges the cost of playing a level: a lost level takes one life (from the level's own life pool for
-// periodic-challenge levels), unless lives are unlimited.
+// Charges the cost of playing a level: a lost level takes one life (of the current state's life pool).
 using System;
 using Fentaza.Dreamscapes;
 using Zenject;

@@ -1,5 +1,4 @@
-// Prepares the match-three book-keeping for the level being entered: clears the previous play's counters and
-// tile counts and sets up the goal progress from the level's goals.
+// Resets the match-three book-keeping and tile counts for the level being entered and sets up its goal progress.
 using Fentaza.Dreamscapes;
 using Zenject;
 

@@ -1,5 +1,4 @@
-// A step that runs once the goals have been shown (ON_AFTER_START), before the first turn: started, run as a
-// coroutine until it calls StopAction, then finished. It registers itself with the MatchThreePostStartManager.
+// Base of a post-start step (run by MatchThreePostStartManager after ON_AFTER_START): start, coroutine until StopAction, finish.
 using System;
 using System.Collections;
 using Zenject;

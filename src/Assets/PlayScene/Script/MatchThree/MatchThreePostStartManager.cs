@@ -1,5 +1,4 @@
-// When the goal introduction is over (ON_AFTER_START), runs the registered post-start steps one after another
-// (e.g. the loadout booster animations) and then lets the board animate (ON_ANIMATION), which starts the game.
+// Runs the registered post-start steps in turn after ON_AFTER_START, then starts the board (ON_ANIMATION).
 using System;
 using System.Collections;
 using System.Collections.Generic;

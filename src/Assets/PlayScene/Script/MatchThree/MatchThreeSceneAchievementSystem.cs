@@ -1,5 +1,4 @@
-// Reports match-three achievements to the platform's achievement service when one is bound (a won level is a
-// step of the "levels won" achievement); without a service nothing is reported.
+// Reports a won level to the platform's achievement service when one is bound; without a service nothing is reported.
 using System;
 using Fentaza.Leaderboard;
 using UnityEngine;

@@ -1,5 +1,4 @@
-// Keeps the player's win streak for the win-streak live event: remembers the streak the level started with,
-// adds a win on ON_WIN and breaks the streak on ON_LOSE (normal levels only).
+// Keeps the win streak of the win-streak live event: a won normal level adds to it, a lost one breaks it.
 using System;
 using Fentaza.Dreamscapes;
 using Zenject;

@@ -1,5 +1,4 @@
 // Cloud save kept in the data folder (Application.persistentDataPath/CloudSave): one file per key with its data version.
-// It stands in for the game's cloud backend, so a save and a later load on this machine see the same data.
 using System;
 using System.IO;
 using Fentaza.Dreamscapes;

@@ -10,7 +10,6 @@ namespace Fentaza.Dreamscapes
         public string Id
         {
             get { return id; }
-            set { id = value; }
         }
     }
 }

@@ -1,5 +1,4 @@
-// The economy part of the app config in use (ads, boosters, gameplay, misc, rewarded ads, rewards, IAP, play-on);
-// starts with the built-in defaults and is replaced by GameConfigMutator when a config is loaded.
+// The economy part of the app config in use; built-in defaults until GameConfigMutator loads a config.
 using System.Collections.Generic;
 
 public class GameEconomyConfig

@@ -1,8 +1,8 @@
+// Announcement action of a periodic challenge: its levels and rewards, banner images and active period (local time).
 using System;
 
 namespace Fentaza.Dreamscapes
 {
-    /// <summary>Announcement action of a periodic challenge: its levels and rewards, banner images and active period (local time).</summary>
     [Serializable]
     public class PeriodicChallengeActionData : ActionData
     {

@@ -1,6 +1,6 @@
+// Settings of one periodic challenge: its id and its own try-count ("lives") rules.
 namespace Fentaza.Dreamscapes
 {
-    /// <summary>Settings of one periodic challenge: its id and its own try-count ("lives") rules.</summary>
     [System.Serializable]
     public class PeriodicChallengeConfigData
     {

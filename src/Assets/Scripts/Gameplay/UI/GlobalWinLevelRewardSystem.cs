@@ -1,5 +1,4 @@
-// The win-level (gown) live event for the whole app: starts the player's count afresh for a new event, and
-// answers whether the event runs, how far the player got and which reward checkpoints are won.
+// The win-level (gown) live event: resets the count for a new event and answers its state, progress and checkpoints.
 using Zenject;
 
 namespace Fentaza.Dreamscapes

@@ -1,5 +1,4 @@
-// The win-streak ("bloom the flower") live event for the whole app: starts the player's streak afresh for a new
-// event and tells whether the current streak has just reached a reward.
+// The win-streak (bloom the flower) live event: resets the streak for a new event and tells when a streak earns a reward.
 using Zenject;
 
 namespace Fentaza.Dreamscapes

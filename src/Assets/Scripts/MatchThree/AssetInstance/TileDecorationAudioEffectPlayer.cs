@@ -1,7 +1,7 @@
+// Plays (optionally looping) a match-three decoration sound, e.g. the Hoppler's flying loop.
 using Fentaza.Dreamscapes.Audio;
 using UnityEngine;
 
-/// <summary>Plays (optionally looping) a match-three decoration sound, e.g. the Hoppler's flying loop.</summary>
 public class TileDecorationAudioEffectPlayer : MonoBehaviour
 {
     public AudioClip audioClip;

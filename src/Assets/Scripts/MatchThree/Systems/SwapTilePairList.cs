@@ -1,6 +1,6 @@
+// A set of tile swaps planned together (reshuffle candidates); pairs with a null partner only mark a tile.
 using System.Collections.Generic;
 
-/// <summary>A set of tile swaps planned together (reshuffle candidates); pairs with a null partner only mark a tile.</summary>
 public class SwapTilePairList : List<SwapTilePair>
 {
     public void AddPair(Tile tile1, Tile tile2)

@@ -1,8 +1,8 @@
+// Teleporter pair: receives tiles at (col, row) and spawns them at (spawnerColumn, spawnerRow).
 using System;
 
 namespace Fentaza.Dreamscapes
 {
-    /// <summary>Teleporter pair: receives tiles at (col, row) and spawns them at (spawnerColumn, spawnerRow).</summary>
     [Serializable]
     public class TeleporterData : EntityBehaviourData
     {

@@ -1,21 +1,12 @@
+// A decoration stacked on a tile, with its remaining hit points.
 using System;
 
 namespace Fentaza.Dreamscapes
 {
-    /// <summary>A decoration stacked on a tile, with its remaining hit points.</summary>
     [Serializable]
     public class TileDecorationEntityData : EntityBehaviourData, IHealth
     {
         public int Hp = 1;
-
-        public TileDecorationEntityData()
-        {
-        }
-
-        public TileDecorationEntityData(TileDecorationData tileDecorationData)
-        {
-            entityData = tileDecorationData;
-        }
 
         public TileDecorationData TileDecorationData
         {

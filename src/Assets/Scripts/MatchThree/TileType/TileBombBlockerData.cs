@@ -1,10 +1,10 @@
+// Tile data of a bomb blocker: the explosives it stops (an empty list stops every explosive).
 using System.Collections.Generic;
 using UnityEngine;
 
 [CreateAssetMenu(menuName = "Match 3/Tile Data/Bomb Blocker Data", fileName = "Bomb Blocker Data", order = 4)]
 public class TileBombBlockerData : TileData
 {
-    /// <summary>Explosives stopped by this blocker; empty means it blocks every explosive.</summary>
     public List<ExplosiveData> blockedExplosives = new List<ExplosiveData>();
 
     public bool CanBlock(ExplosiveData explosiveData)

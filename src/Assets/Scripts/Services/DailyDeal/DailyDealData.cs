@@ -1,4 +1,4 @@
-// One daily deal offered to the player: its id, what it gives, its price in coins, and whether it was bought.
+// One daily deal offered to the player: its id, what it gives, when it expires and whether it was bought.
 using System;
 
 namespace Fentaza.Dreamscapes
@@ -9,7 +9,6 @@ namespace Fentaza.Dreamscapes
         [Serializable]
         public class DealContent
         {
-            public int coinPrice;
             public GenericReward[] dailyDealRewardList = new GenericReward[0];
         }
 

@@ -1,5 +1,4 @@
-// The game's store: shop items from the IAP prize data assets; purchases and prices go through the store client
-// (Fentaza.IAP.UIAPService over Unity IAP, initialised once); a paid purchase's prize is given by ClaimIapReward.
+// The game's store: shop items from the IAP prize data; purchases and prices through UIAPService (Unity IAP); ClaimIapReward gives a prize.
 using System;
 using System.Collections.Generic;
 using System.Linq;

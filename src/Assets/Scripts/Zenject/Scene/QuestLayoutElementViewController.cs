@@ -1,3 +1,4 @@
+// One row of the quest list: the quest's text, its star cost and the button that completes it (or a rewarded-ad row).
 using System;
 using Fentaza.Dreamscapes;
 using UnityEngine;
@@ -7,7 +8,6 @@ namespace Dreamscapes.UI
 {
     using Dreamscapes.Quest;
 
-    /// <summary>One row of the quest list: the quest's text, its star cost and the button that completes it (or a rewarded-ad row).</summary>
     public class QuestLayoutElementViewController : MonoBehaviour
     {
         public Text textDescription;
@@ -23,11 +23,8 @@ namespace Dreamscapes.UI
 
         private Action buttonClearAction;
 
-        public Quest Quest { get; private set; }
-
         public void SetQuestItem(Quest quest)
         {
-            Quest = quest;
             if (textDescription != null)
             {
                 textDescription.text = LocalizationWrapper.GetTranslation("Quest/" + quest.questId, true);
@@ -44,7 +41,6 @@ namespace Dreamscapes.UI
 
         public void SetAdsQuestItem(string buttonText, string description, string info)
         {
-            Quest = null;
             if (textButton != null)
             {
                 textButton.text = buttonText;

@@ -6,11 +6,8 @@ public class LifeBarLayoutElementViewController : AnimatorOnOff
     public GameObject activeObject;
     public GameObject inactiveObject;
 
-    public bool IsLifeActive { get; private set; }
-
     public void SetLifeActive(bool active)
     {
-        IsLifeActive = active;
         if (activeObject != null)
             activeObject.SetActive(active);
         if (inactiveObject != null)

@@ -1,4 +1,4 @@
-/// <summary>Result of comparing the local save with the cloud save (by app version).</summary>
+// Result of comparing the local save with the cloud save (by app version).
 public enum ResultCompare
 {
     OLDER,

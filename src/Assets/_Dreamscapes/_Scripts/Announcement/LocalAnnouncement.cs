@@ -1,5 +1,4 @@
-// An announcement shipped with the game (Resources/Announcement Local Data): its "imageURL" names a texture in
-// "Announcement Local Data/Textures" instead of a web address.
+// An announcement shipped with the game (Resources/Announcement Local Data); its imageURL names a local texture.
 public class LocalAnnouncement : Announcement
 {
     public LocalAnnouncement(string json) : base(json)

@@ -1,6 +1,4 @@
-// The driver of the 03-Loading scene: shows the loading overlay with a tip, lets the previous scene be unloaded,
-// then loads the target scene (LoadingScreenData) in its place. Without a target (SceneLoaderWrapper refused the name)
-// it takes the loading screen away again and leaves the current scene as it is.
+// Driver of the 03-Loading scene: shows the loading overlay with a tip, then loads the target scene (LoadingScreenData) in its place.
 using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;

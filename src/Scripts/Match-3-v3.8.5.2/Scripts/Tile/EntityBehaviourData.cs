@@ -28,14 +28,9 @@ namespace Fentaza.Dreamscapes
             get { return entityData != null ? entityData.Sprite : null; }
         }
 
-        public virtual void Init()
-        {
-        }
-
         public virtual void Init(AbstractAssetData data)
         {
             entityData = data;
-            Init();
         }
     }
 }

@@ -5,7 +5,6 @@ using UnityEngine;
 [CreateAssetMenu(menuName = "Match 3/Tile Data/Colored Tile Data", fileName = "Colored Tile Data", order = 1)]
 public class ColoredTileData : TileData
 {
-    public RuntimeAnimatorController frameAnimator;
     [ExplosiveColorSprite]
     public List<ExplosiveColorPair> colorFrameAnimators;
 

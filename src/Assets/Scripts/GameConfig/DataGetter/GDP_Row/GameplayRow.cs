@@ -1,5 +1,4 @@
-// The match-three gameplay values of the app config: coins and stars per level, moves per continue,
-// sugar-rush coins per bomb and the last playable level.
+// Gameplay part of the app config: coins and stars per level, moves per continue, sugar-rush coins, last playable level.
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 using CodeStage.AntiCheat.ObscuredTypes;

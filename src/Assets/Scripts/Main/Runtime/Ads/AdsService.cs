@@ -7,8 +7,6 @@ namespace Fentaza.Dreamscapes
 {
     public class AdsService
     {
-        public bool IsAdsPlaying { get; private set; }
-
         public bool isRewardedAdsReady()
         {
             return true;
@@ -28,9 +26,7 @@ namespace Fentaza.Dreamscapes
         {
             return Observable.Defer(() =>
             {
-                IsAdsPlaying = true;
                 Debug.Log("[Ads] " + kind + " ad shown");
-                IsAdsPlaying = false;
                 return Observable.Return(new AdsResult { AdsShowResult = AdsShowResult.FINISHED, Cancelled = false });
             });
         }

@@ -1,11 +1,8 @@
+// Ends a level that reached its goals: the success message, the sugar rush (BonusBombSystem), then ON_WIN.
 using Fentaza.Dreamscapes;
 using Fentaza.Dreamscapes.MatchThreeSignal;
 using Zenject;
 
-/// <summary>
-/// Ends a level that reached its goals: shows the success message, lets the sugar rush turn the remaining
-/// moves into bonus bombs (BonusBombSystem) and finally switches the game to ON_WIN.
-/// </summary>
 public class WinSystem
 {
     [Inject] private GameController _gameController;
@@ -14,7 +11,7 @@ public class WinSystem
     [Inject] private CoroutineManager _coroutineManager;
     [Inject] private SugarRushBeginSignal sugarRushBeginSignal;
 
-    /// <summary>Seconds the success message stays before the sugar rush starts, if nothing moved the game on earlier.</summary>
+    // Seconds the success message stays before the sugar rush starts, if nothing moved the game on earlier.
     public float successMessageDuration = 2f;
 
     /// <summary>All goals are complete.</summary>

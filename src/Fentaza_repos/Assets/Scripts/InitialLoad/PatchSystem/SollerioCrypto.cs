@@ -1,15 +1,12 @@
+// Decrypts encrypted text (announcement manifest): base64 of (16-byte IV + AES-256-CBC cipher text), key = SHA-256 of the passphrase.
 using System;
 using System.IO;
 using System.Security.Cryptography;
 using System.Text;
 
-/// <summary>
-/// Decrypts downloaded config/manifest text: base64 of (16-byte IV + AES-256-CBC cipher text), with the key derived
-/// (SHA-256) from the passphrase.
-/// </summary>
 public class SollerioCrypto
 {
-    public string passphrase = "SOLLERIO";
+    private const string Passphrase = "SOLLERIO";
 
     public string DecryptFromBase64String(string base64)
     {
@@ -24,7 +21,7 @@ public class SollerioCrypto
         {
             aes.Mode = CipherMode.CBC;
             aes.Padding = PaddingMode.PKCS7;
-            aes.Key = sha.ComputeHash(Encoding.UTF8.GetBytes(passphrase));
+            aes.Key = sha.ComputeHash(Encoding.UTF8.GetBytes(Passphrase));
             byte[] iv = new byte[16];
             Array.Copy(payload, iv, 16);
             aes.IV = iv;

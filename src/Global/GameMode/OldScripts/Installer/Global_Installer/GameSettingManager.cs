@@ -1,5 +1,4 @@
-// The app-wide game settings service bound by GlobalDataInstaller. The settings themselves live in
-// GameEconomyConfig and GameAnalyticsConfig (read through GameConfigGetter); no code asks this class for anything.
+// The app-wide game settings service bound by GlobalDataInstaller; no code asks it for anything (settings come from GameConfigGetter).
 public class GameSettingManager
 {
 }

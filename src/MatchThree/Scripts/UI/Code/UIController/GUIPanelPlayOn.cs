@@ -1,5 +1,4 @@
-// The out-of-moves panel that offers to play on. Leaving it (back button) declines the offer: the confirmation
-// window asks first when the scene has one, otherwise the level is lost.
+// The out-of-moves panel: its back button declines the play-on (through the confirmation window when the scene has one).
 using Fentaza.Dreamscapes.UI;
 using UnityEngine;
 using Zenject;

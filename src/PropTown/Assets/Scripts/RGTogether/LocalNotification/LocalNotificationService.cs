@@ -1,5 +1,4 @@
-// Device local notifications ("lives are full" and the like), scheduled when the app goes away. There is no
-// device notification centre here: the scheduled notifications are only kept in this list and logged.
+// Local notifications scheduled when the app goes away; with no device notification centre here they are only kept and logged.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -7,11 +6,6 @@ using UnityEngine;
 public class LocalNotificationService : IDisposable
 {
     private readonly List<string> scheduledNotifications = new List<string>();
-
-    public IList<string> ScheduledNotifications
-    {
-        get { return scheduledNotifications.AsReadOnly(); }
-    }
 
     // Schedules the notifications that are sent while the app is closed.
     public void LocalNotification_PushOnDisposeNotifications()

@@ -8,6 +8,5 @@ namespace Fentaza.Dreamscapes.DataBinding
         public string ItemName;
         public int Price;
         public bool IsPurchased;
-        public UnityEngine.Sprite Icon;
     }
 }

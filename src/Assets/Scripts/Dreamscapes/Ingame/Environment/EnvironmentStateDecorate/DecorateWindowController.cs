@@ -29,11 +29,6 @@ namespace Fentaza.Dreamscapes
             get { return buttonConfirm; }
         }
 
-        public IList<DecoratePreviewItemContext> Items
-        {
-            get { return items; }
-        }
-
         private void Awake()
         {
             if (buttonConfirm != null) buttonConfirm.onClick.AddListener(Confirm);
@@ -65,7 +60,6 @@ namespace Fentaza.Dreamscapes
                     ItemName = group.Value[i] != null ? group.Value[i].name : string.Empty,
                     Price = owned ? 0 : price,
                     IsPurchased = owned,
-                    Icon = questModel.DecorationIcons != null && i < questModel.DecorationIcons.Count ? questModel.DecorationIcons[i] : null,
                 });
             }
             for (int i = 0; i < itemButtons.Count; i++)

@@ -12,11 +12,6 @@ namespace Fentaza.Dreamscapes.Environment.UI
 
         private readonly List<DecorateEditButton> buttons = new List<DecorateEditButton>();
 
-        public IList<DecorateEditButton> Buttons
-        {
-            get { return buttons; }
-        }
-
         public void Scan(string[] questIds)
         {
             Clear();

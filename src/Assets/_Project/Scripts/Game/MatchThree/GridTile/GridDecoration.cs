@@ -1,5 +1,4 @@
-// A decoration lying on a grid cell: loses a hit point each time its cell is cleared, counts for the goals when
-// destroyed, and can glide to another cell.
+// A decoration on a grid cell: takes a hit point each time its cell is cleared, counts for the goals when gone, can glide to another cell.
 using System.Collections;
 using System.Collections.Generic;
 using Fentaza.Dreamscapes;

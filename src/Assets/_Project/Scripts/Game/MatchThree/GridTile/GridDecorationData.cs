@@ -1,5 +1,4 @@
-// A kind of grid decoration (e.g. a lotus): whether it lets tiles be touched or moved, its sprite per hit point
-// and the explosion shown when a hit point is taken.
+// A kind of grid decoration (e.g. a lotus): whether tiles on it can be touched or moved, its sprite and explosion per hit point.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -8,15 +8,6 @@ namespace Fentaza.Dreamscapes
     {
         public int Hp = 1;
 
-        public GridDecorationEntityData()
-        {
-        }
-
-        public GridDecorationEntityData(GridDecorationData gridDecorationData)
-        {
-            entityData = gridDecorationData;
-        }
-
         public GridDecorationData GridDecorationData
         {
             get { return entityData as GridDecorationData; }

@@ -1,3 +1,4 @@
+// Friends, life requests and the leaderboard, without a social server: no friends or requests arrive; sent lives are recorded locally.
 using System;
 using System.Collections.Generic;
 using UniRx;
@@ -6,14 +7,8 @@ using Zenject;
 
 namespace Fentaza.Dreamscapes
 {
-    /// <summary>
-    /// Friends, life requests and the level leaderboard. There is no social server here: the player has no friends,
-    /// no requests arrive, and what the player sends is only recorded locally (once per friend per day).
-    /// </summary>
     public class SocialService
     {
-        private const string LastEventDayKey = "social_last_event_day";
-
         [Inject] private BookKeepingSocialData bookKeepingSocialData;
 
         public IObservable<Unit> FetchFriendData()
@@ -37,22 +32,24 @@ namespace Fentaza.Dreamscapes
             return Observable.Return(Unit.Default);
         }
 
-        /// <summary>Friends can be asked/sent a life once a day: a new day clears the lists.</summary>
+        // Friends can be asked/sent a life once a day: a new day clears the lists.
         public IObservable<Unit> RefreshSendEventListsIfDayChanged()
         {
-            string today = DateTime.Now.ToString("yyyy-MM-dd");
-            if (PlayerPrefs.GetString(LastEventDayKey, string.Empty) != today)
-            {
-                bookKeepingSocialData.playerSocialData.askedLifeFriendList.Clear();
-                bookKeepingSocialData.playerSocialData.sentLifeFriendList.Clear();
-                PlayerPrefs.SetString(LastEventDayKey, today);
-            }
+            var data = bookKeepingSocialData.playerSocialData;
+            if (data.lastAskLifeTime.Date != DateTime.Now.Date)
+                data.askedLifeFriendList.Clear();
+            if (data.lastSendLifeTime.Date != DateTime.Now.Date)
+                data.sentLifeFriendList.Clear();
             return Observable.Return(Unit.Default);
         }
 
         /// <summary>Records a "life.ask" or "life.send" event to each friend.</summary>
         public IObservable<Unit> SendEvents(List<string> friendIds, string eventType)
         {
+            if (eventType == "life.ask")
+                bookKeepingSocialData.playerSocialData.lastAskLifeTime = DateTime.Now;
+            else if (eventType == "life.send")
+                bookKeepingSocialData.playerSocialData.lastSendLifeTime = DateTime.Now;
             for (int i = 0; i < friendIds.Count; i++)
             {
                 if (eventType == "life.ask")

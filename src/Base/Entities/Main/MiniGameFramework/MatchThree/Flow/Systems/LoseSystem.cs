@@ -1,5 +1,4 @@
-// Decides what happens when the level is lost (out of moves/time, or given up): while a play-on is still on
-// offer the out-of-moves window is shown, otherwise the level ends as lost (ON_LOSE) and the lose window opens.
+// Decides what a lost level leads to: the out-of-moves (play-on) window while a play-on is on offer, otherwise ON_LOSE and the lose window.
 using Fentaza.Dreamscapes;
 using Fentaza.Dreamscapes.UI;
 using Zenject;

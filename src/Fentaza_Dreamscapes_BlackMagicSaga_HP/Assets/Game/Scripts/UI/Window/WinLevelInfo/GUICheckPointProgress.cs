@@ -1,5 +1,4 @@
-// A checkpoint marker on a progress bar: placed at its value along the bar, shown as reached or not, with an
-// optional image variant.
+// A checkpoint marker on a progress bar: placed at its value along the bar, shown as reached or not, with an image variant.
 using UnityEngine;
 
 public class GUICheckPointProgress : PrefabBasedMono
@@ -8,17 +7,11 @@ public class GUICheckPointProgress : PrefabBasedMono
     public ImageVariantSetter variantSetter;
 
     protected int currValue;
-    protected int maxValue;
-
-    public override void Reset()
-    {
-    }
 
     // Places the marker at progress / maxProgress along its parent (left to right).
     public virtual void SetProgress(int progress, int maxProgress)
     {
         currValue = progress;
-        maxValue = maxProgress;
 
         var rectTransform = transform as RectTransform;
         if (rectTransform != null && maxProgress > 0)

@@ -1,6 +1,4 @@
-// The win-level (gown) part of a scene's UI framework. Everything its windows inject (GlobalWinLevelRewardSystem,
-// BookKeepingUIWinLevelData, RewardSpriteData, the UI signals) is already bound app-wide or by UIFrameworkInstaller,
-// so the scene adds no bindings of its own.
+// The win-level (gown) UI installer: what its windows inject is already bound app-wide or by UIFrameworkInstaller.
 using Zenject;
 
 public class WinLevelUIInstaller : Installer<WinLevelUIInstaller>
