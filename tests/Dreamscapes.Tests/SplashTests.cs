@@ -65,6 +65,8 @@ public class SplashTests : IDisposable
         Assert.True(Find(MainMenu + "Play").GetComponent<Button>().interactable);
         Assert.False(Shown("SplashModal(Clone)"));
         Assert.False(Shown("UpdateRequired(Clone)"));
+        var levels = ProjectContext.Instance.Container.Resolve<BookKeepingLoadData>().levelDataManifestContainer;   // the config's level list
+        Assert.True(ProjectContext.Instance.Container.Resolve<LevelConfigManager>().LevelDataExists(levels[0].levelID));   // level 1 saved from Resources
     }
 
     [Fact]
