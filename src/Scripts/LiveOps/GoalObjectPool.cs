@@ -1,5 +1,6 @@
 using Fentaza.Dreamscapes;
 using Fentaza.Dreamscapes.MatchThreeSignal;
+using UniRx;
 using UnityEngine;
 using Zenject;
 
@@ -74,7 +75,7 @@ public class GoalObjectPool : MonoBehaviour
             }
             else
             {
-                goalRefreshSignal.Fire(entityData);
+                Observable.NextFrame().Subscribe(_ => goalRefreshSignal.Fire(entityData));   // as the pop would: after the goal counted it
             }
         }
     }

@@ -47,6 +47,7 @@ namespace UnityEngine
             if (path == null) return null;
             path = path.Trim('/');
             if (s_Cache.TryGetValue((path, type), out var hit) && hit != null) return hit;
+            foreach (var kv in s_Cache) if (kv.Key.Item1 == path && kv.Value is ScriptableObject && type.IsInstanceOfType(kv.Value) && kv.Value != null) return kv.Value;
             var o = LoadUncached(path, type);
             if (o != null) s_Cache[(path, type)] = o;
             return o;
@@ -69,11 +70,10 @@ namespace UnityEngine
                 {
                     var json = File.ReadAllText(f);
                     var t = type;
-                    if (t.IsAbstract || t == typeof(ScriptableObject) || t == typeof(Object))
-                    {
-                        var tn = Newtonsoft.Json.Linq.JObject.Parse(json)["$type"]?.ToString();
-                        t = tn == null ? null : FindType(tn);
-                    }
+                    var tn = json.Contains("\"$type\"") ? Newtonsoft.Json.Linq.JObject.Parse(json)["$type"]?.ToString() : null;
+                    var st = tn == null ? null : FindType(tn);
+                    if (st != null && t.IsAssignableFrom(st)) t = st;   // the asset is of its own type, whatever type is asked
+                    else if (t.IsAbstract || t == typeof(ScriptableObject) || t == typeof(Object)) t = st;
                     if (t != null && typeof(ScriptableObject).IsAssignableFrom(t))
                     {
                         var so = ScriptableObject.CreateInstance(t);
@@ -155,11 +155,21 @@ namespace UnityEngine
     {
         sealed class Resolver : DefaultContractResolver
         {
+            protected override List<MemberInfo> GetSerializableMembers(Type t)
+            {
+                var members = base.GetSerializableMembers(t);
+                for (var b = t; b != null && b != typeof(object); b = b.BaseType)
+                    foreach (var f in b.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (f.IsDefined(typeof(SerializeField), true) && !members.Contains(f)) members.Add(f);
+                return members;
+            }
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization ms)
             {
                 var p = base.CreateProperty(member, ms);
                 p.Readable = p.Writable = true;
                 if (typeof(Object).IsAssignableFrom(p.PropertyType)) p.Converter = new ObjectRef();
+                var item = p.PropertyType.IsArray ? p.PropertyType.GetElementType() : p.PropertyType.IsGenericType ? p.PropertyType.GetGenericArguments()[0] : null;
+                if (item != null && typeof(Object).IsAssignableFrom(item)) p.ItemConverter = new ObjectRef();
                 return p;
             }
             protected override JsonContract CreateContract(Type t)

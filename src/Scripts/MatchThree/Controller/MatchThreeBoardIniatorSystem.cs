@@ -23,6 +23,8 @@ public class MatchThreeBoardIniatorSystem : BaseSystem
         initiated = true;
 
         boardRoot = new GameObject("Board").transform;
+        ExplosionRadius.Init();                 // a new level: no explosion running, no rocket target taken
+        FlyingBombRocket.InitRocketTarget();
         CreateGrids();
         CreateTiles();
         CreateSpecialEntities();
@@ -89,7 +91,7 @@ public class MatchThreeBoardIniatorSystem : BaseSystem
                     continue;
 
                 TileProperties tileProperties = _levelData.TilePropertiesArray[c, r];
-                TileData tileData = tileProperties.IsRandom ? _levelData.GetRandomTileData(true) : tileProperties.TileData;
+                TileData tileData = tileProperties.IsRandom ? _levelData.GetRandomTileData(true, MatchingColours(c, r)) : tileProperties.TileData;
                 if (tileData == null || tileData == _matchThreeAssets.noneTileData || tileData.dataPrefab == null)
                     continue;
 
@@ -109,6 +111,18 @@ public class MatchThreeBoardIniatorSystem : BaseSystem
             }
         }
         _boardPool.expectedTileCount = tileCount;
+    }
+
+    // The colours that would complete a line of three with the two tiles before (c, r) in its column or row, or a
+    // square with the three before it: a new board starts without matches.
+    private System.Collections.Generic.List<TileData> MatchingColours(int c, int r)
+    {
+        var excluded = new System.Collections.Generic.List<TileData>();
+        TileData Data(int col, int row) => col >= 0 && row >= 0 && _board[col][row].targetTile != null ? _board[col][row].targetTile.tileData : null;
+        if (Data(c, r - 1) != null && Data(c, r - 1) == Data(c, r - 2)) excluded.Add(Data(c, r - 1));
+        if (Data(c - 1, r) != null && Data(c - 1, r) == Data(c - 2, r)) excluded.Add(Data(c - 1, r));
+        if (Data(c - 1, r) != null && Data(c - 1, r) == Data(c, r - 1) && Data(c - 1, r) == Data(c - 1, r - 1)) excluded.Add(Data(c - 1, r));   // nor a square
+        return excluded;
     }
 
     private void CreateSpecialEntities()
@@ -136,6 +150,7 @@ public class MatchThreeBoardIniatorSystem : BaseSystem
     private GameObject InstantiateOn(GameObject prefab, Transform parent, string name = null)
     {
         GameObject instance = prefab != null ? _container.InstantiatePrefab(prefab) : new GameObject(name ?? "Entity");
+        if (name != null) instance.name = name;
         instance.transform.SetParent(parent, false);
         return instance;
     }

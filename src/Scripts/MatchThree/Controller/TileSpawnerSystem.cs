@@ -49,6 +49,11 @@ public class TileSpawnerSystem
         {
             grid.SetTile(tile);
         }
+        else
+        {
+            grid.targetTile = tile;   // a warped tile is on its grid at once: the grid does not pull another
+            tile.SetIsOnTile(true);
+        }
         return tile;
     }
 

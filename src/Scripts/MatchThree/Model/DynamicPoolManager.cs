@@ -13,6 +13,7 @@ public class DynamicPoolManager : MonoBehaviour
         public readonly List<DynamicPoolObject> inUse = new List<DynamicPoolObject>();
     }
 
+    [Zenject.InjectOptional] private Zenject.DiContainer _container;   // the scene's pools make injected copies
     private readonly Dictionary<GameObject, Pool> pools = new Dictionary<GameObject, Pool>();
 
     public void AddNewPool(GameObject prefab, int count, PoolExpandMethods expandMethod = PoolExpandMethods.DOUBLE)
@@ -96,7 +97,7 @@ public class DynamicPoolManager : MonoBehaviour
 
     private DynamicPoolObject CreateInstance(Pool pool)
     {
-        GameObject copy = Instantiate(pool.prefab, transform);
+        GameObject copy = _container != null ? _container.InstantiatePrefab(pool.prefab, transform) : Instantiate(pool.prefab, transform);
         copy.SetActive(false);
         DynamicPoolObject item = copy.GetComponent<DynamicPoolObject>();
         if (item == null) item = copy.AddComponent<DynamicPoolObject>();

@@ -28,6 +28,14 @@ namespace Fentaza.Dreamscapes
             get { return entityData != null ? entityData.Sprite : null; }
         }
 
+        // A level file names the asset (its dataName); the asset is the one under Resources.
+        [System.Runtime.Serialization.OnDeserialized]
+        void OnDeserialized(System.Runtime.Serialization.StreamingContext context)
+        {
+            if (entityData != null && !string.IsNullOrEmpty(entityData.dataName))
+                entityData = AbstractAssetDataLoader.GetData<AbstractAssetData>(entityData.dataName) ?? entityData;
+        }
+
         public virtual void Init(AbstractAssetData data)
         {
             entityData = data;

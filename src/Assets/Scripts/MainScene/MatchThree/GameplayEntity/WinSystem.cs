@@ -10,6 +10,9 @@ public class WinSystem
     [Inject] private LevelData _levelData;
     [Inject] private CoroutineManager _coroutineManager;
     [Inject] private SugarRushBeginSignal sugarRushBeginSignal;
+    [Inject] private PlayerLevelProgressSystem playerLevelProgressSystem;
+    [Inject] private BookKeepingMatchThreeLoadData bookKeepingMatchThreeLoadData;
+    [Inject] private EndPlaySignal endPlaySignal;
 
     // Seconds the success message stays before the sugar rush starts, if nothing moved the game on earlier.
     public float successMessageDuration = 2f;
@@ -56,6 +59,8 @@ public class WinSystem
         {
             return;
         }
+        playerLevelProgressSystem.AddLevel(bookKeepingMatchThreeLoadData.currentStateId, 1);   // the next level is unlocked
         _gameController.ChangeGameState(GameState.ON_WIN);
+        endPlaySignal.Fire(EndPlaySignal.EndPlaySource.WIN);   // saved as the last cleared level
     }
 }

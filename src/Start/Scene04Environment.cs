@@ -1,0 +1,222 @@
+// Composition of the 04-Environment scene (the home), as its .unity file and prefabs would hold it: SceneContext with the
+// environment, environment-settings, environment-audio and UI-framework installers; the ProCamera2D game camera (MainCamera)
+// and the UI camera; the areas and nodes containers, the path graph, the player and the fairy; the home's windows laid out
+// by UISettings (main menu with the MainMenuWindowGroupViewController pop-up queue, header, footer, quest book); EventSystem.
+using Fentaza.Dreamscapes;
+using Fentaza.Dreamscapes.Environment;
+using Fentaza.Dreamscapes.Environment.UI;
+using Fentaza.Dreamscapes.UI;
+using Assets.UltimateIsometricToolkit.Scripts.Core;
+using Com.LuisPedroFonseca.ProCamera2D;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Zenject;
+
+public static class Scene04Environment
+{
+    [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.BeforeSceneLoad)]
+    static void Register()
+    {
+        EngineHost.RegisterPrefab("Environment/Areas/Area 1", () => BuildArea("Area 1"));
+        EngineHost.RegisterPrefab("Environment/DecorateEditViewModel", () => new GameObject("DecorateEditViewModel", typeof(DecorateEditViewModel)));
+        EngineHost.RegisterPrefab("Environment/EnvironmentPoolManager", () => new GameObject("EnvironmentPoolManager", typeof(DynamicPoolManager)));
+        EngineHost.RegisterPrefab("Environment/DecorateEditButton", () => new GameObject("DecorateEditButton", typeof(DecorateEditButton)));
+        EngineHost.RegisterPrefab("Audio Environment FootStep Map", () => new GameObject("Audio Environment FootStep Map"));
+        EngineHost.RegisterPrefab("Environment Audio Objects", () => new GameObject("Environment Audio Objects"));
+        EngineHost.RegisterPrefab("UI/Environment/WindowGroup", () => new GameObject("WindowGroup"));
+        EngineHost.RegisterPrefab("UI/Environment/MainMenu", BuildMainMenu);
+        EngineHost.RegisterPrefab("UI/Environment/Header", BuildHeader);
+        EngineHost.RegisterPrefab("UI/Environment/Footer", BuildFooter);
+        EngineHost.RegisterPrefab("UI/Environment/QuestBook", BuildQuestBook);
+        EngineHost.RegisterPrefab("UI/Environment/QuestItem", BuildQuestItem);
+        EngineHost.RegisterScene("04-Environment", Build);
+    }
+
+    static void Build()
+    {
+        var ui = new GameObject("UI");
+
+        // Game camera: ProCamera2D with its cinematics, pan-and-zoom, boundaries and transitions.
+        var cameraObject = new GameObject("Main Camera") { tag = "MainCamera" };
+        cameraObject.AddComponent<Camera>();
+        cameraObject.transform.position = new Vector3(0f, 0f, -10f);
+        cameraObject.AddComponent<ProCamera2D>();
+        var cinematics = cameraObject.AddComponent<ProCamera2DCinematics>();
+        var panAndZoom = cameraObject.AddComponent<ProCamera2DPanAndZoom>();
+        var boundaries = cameraObject.AddComponent<ProCamera2DGeometryBoundaries>();
+        cameraObject.AddComponent<ProCamera2DTransitionsFX>();
+        Bind(cameraObject, "", cinematics, panAndZoom);
+
+        var uiCamera = new GameObject("UICamera-Environment");
+        var uiCam = uiCamera.AddComponent<Camera>();
+        Bind(uiCamera, "UICamera-Environment", uiCam);
+
+        // The map: areas are instantiated under "Areas" from the AreaModel; unlocked nodes move under "Nodes".
+        var environment = new GameObject("Environment");
+        var areas = Child(environment, "Areas").transform;
+        var nodes = Child(environment, "Nodes").transform;
+        var pathfinding = Child(environment, "Pathfinding");
+        var astar = pathfinding.AddComponent<AstarPath>();
+        var scanHelper = pathfinding.AddComponent<AreaScanHelper>();
+        Bind(pathfinding, "", astar, scanHelper);
+
+        var player = new GameObject("Player");
+        player.AddComponent<IsoTransform>();
+        var playerMovement = player.AddComponent<PlayerMovementController>();
+        Bind(player, "", playerMovement);
+        var fairyTarget = Child(player, "FairyTarget");
+        Bind(fairyTarget, "FairyTarget", fairyTarget.transform);
+        var fairy = new GameObject("Fairy");
+        fairy.AddComponent<FollowTarget2D>();
+        Bind(fairy, "", fairy.AddComponent<FairyMovement>());
+
+        var context = new GameObject("SceneContext");
+        var sceneContext = context.AddComponent<SceneContext>();
+        var environmentInstaller = context.AddComponent<EnvironmentInstaller>();
+        var settings = new EnvironmentInstaller.Settings
+        {
+            AreaManagerSceneSettings = new AreasManager.SceneSettings(),
+            DecorationsManagerSceneSettings = new DecorationsManager.SceneSettings { DecorationObjects = new System.Collections.Generic.List<DecorationObject>() },
+            StateDecorateSceneSettings = new EnvironmentStateDecorate.SceneSettings(),
+            CinematicsControllerSceneSettings = new NewCinematicsController.SceneSettings { Cinematics = cinematics, PanAndZoom = panAndZoom, Boundaries = boundaries },
+            SceneParticlesControllerSettings = new ParticlesController.SceneSettings { ParticlesContainers = new ParticlesController.StringParticlesContainerDictionary() },
+            EnvironmentTutorialControllerSceneSettings = new EnvironmentTutorialController.SceneSettings(),
+            EnvironmentBoosterTutorialListenerSceneSettings = new EnvironmentBoosterTutorialListener.SceneSettings { environmentBoosterTutorialSequenceDatas = new EnvironmentTutorialSequenceData[0] },
+        };
+        EngineHost.SetField(settings.AreaManagerSceneSettings, "areasContainer", areas);
+        EngineHost.SetField(settings.AreaManagerSceneSettings, "nodesContainer", nodes);
+        EngineHost.SetField(environmentInstaller, "settings", settings);
+        var audio = context.AddComponent<EnvironmentAudioInstaller>();
+        var uiFramework = context.AddComponent<UIFrameworkInstaller>();
+        uiFramework.uiPrefab = Resources.Load<GameObject>(Scene02Splash.UIFrameworkPrefab);
+        uiFramework.uiParentTransform = ui.transform;
+        sceneContext.Installers = new MonoInstaller[] { environmentInstaller, audio, uiFramework };
+        sceneContext.ScriptableObjectInstallers = new ScriptableObjectInstaller[]
+        {
+            Resources.Load<EnvironmentSettingsInstaller>("Installers/EnvironmentSettingsInstaller"),
+        };
+
+        var eventSystem = new GameObject("EventSystem");
+        eventSystem.AddComponent<EventSystem>();
+        eventSystem.AddComponent<StandaloneInputModule>();
+    }
+
+    // An area prefab: its nodes, the player's spawn point and the camera's focus point (found by name in Area.Awake).
+    static GameObject BuildArea(string name)
+    {
+        var root = new GameObject(name);
+        EngineHost.SetField(root.AddComponent<Area>(), "npcDatas", new System.Collections.Generic.List<NpcsQuestManager.NpcData>());
+        Child(root, "NodesContainer");
+        Child(root, "SpawnPoint").AddComponent<IsoTransform>();
+        Child(root, "CameraPoint");
+        return root;
+    }
+
+    // The main menu's window: the pop-up queue that runs when the UI hierarchy is up.
+    static GameObject BuildMainMenu()
+    {
+        var root = Window("MainMenu", EnumWindowName.CoreLoop);
+        root.AddComponent<MainMenuWindowGroupViewController>();
+        return root;
+    }
+
+    static GameObject BuildHeader()
+    {
+        var root = Window("Header", EnumWindowName.HeaderUI);
+        root.AddComponent<CanvasGroup>();
+        var view = root.AddComponent<HeaderUIViewController>();
+        var life = Child(root, "Life");
+        view.labelLife = Label(life, "Count", "");
+        view.labelLifeCountdown = Label(life, "Countdown", "");
+        view.unlimitedHeartCount = Label(life, "Unlimited", "Unlimited").gameObject;
+        view.labelCoin = Label(Child(root, "Coin"), "Count", "");
+        view.labelStar = Label(Child(root, "Star"), "Count", "");
+        return root;
+    }
+
+    static GameObject BuildFooter()
+    {
+        var root = Window("Footer", EnumWindowName.FooterUI);
+        var view = root.AddComponent<FooterUIViewController>();
+        view.buttonEncyclopedia = Button(root, "QuestBook", "Quests");
+        view.questIndicator = Child(view.buttonEncyclopedia.gameObject, "Indicator");
+        view.buttonLevel = Button(root, "Level", "Play");
+        view.labelLevel = Label(view.buttonLevel.gameObject, "Number", "");
+        view.playButtonNormalLevelObject = Child(view.buttonLevel.gameObject, "Normal");
+        view.playButtonHardLevelObject = Child(view.buttonLevel.gameObject, "Hard");
+        return root;
+    }
+
+    // The quest book (Encyclopedia_Quest): the active quests as rows, the day and the day's progress.
+    static GameObject BuildQuestBook()
+    {
+        var root = Window("QuestBook", EnumWindowName.Encyclopedia);
+        var view = root.AddComponent<global::Dreamscapes.UI.QuestViewController>();
+        view.blockerButton = Child(root, "Blocker").AddComponent<Button>();
+        var window = Child(root, "Window");
+        Label(window, "Title", "Quests");
+        view.currentDayText = Label(window, "Day", "");
+        view.questProgressSlider = Child(window, "Progress").AddComponent<Slider>();
+        view.questProgressText = Label(window, "ProgressText", "");
+        view.QuestItemParent = Child(window, "Quests");
+        view.QuestItemPrefab = Resources.Load<GameObject>("UI/Environment/QuestItem");
+        view.closeButton = Button(window, "Close", "X");
+        return root;
+    }
+
+    static GameObject BuildQuestItem()
+    {
+        var root = new GameObject("QuestItem");
+        var item = root.AddComponent<global::Dreamscapes.UI.QuestLayoutElementViewController>();
+        item.panel = Child(root, "Panel");
+        item.textDescription = Label(item.panel, "Description", "");
+        item.textInfo = Label(item.panel, "Info", "");
+        item.textCost = Label(item.panel, "Cost", "");
+        item.buttonClear = Button(item.panel, "Clear", "Go");
+        item.textButton = item.buttonClear.GetComponentInChildren<Text>();
+        item.checkMark = Child(item.panel, "Check");
+        return root;
+    }
+
+    static void Bind(GameObject go, string id, params Component[] components)
+    {
+        var binding = go.AddComponent<ZenjectBinding>();
+        binding.Components = components;
+        binding.Identifier = id;
+    }
+
+    static GameObject Window(string name, EnumWindowName windowName)
+    {
+        var root = new GameObject(name);
+        var canvas = root.AddComponent<Canvas>();
+        root.AddComponent<GraphicRaycaster>();
+        var behaviour = root.AddComponent<UIWindowBehaviour>();
+        behaviour.name = windowName;
+        behaviour.canvas = canvas;
+        return root;
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        return go;
+    }
+
+    static Text Label(GameObject parent, string name, string text)
+    {
+        var t = Child(parent, name).AddComponent<Text>();
+        t.text = text;
+        return t;
+    }
+
+    static Button Button(GameObject parent, string name, string label)
+    {
+        var go = Child(parent, name);
+        go.AddComponent<Image>();
+        var button = go.AddComponent<Button>();
+        Label(go, "Text", label);
+        return button;
+    }
+}
