@@ -33,20 +33,16 @@ public static class ProjectContextComposition
             Resources.Load<AppBuildIdentifierInstaller>("Installers/AppBuildIdentifierInstaller"),
             Resources.Load<MatchThreeGlobalAssetInstaller>("Installers/MatchThreeGlobalAssetInstaller"),
         };
-        BuildAudio(go.transform);
+        BuildAudio(go);
 
         // The analytics hub (the game's IAnalyticsModule) with no backend here: events are only logged.
-        var analytics = new GameObject("Analytics");
-        analytics.transform.SetParent(go.transform, false);
+        var analytics = Compose.Child(go, "Analytics");
         var hub = analytics.AddComponent<Fentaza.Analytics.TTAnalytics>();
         hub.analyticsPrefabs = new GameObject[0];
-        var binding = analytics.AddComponent<ZenjectBinding>();
-        binding.Components = new Component[] { hub };
-        binding.BindType = ZenjectBinding.BindTypes.AllInterfaces;
+        Compose.Bind(analytics, "", hub).BindType = ZenjectBinding.BindTypes.AllInterfaces;
 
         // The log-in front (TTAuth.Instance finds it) after its back ends: CotC/XtraLife (primary), PlayFab.
-        var auth = new GameObject("Auth");
-        auth.transform.SetParent(go.transform, false);
+        var auth = Compose.Child(go, "Auth");
         auth.AddComponent<Fentaza.Auth.CotcAuth>();
         auth.AddComponent<Fentaza.Auth.PFAuth>();
         auth.AddComponent<Fentaza.Auth.TTAuth>();
@@ -55,10 +51,9 @@ public static class ProjectContextComposition
 
     // The audio holder (AudioControlManager.Instance finds it): the audio toolkit's controller with the categories the game
     // plays, and the music, sound-effect and UI managers, all on one mixer.
-    static void BuildAudio(Transform parent)
+    static void BuildAudio(GameObject parent)
     {
-        var audio = new GameObject("AudioControlManager");
-        audio.transform.SetParent(parent, false);
+        var audio = Compose.Child(parent, "AudioControlManager");
         var mixer = new AudioMixer { name = "GameAudioMixer" };
         var controller = audio.AddComponent<AudioController>();
         controller.AudioCategories = new[]

@@ -94,12 +94,11 @@ public static class Scene01Disclaimer
         return go;
     }
 
+    // A button whose caption shows a localized term.
     static Button Button(GameObject parent, string name, string term)
     {
-        var go = Child(parent, name);
-        go.AddComponent<Image>();
-        var button = go.AddComponent<Button>();
-        Label(go, "Text", term);
+        var button = Compose.Button(Child(parent, name));
+        Label(button.gameObject, "Text", term);
         return button;
     }
 
@@ -113,10 +112,5 @@ public static class Scene01Disclaimer
         return text;
     }
 
-    static GameObject Child(GameObject parent, string name)
-    {
-        var go = new GameObject(name, typeof(RectTransform));
-        go.transform.SetParent(parent.transform, false);
-        return go;
-    }
+    static GameObject Child(GameObject parent, string name) => Compose.Child(parent, name, typeof(RectTransform));
 }

@@ -8,6 +8,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Zenject;
+using static Compose;
 
 public static class Scene02Splash
 {
@@ -96,7 +97,7 @@ public static class Scene02Splash
     {
         var root = Window("SplashMainMenu", EnumWindowName.Splash_MainMenu);
         var view = root.AddComponent<SplashMainMenuViewController>();
-        view.transformBackground = Image(root, "Background", "Splash-Background").transform;
+        view.transformBackground = Picture(root, "Background", "Splash-Background").transform;
         var window = Child(root, "Window");
         view.animatorMainMenu = window.AddComponent<Animator>();
         Label(window, "Title", "Dreamscapes");
@@ -128,8 +129,7 @@ public static class Scene02Splash
     static GameObject BuildModalButton(string name)
     {
         var root = new GameObject(name);
-        root.AddComponent<Image>();
-        root.AddComponent<Button>();
+        Button(root);
         root.AddComponent<SplashModalButtonViewController>().textButton = Label(root, "Text", "");
         return root;
     }
@@ -161,11 +161,11 @@ public static class Scene02Splash
     {
         var root = Window("IntroCutscene", EnumWindowName.Splash_IntroCutscene);
         var view = root.AddComponent<ViewIntroCutscene>();
-        view.storyImage = Image(root, "Story", "Intro-1");
+        view.storyImage = Picture(root, "Story", "Intro-1");
         view.storyIntroCutsceneDatas = new List<IntroCutsceneData>();
         for (int page = 1; page <= 3; page++)
             view.storyIntroCutsceneDatas.Add(new IntroCutsceneData { cutsceneSprite = Resources.Load<Sprite>("Sprites/IntroCutscene/Intro-" + page) });
-        view.darkFader = Image(root, "DarkFader", "Fader");
+        view.darkFader = Picture(root, "DarkFader", "Fader");
         view.buttonNext = Button(root, "Next", "Next");
         view.buttonSkip = Button(root, "Skip", "Skip");
         var dialogue = Child(root, "Dialogue");
@@ -176,50 +176,9 @@ public static class Scene02Splash
         animator.buttonHitArea = view.buttonNext;
         animator.eventOnFinishedDialogue = new UnityEngine.Events.UnityEvent();
         view.textDialogueAnimator = animator;
-        var binding = root.AddComponent<ZenjectBinding>();
-        binding.Components = new Component[] { view };
+        Bind(root, "", view);
         return root;
     }
 
-    // A window prefab: its own Canvas and raycaster, and the UIWindowBehaviour that UIModel finds it by.
-    static GameObject Window(string name, EnumWindowName windowName)
-    {
-        var root = new GameObject(name);
-        var canvas = root.AddComponent<Canvas>();
-        root.AddComponent<GraphicRaycaster>();
-        var behaviour = root.AddComponent<UIWindowBehaviour>();
-        behaviour.name = windowName;
-        behaviour.canvas = canvas;
-        return root;
-    }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        return go;
-    }
-
-    static Text Label(GameObject parent, string name, string text)
-    {
-        var t = Child(parent, name).AddComponent<Text>();
-        t.text = text;
-        return t;
-    }
-
-    static Image Image(GameObject parent, string name, string sprite)
-    {
-        var image = Child(parent, name).AddComponent<Image>();
-        image.sprite = Resources.Load<Sprite>("Sprites/Splash/" + sprite);
-        return image;
-    }
-
-    static Button Button(GameObject parent, string name, string label)
-    {
-        var go = Child(parent, name);
-        go.AddComponent<Image>();
-        var button = go.AddComponent<Button>();
-        Label(go, "Text", label);
-        return button;
-    }
+    static Image Picture(GameObject parent, string name, string sprite) => Compose.Picture(parent, name, "Sprites/Splash/" + sprite);
 }

@@ -61,10 +61,5 @@ public static class Scene03Loading
         return tip;
     }
 
-    static GameObject Child(GameObject parent, string name)
-    {
-        var go = new GameObject(name, typeof(RectTransform));
-        go.transform.SetParent(parent.transform, false);
-        return go;
-    }
+    static GameObject Child(GameObject parent, string name) => Compose.Child(parent, name, typeof(RectTransform));
 }

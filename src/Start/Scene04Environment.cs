@@ -12,6 +12,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Zenject;
+using static Compose;
 
 public static class Scene04Environment
 {
@@ -26,7 +27,7 @@ public static class Scene04Environment
         EngineHost.RegisterPrefab("Environment Audio Objects", () => new GameObject("Environment Audio Objects"));
         EngineHost.RegisterPrefab("UI/Environment/WindowGroup", () => new GameObject("WindowGroup"));
         EngineHost.RegisterPrefab("UI/Environment/MainMenu", BuildMainMenu);
-        EngineHost.RegisterPrefab("UI/Environment/Header", BuildHeader);
+        EngineHost.RegisterPrefab("UI/Environment/Header", () => BuildHeader(matchThree: false));
         EngineHost.RegisterPrefab("UI/Environment/Footer", BuildFooter);
         EngineHost.RegisterPrefab("UI/Environment/QuestBook", BuildQuestBook);
         EngineHost.RegisterPrefab("UI/Environment/QuestItem", BuildQuestItem);
@@ -121,10 +122,13 @@ public static class Scene04Environment
         return root;
     }
 
-    static GameObject BuildHeader()
+    // The currency header: lives, coins, stars. The match-three's (over the board, under the result) also has an Animator
+    // and binds its view in the scene.
+    internal static GameObject BuildHeader(bool matchThree)
     {
         var root = Window("Header", EnumWindowName.HeaderUI);
         root.AddComponent<CanvasGroup>();
+        if (matchThree) root.AddComponent<Animator>();
         var view = root.AddComponent<HeaderUIViewController>();
         var life = Child(root, "Life");
         view.labelLife = Label(life, "Count", "");
@@ -132,6 +136,7 @@ public static class Scene04Environment
         view.unlimitedHeartCount = Label(life, "Unlimited", "Unlimited").gameObject;
         view.labelCoin = Label(Child(root, "Coin"), "Count", "");
         view.labelStar = Label(Child(root, "Star"), "Count", "");
+        if (matchThree) Bind(root, "", view);
         return root;
     }
 
@@ -177,46 +182,5 @@ public static class Scene04Environment
         item.textButton = item.buttonClear.GetComponentInChildren<Text>();
         item.checkMark = Child(item.panel, "Check");
         return root;
-    }
-
-    static void Bind(GameObject go, string id, params Component[] components)
-    {
-        var binding = go.AddComponent<ZenjectBinding>();
-        binding.Components = components;
-        binding.Identifier = id;
-    }
-
-    static GameObject Window(string name, EnumWindowName windowName)
-    {
-        var root = new GameObject(name);
-        var canvas = root.AddComponent<Canvas>();
-        root.AddComponent<GraphicRaycaster>();
-        var behaviour = root.AddComponent<UIWindowBehaviour>();
-        behaviour.name = windowName;
-        behaviour.canvas = canvas;
-        return root;
-    }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        return go;
-    }
-
-    static Text Label(GameObject parent, string name, string text)
-    {
-        var t = Child(parent, name).AddComponent<Text>();
-        t.text = text;
-        return t;
-    }
-
-    static Button Button(GameObject parent, string name, string label)
-    {
-        var go = Child(parent, name);
-        go.AddComponent<Image>();
-        var button = go.AddComponent<Button>();
-        Label(go, "Text", label);
-        return button;
     }
 }

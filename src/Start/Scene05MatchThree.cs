@@ -8,9 +8,12 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Zenject;
+using static Compose;
 
 public static class Scene05MatchThree
 {
+    const string GoalObjectPopPrefab = "Prefabs/MatchThree/GoalObjectPop";
+
     [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.BeforeSceneLoad)]
     static void Register()
     {
@@ -29,8 +32,9 @@ public static class Scene05MatchThree
         EngineHost.RegisterPrefab("Prefabs/MatchThree/FlyingRadius", BuildFlyingRadius);
         EngineHost.RegisterPrefab("Prefabs/MatchThree/RainbowTrail", BuildRainbowTrail);
         EngineHost.RegisterPrefab("Prefabs/MatchThree/RainbowRadius", BuildRainbowRadius);
+        EngineHost.RegisterPrefab(GoalObjectPopPrefab, BuildGoalObjectPop);
         EngineHost.RegisterPrefab("UI/MatchThree/WindowGroup", () => new GameObject("WindowGroup"));
-        EngineHost.RegisterPrefab("UI/MatchThree/Header", BuildHeader);
+        EngineHost.RegisterPrefab("UI/MatchThree/Header", () => Scene04Environment.BuildHeader(matchThree: true));
         EngineHost.RegisterPrefab("UI/MatchThree/Game", BuildGameWindow);
         EngineHost.RegisterPrefab("UI/MatchThree/Result", BuildResult);
         EngineHost.RegisterPrefab("UI/MatchThree/PanelGoal", BuildPanelGoal);
@@ -84,7 +88,7 @@ public static class Scene05MatchThree
         assets.matchThreeAudioData = ScriptableObject.CreateInstance<MatchThreeAudioData>();
         var goals = ScriptableObject.CreateInstance<MatchThreeGoalAssetInstaller>();
         goals.goalObjectMapData = ScriptableObject.CreateInstance<GoalObjectMapData>();
-        goals.goalObjectMapData.defaultGoalObjectData = new GoalObjectData();
+        goals.goalObjectMapData.defaultGoalObjectData = new GoalObjectData { popObjectPrefab = Resources.Load<GameObject>(GoalObjectPopPrefab) };
         var special = ScriptableObject.CreateInstance<SpecialInstaller>();
         special.specialSetting = new MatchThreeSpecialSetting();
         special.specialAsset = new MatchThreeSpecialAsset();
@@ -104,7 +108,9 @@ public static class Scene05MatchThree
         var matchPool = matchAudio.AddComponent<Fentaza.Dreamscapes.Audio.MatchPoolAudioControlSystem>();
         matchPool.normalMatchSoundController = matchSound;
         Bound(matchPool);
-        Bound(new GameObject("GoalObjectPool").AddComponent<GoalObjectPool>());
+        var goalObjectPool = new GameObject("GoalObjectPool").AddComponent<GoalObjectPool>();
+        goalObjectPool.goalObjectPopPrefab = Resources.Load<GameObject>(GoalObjectPopPrefab);
+        Bound(goalObjectPool);
         var bonusBombs = new GameObject("BonusBombSpawner");
         bonusBombs.transform.position = new Vector3(0f, 4f, 0f);   // by the moves counter
         var bonusBombSpawner = bonusBombs.AddComponent<BonusBombSpawner>();
@@ -119,19 +125,7 @@ public static class Scene05MatchThree
         eventSystem.AddComponent<StandaloneInputModule>();
     }
 
-    static GameObject Child(GameObject parent, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        return go;
-    }
-
-    static void Bound(Component component, string id = null)
-    {
-        var binding = component.gameObject.AddComponent<ZenjectBinding>();
-        binding.Components = new[] { component };
-        binding.Identifier = id;
-    }
+    static void Bound(Component component, string id = null) => Bind(component.gameObject, id, component);
 
     // A board cell: GridTile with its sprite and collider on layer "Grid".
     static GameObject BuildGrid()
@@ -212,6 +206,24 @@ public static class Scene05MatchThree
         return go;
     }
 
+    // The pop a collected goal piece shows (GoalObjectMapData's default pop object): its animator's "Pop" state, whose clip
+    // ends with the event OnAnimationEnd, after which the piece flies to the goal's icon and the goal refreshes.
+    static GameObject BuildGoalObjectPop()
+    {
+        var go = Pooled(new GameObject("GoalObjectPop"));
+        var clip = new AnimationClip { name = "Pop", length = 0.5f };
+        clip.events = new[] { new AnimationEvent { functionName = "OnAnimationEnd", time = clip.length } };
+        go.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { clip } };
+        var pop = go.AddComponent<GoalObjectPop>();
+        var piece = Child(go, "Piece");
+        pop.goalObjectTransform = piece.transform;
+        pop.spriteRenderer = piece.AddComponent<SpriteRenderer>();
+        pop.moveAnimationCurve = new AnimationCurve { m_Keys = new[] { new Keyframe { time = 0f, value = 0f }, new Keyframe { time = 1f, value = 1f } } };
+        pop.additionalScaleXAlongMove = new AnimationCurve();
+        pop.additionalScaleYAlongMove = new AnimationCurve();
+        return go;
+    }
+
     // The particle that flies from the moves counter to a tile and turns it into a bonus bomb (sugar rush).
     static GameObject BuildBonusBombParticle()
     {
@@ -249,12 +261,7 @@ public static class Scene05MatchThree
     // the collected coins and the sugar-rush skip; with the goal introduction shown at the start of the level.
     static GameObject BuildGameWindow()
     {
-        var root = new GameObject("CanvasGUIGame");
-        var canvas = root.AddComponent<Canvas>();
-        root.AddComponent<GraphicRaycaster>();
-        var behaviour = root.AddComponent<UIWindowBehaviour>();
-        behaviour.name = EnumWindowName.MatchThree_InGame;
-        behaviour.canvas = canvas;
+        var root = Window("CanvasGUIGame", EnumWindowName.MatchThree_InGame);
         var game = root.AddComponent<CanvasGUIGame>();
 
         var top = Child(root, "Top");
@@ -295,36 +302,7 @@ public static class Scene05MatchThree
         introduction.panelGoalIntroductionContainer = Child(intro, "Goals").transform;
         introduction.goalWindowAnimator = intro.AddComponent<Animator>();
 
-        var binding = root.AddComponent<ZenjectBinding>();
-        binding.Components = new Component[] { game, introduction };
-        return root;
-    }
-
-    static GameObject Window(string name, EnumWindowName windowName)
-    {
-        var root = new GameObject(name);
-        var canvas = root.AddComponent<Canvas>();
-        root.AddComponent<GraphicRaycaster>();
-        var behaviour = root.AddComponent<UIWindowBehaviour>();
-        behaviour.name = windowName;
-        behaviour.canvas = canvas;
-        return root;
-    }
-
-    // The currency header the result shows over the board: lives, coins, stars.
-    static GameObject BuildHeader()
-    {
-        var root = Window("Header", EnumWindowName.HeaderUI);
-        root.AddComponent<CanvasGroup>();
-        root.AddComponent<Animator>();
-        var view = root.AddComponent<HeaderUIViewController>();
-        var life = Child(root, "Life");
-        view.labelLife = Label(life, "Count", "");
-        view.labelLifeCountdown = Label(life, "Countdown", "");
-        view.unlimitedHeartCount = Label(life, "Unlimited", "Unlimited").gameObject;
-        view.labelCoin = Label(Child(root, "Coin"), "Count", "");
-        view.labelStar = Label(Child(root, "Star"), "Count", "");
-        root.AddComponent<ZenjectBinding>().Components = new Component[] { view };
+        Bind(root, "", game, introduction);
         return root;
     }
 
@@ -344,7 +322,7 @@ public static class Scene05MatchThree
         result.buttonBackToEnvironment = Button(container, "Continue", "Continue");
         result.textTapToContinue = Label(container, "TapToContinue", "Tap to continue").gameObject;
         result.tapToContinueInteractableDelay = 1f;
-        root.AddComponent<ZenjectBinding>().Components = new Component[] { result };
+        Bind(root, "", result);
         return root;
     }
 
@@ -393,26 +371,5 @@ public static class Scene05MatchThree
         return root;
     }
 
-    static Text Label(GameObject parent, string name, string text)
-    {
-        var t = Child(parent, name).AddComponent<Text>();
-        t.text = text;
-        return t;
-    }
-
-    static Image Picture(GameObject parent, string name, string sprite)
-    {
-        var image = Child(parent, name).AddComponent<Image>();
-        image.sprite = Resources.Load<Sprite>("Sprites/MatchThree/" + sprite);
-        return image;
-    }
-
-    static Button Button(GameObject parent, string name, string label)
-    {
-        var go = Child(parent, name);
-        go.AddComponent<Image>();
-        var button = go.AddComponent<Button>();
-        Label(go, "Text", label);
-        return button;
-    }
+    static Image Picture(GameObject parent, string name, string sprite) => Compose.Picture(parent, name, "Sprites/MatchThree/" + sprite);
 }

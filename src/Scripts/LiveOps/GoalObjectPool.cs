@@ -1,6 +1,5 @@
 using Fentaza.Dreamscapes;
 using Fentaza.Dreamscapes.MatchThreeSignal;
-using UniRx;
 using UnityEngine;
 using Zenject;
 
@@ -75,7 +74,7 @@ public class GoalObjectPool : MonoBehaviour
             }
             else
             {
-                Observable.NextFrame().Subscribe(_ => goalRefreshSignal.Fire(entityData));   // as the pop would: after the goal counted it
+                goalRefreshSignal.Fire(entityData);
             }
         }
     }

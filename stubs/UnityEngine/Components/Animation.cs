@@ -1,4 +1,5 @@
-// Stand-in for Animator and legacy Animation: states, parameters and triggers are kept and time advances; no motion.
+// Stand-in for Animator and legacy Animation: states, parameters and triggers are kept and time advances; no motion. A trigger
+// enters the controller's state (clip) of the same name, if it has one; a state's clip events are sent as its time passes them.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,6 +12,13 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public float length { get; set; } = 1f;
+        public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
+    }
+
+    public class AnimationEvent
+    {
+        public string functionName { get; set; }
+        public float time { get; set; }
     }
 
     public class RuntimeAnimatorController : Object
@@ -41,7 +49,27 @@ namespace UnityEngine
         public static int StringToHash(string name) { unchecked { int h = 17; foreach (var ch in name ?? "") h = h * 31 + ch; return h; } }
         int Key(string n) { var k = StringToHash(n); m_Names[k] = n; return k; }
         float Elapsed => m_StateTime + (Time.time - m_StateStart) * m_Speed;
-        float Length(string state) => runtimeAnimatorController?.animationClips?.FirstOrDefault(c => c != null && c.name == state)?.length ?? 1f;
+        AnimationClip Clip(string state) => runtimeAnimatorController?.animationClips?.FirstOrDefault(c => c != null && c.name == state);
+        float Length(string state) => Clip(state)?.length ?? 1f;
+
+        // Animators with clip events still to come; the loop sends them after Update, as Unity's animator update does.
+        static List<Animator> s_WithEvents = new List<Animator>();
+        readonly List<AnimationEvent> m_Events = new List<AnimationEvent>();
+        internal static void Reset() => s_WithEvents = new List<Animator>();
+        internal static void SendEvents()
+        {
+            foreach (var a in s_WithEvents.ToList())
+            {
+                if (a.m_Destroyed || a.m_GameObject == null) { s_WithEvents.Remove(a); continue; }
+                if (!a.isActiveAndEnabled) continue;
+                foreach (var e in a.m_Events.Where(e => e.time <= a.Elapsed).ToList())
+                {
+                    a.m_Events.Remove(e);
+                    a.gameObject.SendMessage(e.functionName, SendMessageOptions.DontRequireReceiver);
+                }
+                if (a.m_Events.Count == 0) s_WithEvents.Remove(a);
+            }
+        }
 
         public void Play(string stateName) => Play(stateName, -1, 0f);
         public void Play(string stateName, int layer, float normalizedTime)
@@ -49,6 +77,9 @@ namespace UnityEngine
             m_State = stateName.StartsWith("Base Layer.") ? stateName.Substring(11) : stateName;
             m_StateStart = Time.time;
             m_StateTime = float.IsNegativeInfinity(normalizedTime) ? 0 : normalizedTime * Length(m_State);
+            m_Events.Clear();
+            m_Events.AddRange((Clip(m_State)?.events ?? new AnimationEvent[0]).Where(e => e != null && e.time >= m_StateTime));
+            if (m_Events.Count > 0 && !s_WithEvents.Contains(this)) s_WithEvents.Add(this);
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
@@ -58,12 +89,16 @@ namespace UnityEngine
         }
         public bool IsInTransition(int layerIndex) => false;
 
-        public void SetTrigger(string name) => m_Params[Key(name)] = Trigger.Set;
+        public void SetTrigger(string name)
+        {
+            m_Params[Key(name)] = Trigger.Set;
+            if (Clip(name) != null) Play(name);
+        }
         public void ResetTrigger(string name) => m_Params.Remove(Key(name));
         enum Trigger { Set }
         public void SetBool(string name, bool value) => m_Params[Key(name)] = value;
         public void SetBool(int id, bool value) => m_Params[id] = value;
-        public void Rebind() { m_Params.Clear(); m_State = null; }
+        public void Rebind() { m_Params.Clear(); m_State = null; m_Events.Clear(); }
         public void Update(float deltaTime) { m_StateTime += deltaTime * m_Speed; }
         public override string DescribeForDump() => m_State != null ? "Animator " + m_State : null;
     }

@@ -13,7 +13,7 @@ namespace UnityEngine
         static int s_NextOrder;
         class Invocation { public MonoBehaviour mb; public string method; public float due, repeat; }
 
-        internal static void Reset() { s_Behaviours = new List<MonoBehaviour>(); s_Destroy = new List<(Object, float)>(); s_Invokes = new List<Invocation>(); }
+        internal static void Reset() { s_Behaviours = new List<MonoBehaviour>(); s_Destroy = new List<(Object, float)>(); s_Invokes = new List<Invocation>(); Animator.Reset(); }
 
         internal static void OnComponentAdded(Component c)
         {
@@ -64,6 +64,7 @@ namespace UnityEngine
                 if (!b.m_Started && b.m_EnableCalled && !b.m_Destroyed) { b.m_Started = true; Messages.Call(b, "Start"); }
             while (Time.fixedTime + Time.fixedDeltaTime <= Time.time) { Time.fixedTime += Time.fixedDeltaTime; Run("FixedUpdate", true); Physics2D.Step(Time.fixedDeltaTime); }
             Run("Update", true);
+            Animator.SendEvents();
             RunInvokes();
             Coroutines.Tick(false);
             Run("LateUpdate", true);
