@@ -1,7 +1,7 @@
 // Composition of the 04-Environment scene (the home), as its .unity file and prefabs would hold it: SceneContext with the
 // environment, environment-settings, environment-audio and UI-framework installers; the ProCamera2D game camera (MainCamera)
 // and the UI camera; the areas and nodes containers, the path graph, the player and the fairy; the home's windows laid out
-// by UISettings (main menu with the MainMenuWindowGroupViewController pop-up queue, header, footer, quest book); EventSystem.
+// by UISettings (main menu with the MainMenuWindowGroupViewController pop-up queue, header, footer, quest book, story dialogue); EventSystem.
 using Fentaza.Dreamscapes;
 using Fentaza.Dreamscapes.Environment;
 using Fentaza.Dreamscapes.Environment.UI;
@@ -31,6 +31,8 @@ public static class Scene04Environment
         EngineHost.RegisterPrefab("UI/Environment/Footer", BuildFooter);
         EngineHost.RegisterPrefab("UI/Environment/QuestBook", BuildQuestBook);
         EngineHost.RegisterPrefab("UI/Environment/QuestItem", BuildQuestItem);
+        EngineHost.RegisterPrefab("UI/Environment/Dialogue", BuildDialogue);
+        EngineHost.RegisterPrefab("UI/Environment/DialogueActor", () => new GameObject("Actor", typeof(Spine.Unity.SkeletonGraphic), typeof(DynamicPoolObject)));
         EngineHost.RegisterScene("04-Environment", Build);
     }
 
@@ -167,6 +169,37 @@ public static class Scene04Environment
         view.QuestItemParent = Child(window, "Quests");
         view.QuestItemPrefab = Resources.Load<GameObject>("UI/Environment/QuestItem");
         view.closeButton = Button(window, "Close", "X");
+        return root;
+    }
+
+    // The story dialogue (Conversation): a portrait place and a name plate for each of up to four actors, the line typed on a
+    // tap area (a tap shows the whole line, the next tap goes on), Skip, and the new-task banner.
+    static GameObject BuildDialogue()
+    {
+        var root = Window("Dialogue", EnumWindowName.Conversation);
+        var view = root.AddComponent<ViewCanvasDialogue>();
+        var portraits = new System.Collections.Generic.List<Transform>();
+        view.actorNameTextList = new System.Collections.Generic.List<Text>();
+        for (int i = 1; i <= 4; i++)
+        {
+            portraits.Add(Child(root, "Portrait" + i).transform);
+            view.actorNameTextList.Add(Label(Child(root, "NamePlate" + i), "Name", ""));
+        }
+        EngineHost.SetField(view, "portraitPositions", portraits);
+        EngineHost.SetField(view, "actorPrefab", Resources.Load<GameObject>("UI/Environment/DialogueActor"));
+        var line = Button(Child(root, "Line"));
+        var animator = line.gameObject.AddComponent<TextDialogueAnimator>();
+        animator.textDialogue = Label(line.gameObject, "Text", "");
+        animator.buttonHitArea = line;
+        animator.eventOnFinishedDialogue = new UnityEngine.Events.UnityEvent();
+        view.skipButton = Button(root, "Skip", "Skip");
+        view.newTaskGO = Child(root, "NewTask");
+        var banner = view.newTaskGO.AddComponent<Canvas>();
+        banner.enabled = false;
+        var bannerBehaviour = view.newTaskGO.AddComponent<UIWindowBehaviour>();
+        bannerBehaviour.name = EnumWindowName.Conversation;
+        bannerBehaviour.canvas = banner;
+        Label(view.newTaskGO, "Text", "New task!");
         return root;
     }
 

@@ -1,8 +1,16 @@
 // The tests share one process: each start of the game here begins as a new process would, with the statics of the game
 // and of UniRx that outlive EngineHost.Start (the loading flow's, the tip cache, the "application is quitting" flags)
 // set back to their first values.
+using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
+using Fentaza.Dreamscapes;
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using Zenject;
 
 public static class GameProcess
 {
@@ -20,5 +28,23 @@ public static class GameProcess
                 if (b.IsGenericType && !b.ContainsGenericParameters && b.GetGenericTypeDefinition() == typeof(Fentaza.Singleton<>))
                     b.GetField("applicationIsQuitting", Statics).SetValue(null, false);
         EngineHost.Start(dataDir);
+    }
+
+    public const string SplashMenu = "02-Splash:UI/UIFramework(Clone)/Splash/Splash-Window-Group/SplashMainMenu(Clone)/Window/";
+
+    public static GameObject Find(string path) => EngineHost.Find(path) ?? throw new Exception("nothing at " + path);
+    public static string TextOf(string path) => Find(path).GetComponent<Text>().text;
+
+    // A returning player (made by 'player' on a new data folder) presses Play on the splash and waits out the loading
+    // screen; what the game logs goes into 'logs'.
+    public static void ArriveHome(Action<PlayerStateDataMutator> player, List<string> logs)
+    {
+        Start(Path.Combine(Path.GetTempPath(), "dreamscapes-" + Guid.NewGuid().ToString("N")));
+        Application.logMessageReceived += (msg, stack, type) => logs.Add(type + ": " + msg);
+        player(ProjectContext.Instance.Container.Resolve<PlayerStateDataMutator>());
+        SceneManager.LoadScene("02-Splash");
+        EngineHost.Frames(150);
+        Assert.True(EngineHost.Click(Find(SplashMenu + "Play")));
+        EngineHost.Frames(200);
     }
 }

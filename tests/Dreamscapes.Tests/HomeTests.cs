@@ -9,29 +9,15 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using Zenject;
+using static GameProcess;
 
 public class HomeTests
 {
-    const string Splash = "02-Splash:UI/UIFramework(Clone)/Splash/Splash-Window-Group/SplashMainMenu(Clone)/Window/";
     const string Home = "04-Environment:UI/UIFramework(Clone)/Environment/MainMenu-Window-Group/";
     readonly List<string> logs = new List<string>();
 
     // A returning player (level 5) presses Play on the splash and waits out the loading screen.
-    void GoHome(Action<PlayerStateDataMutator> player = null)
-    {
-        GameProcess.Start(Path.Combine(Path.GetTempPath(), "dreamscapes-home-" + Guid.NewGuid().ToString("N")));
-        Application.logMessageReceived += (msg, stack, type) => logs.Add(type + ": " + msg);
-        var mutator = ProjectContext.Instance.Container.Resolve<PlayerStateDataMutator>();
-        mutator.SetLevel(5);
-        player?.Invoke(mutator);
-        SceneManager.LoadScene("02-Splash");
-        EngineHost.Frames(150);
-        Assert.True(EngineHost.Click(Find(Splash + "Play")));
-        EngineHost.Frames(200);
-    }
-
-    static GameObject Find(string path) => EngineHost.Find(path) ?? throw new Exception("nothing at " + path);
-    static string TextOf(string path) => Find(path).GetComponent<Text>().text;
+    void GoHome(Action<PlayerStateDataMutator> player = null) => ArriveHome(m => { m.SetLevel(5); player?.Invoke(m); }, logs);
 
     [Fact]
     public void ReturningPlayerArrivesHomeWithTheHeaderShowingCoins()

@@ -11,6 +11,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using Zenject;
+using static GameProcess;
 
 public class SplashTests : IDisposable
 {
@@ -40,8 +41,6 @@ public class SplashTests : IDisposable
         EngineHost.Frames(150);
     }
 
-    static GameObject Find(string path) => EngineHost.Find(path) ?? throw new Exception("nothing at " + path);
-    static string TextOf(string path) => Find(path).GetComponent<Text>().text;
     static bool Shown(string window) => Find(Windows + window).GetComponent<Canvas>().enabled;
     static void Click(string path)
     {

@@ -39,6 +39,7 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random rng = new System.Random(12345);
+        internal static void Reset() => rng = new System.Random(12345);   // each start draws the same numbers: runs repeat
         public static float value => (float)rng.NextDouble();
         public static float Range(float min, float max) => min + (max - min) * (float)rng.NextDouble();
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);

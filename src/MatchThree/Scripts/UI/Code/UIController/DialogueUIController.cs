@@ -14,6 +14,7 @@ namespace Dreamscapes.UI
         private const string RandomDialogueGroup = "RANDOM";
 
         [Inject] private DialogueSystem dialogueSystem;
+        [Inject] private global::Dreamscapes.Quest.QuestSystem questSystem;
         [Inject] private UIEvent uiEvent;
         [Inject] private AddDialogueSignal addDialogueSignal;
         [Inject] private UpdateDialogueSignal updateDialogueSignal;
@@ -125,7 +126,7 @@ namespace Dreamscapes.UI
             }
             closeDialogueSignal.Fire(closed.id, skipped);
             dialogueFinishedSignal.Fire(closed.id, skipped);
-            if (closed.index == 0 && onNewTaskShown != null)
+            if (closed.index == 0 && onNewTaskShown != null && questSystem.GetAllQuests().Exists(day => day.ContainsKey(closed.id)))
             {
                 onNewTaskShown(closed.id);
             }

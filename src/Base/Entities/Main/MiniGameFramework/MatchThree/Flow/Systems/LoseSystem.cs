@@ -1,4 +1,4 @@
-// Decides what a lost level leads to: the out-of-moves (play-on) window while a play-on is on offer, otherwise ON_LOSE and the lose window.
+// Decides what a lost level leads to: the out-of-moves (play-on) window while a play-on is on offer, otherwise ON_LOSE and the lose window (the advice window).
 using Fentaza.Dreamscapes;
 using Fentaza.Dreamscapes.UI;
 using Zenject;
@@ -48,6 +48,6 @@ public class LoseSystem : BaseSystem
         if (loseWindow != null)
             loseWindow.ShowLoseWindow();
         else
-            _uiEvent.TriggerChangeActiveState(EnumButtonBehavior.GoToState, EnumState.MatchThree_Lose);
+            _container.Resolve<AdviceSystem>().ShowAdviceWindow();   // its Close leads to the loadout's retry
     }
 }
