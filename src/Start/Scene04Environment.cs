@@ -70,6 +70,8 @@ public static class Scene04Environment
         Bind(player, "", playerMovement);
         var fairyTarget = Child(player, "FairyTarget");
         Bind(fairyTarget, "FairyTarget", fairyTarget.transform);
+        var cinematicTarget = Child(environment, "CinematicTarget");   // where the camera looks when a quest takes it
+        Bind(cinematicTarget, "CinematicTarget", cinematicTarget.transform);
         var fairy = new GameObject("Fairy");
         fairy.AddComponent<FollowTarget2D>();
         Bind(fairy, "", fairy.AddComponent<FairyMovement>());
@@ -133,6 +135,7 @@ public static class Scene04Environment
         if (matchThree) root.AddComponent<Animator>();
         var view = root.AddComponent<HeaderUIViewController>();
         var life = Child(root, "Life");
+        if (!matchThree) Lives.HeaderButton(life);
         view.labelLife = Label(life, "Count", "");
         view.labelLifeCountdown = Label(life, "Countdown", "");
         view.unlimitedHeartCount = Label(life, "Unlimited", "Unlimited").gameObject;
