@@ -58,6 +58,14 @@ public class LivesTests
         Assert.Equal("5", TextOf(Header + "Count"));
         Assert.Equal("Full", TextOf(Header + "Countdown"));
         Assert.Equal("100", TextOf(Home + "Header(Clone)/Coin/Count"));
+        // J31: the reward window shows the 3 lives granted; its Tap to continue goes back to the lives window.
+        Assert.True(Find(Home + "Reward(Clone)").GetComponent<Canvas>().enabled);
+        Assert.Equal("x3", TextOf(Home + "Reward(Clone)/Window/Rewards/Reward(Clone)/Amount"));
+        Assert.Equal("Life", Find(Home + "Reward(Clone)/Window/Rewards/Reward(Clone)/Icon").GetComponent<UnityEngine.UI.Image>().sprite.name);
+        Assert.True(EngineHost.Click(Find(Home + "Reward(Clone)/Window/Continue")));
+        EngineHost.Frames(15);
+        Assert.False(Find(Home + "Reward(Clone)").GetComponent<Canvas>().enabled);
+        Assert.True(Find(Home + "Lives(Clone)").GetComponent<Canvas>().enabled);
         Assert.True(Find(Window + "Full").activeSelf);   // the window now says the lives are full, with no refill
         Assert.False(Find(Window + "Refill").activeSelf);
     }

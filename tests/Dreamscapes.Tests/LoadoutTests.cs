@@ -43,6 +43,13 @@ public class LoadoutTests
         Assert.True(EngineHost.Click(Find(Home + "GUIPanelNotEnoughBooster(Clone)/Window/Buy")));
         EngineHost.Frames(15);
         Assert.True(int.Parse(TextOf(loadout + "Boosters/DoubleFlying/Amount")) > 0);
+        // J31: the reward window shows the boosters bought; Tap to continue goes back to the loadout.
+        Assert.True(Shown(Home + "Reward(Clone)"));
+        Assert.Equal("x" + TextOf(loadout + "Boosters/DoubleFlying/Amount"), TextOf(Home + "Reward(Clone)/Window/Rewards/Reward(Clone)/Amount"));
+        Assert.True(EngineHost.Click(Find(Home + "Reward(Clone)/Window/Continue")));
+        EngineHost.Frames(15);
+        Assert.False(Shown(Home + "Reward(Clone)"));
+        Assert.True(Shown(Home + "CanvasGUILoadoutBooster(Clone)"));
         Assert.True(Find(loadout + "Boosters/DoubleFlying").GetComponent<Toggle>().isOn);
         Assert.True(ProjectContext.Instance.Container.Resolve<PlayerStateDataMutator>().IsCoinEnough(1000) == false);
 

@@ -172,6 +172,12 @@ namespace UnityEngine
                 if (item != null && typeof(Object).IsAssignableFrom(item)) p.ItemConverter = new ObjectRef();
                 return p;
             }
+            protected override JsonDictionaryContract CreateDictionaryContract(Type t)
+            {
+                var c = base.CreateDictionaryContract(t);   // a dictionary of assets (e.g. sprites by kind) gives them as paths too
+                if (c.DictionaryValueType != null && typeof(Object).IsAssignableFrom(c.DictionaryValueType)) c.ItemConverter = new ObjectRef();
+                return c;
+            }
             protected override JsonContract CreateContract(Type t)
             {
                 var c = base.CreateContract(t);
