@@ -136,6 +136,7 @@ public static class Scene04Environment
         var view = root.AddComponent<HeaderUIViewController>();
         var life = Child(root, "Life");
         if (!matchThree) Lives.HeaderButton(life);
+        if (!matchThree) Settings.HeaderButton(root);
         view.labelLife = Label(life, "Count", "");
         view.labelLifeCountdown = Label(life, "Countdown", "");
         view.unlimitedHeartCount = Label(life, "Unlimited", "Unlimited").gameObject;

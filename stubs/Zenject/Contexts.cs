@@ -19,12 +19,17 @@ namespace Zenject
         public DiContainer Container { get; protected set; }
         public MonoKernel Kernel { get; private set; }
 
-        // Bindings from ZenjectBinding components, the installers (MonoBehaviour ones, installer prefabs, then ScriptableObject ones),
+        // Bindings from ZenjectBinding components, the installers (ScriptableObject ones, MonoBehaviour ones, then installer prefabs),
         // injection of every MonoBehaviour under the roots, NonLazy bindings, then the kernel that runs the context's lifetime.
         protected void InstallAndInject(IList<GameObject> roots)
         {
             foreach (var root in roots)
                 foreach (var zb in root.GetComponentsInChildren<ZenjectBinding>(true)) zb.Apply(Container);
+            foreach (var installer in _scriptableObjectInstallers)
+            {
+                if (installer == null) continue;
+                RunInstaller(installer, () => { Container.Inject(installer); installer.InstallBindings(); });
+            }
             foreach (var installer in _monoInstallers)
             {
                 if (installer == null || !installer.IsEnabled) continue;
@@ -35,11 +40,6 @@ namespace Zenject
             {
                 if (prefab == null) continue;
                 RunInstaller(prefab, () => Container.InstantiatePrefab(prefab, transform).GetComponent<MonoInstaller>().InstallBindings());
-            }
-            foreach (var installer in _scriptableObjectInstallers)
-            {
-                if (installer == null) continue;
-                RunInstaller(installer, () => { Container.Inject(installer); installer.InstallBindings(); });
             }
             foreach (var mb in roots.SelectMany(r => r.GetComponentsInChildren<MonoBehaviour>(true)).ToList())
             {
