@@ -1,6 +1,7 @@
 // The building helpers the compositions in src/Start share: child objects, labels, buttons, pictures, windows, Zenject bindings.
 using System;
 using Fentaza.Dreamscapes.UI;
+using I2.Loc;
 using UnityEngine;
 using UnityEngine.UI;
 using Zenject;
@@ -20,6 +21,22 @@ public static class Compose
         var t = Child(parent, name).AddComponent<Text>();
         t.text = text;
         return t;
+    }
+
+    // A Text showing a localized term (I2 Localize), in the current language and again whenever it changes.
+    public static Text Localized(GameObject parent, string name, string term)
+    {
+        var text = Label(parent, name, LocalizationManager.GetTranslation(term) ?? term);
+        text.gameObject.AddComponent<Localize>().Term = term;
+        return text;
+    }
+
+    // A button whose caption shows a localized term.
+    public static Button LocalizedButton(GameObject parent, string name, string term)
+    {
+        var button = Button(Child(parent, name));
+        Localized(button.gameObject, "Text", term);
+        return button;
     }
 
     public static Image Picture(GameObject parent, string name, string spritePath)

@@ -1,5 +1,4 @@
 // The "01-Disclaimer" scene composed in code: its SceneContext, event system and the disclaimer controller with its windows.
-using I2.Loc;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -22,16 +21,16 @@ public static class Scene01Disclaimer
         var controller = canvas.AddComponent<DisclaimerSceneController>();
 
         var disclaimer = Window(canvas, "DisclaimerWindow", "Disclaimer/Title", "Disclaimer/Message").AddComponent<UIDisclaimerWindow>();
-        disclaimer.okButton = Button(disclaimer.gameObject, "OK", "Common/OK");
-        disclaimer.closeButton = Button(disclaimer.gameObject, "Close", "Common/Close");
+        disclaimer.okButton = Compose.LocalizedButton(disclaimer.gameObject, "OK", "Common/OK");
+        disclaimer.closeButton = Compose.LocalizedButton(disclaimer.gameObject, "Close", "Common/Close");
 
         var warning = Window(canvas, "WarningWindow", "Warning/Title", "Warning/Message").AddComponent<UIWarningWindow>();
-        warning.okButton = Button(warning.gameObject, "OK", "Common/OK");
-        warning.closeButton = Button(warning.gameObject, "Close", "Common/Close");
+        warning.okButton = Compose.LocalizedButton(warning.gameObject, "OK", "Common/OK");
+        warning.closeButton = Compose.LocalizedButton(warning.gameObject, "Close", "Common/Close");
 
         var suggestion = Window(canvas, "SuggestionWindow", "Suggestion/Title", "Suggestion/Message").AddComponent<UISuggestionWindow>();
-        suggestion.gotoSettingsButton = Button(suggestion.gameObject, "GoToSettings", "Suggestion/GoToSettings");
-        suggestion.closeButton = Button(suggestion.gameObject, "Close", "Common/Close");
+        suggestion.gotoSettingsButton = Compose.LocalizedButton(suggestion.gameObject, "GoToSettings", "Suggestion/GoToSettings");
+        suggestion.closeButton = Compose.LocalizedButton(suggestion.gameObject, "Close", "Common/Close");
 
         // The language window: one toggle per language under "Languages"; OK / Close also close the window (scene wiring).
         var languageGo = Window(canvas, "ChangeLanguageWindow", "ChangeLanguage/Title", null);
@@ -40,8 +39,8 @@ public static class Scene01Disclaimer
         language.toggleLanguageGroup = toggleGroup;
         language.layoutElementContainer = Child(languageGo, "Languages").transform;
         language.changeLanguageLayoutElementPrefab = EngineHost.BuildPrefab(LanguageElement);
-        language.buttonOK = Button(languageGo, "OK", "Common/OK");
-        language.buttonClose = Button(languageGo, "Close", "Common/Close");
+        language.buttonOK = Compose.LocalizedButton(languageGo, "OK", "Common/OK");
+        language.buttonClose = Compose.LocalizedButton(languageGo, "Close", "Common/Close");
         language.buttonOK.onClick.AddListener(() => languageGo.SetActive(false));
         language.buttonClose.onClick.AddListener(() => languageGo.SetActive(false));
 
@@ -50,14 +49,14 @@ public static class Scene01Disclaimer
         var quit = quitGo.AddComponent<SplashQuitConfirmationViewController>();
         quit.canvas = quitGo.AddComponent<Canvas>();
         quit.canvas.enabled = false;
-        Label(quitGo, "Message", "Quit/Message");
-        quit.buttonOk = Button(quitGo, "OK", "Common/OK");
-        quit.buttonCancel = Button(quitGo, "Cancel", "Common/Cancel");
-        quit.buttonClose = Button(quitGo, "Close", "Common/Close");
+        Compose.Localized(quitGo, "Message", "Quit/Message");
+        quit.buttonOk = Compose.LocalizedButton(quitGo, "OK", "Common/OK");
+        quit.buttonCancel = Compose.LocalizedButton(quitGo, "Cancel", "Common/Cancel");
+        quit.buttonClose = Compose.LocalizedButton(quitGo, "Close", "Common/Close");
 
         var spinner = Child(canvas, "WidgetSpinner");
         spinner.AddComponent<Image>();
-        Label(spinner, "Text", "Common/Loading");
+        Compose.Localized(spinner, "Text", "Common/Loading");
         spinner.SetActive(false);
 
         controller.disclaimerWindow = disclaimer;
@@ -73,8 +72,8 @@ public static class Scene01Disclaimer
     {
         var go = Child(parent, name);
         go.AddComponent<Image>();
-        Label(go, "Title", titleTerm);
-        if (messageTerm != null) Label(go, "Message", messageTerm);
+        Compose.Localized(go, "Title", titleTerm);
+        if (messageTerm != null) Compose.Localized(go, "Message", messageTerm);
         go.SetActive(false);
         return go;
     }
@@ -94,23 +93,6 @@ public static class Scene01Disclaimer
         return go;
     }
 
-    // A button whose caption shows a localized term.
-    static Button Button(GameObject parent, string name, string term)
-    {
-        var button = Compose.Button(Child(parent, name));
-        Label(button.gameObject, "Text", term);
-        return button;
-    }
-
-    // A Text showing a localized term (I2 Localize), in the current language.
-    static Text Label(GameObject parent, string name, string term)
-    {
-        var go = Child(parent, name);
-        var text = go.AddComponent<Text>();
-        text.text = LocalizationManager.GetTranslation(term) ?? term;
-        go.AddComponent<Localize>().Term = term;
-        return text;
-    }
 
     static GameObject Child(GameObject parent, string name) => Compose.Child(parent, name, typeof(RectTransform));
 }

@@ -125,21 +125,6 @@ public static class Settings
         behaviour.stateTransitionBehavior = EnumButtonBehavior.PopState;
         behaviour.targetState = EnumState.None;
     }
-
-    static Button LocalizedButton(GameObject parent, string name, string term)
-    {
-        var button = Button(Child(parent, name));
-        Localized(button.gameObject, "Text", term);
-        return button;
-    }
-
-    // A Text showing a localized term (I2 Localize), again whenever the language changes.
-    static Text Localized(GameObject parent, string name, string term)
-    {
-        var text = Label(parent, name, LocalizationManager.GetTranslation(term) ?? term);
-        text.gameObject.AddComponent<Localize>().Term = term;
-        return text;
-    }
 }
 
 // A settings toggle for music or sound: shows the saved setting and turns it through the game's audio managers (mixer and
