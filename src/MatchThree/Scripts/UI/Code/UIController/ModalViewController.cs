@@ -1,4 +1,6 @@
-// The modal window: shows the text of the ModalStruct sent by SetModalSignal ("UI-new/modal/<id>") and runs its button actions; the back button acts as close.
+// The modal window: shows the text of the ModalStruct sent by SetModalSignal ("UI-new/modal/<id>") and runs its button
+// actions (which change the state themselves, as UIEventHandler's quit question does); a button with no action closes the
+// modal. The back button closes it (UIEventHandler pops the state after OnBackButtonPressed).
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -43,15 +45,12 @@ namespace Fentaza.Dreamscapes.UI
             if (textMessage != null) textMessage.text = LocalizationWrapper.GetTranslation("UI-new/modal/" + modal.modalId);
             if (buttonYes != null) buttonYes.gameObject.SetActive(modal.onYesButtonClicked != null);
             if (buttonNo != null) buttonNo.gameObject.SetActive(modal.onNoButtonClicked != null);
-            var onBack = modal.onCloseButtonClicked ?? modal.onNoButtonClicked;
-            OnBackButtonPressed = () => { OnBackButtonPressed = null; if (onBack != null) onBack(); };
         }
 
         void Answer(Action action)
         {
-            OnBackButtonPressed = null;
-            if (_changeStateSignal != null) _changeStateSignal.Fire(EnumButtonBehavior.PopState, EnumState.None);
             if (action != null) action();
+            else _changeStateSignal.Fire(EnumButtonBehavior.PopState, EnumState.None);
         }
     }
 }
