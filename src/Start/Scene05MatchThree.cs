@@ -55,6 +55,7 @@ public static class Scene05MatchThree
                 loadData.levelDataManifestContainer = new LocalConfigManager().LoadDefaultConfigObject().levels;
             var level = project.Resolve<LevelGoalModelLoader>().GetLevelFromLevelNumber(project.Resolve<PlayerLevelProgressSystem>().GetLevelValue());
             matchThreeLoad.levelContentData = level.levelContentData;
+            matchThreeLoad.originScene = "04-Environment";   // where the loadout would have started it
         }
 
         var cameraObject = new GameObject("Main Camera");
@@ -84,7 +85,6 @@ public static class Scene05MatchThree
         assets.matchThreeAssets = ScriptableObject.CreateInstance<MatchThreeAssets>();
         foreach (var explosive in new[] { "Stripe", "Area", "Flying", "Rainbow" })
             assets.matchThreeAssets.explosives.Add(Resources.Load<ExplosiveData>("ScriptableObject/Explosive Data/" + explosive));
-        assets.bombComboDataCollection = ScriptableObject.CreateInstance<MatchThreeBombComboDataCollection>();
         assets.matchThreeAudioData = ScriptableObject.CreateInstance<MatchThreeAudioData>();
         var goals = ScriptableObject.CreateInstance<MatchThreeGoalAssetInstaller>();
         goals.goalObjectMapData = ScriptableObject.CreateInstance<GoalObjectMapData>();
@@ -94,6 +94,7 @@ public static class Scene05MatchThree
         special.specialAsset = new MatchThreeSpecialAsset();
         special.matchThreeSpecialUISetting = new MatchThreeSpecialUISetting();
         sceneContext.ScriptableObjectInstallers = new ScriptableObjectInstaller[] { settings, assets, goals, special };
+        MatchThreeEffects.Compose(assets, special);
 
         var board = new GameObject("TileController");
         board.AddComponent<TileController>();

@@ -35,7 +35,7 @@ public class MatchThreeTests
 
     const string Game = "UI/UIFramework(Clone)/MatchThree/MatchThree-Window-Group/CanvasGUIGame(Clone)/";
     // Runs frames until the board waits for the player again (or the level is over), as a person waits for the tiles.
-    static void Settle(GameController game)
+    internal static void Settle(GameController game)
     {
         EngineHost.Frames(30);
         for (int f = 0; f < 40 && game.currentGameState != GameState.ON_PLAYER_CHOOSE && game.currentGameState != GameState.ON_WIN; f++) EngineHost.Frames(20);
@@ -53,7 +53,7 @@ public class MatchThreeTests
     }
 
     // The colour of the line of three the swap of a and b would make, or null.
-    static string MatchMadeBy(MatchThreeBoard board, GridTile a, GridTile b)
+    internal static string MatchMadeBy(MatchThreeBoard board, GridTile a, GridTile b)
     {
         int cols = board.Count, rows = board[0].Count;
         foreach (var g in new[] { a, b })
@@ -72,7 +72,7 @@ public class MatchThreeTests
     }
 
     // A swap of neighbouring tiles that makes a line of three, of the wanted colour if there is one.
-    static (GridTile, GridTile) FindSwap(MatchThreeBoard board, string wanted)
+    internal static (GridTile, GridTile) FindSwap(MatchThreeBoard board, string wanted)
     {
         (GridTile, GridTile) any = (null, null);
         foreach (var column in board)

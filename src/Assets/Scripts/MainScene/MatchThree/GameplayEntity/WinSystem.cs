@@ -13,6 +13,8 @@ public class WinSystem
     [Inject] private PlayerLevelProgressSystem playerLevelProgressSystem;
     [Inject] private BookKeepingMatchThreeLoadData bookKeepingMatchThreeLoadData;
     [Inject] private EndPlaySignal endPlaySignal;
+    [Inject] private PlayerStateDataMutator playerStateDataMutator;
+    [Inject] private GameConfigGetter gameConfigGetter;
 
     // Seconds the success message stays before the sugar rush starts, if nothing moved the game on earlier.
     public float successMessageDuration = 2f;
@@ -60,6 +62,9 @@ public class WinSystem
             return;
         }
         playerLevelProgressSystem.AddLevel(bookKeepingMatchThreeLoadData.currentStateId, 1);   // the next level is unlocked
+        // The winnings, credited before the result shows the header going from coinBegin to the player's coins.
+        playerStateDataMutator.AddCoin(bookKeepingMatchThreeData.collectedCoin.Value);
+        playerStateDataMutator.AddStar((_levelData.IsHardLevel ? gameConfigGetter.GameConfig_Gameplay_GetStarPerHardLevel() : gameConfigGetter.GameConfig_Gameplay_GetStarPerNormalLevel()).Value);
         _gameController.ChangeGameState(GameState.ON_WIN);
         endPlaySignal.Fire(EndPlaySignal.EndPlaySource.WIN);   // saved as the last cleared level
     }

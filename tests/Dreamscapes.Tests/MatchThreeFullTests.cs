@@ -1,0 +1,67 @@
+// J17 (rest) - J23: winnings, bombs and combos, board pieces, in-game boosters, reshuffle and hint, quit and play-on,
+// tutorials, played from the home's loadout (or a level on its own) through the game's own code.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Fentaza.Dreamscapes;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+using Zenject;
+using static GameProcess;
+
+public class MatchThreeFullTests
+{
+    const string Home = "04-Environment:UI/UIFramework(Clone)/Environment/MainMenu-Window-Group/";
+    const string Game = "05-Match-Three:UI/UIFramework(Clone)/MatchThree/MatchThree-Window-Group/";
+    readonly List<string> logs = new List<string>();
+
+    static bool Shown(string window) => Find(window).GetComponent<Canvas>().enabled;
+    static DiContainer Scene => UnityEngine.Object.FindObjectOfType<SceneContext>().Container;
+    static void Swap(GridTile from, GridTile to) =>
+        EngineHost.Drag(Camera.main.WorldToScreenPoint(from.tile.transform.position), Camera.main.WorldToScreenPoint(to.tile.transform.position));
+
+    // A returning player at the given level plays it from the home's loadout.
+    void PlayFromHome(Action<PlayerStateDataMutator> player)
+    {
+        ArriveHome(player, logs);
+        Assert.True(EngineHost.Click(Find(Home + "Footer(Clone)/Level")));
+        EngineHost.Frames(15);
+        Assert.True(EngineHost.Click(Find(Home + "CanvasGUILoadoutBooster(Clone)/Window/Play")));
+        EngineHost.Frames(300);
+        Assert.Equal(GameState.ON_PLAYER_CHOOSE, Scene.Resolve<GameController>().currentGameState);
+    }
+
+    [Fact]
+    public void SkippedSugarRushCreditsTheResultsCoinsAndTheLevelsStarsKeptAfterARestart()
+    {
+        PlayFromHome(m => { m.SetLevel(2); m.SetCoin(100); m.SetStar(4); });
+        var game = Scene.Resolve<GameController>();
+        var goal = Scene.Resolve<BookKeepingMatchThreeData>().goalProgresses[0];
+        goal.SetProgress(goal.Target - 3);
+        var (from, to) = MatchThreeTests.FindSwap(Scene.Resolve<MatchThreeBoard>(), goal.goal.dataTarget.dataName);
+        Swap(from, to);
+        for (int f = 0; f < 40 && !Find(Game + "CanvasGUIGame(Clone)/TapToSkip").activeInHierarchy; f++) EngineHost.Frames(10);
+        EngineHost.Frames(60);   // some bombs of the sugar rush
+        Assert.True(EngineHost.Click(Find(Game + "CanvasGUIGame(Clone)/TapToSkip/Skip")));
+        EngineHost.Frames(60);
+        Assert.Equal(GameState.ON_WIN, game.currentGameState);
+        Assert.False(Shown(Game + "CanvasGUIGame(Clone)"));   // nor its TapToSkip over the result
+        int coins = int.Parse(TextOf(Game + "CanvasGUIResult(Clone)/Result/Coins"));
+        Assert.True(coins >= 10);   // at least a normal level's base coins
+        Assert.Equal((100 + coins).ToString(), TextOf(Game + "Header(Clone)/Coin/Count"));
+
+        Assert.True(EngineHost.Click(Find(Game + "CanvasGUIResult(Clone)/Result/Continue")));
+        EngineHost.Frames(300);
+        Assert.Equal((100 + coins).ToString(), TextOf(Home + "Header(Clone)/Coin/Count"));
+        Assert.Equal("5", TextOf(Home + "Header(Clone)/Star/Count"));
+
+        GameProcess.Start(Application.persistentDataPath);
+        SceneManager.LoadScene("02-Splash");
+        EngineHost.Frames(150);
+        var state = ProjectContext.Instance.Container.Resolve<PlayerStateData>();
+        Assert.Equal(100 + coins, (int)state.coin.Value);
+        Assert.Equal(5, (int)state.star.Value);
+        Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+    }
+}
