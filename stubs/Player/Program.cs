@@ -68,6 +68,10 @@ public static class Program
                     if (!Enum.TryParse(rest, true, out key)) Console.WriteLine("unknown key " + rest);
                     else { EngineHost.Key(key); EngineHost.Frame(); }
                     break;
+                case "type":
+                    if (!EngineHost.Type(rest)) Console.WriteLine("no input field is selected");
+                    EngineHost.Frame();
+                    break;
                 case "dump": Console.Write(EngineHost.Dump()); break;
                 case "quit": Application.Quit(); return false;
                 default: Console.WriteLine("unknown command " + w[0]); break;

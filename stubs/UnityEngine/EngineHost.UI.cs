@@ -1,4 +1,5 @@
-// Engine host, UI part: EngineHost.Click delivers a finger tap on a GameObject through the EventSystems, as Unity's input module would.
+// Engine host, UI part: EngineHost.Click delivers a finger tap on a GameObject through the EventSystems, as Unity's input module would;
+// EngineHost.Type types into the focused InputField.
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
@@ -102,6 +103,16 @@ namespace UnityEngine
             foreach (var h in ped.hovered) ExecuteEvents.Execute(h, ped, ExecuteEvents.pointerExitHandler);
             ped.hovered.Clear(); ped.pointerEnter = null;
             return took;
+        }
+
+        /// Types text on the keyboard into the focused InputField of the selected object, ending with Return; false when none is focused.
+        public static bool Type(string text)
+        {
+            var selected = EventSystem.current != null ? EventSystem.current.currentSelectedGameObject : null;
+            var field = selected != null ? selected.GetComponent<InputField>() : null;
+            if (field == null || !field.isFocused) return false;
+            field.Type(text);
+            return true;
         }
 
         // a handler takes the tap unless it is only a Selectable that is not interactable (as a disabled Button)

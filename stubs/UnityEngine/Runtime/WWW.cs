@@ -1,9 +1,12 @@
-// Stand-in for WWW, WWWForm, Hash128 and AssetBundle: local files (file:// or a path) are read; no network requests are made.
+// Stand-in for WWW, WWWForm, Hash128 and AssetBundle: local files (file:// or a path) are read; http(s) URLs are fetched
+// for real (GET, or POST with postData), at once, so the request is done when the next frame looks at it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Net.Http;
 using System.Text;
+using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -22,9 +25,32 @@ namespace UnityEngine
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             this.url = url;
+            if (url.StartsWith("http://") || url.StartsWith("https://")) { Fetch(postData, headers); return; }
             string path = url.StartsWith("file://") ? new Uri(url).LocalPath : url.Contains("://") ? null : url;
             if (path != null && File.Exists(path)) { m_Bytes = File.ReadAllBytes(path); responseHeaders["STATUS"] = "HTTP/1.1 200 OK"; }
-            else { error = path == null ? "Cannot connect to destination host (no network in the headless player)" : "404 Not Found"; Debug.LogWarning("WWW " + url + ": " + error); }
+            else { error = path == null ? "Cannot connect to destination host" : "404 Not Found"; Debug.LogWarning("WWW " + url + ": " + error); }
+        }
+
+        static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+
+        void Fetch(byte[] postData, Dictionary<string, string> headers)
+        {
+            var request = new HttpRequestMessage(postData != null ? HttpMethod.Post : HttpMethod.Get, url);
+            if (postData != null) request.Content = new ByteArrayContent(postData);
+            if (headers != null)
+                foreach (var h in headers)
+                    if (!request.Headers.TryAddWithoutValidation(h.Key, h.Value)) request.Content?.Headers.TryAddWithoutValidation(h.Key, h.Value);
+            try
+            {
+                using var response = s_Client.Send(request);
+                m_Bytes = response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
+                responseHeaders["STATUS"] = "HTTP/" + response.Version + " " + (int)response.StatusCode + " " + response.ReasonPhrase;
+                foreach (var h in response.Headers) responseHeaders[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
+                foreach (var h in response.Content.Headers) responseHeaders[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
+                if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
+            }
+            catch (Exception e) when (e is HttpRequestException || e is TaskCanceledException) { error = "Cannot connect to destination host"; }
+            if (error != null) Debug.LogWarning("WWW " + url + ": " + error);
         }
         public string text => Encoding.UTF8.GetString(m_Bytes);
         public byte[] bytes => m_Bytes;

@@ -185,7 +185,7 @@ namespace UnityEngine.UI
         [SerializeField] protected string m_Text = string.Empty;
         [SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
         [SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
-        bool m_Focused;
+        bool m_Focused, m_AllSelected;
         int m_Caret;
 
         public bool wasCanceled { get; private set; }
@@ -241,7 +241,19 @@ namespace UnityEngine.UI
         protected override void OnEnable() { base.OnEnable(); UpdateLabel(); }
         protected override void OnDisable() { m_Focused = false; base.OnDisable(); }
 
-        public void ActivateInputField() { if (IsActive() && IsInteractable()) { m_Focused = true; wasCanceled = false; } }
+        public bool isFocused => m_Focused;
+
+        // Keys typed on the focused field (EngineHost.Type): the text selected on focus is replaced, each character added as
+        // Unity's Append does, then Return ends the edit.
+        internal void Type(string typed)
+        {
+            if (m_AllSelected && typed.Length > 0) SetText("", true);
+            m_AllSelected = false;
+            foreach (var ch in typed) SetText(m_Text + ch, true);
+            DeactivateInputField();
+        }
+
+        public void ActivateInputField() { if (IsActive() && IsInteractable()) { m_Focused = true; m_AllSelected = true; wasCanceled = false; } }
         public void DeactivateInputField()
         {
             if (!m_Focused) return;
