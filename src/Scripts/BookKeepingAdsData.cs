@@ -10,6 +10,7 @@ namespace Fentaza.Dreamscapes
         [Inject] private GameConfigGetter gameConfigGetter;
         [Inject] private PlayerStateDataMutator playerStateDataMutator;
         [Inject] private GlobalSignal.IncentAdsShowSignal incentAdsShowSignal;
+        [Inject] private LifeSystem lifeSystem;
 
         public ReactiveProperty<RewardedAdsRow> incentAds_currentRewardData = new ReactiveProperty<RewardedAdsRow>();
         public AnalyticsConst.IncentAdsSource incentAds_source;
@@ -47,15 +48,13 @@ namespace Fentaza.Dreamscapes
             incentAdsShowSignal.Fire(rewardAmount);
         }
 
-        // Closing an offer whose watches are used up starts its cooldown and refills the watches for afterwards.
+        // Closing an offer whose watches are used up notes when; the watches come back one by one over its cooldown (the
+        // watch-count model that AdsLifeSystem registers).
         public void EndWatchRewardedAds(string rewardAdsId)
         {
             if (string.IsNullOrEmpty(rewardAdsId)) return;
             if (playerStateDataMutator.GetWatchRewardAdsTryCount(rewardAdsId) <= 0)
-            {
                 playerStateDataMutator.SetValidWatchAdsTimeToNow(rewardAdsId);
-                playerStateDataMutator.SetWatchRewardAdsTryCount(rewardAdsId, (int)gameConfigGetter.GameConfig_RewardedAds_GetMaxWatch(rewardAdsId).Value);
-            }
             incentAds_currentRewardData.Value = null;
         }
 
@@ -69,8 +68,7 @@ namespace Fentaza.Dreamscapes
 
         private void ConsumeWatch(string rewardAdsId)
         {
-            int left = playerStateDataMutator.GetWatchRewardAdsTryCount(rewardAdsId);
-            playerStateDataMutator.SetWatchRewardAdsTryCount(rewardAdsId, Mathf.Max(0, left - 1));
+            lifeSystem.DecreaseLife(rewardAdsId);
         }
     }
 }

@@ -46,7 +46,7 @@ public class RewardWindowView : PrefabBasedMono
     #region UI Events
     public void SetTitle(string title)
     {
-        textTitle.text = title;
+        textTitle.text = LocalizationWrapper.GetTranslation(title);
     }
 
     public void SetRewardList(List<IRewardViewData> rewardList)

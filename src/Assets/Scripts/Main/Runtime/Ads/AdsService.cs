@@ -1,7 +1,6 @@
-// Shows rewarded and interstitial ads. No ad network is linked in this build: an ad is always ready, shown at once and reported as watched to the end.
+// Shows rewarded and interstitial ads through the ad network (stubs/AdNetwork stands in for it) and reports how each ended.
 using System;
 using UniRx;
-using UnityEngine;
 
 namespace Fentaza.Dreamscapes
 {
@@ -9,7 +8,7 @@ namespace Fentaza.Dreamscapes
     {
         public bool isRewardedAdsReady()
         {
-            return true;
+            return AdNetwork.IsAvailable("Rewarded");
         }
 
         public IObservable<AdsResult> ShowRewardedAds()
@@ -22,12 +21,16 @@ namespace Fentaza.Dreamscapes
             return Show("Interstitial");
         }
 
-        private IObservable<AdsResult> Show(string kind)
+        private IObservable<AdsResult> Show(string placement)
         {
-            return Observable.Defer(() =>
+            return Observable.Create<AdsResult>(observer =>
             {
-                Debug.Log("[Ads] " + kind + " ad shown");
-                return Observable.Return(new AdsResult { AdsShowResult = AdsShowResult.FINISHED, Cancelled = false });
+                AdNetwork.Show(placement, finished =>
+                {
+                    observer.OnNext(new AdsResult { AdsShowResult = finished ? AdsShowResult.FINISHED : AdsShowResult.SKIPPED, Cancelled = !finished });
+                    observer.OnCompleted();
+                });
+                return Disposable.Empty;
             });
         }
     }

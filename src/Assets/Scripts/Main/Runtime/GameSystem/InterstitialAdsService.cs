@@ -1,19 +1,16 @@
-// Shows interstitial ads. No ad network is linked in this build: an ad is shown at once and reported as watched to the end.
+// Shows interstitial ads through the AdsService.
 using System;
-using UniRx;
-using UnityEngine;
+using Zenject;
 
 namespace Fentaza.Dreamscapes
 {
     public class InterstitialAdsService
     {
+        [Inject] private AdsService adsService;
+
         public IObservable<AdsResult> ShowInterstitialAds(bool forceShow)
         {
-            return Observable.Defer(() =>
-            {
-                Debug.Log("[Ads] Interstitial shown");
-                return Observable.Return(new AdsResult { AdsShowResult = AdsShowResult.FINISHED, Cancelled = false });
-            });
+            return adsService.ShowInterstitialAds();
         }
     }
 }
