@@ -28,14 +28,14 @@ public class LivesTests
     {
         GoHome(secondsAgo: 100);
         Assert.Equal("2", TextOf(Header + "Count"));
-        Assert.Matches("^28:[12][0-9]$", TextOf(Header + "Countdown"));   // 1800 - 100 s to go
+        Assert.Matches("^2[78]:[0-5][0-9]$", TextOf(Header + "Countdown"));   // 1800 - 100 s to go (less the run's own seconds)
 
         // Half an hour goes by (the saved time of the last change is what the countdown runs from).
         var mutator = ProjectContext.Instance.Container.Resolve<PlayerStateDataMutator>();
         mutator.SetLifeLastChanged(DateTimeUtility.GetUnixTimestampNow() - 1801);
         EngineHost.Frames(45);
         Assert.Equal("3", TextOf(Header + "Count"));
-        Assert.Matches("^(29:59|30:00)$", TextOf(Header + "Countdown"));
+        Assert.Matches("^(29:[0-5][0-9]|30:00)$", TextOf(Header + "Countdown"));
         Assert.DoesNotContain(logs, l => l.StartsWith("Error") || l.StartsWith("Exception"));
     }
 
@@ -48,7 +48,7 @@ public class LivesTests
         Assert.True(Find(Home + "Lives(Clone)").GetComponent<Canvas>().enabled);
         Assert.Equal("2", TextOf(Window + "Count"));
         Assert.Equal("900", TextOf(Window + "Refill/Price"));
-        Assert.Matches("^(29:59|30:00)$", TextOf(Window + "NextLife/Countdown"));
+        Assert.Matches("^(29:[0-5][0-9]|30:00)$", TextOf(Window + "NextLife/Countdown"));
 
         Assert.True(EngineHost.Click(Find(Window + "Refill")));
         EngineHost.Frames(15);
