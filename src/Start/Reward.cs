@@ -7,7 +7,7 @@ using static Compose;
 
 public static class Reward
 {
-    const string ItemPrefab = "UI/Common/RewardItem";
+    public const string ItemPrefab = "UI/Common/RewardItem";
 
     [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.BeforeSceneLoad)]
     static void Register()
