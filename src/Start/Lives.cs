@@ -40,7 +40,7 @@ public static class Lives
         return root;
     }
 
-    static void StateButton(GameObject go, EnumButtonBehavior behavior, EnumState target)
+    internal static void StateButton(GameObject go, EnumButtonBehavior behavior, EnumState target)
     {
         var button = go.GetComponent<UnityEngine.UI.Button>() ?? Button(go);
         var behaviour = go.AddComponent<UIButtonBehaviour>();

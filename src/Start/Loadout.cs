@@ -21,10 +21,13 @@ public static class Loadout
         EngineHost.RegisterPrefab("UI/MatchThree/Advice", BuildAdvice);
     }
 
-    static GameObject BuildLoadout()
+    static GameObject BuildLoadout() => BuildLoadout<CanvasGUILoadoutBooster>().gameObject;
+
+    // The loadout window with its view T (the periodic challenge's, CanvasGUILoadoutEvent, adds its progress bar).
+    internal static T BuildLoadout<T>() where T : CanvasGUILoadoutBooster
     {
         var root = Window("CanvasGUILoadoutBooster", EnumWindowName.Loadout);
-        var loadout = root.AddComponent<CanvasGUILoadoutBooster>();
+        var loadout = root.AddComponent<T>();
         loadout.buttonBlocker = Button(Child(root, "Blocker"));
         var window = Child(root, "Window");
         loadout.textLevelName = Label(window, "Title", "");
@@ -51,7 +54,7 @@ public static class Loadout
         loadout.eventOnPlayClick = new UnityEvent();
         loadout.eventOnCloseClick = new UnityEvent();
         Bind(root, "", loadout);
-        return root;
+        return loadout;
     }
 
     // A pre-game booster toggle: the booster's icon and how many the player has (Booster Data under Resources).

@@ -77,7 +77,7 @@ public static class Scene02Splash
         model.initStateSplash = EnumState.Splash_MainMenu;
         model.initStateEnvironment = EnumState.MainMenu;
         model.initStateMatchThree = EnumState.MatchThree_InGame;
-        model.initStatePeriodicChallenge = EnumState.PeriodicChallengeMenu;
+        model.initStatePeriodicChallenge = EnumState.MainMenu;   // 06's menu: its header and the challenge's own window (CoreLoop)
 
         var generator = root.AddComponent<UIHierarchyGenerator>();
         generator.windowGroupParent_General = general;

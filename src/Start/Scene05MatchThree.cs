@@ -42,7 +42,7 @@ public static class Scene05MatchThree
         EngineHost.RegisterScene("05-Match-Three", Build);
     }
 
-    static void Build()
+    internal static void Build()
     {
         // Opened directly (not from the home's loadout, after the splash): the splash's level manifest (the default app
         // config's) and the player's current level, picked as the loadout picks it.

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Zenject;
 using Fentaza.Dreamscapes;
 using Fentaza.Dreamscapes.UI;
@@ -23,15 +24,33 @@ public class UIOpenLoadout : MonoBehaviour
     [Inject]
     private BookKeepingUiData bookKeepingUiData;
 
+    [Inject]
+    private PeriodicChallengeSystem periodicChallengeSystem;
+
+    [Inject]
+    private PlayerPeriodicChallengeDataMutator playerPeriodicChallengeDataMutator;
+
+    [Inject]
+    private PlayerLevelProgressSystem playerLevelProgressSystem;
+
+    [Inject]
+    private LifeSystem lifeSystem;
+
+    // The challenge played from the periodic challenge's menu (06), or empty for the normal levels.
+    private string ChallengeId
+    {
+        get { return SceneManager.GetActiveScene().name == "06-Periodic-Challenge-Menu" ? periodicChallengeSystem.CurrentChallengeID : string.Empty; }
+    }
+
     public void OpenLoadoutWindow()
     {
         var isMaxLevelReached = bookKeepingPlayerData.IsMaxLevelReached;
         if (!isMaxLevelReached && _levelGoalModel != null)
         {
-            var livesCur = (int)playerStateData.life.Value;
+            var livesCur = (int)lifeSystem.CurrentLife(ChallengeId).Value;
             if(livesCur > 0)
             {
-                bookKeepingMatchThreeLoadData.currentLoadoutData = new LoadoutData(_levelGoalModel, false);
+                bookKeepingMatchThreeLoadData.currentLoadoutData = CreateLoadoutData();
                 bookKeepingMatchThreeLoadData.currentLoadoutData = bookKeepingMatchThreeLoadData.currentLoadoutData.WithAction
                 (
                     null,
@@ -52,5 +71,19 @@ public class UIOpenLoadout : MonoBehaviour
             bookKeepingUiData.progressMaxReason.Value = ProgressMaxReason.LEVEL;
             _uiEvent.TriggerChangeActiveState(EnumButtonBehavior.GoToState, EnumState.MainMenu_ComingSoon);
         }
+    }
+
+    // An event level's loadout shows the challenge's progress and checkpoints and starts the level in 07.
+    private LoadoutData CreateLoadoutData()
+    {
+        string challengeId = ChallengeId;
+        if (string.IsNullOrEmpty(challengeId))
+            return new LoadoutData(_levelGoalModel, false);
+
+        return new LoadoutEventData(_levelGoalModel, false)
+            .WithRewardedLevelList(playerLevelProgressSystem.GetLevelValue(challengeId) - 1,
+                                   periodicChallengeSystem.CurrentPeriodicChallengeData.periodicChallengeData.levelRewardData,
+                                   playerPeriodicChallengeDataMutator.GetPeriodicChallengeData(challengeId).claimRewardList.ToStringList())
+            .WithCustomTargetScene("07-Match-Three-Event");
     }
 }

@@ -16,6 +16,7 @@ public class GlobalInitInstaller : MonoInstaller<GlobalInitInstaller>
         Container.BindInterfacesAndSelfTo<AdsLifeSystem>().AsSingle();
 
         Container.Install<AssetLoaderInstaller>();
+        Container.Bind<ImageDownloader>().AsSingle();
         InstallGlobalSignals(Container);
 
         Container.Install<LocalizationInstaller>();

@@ -15,6 +15,9 @@ public class WinSystem
     [Inject] private EndPlaySignal endPlaySignal;
     [Inject] private PlayerStateDataMutator playerStateDataMutator;
     [Inject] private GameConfigGetter gameConfigGetter;
+    [Inject] private PeriodicChallengeSystem periodicChallengeSystem;
+    [Inject] private PeriodicChallengeSignal.PeriodicChallengeClaimRewardSignal periodicChallengeClaimRewardSignal;
+    [Inject] private PeriodicChallengeSignal.PeriodicChallengeFinishedSignal periodicChallengeFinishedSignal;
 
     // Seconds the success message stays before the sugar rush starts, if nothing moved the game on earlier.
     public float successMessageDuration = 2f;
@@ -65,7 +68,22 @@ public class WinSystem
         // The winnings, credited before the result shows the header going from coinBegin to the player's coins.
         playerStateDataMutator.AddCoin(bookKeepingMatchThreeData.collectedCoin.Value);
         playerStateDataMutator.AddStar((_levelData.IsHardLevel ? gameConfigGetter.GameConfig_Gameplay_GetStarPerHardLevel() : gameConfigGetter.GameConfig_Gameplay_GetStarPerNormalLevel()).Value);
+        if (!bookKeepingMatchThreeLoadData.IsCurrentStateNormalLevel)
+            OnWinPeriodicChallenge(bookKeepingMatchThreeLoadData.currentStateId);
         _gameController.ChangeGameState(GameState.ON_WIN);
         endPlaySignal.Fire(EndPlaySignal.EndPlaySource.WIN);   // saved as the last cleared level
+    }
+
+    // An event level won: its milestone reward, and once its last level is won the challenge is finished (the home shows it).
+    private void OnWinPeriodicChallenge(string challengeId)
+    {
+        if (periodicChallengeSystem.ClaimRewardLevel(challengeId, _levelData))
+            periodicChallengeClaimRewardSignal.Fire();
+
+        if (playerLevelProgressSystem.IsLeveMax(challengeId))
+        {
+            periodicChallengeSystem.lastWinPeriodicChallengeData.Value = periodicChallengeSystem.CurrentPeriodicChallengeData;
+            periodicChallengeFinishedSignal.Fire(challengeId);
+        }
     }
 }
