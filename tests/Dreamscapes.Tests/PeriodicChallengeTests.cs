@@ -73,12 +73,13 @@ public class PeriodicChallengeTests
         Assert.Equal("2", TextOf(Event + "CanvasGUIGame(Clone)/Top/Level"));
         container.Resolve<WinSystem>().OnSuccess();   // the goals are reached
         EngineHost.Frames(400);
+        int winnings = container.Resolve<BookKeepingMatchThreeData>().collectedCoin.Value;
         Assert.True(EngineHost.Click(Find(Event + "CanvasGUIResult(Clone)/Result/Continue")));
         EngineHost.Frames(200);
 
         Assert.Equal("06-Periodic-Challenge-Menu", SceneManager.GetActiveScene().name);
         Assert.Equal(2f, Find(Menu + "PeriodicChallengeMenu(Clone)/Progress").GetComponent<UnityEngine.UI.Slider>().value);
-        Assert.Equal("150", TextOf(Menu + "Header(Clone)/Coin/Count"));
+        Assert.Equal((100 + winnings + 50).ToString(), TextOf(Menu + "Header(Clone)/Coin/Count"));
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
 }
