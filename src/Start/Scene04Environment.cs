@@ -19,10 +19,8 @@ public static class Scene04Environment
     [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.BeforeSceneLoad)]
     static void Register()
     {
-        EngineHost.RegisterPrefab("Environment/Areas/Area 1", () => BuildArea("Area 1"));
         EngineHost.RegisterPrefab("Environment/DecorateEditViewModel", () => new GameObject("DecorateEditViewModel", typeof(DecorateEditViewModel)));
         EngineHost.RegisterPrefab("Environment/EnvironmentPoolManager", () => new GameObject("EnvironmentPoolManager", typeof(DynamicPoolManager)));
-        EngineHost.RegisterPrefab("Environment/DecorateEditButton", () => new GameObject("DecorateEditButton", typeof(DecorateEditButton)));
         EngineHost.RegisterPrefab("Audio Environment FootStep Map", () => new GameObject("Audio Environment FootStep Map"));
         EngineHost.RegisterPrefab("Environment Audio Objects", () => new GameObject("Environment Audio Objects"));
         EngineHost.RegisterPrefab("UI/Environment/WindowGroup", () => new GameObject("WindowGroup"));
@@ -62,6 +60,7 @@ public static class Scene04Environment
         var pathfinding = Child(environment, "Pathfinding");
         var astar = pathfinding.AddComponent<AstarPath>();
         var scanHelper = pathfinding.AddComponent<AreaScanHelper>();
+        astar.data.pointGraph.root = nodes;
         Bind(pathfinding, "", astar, scanHelper);
 
         var player = new GameObject("Player");
@@ -70,11 +69,14 @@ public static class Scene04Environment
         Bind(player, "", playerMovement);
         var fairyTarget = Child(player, "FairyTarget");
         Bind(fairyTarget, "FairyTarget", fairyTarget.transform);
+        Walkers.Player(player);
         var cinematicTarget = Child(environment, "CinematicTarget");   // where the camera looks when a quest takes it
         Bind(cinematicTarget, "CinematicTarget", cinematicTarget.transform);
         var fairy = new GameObject("Fairy");
         fairy.AddComponent<FollowTarget2D>();
         Bind(fairy, "", fairy.AddComponent<FairyMovement>());
+        Walkers.Fairy(fairy);
+        Decorate.FillBar(ui);
 
         var context = new GameObject("SceneContext");
         var sceneContext = context.AddComponent<SceneContext>();
@@ -107,22 +109,12 @@ public static class Scene04Environment
         eventSystem.AddComponent<StandaloneInputModule>();
     }
 
-    // An area prefab: its nodes, the player's spawn point and the camera's focus point (found by name in Area.Awake).
-    static GameObject BuildArea(string name)
-    {
-        var root = new GameObject(name);
-        EngineHost.SetField(root.AddComponent<Area>(), "npcDatas", new System.Collections.Generic.List<NpcsQuestManager.NpcData>());
-        Child(root, "NodesContainer");
-        Child(root, "SpawnPoint").AddComponent<IsoTransform>();
-        Child(root, "CameraPoint");
-        return root;
-    }
-
     // The main menu's window: the pop-up queue that runs when the UI hierarchy is up.
     static GameObject BuildMainMenu()
     {
         var root = Window("MainMenu", EnumWindowName.CoreLoop);
         root.AddComponent<MainMenuWindowGroupViewController>();
+        Decorate.MainMenuButton(root);
         return root;
     }
 

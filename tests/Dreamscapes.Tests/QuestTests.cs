@@ -35,7 +35,9 @@ public class QuestTests
         Assert.Equal(EnvironmentStates.Dialogue, state.CurrentStateEnum);
         Tap(Home + "Dialogue(Clone)/Line");   // the whole follow-up line at once
         Assert.Equal("The weeds are gone: the garden can breathe again!", TextOf(Home + "Dialogue(Clone)/Line/Text"));
-        Tap(Home + "Dialogue(Clone)/Line");   // closes the dialogue: home again
+        Tap(Home + "Dialogue(Clone)/Line");   // closes it: the next quest, A01-D01-02, is introduced
+        Assert.Contains("A01-D01-02", container.Resolve<PlayerQuestData>().activeQuest.Select(id => (string)id));
+        DecorateTests.TapThroughDialogue();   // home again
         Assert.False(Find(Home + "Dialogue(Clone)").GetComponent<Canvas>().enabled);
         Assert.Equal(EnvironmentStates.Default, state.CurrentStateEnum);
         Assert.Contains("A01-D01-01", System.IO.File.ReadAllText(System.IO.Path.Combine(Application.persistentDataPath, "PlayerGameQuestFinished")));   // saved

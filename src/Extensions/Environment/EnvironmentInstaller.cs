@@ -37,6 +37,7 @@ namespace Fentaza.Dreamscapes.Environment
             Container.BindInterfacesAndSelfTo<DecorationsManager>().AsSingle();
             Container.BindInterfacesAndSelfTo<DecorateEditController>().AsSingle();
             Container.Bind<DecorationUtils>().AsSingle();
+            Container.BindInterfacesAndSelfTo<InteractableController>().AsSingle();
 
             Container.BindInterfacesAndSelfTo<EnvironmentController>().AsSingle();
             Container.BindInterfacesAndSelfTo<NewCinematicsController>().AsSingle();
@@ -77,6 +78,8 @@ namespace Fentaza.Dreamscapes.Environment
             Container.DeclareSignal<EnvironmentSignal.DecorateEditSignal>();
             Container.DeclareSignal<EnvironmentSignal.DecorateStateBeginSignal>();
             Container.DeclareSignal<EnvironmentSignal.DecorateStateFinishSignal>();
+            Container.DeclareSignal<EnvironmentSignal.DecorateBeginSignal>();
+            Container.DeclareSignal<EnvironmentSignal.RewardDaySignal>();
         }
 
         private void InstallSupportBindings()

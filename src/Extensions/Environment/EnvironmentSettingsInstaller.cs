@@ -25,6 +25,7 @@ namespace Fentaza.Dreamscapes.Environment
         [SerializeField] private AreasManager.DataSettings mapDataSettings;
         [SerializeField] private EnvironmentTutorialController.DataSettings tutorialDataSettings;
         [SerializeField] private DecorationsManager.DataSettings decorationManagerSettings;
+        [SerializeField] private InteractableController.DataSettings interactableControllerSettings;
         [SerializeField] private NpcsController.DataSettings npcsControllerSettings;
         [SerializeField] private PlayerMovementController.DataSettings playerMovementControllerSettings;
         [SerializeField] private NewCinematicsController.DataSettings cinematicsControllerSettings;
@@ -42,6 +43,7 @@ namespace Fentaza.Dreamscapes.Environment
             Container.BindInstance(mapDataSettings);
             Container.BindInstance(tutorialDataSettings);
             Container.BindInstance(decorationManagerSettings);
+            Container.BindInstance(interactableControllerSettings);
             Container.BindInstance(cinematicsControllerSettings);
             Container.BindInstance(playerMovementControllerSettings);
             Container.BindInstance(endDayRewardContainer);

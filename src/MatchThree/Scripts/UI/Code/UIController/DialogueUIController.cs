@@ -90,8 +90,9 @@ namespace Dreamscapes.UI
 
                 if (lines.Count == 0)
                 {
-                    // Nothing to say for this id: it still counts as shown, so the flow that waits for it goes on.
-                    Close(false);
+                    // Nothing to say for this id: it still counts as shown, so the flow that waits for it goes on
+                    // (on the next frame: the caller listens for the close after asking for the dialogue).
+                    StartCoroutine(CloseNextFrame());
                     return;
                 }
 
@@ -105,6 +106,12 @@ namespace Dreamscapes.UI
                 ShowLine();
                 return;
             }
+        }
+
+        private System.Collections.IEnumerator CloseNextFrame()
+        {
+            yield return null;
+            Close(false);
         }
 
         private void ShowLine()

@@ -12,6 +12,7 @@ namespace Fentaza.Dreamscapes
     {
         [Inject] private PlayerDecorationDataMutator playerDecorationDataMutator;
         [Inject] private GameConfigGetter gameConfigGetter;
+        [Inject] private Environment.DecorationsManager decorationsManager;
 
         [SerializeField] private Button buttonConfirm;
         [SerializeField] private Button buttonCancel;
@@ -64,7 +65,13 @@ namespace Fentaza.Dreamscapes
             }
             for (int i = 0; i < itemButtons.Count; i++)
             {
-                if (itemButtons[i] != null) itemButtons[i].gameObject.SetActive(i < items.Count);
+                if (itemButtons[i] == null) continue;
+                itemButtons[i].gameObject.SetActive(i < items.Count);
+                Text[] labels = itemButtons[i].GetComponentsInChildren<Text>();
+                if (i >= items.Count || labels.Length == 0) continue;
+                // The choice's name, and its price in coins when it is not owned yet.
+                labels[0].text = decorationsManager.GetLocalizedDecorationName(items[i].ItemName);
+                if (labels.Length > 1) labels[1].text = items[i].IsPurchased ? string.Empty : items[i].Price.ToString();
             }
             if (decorationIndex >= 0 && decorationIndex < items.Count)
             {

@@ -5,6 +5,7 @@ namespace Fentaza.Dreamscapes.Environment
         private readonly EnvironmentQuestController questController;
         private readonly DecorateEditController decorateEditController;
         private readonly PlayerMovementController playerMovementController;
+        [Zenject.Inject] private InteractableController interactableController;
 
         public EnvironmentStateDefault(
             EnvironmentStateHandler stateHandler,
@@ -22,6 +23,7 @@ namespace Fentaza.Dreamscapes.Environment
             this.questController.Activate();
             this.decorateEditController.Activate();
             this.playerMovementController.Activate();
+            this.interactableController.Activate();
         }
 
         public override void Deactivate()
@@ -29,6 +31,7 @@ namespace Fentaza.Dreamscapes.Environment
             this.questController.Deactivate();
             this.decorateEditController.Deactivate();
             this.playerMovementController.Deactivate();
+            this.interactableController.Deactivate();
         }
 
         public override void Dispose()
