@@ -39,9 +39,12 @@ public class MatchThreeFullTests
         var game = Scene.Resolve<GameController>();
         var goal = Scene.Resolve<BookKeepingMatchThreeData>().goalProgresses[0];
         goal.SetProgress(goal.Target - 3);
-        var (from, to) = MatchThreeTests.FindSwap(Scene.Resolve<MatchThreeBoard>(), goal.goal.dataTarget.dataName);
-        Swap(from, to);
-        for (int f = 0; f < 40 && !Find(Game + "CanvasGUIGame(Clone)/TapToSkip").activeInHierarchy; f++) EngineHost.Frames(10);
+        for (int tries = 0; tries < 5 && game.currentGameState == GameState.ON_PLAYER_CHOOSE; tries++)   // until the board offers the goal's colour
+        {
+            var (from, to) = MatchThreeTests.FindSwap(Scene.Resolve<MatchThreeBoard>(), goal.goal.dataTarget.dataName);
+            Swap(from, to);
+            for (int f = 0; f < 40 && !Find(Game + "CanvasGUIGame(Clone)/TapToSkip").activeInHierarchy && (f < 6 || game.currentGameState != GameState.ON_PLAYER_CHOOSE); f++) EngineHost.Frames(10);
+        }
         EngineHost.Frames(60);   // some bombs of the sugar rush
         Assert.True(EngineHost.Click(Find(Game + "CanvasGUIGame(Clone)/TapToSkip/Skip")));
         EngineHost.Frames(60);
