@@ -46,6 +46,7 @@ public static class Scene02Splash
         };
 
         new GameObject("SplashController").AddComponent<NewSplashController>();
+        new GameObject("LoginFacebook").AddComponent<global::Dreamscapes.UI.LoginFacebookViewController>();
 
         var eventSystem = new GameObject("EventSystem");
         eventSystem.AddComponent<EventSystem>();

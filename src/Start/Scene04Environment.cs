@@ -104,6 +104,7 @@ public static class Scene04Environment
             Resources.Load<EnvironmentSettingsInstaller>("Installers/EnvironmentSettingsInstaller"),
         };
 
+        new GameObject("LoginFacebook").AddComponent<global::Dreamscapes.UI.LoginFacebookViewController>();
         var eventSystem = new GameObject("EventSystem");
         eventSystem.AddComponent<EventSystem>();
         eventSystem.AddComponent<StandaloneInputModule>();

@@ -43,11 +43,46 @@ namespace CotcSdk
         public Promise<Cloud> GetCloud() => Promise<Cloud>.Resolved(cloud ??= new Cloud());
     }
 
-    /// <summary>Event loop of a gamer's domain: no server pushes events here, so it only keeps its state.</summary>
+    public class EventLoopArgs
+    {
+        internal EventLoopArgs(Bundle message) { Message = message; }
+        public Bundle Message { get; }
+    }
+
+    /// <summary>
+    /// Event loop of a gamer's domain: while it runs, the events sent to its gamer (kept in the gamer's "events" list
+    /// until then) are handed to ReceivedEvent, those waiting at Start and each one as it is sent.
+    /// </summary>
     public class DomainEventLoop
     {
-        public bool Running { get; private set; }
-        public DomainEventLoop Start() { Running = true; return this; }
+        static readonly List<DomainEventLoop> running = new List<DomainEventLoop>();
+        readonly Gamer gamer;
+
+        public DomainEventLoop(Gamer gamer, string domain = "private") { this.gamer = gamer; }
+
+        public event Action<DomainEventLoop, EventLoopArgs> ReceivedEvent;
+        public bool Running => running.Contains(this);
+
+        public DomainEventLoop Start()
+        {
+            if (!Running) running.Add(this);
+            Deliver(gamer.GamerId);
+            return this;
+        }
+
+        public void Stop() => running.Remove(this);
+
+        internal static void Deliver(string gamerId)
+        {
+            var loop = running.LastOrDefault(l => l.gamer.GamerId == gamerId);
+            if (loop == null) return;
+            var data = LocalServer.Load();
+            if (!(data[gamerId]?["events"] is JArray events) || events.Count == 0) return;
+            ((JObject)data[gamerId]).Remove("events");
+            LocalServer.Save(data);
+            foreach (var e in events)
+                loop.ReceivedEvent?.Invoke(loop, new EventLoopArgs(new Bundle(e)));
+        }
     }
 
     public class Cloud
@@ -104,6 +139,7 @@ namespace CotcSdk
             Account = new GamerAccountMethods(this);
             Batches = new GamerBatches(this);
             GamerVfs = new GamerVfs(this);
+            Community = new GamerCommunity(this);
         }
 
         public string GamerId { get; }
@@ -113,6 +149,7 @@ namespace CotcSdk
         public GamerAccountMethods Account { get; }
         public GamerBatches Batches { get; }
         public GamerVfs GamerVfs { get; }
+        public GamerCommunity Community { get; }
     }
 
     public class GamerProfileMethods
@@ -192,6 +229,24 @@ namespace CotcSdk
         readonly Gamer gamer;
         internal GamerVfs(Gamer gamer) { this.gamer = gamer; }
 
+        /// <summary>The value under key; rejected with "KeyNotFound" when the gamer has none.</summary>
+        public Promise<Bundle> GetValue(string key)
+        {
+            var value = LocalServer.Load()[gamer.GamerId]?["vfs"]?[key];
+            return value == null ? Promise<Bundle>.Rejected(new CotcException(ErrorCode.ServerError, "KeyNotFound"))
+                : Promise<Bundle>.Resolved(new Bundle(value.DeepClone()));
+        }
+
+        public Promise<Done> SetValue(string key, Bundle value)
+        {
+            var data = LocalServer.Load();
+            if (!(data[gamer.GamerId] is JObject g))
+                return Promise<Done>.Rejected(new CotcException(ErrorCode.NotLoggedIn, "Unknown gamer"));
+            if (!(g["vfs"] is JObject vfs)) g["vfs"] = vfs = new JObject();
+            vfs[key] = value?.Token?.DeepClone() ?? JValue.CreateNull();
+            LocalServer.Save(data);
+            return Promise<Done>.Resolved(new Done(true));
+        }
     }
 
     /// <summary>The gamers of the local server: {gamerId: {secret, network, networkId, profile, vfs}} in cotc/gamers.json.</summary>

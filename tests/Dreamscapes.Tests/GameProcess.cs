@@ -27,6 +27,8 @@ public static class GameProcess
             for (var b = type.BaseType; b != null; b = b.BaseType)
                 if (b.IsGenericType && !b.ContainsGenericParameters && b.GetGenericTypeDefinition() == typeof(Fentaza.Singleton<>))
                     b.GetField("applicationIsQuitting", Statics).SetValue(null, false);
+        typeof(Facebook.Unity.AccessToken).GetProperty("CurrentAccessToken").SetValue(null, null);
+        typeof(Facebook.Unity.FB).GetProperty("IsInitialized").SetValue(null, false);
         EngineHost.Start(dataDir);
     }
 

@@ -1,15 +1,15 @@
-// Cloud save kept in the data folder (Application.persistentDataPath/CloudSave): one file per key with its data version.
+// Cloud save kept with the logged-in CotC gamer (the gamer's storage): one value per key with its data version.
 using System;
-using System.IO;
+using CotcSdk;
+using Fentaza.Auth.Cotc;
 using Fentaza.Dreamscapes;
-using Newtonsoft.Json;
 using UniRx;
 using UnityEngine;
 using Zenject;
 
 namespace Fentaza.CloudSave
 {
-    public class CloudSaveService : ICloudSaveService
+    public class CloudSaveService : ICloudSaveService, IInitializable, IDisposable
     {
         public const string PlayerDataKey = "CloudSave";
         private const string LoginVersionKey = "LoginVersion";
@@ -17,12 +17,10 @@ namespace Fentaza.CloudSave
 
         [Inject] private PlayerDataManager playerDataManager;
         [Inject] private BookKeepingLoadData bookKeepingLoadData;
+        [Inject] private BookKeepingCloudDataMigration bookKeepingCloudDataMigration;
+        [Inject] private CloudDataMigrationService cloudDataMigrationService;
 
-        private class StoredValue
-        {
-            public int dataVersion;
-            public string value;
-        }
+        private Gamer gamer;
 
         private class Result : ICloudSaveResult<string>
         {
@@ -34,70 +32,90 @@ namespace Fentaza.CloudSave
             public CloudSaveErrorType ErrorType { get; set; }
         }
 
-        private static string Folder
+        public void Initialize()
         {
-            get { return Path.Combine(Application.persistentDataPath, "CloudSave"); }
+            CotcService.OnLoggedIn += HandleLoggedIn;
         }
 
-        private static string FileOf(string key)
+        public void Dispose()
         {
-            return Path.Combine(Folder, key + ".json");
+            CotcService.OnLoggedIn -= HandleLoggedIn;
+        }
+
+        private void HandleLoggedIn(Gamer loggedIn, bool isResumeSession)
+        {
+            gamer = loggedIn;
+        }
+
+        private static Result Failed(Result result, Exception ex)
+        {
+            result.ErrorMessage = ex.Message;
+            result.ErrorType = CloudSaveErrorType.ServiceError;
+            return result;
         }
 
         public void SaveToCloud(string key, string value, Action<ICloudSaveResult<string>> resultCallback)
         {
             var result = new Result { Key = key, Value = value, DataVersion = CurrentDataVersion };
-            try
+            Action<ICloudSaveResult<string>> callback = resultCallback ?? (r => { });
+            if (gamer == null)
             {
-                Directory.CreateDirectory(Folder);
-                File.WriteAllText(FileOf(key), JsonConvert.SerializeObject(new StoredValue { dataVersion = CurrentDataVersion, value = value }));
+                callback(Failed(result, new Exception("Not logged in")));
+                return;
+            }
+            var stored = Bundle.CreateObject();
+            stored["dataVersion"] = CurrentDataVersion;
+            stored["value"] = value;
+            gamer.GamerVfs.SetValue(key, stored).Done(done =>
+            {
                 result.IsSuccess = true;
                 result.ErrorType = CloudSaveErrorType.None;
-            }
-            catch (Exception ex)
-            {
-                result.ErrorMessage = ex.Message;
-                result.ErrorType = CloudSaveErrorType.ServiceError;
-            }
-            if (resultCallback != null) resultCallback(result);
+                callback(result);
+            }, ex => callback(Failed(result, ex)));
         }
 
+        // A key that was never saved, or that holds what the log-in created for a new gamer, is empty.
         public void LoadFromCloud(string key, Action<ICloudSaveResult<string>> resultCallback)
         {
             var result = new Result { Key = key };
-            try
+            Action<ICloudSaveResult<string>> callback = resultCallback ?? (r => { });
+            if (gamer == null)
             {
-                if (!File.Exists(FileOf(key)))
+                callback(Failed(result, new Exception("Not logged in")));
+                return;
+            }
+            gamer.GamerVfs.GetValue(key).Done(stored =>
+            {
+                if (stored["dataVersion"].IsEmpty)
                 {
                     result.ErrorType = CloudSaveErrorType.CloudSaveEmpty;
                     result.ErrorMessage = "No cloud data for " + key;
                 }
                 else
                 {
-                    StoredValue stored = JsonConvert.DeserializeObject<StoredValue>(File.ReadAllText(FileOf(key)));
-                    result.DataVersion = stored.dataVersion;
-                    result.Value = stored.value;
-                    if (stored.dataVersion > CurrentDataVersion)
-                    {
-                        result.ErrorType = CloudSaveErrorType.InvalidVersion;
-                        result.ErrorMessage = "Cloud data was written by a newer version";
-                    }
-                    else
-                    {
-                        result.IsSuccess = true;
-                        result.ErrorType = CloudSaveErrorType.None;
-                    }
+                    result.DataVersion = stored["dataVersion"].AsInt();
+                    result.Value = stored["value"];
+                    result.IsSuccess = result.DataVersion <= CurrentDataVersion;
+                    result.ErrorType = result.IsSuccess ? CloudSaveErrorType.None : CloudSaveErrorType.InvalidVersion;
                 }
-            }
-            catch (Exception ex)
+                callback(result);
+            }, ex =>
             {
-                result.ErrorMessage = ex.Message;
-                result.ErrorType = CloudSaveErrorType.ServiceError;
-            }
-            if (resultCallback != null) resultCallback(result);
+                var cotcException = ex as CotcException;
+                if (cotcException != null && cotcException.ErrorInformation == "KeyNotFound")
+                {
+                    result.ErrorType = CloudSaveErrorType.CloudSaveEmpty;
+                    result.ErrorMessage = "No cloud data for " + key;
+                    callback(result);
+                }
+                else
+                {
+                    callback(Failed(result, ex));
+                }
+            });
         }
 
-        // Compares the cloud player data with the local one; when they differ the cloud copy is kept for the player to choose.
+        // The cloud copy conflicts with the local data when they differ in what the player sees of them: level and coins.
         public void CheckDataConflict(Action<CloudSaveErrorType> onCheckComplete)
         {
             LoadFromCloud(PlayerDataKey, result =>
@@ -105,35 +123,40 @@ namespace Fentaza.CloudSave
                 CloudSaveErrorType outcome = result.ErrorType;
                 if (result.IsSuccess)
                 {
-                    outcome = CloudSaveErrorType.None;
-                    if (result.Value != playerDataManager.LoadLocalPlayerDataJSON())
+                    try
                     {
-                        try
-                        {
-                            bookKeepingLoadData.cloudPlayerData = playerDataManager.LoadPlayerDataFromJSON(result.Value);
-                            bookKeepingLoadData.cloudPlayerDataConflict = true;
-                            outcome = CloudSaveErrorType.DataConflict;
-                        }
-                        catch (Exception ex)
-                        {
-                            Debug.LogWarning("[CloudSave] Cloud player data unreadable: " + ex.Message);
-                            outcome = CloudSaveErrorType.ServiceError;
-                        }
+                        PlayerData cloud = playerDataManager.LoadPlayerDataFromJSON(result.Value);
+                        PlayerData local = playerDataManager.LoadLocalPlayerDataObject();
+                        bool conflict = cloud.playerStateData.level.Value != local.playerStateData.level.Value
+                            || cloud.playerStateData.coin.Value != local.playerStateData.coin.Value;
+                        bookKeepingLoadData.cloudPlayerData = conflict ? cloud : null;
+                        bookKeepingLoadData.cloudPlayerDataConflict = conflict;
+                        outcome = conflict ? CloudSaveErrorType.DataConflict : CloudSaveErrorType.None;
+                    }
+                    catch (Exception ex)
+                    {
+                        Debug.LogWarning("[CloudSave] Cloud player data unreadable: " + ex.Message);
+                        outcome = CloudSaveErrorType.ServiceError;
                     }
                 }
                 if (onCheckComplete != null) onCheckComplete(outcome);
             });
         }
 
-        // Data of the game's older cloud backend is not kept here, so there is nothing to migrate.
+        // The log-in changed the gamer: the data of the gamer logged in before moves to this one.
         public IObservable<Unit> MigrateCloudData()
         {
-            return Observable.ReturnUnit();
+            return Observable.Create<Unit>(obs =>
+            {
+                cloudDataMigrationService.MigrateUserData(ok => SaveLoginVersionData().Subscribe(obs), error => obs.OnError(new Exception(error)));
+                return Disposable.Empty;
+            });
         }
 
         public IObservable<bool> IsAccountNeedingDataMigration()
         {
-            return Observable.Return(false);
+            return Observable.Return(gamer != null && bookKeepingCloudDataMigration.IsUserLoggedIn
+                && bookKeepingCloudDataMigration.lastLoggedInUserId != gamer.GamerId);
         }
 
         public IObservable<Unit> SaveLoginVersionData()

@@ -8,7 +8,7 @@ namespace Fentaza.Dreamscapes
         public override void InstallBindings()
         {
             Container.Bind<BookKeepingSocialData>().AsSingle();
-            Container.Bind<SocialService>().AsSingle();
+            Container.BindInterfacesAndSelfTo<SocialService>().AsSingle();
             Container.Bind<AppStoreServices>().AsSingle();
         }
     }
