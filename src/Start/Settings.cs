@@ -48,6 +48,7 @@ public static class Settings
         view.facebookButton = Button(window, "Facebook", "Facebook");
         view.facebookPanelConnected = Child(view.facebookButton.gameObject, "Connected").AddComponent<Image>();
         view.facebookPanelDisconnected = Child(view.facebookButton.gameObject, "Disconnected").AddComponent<Image>();
+        Social.GpgsButton(window);
         CloseButton(window);
         return root;
     }
