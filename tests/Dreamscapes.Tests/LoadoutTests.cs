@@ -83,7 +83,9 @@ public class LoadoutTests
         var (from, to) = AnySwap(board, goalColour);
         var camera = Camera.main;
         EngineHost.Drag(camera.WorldToScreenPoint(from.tile.transform.position), camera.WorldToScreenPoint(to.tile.transform.position));
-        for (int f = 0; f < 60 && game.currentGameState != GameState.ON_LOSE; f++) EngineHost.Frames(20);
+        for (int f = 0; f < 60 && !Shown(Game + "GUIPanelPlayOn(Clone)"); f++) EngineHost.Frames(20);
+        Assert.True(EngineHost.Click(Find(Game + "GUIPanelPlayOn(Clone)/Window/Close")));   // no play on (J22)
+        EngineHost.Frames(5);
         Assert.Equal(GameState.ON_LOSE, game.currentGameState);
         EngineHost.Frames(30);
         Assert.True(Shown(Game + "CanvasGUIAdviceWindow(Clone)"));

@@ -67,4 +67,64 @@ public class MatchThreeFullTests
         Assert.Equal(5, (int)state.star.Value);
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
+
+    // One matching swap that does not finish the level, waited out.
+    static void OneMove()
+    {
+        var goal = Scene.Resolve<BookKeepingMatchThreeData>().goalProgresses[0].goal.dataTarget.dataName;
+        var board = Scene.Resolve<MatchThreeBoard>();
+        var (from, to) = MatchThreeTests.FindSwap(board, goal == "Blue" ? "Green" : "Blue");
+        Swap(from, to);
+        MatchThreeTests.Settle(Scene.Resolve<GameController>());
+    }
+
+    [Fact]
+    public void QuitAfterAMoveShowsTheGoalsContinueResumesAndQuitLosesTheLevel()
+    {
+        PlayFromHome(m => m.SetLevel(2));
+        var game = Scene.Resolve<GameController>();
+        OneMove();
+        Assert.True(EngineHost.Click(Find(Game + "CanvasGUIGame(Clone)/Settings/Quit")));
+        EngineHost.Frames(20);
+        Assert.True(Shown(Game + "CanvasGUIQuitMatchThree(Clone)"));
+        Assert.Equal(GameState.ON_PAUSE, game.currentGameState);
+        Assert.Equal("If you quit now, you will lose a life!", TextOf(Game + "CanvasGUIQuitMatchThree(Clone)/Window/Info"));
+        var left = Scene.Resolve<BookKeepingMatchThreeData>().goalProgresses[0];
+        Assert.Equal((left.Target - left.progress).ToString(), TextOf(Game + "CanvasGUIQuitMatchThree(Clone)/Window/Goals/Goal(Clone)/Target"));
+
+        Assert.True(EngineHost.Click(Find(Game + "CanvasGUIQuitMatchThree(Clone)/Window/Continue")));
+        EngineHost.Frames(20);
+        Assert.False(Shown(Game + "CanvasGUIQuitMatchThree(Clone)"));
+        Assert.Equal(GameState.ON_PLAYER_CHOOSE, game.currentGameState);
+
+        Assert.True(EngineHost.Click(Find(Game + "CanvasGUIGame(Clone)/Settings/Quit")));
+        EngineHost.Frames(20);
+        Assert.True(EngineHost.Click(Find(Game + "CanvasGUIQuitMatchThree(Clone)/Window/Quit")));
+        EngineHost.Frames(30);
+        Assert.Equal(GameState.ON_LOSE, game.currentGameState);
+        Assert.True(Shown(Game + "CanvasGUIAdviceWindow(Clone)"));
+        Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+    }
+
+    [Fact]
+    public void OutOfMovesOffersPlayOnThatTakesItsCoinsAndAddsTheMoves()
+    {
+        PlayFromHome(m => { m.SetLevel(2); m.SetCoin(1000); });
+        var game = Scene.Resolve<GameController>();
+        Scene.Resolve<GameRule>().currentProgress = 1;
+        OneMove();
+        for (int f = 0; f < 30 && !Shown(Game + "GUIPanelPlayOn(Clone)"); f++) EngineHost.Frames(10);
+        Assert.True(Shown(Game + "GUIPanelPlayOn(Clone)"));
+        Assert.Equal("+5", TextOf(Game + "GUIPanelPlayOn(Clone)/Window/Moves"));
+        Assert.Equal("900", TextOf(Game + "GUIPanelPlayOn(Clone)/Window/PlayOn/Cost"));
+        Assert.True(EngineHost.Click(Find(Game + "GUIPanelPlayOn(Clone)/Window/PlayOn")));
+        EngineHost.Frames(30);
+        Assert.False(Shown(Game + "GUIPanelPlayOn(Clone)"));
+        Assert.Equal(GameState.ON_PLAYER_CHOOSE, game.currentGameState);
+        Assert.Equal("5", TextOf(Game + "CanvasGUIGame(Clone)/Top/Moves"));
+        Assert.Equal(100, (int)ProjectContext.Instance.Container.Resolve<PlayerStateData>().coin.Value);
+        OneMove();
+        Assert.Equal("4", TextOf(Game + "CanvasGUIGame(Clone)/Top/Moves"));
+        Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+    }
 }

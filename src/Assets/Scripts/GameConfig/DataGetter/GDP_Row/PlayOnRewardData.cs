@@ -1,4 +1,4 @@
-// What continuing a lost level (play on) gives: the extra moves added to the rule limit.
+// What continuing a lost level (play on) gives: the extra moves added to the rule limit, and its price in coins.
 using System.Runtime.Serialization;
 
 [System.Serializable]
@@ -7,4 +7,7 @@ public class PlayOnRewardData
 {
     [DataMember]
     public int moveRuleExtend = 5;
+
+    [DataMember]
+    public int coinCost = 900;
 }

@@ -18,9 +18,11 @@ public class LoseSystem : BaseSystem
         if (IsLost || _bookKeepingMatchThreeData.Win)
             return;
 
-        if (_bookKeepingMatchThreeData.CanPlayOn)
+        _bookKeepingMatchThreeData.loseCount++;   // the play-on reward for the n-th loss of the level
+        var playOnPanel = _container.TryResolve<GUIPanelPlayOn>();
+        if (_bookKeepingMatchThreeData.CanPlayOn && playOnPanel != null)
         {
-            _uiEvent.TriggerChangeActiveState(EnumButtonBehavior.GoToState, EnumState.MatchThree_OutOfMoves);
+            playOnPanel.Show();
         }
         else
         {
@@ -40,7 +42,6 @@ public class LoseSystem : BaseSystem
         if (IsLost || _bookKeepingMatchThreeData.Win)
             return;
         IsLost = true;
-        _bookKeepingMatchThreeData.loseCount++;
         _gameController.ChangeGameState(GameState.ON_LOSE);
         _playerLoseSignal.Fire();
 
