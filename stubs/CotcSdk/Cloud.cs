@@ -110,13 +110,23 @@ namespace CotcSdk
             if (found != null)
             {
                 var g = (JObject)data[found];
-                return Promise<Gamer>.Resolved(new Gamer(found, (string)g["secret"], network));
+                return ThenBatch(new Gamer(found, (string)g["secret"], network), additionalOptions);
             }
             if (preventRegistration)
                 return Promise<Gamer>.Rejected(new CotcException(ErrorCode.ServerError, "PreventRegistration"));
             var gamer = LocalServer.NewGamer(data, network, networkId);
             LocalServer.Save(data);
-            return Promise<Gamer>.Resolved(gamer);
+            return ThenBatch(gamer, additionalOptions);
+        }
+
+        // The login option "thenBatch" ({domain, name, params}) runs that batch for the gamer once logged in.
+        static Promise<Gamer> ThenBatch(Gamer gamer, Bundle options)
+        {
+            var batch = options?["thenBatch"];
+            if (batch == null || batch.IsEmpty) return Promise<Gamer>.Resolved(gamer);
+            var result = Promise<Gamer>.Resolved(gamer);
+            gamer.Batches.Run(batch["name"], batch["params"], batch["domain"]).Catch(e => result = Promise<Gamer>.Rejected(e));
+            return result;
         }
 
         public Promise<Done> Logout(Gamer gamer) => Promise<Done>.Resolved(new Done(true));
@@ -207,10 +217,10 @@ namespace CotcSdk
         }
     }
 
-    /// <summary>Server-side scripts. The local server runs the handlers registered in <see cref="Handlers"/>; others are unknown.</summary>
+    /// <summary>Server-side scripts. The local server runs the handlers in <see cref="Handlers"/> (ServerScripts); others are unknown.</summary>
     public class GamerBatches
     {
-        public static readonly Dictionary<string, Func<Gamer, Bundle, Bundle>> Handlers = new Dictionary<string, Func<Gamer, Bundle, Bundle>>();
+        public static readonly Dictionary<string, Func<Gamer, Bundle, Bundle>> Handlers = ServerScripts.Create();
         readonly Gamer gamer;
         internal GamerBatches(Gamer gamer) { this.gamer = gamer; }
 

@@ -48,4 +48,47 @@ public class OnlineDataTests
         Assert.True(Find(SplashMenu + "Play").activeInHierarchy);
         Assert.Contains("/dreamscapes/staging/announcements/manifest.json", server.Requested);
     }
+
+    const string Home = "04-Environment:UI/UIFramework(Clone)/Environment/MainMenu-Window-Group/";
+
+    static bool Shown(string window) => Find(Home + window).GetComponent<Canvas>().enabled;
+
+    // Back home on the same data (a restart), through the splash.
+    static void Restart()
+    {
+        Start(Application.persistentDataPath);
+        SceneManager.LoadScene("02-Splash");
+        EngineHost.Frames(150);
+        Assert.True(EngineHost.Click(Find(SplashMenu + "Play")));
+        EngineHost.Frames(200);
+    }
+
+    [Fact]
+    public void J25_TheSplashClaimsTheDayReward_HomeShowsIt_OnceADay_TheNextDayTheNext()
+    {
+        ArriveHome(m => { m.SetLevel(10); m.SetCoin(100); }, logs);
+        Assert.Equal("125", TextOf(Home + "Header(Clone)/Coin/Count"));
+        Assert.True(Shown("DailyReward(Clone)"));
+        Assert.Equal("Day 1: COIN x25 - today", TextOf(Home + "DailyReward(Clone)/Window/Day 1"));
+        Click(Home + "DailyReward(Clone)/Window/Collect");
+        EngineHost.Frames(15);
+        Assert.True(Shown("Reward(Clone)"));
+        Assert.Equal("x25", TextOf(Home + "Reward(Clone)/Window/Rewards/Reward(Clone)/Amount"));
+        Click(Home + "Reward(Clone)/Window/Continue");
+        EngineHost.Frames(10);
+        Assert.False(Shown("Reward(Clone)"));
+
+        Restart();
+        Assert.Equal("125", TextOf(Home + "Header(Clone)/Coin/Count"));
+        Assert.False(Shown("DailyReward(Clone)"));
+
+        // A day later (the server's record of the claim moved a day back), the second day's reward.
+        var gamers = Path.Combine(Application.persistentDataPath, "cotc", "gamers.json");
+        var yesterday = DateTime.UtcNow.AddHours(-5).Date.AddDays(-1).ToString("yyyy-MM-dd");
+        File.WriteAllText(gamers, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(gamers), @"""claimDate"": ""\d{4}-\d\d-\d\d""", @"""claimDate"": """ + yesterday + @""""));
+        Restart();
+        Assert.Equal("175", TextOf(Home + "Header(Clone)/Coin/Count"));
+        Assert.Equal("Day 2: COIN x50 - today", TextOf(Home + "DailyReward(Clone)/Window/Day 2"));
+        Assert.Equal("Day 1: COIN x25 - claimed", TextOf(Home + "DailyReward(Clone)/Window/Day 1"));
+    }
 }
