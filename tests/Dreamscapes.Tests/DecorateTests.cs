@@ -17,6 +17,7 @@ public class DecorateTests
     internal const string Line = Home + "Dialogue(Clone)/Line";
     const string Decorate = Home + "Decorate(Clone)/";
     const string Bench = "04-Environment:Environment/Areas/Area 1(Clone)/Bench/Sprite";
+    const string Amelia = "04-Environment:Amelia(Clone)";
     readonly List<string> logs = new List<string>();
 
     internal static void Tap(string path, int frames = 15)
@@ -46,6 +47,7 @@ public class DecorateTests
     public void DecorateQuestPicksAVariantThatIsShownAndComesBackAfterARestart()
     {
         ArriveHome(Finished(3, 100, "A01-D01-01"), logs);
+        Assert.True(Find(Amelia).activeSelf);   // the quest's NPC is there while it is active
         Tap(Home + "Footer(Clone)/QuestBook");
         Tap(Go, 120);
         Assert.Equal(EnvironmentStates.Decorate, State);
@@ -61,6 +63,7 @@ public class DecorateTests
         TapThroughDialogue();
         Assert.Equal(EnvironmentStates.Default, State);
         Assert.Equal("Bench-2", SpriteOf(Bench));
+        Assert.False(Find(Amelia).activeSelf);   // and gone after
         Assert.DoesNotContain(logs, l => l.StartsWith("Error") || l.StartsWith("Exception"));
 
         GameProcess.Start(Application.persistentDataPath);   // a restart on the same data
@@ -68,5 +71,31 @@ public class DecorateTests
         EngineHost.Frames(150);
         Tap(SplashMenu + "Play", 200);
         Assert.Equal("Bench-2", SpriteOf(Bench));
+    }
+
+    [Fact]
+    public void RedecorateFromEditModeBuysAnotherVariantWithCoins()
+    {
+        ArriveHome(m =>
+        {
+            Finished(0, 500, "A01-D01-01", "A01-D01-02")(m);
+            ProjectContext.Instance.Container.Resolve<PlayerDecorationDataMutator>().SaveDecorationIndex("A01-D01-02", 0);
+        }, logs);
+        Assert.Equal("Bench-1", SpriteOf(Bench));
+        Tap(Home + "MainMenu(Clone)/Decorate");
+        Assert.Equal(EnvironmentStates.DecorateEditMode, State);
+        Tap("04-Environment:DecorateEditViewModel(Clone)/DecorateEditButton(Clone)/Edit", 60);
+        Assert.Equal(EnvironmentStates.Decorate, State);
+        Assert.Equal("", TextOf(Decorate + "Items/Item1/Price"));   // the one in place is owned
+        int price = int.Parse(TextOf(Decorate + "Items/Item3/Price"));
+        Tap(Decorate + "Items/Item3");
+        Tap(Decorate + "Confirm", 90);
+        Assert.Equal((500 - price).ToString(), TextOf(Home + "Header(Clone)/Coin/Count"));
+        Assert.Equal("Bench-3", SpriteOf(Bench));
+        Assert.Equal(EnvironmentStates.DecorateEditMode, State);
+        Tap(Home + "DecorateEdit(Clone)/Back");
+        Assert.Equal(EnvironmentStates.Default, State);
+        Assert.Equal(2, ProjectContext.Instance.Container.Resolve<PlayerDecorationDataMutator>().GetDecorationIndex("A01-D01-02"));
+        Assert.DoesNotContain(logs, l => l.StartsWith("Error") || l.StartsWith("Exception"));
     }
 }
