@@ -17,11 +17,20 @@ public sealed class ContentServer : IDisposable
     public readonly string Url;
     public readonly List<string> Requested = new List<string>();
 
+    // The stand-in's files (stubs/ContentServer of this worktree).
+    public static string Root
+    {
+        get
+        {
+            var dir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!Directory.Exists(Path.Combine(dir.FullName, "stubs", "ContentServer"))) dir = dir.Parent;
+            return Path.Combine(dir.FullName, "stubs", "ContentServer");
+        }
+    }
+
     public ContentServer()
     {
-        var dir = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!Directory.Exists(Path.Combine(dir.FullName, "stubs", "ContentServer"))) dir = dir.Parent;
-        root = Path.Combine(dir.FullName, "stubs", "ContentServer");
+        root = Root;
         var probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
         int port = ((IPEndPoint)probe.LocalEndpoint).Port;

@@ -17,69 +17,136 @@ public class PeriodicChallengeTests
     const string Event = "07-Match-Three-Event:UI/UIFramework(Clone)/MatchThree/MatchThree-Window-Group/";
     readonly List<string> logs = new List<string>();
 
-    // An announced challenge of three levels; the second gives 50 coins.
-    static string Challenge(DateTime start, DateTime expiry) => @"{ ""id"": ""pc-1"", ""action"": { ""type"": ""PERIODIC_CHALLENGE"", ""data"": {
-        ""periodicChallengeData"": { ""configData"": { ""periodicChallengeId"": ""pc-1"", ""maxTryCountAmount"": 3 },
-            ""levelRewardData"": [ { ""levelID"": ""Level 1"" }, { ""levelID"": ""Level 2"", ""rewards"": [ { ""rewardType"": ""COIN"", ""amount"": 50 } ] }, { ""levelID"": ""Level 3"" } ] },
-        ""startImageURL"": ""pc-start.png"", ""endImageURL"": ""pc-end.png"", ""expiryImageURL"": ""pc-expired.png"",
-        ""startDate"": """ + start.ToString("s") + @""", ""expiryDate"": """ + expiry.ToString("s") + @""" } } }";
-
     static PeriodicChallengeSystem Challenges => ProjectContext.Instance.Container.Resolve<PeriodicChallengeSystem>();
     static bool Shown(string window) => Find(window).GetComponent<Canvas>().enabled;
+    static void Click(string path) { Assert.True(EngineHost.Click(Find(path)), path); EngineHost.Frames(2); }
 
-    // A player at level 5 with 100 coins comes home while the challenge runs, at its level 'level'; the challenge is
-    // applied as the announcements apply it.
-    void HomeWithChallenge(int level, DateTime expiry)
+    // A player at level 5 with 100 coins starts the game on Staging on 12/12/2026, whose announcements (served by the
+    // content server stand-in) hold the challenge pc-winter (levels Event-1, Event-2, the second gives 50 coins); its
+    // banner was downloaded before.
+    void HomeOnServedChallengeDay(ContentServer server)
     {
-        ArriveHome(m => { m.SetLevel(5); m.SetCoin(100); }, logs);
-        var announcement = new Announcement(Challenge(DateTime.Now.AddDays(-1), expiry));
-        Challenges.AddPeriodicChallengeData((PeriodicChallengeActionData)announcement.GetAction().actionData);
-        ProjectContext.Instance.Container.Resolve<BookKeepingLoadData>().AddPeriodicChallengeWidget(announcement);
-        ProjectContext.Instance.Container.Resolve<PlayerLevelProgressSystem>().SetLevel("pc-1", level);
-        foreach (var banner in new[] { "pc-start.png", "pc-end.png", "pc-expired.png" })   // downloaded before
-            System.IO.File.WriteAllBytes(System.IO.Path.Combine(Application.persistentDataPath, banner), new byte[0]);
-        // its widget
-        Challenges.SetCurrentPeriodicChallengeData("pc-1");
-        UnityEngine.Object.FindObjectOfType<UIEvent>().TriggerChangeActiveState(EnumButtonBehavior.GoToState, EnumState.PeriodicChallengeMenu);
-        EngineHost.Frames(10);
+        GameProcess.Start(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "dreamscapes-pc-" + Guid.NewGuid().ToString("N")));
+        Application.logMessageReceived += (msg, stack, type) => logs.Add(type + ": " + msg + (type == LogType.Exception ? stack : ""));
+        SceneManager.LoadScene("00-AppDevSetup");
+        EngineHost.Frames(2);
+        Click("Canvas/Staging");
+        server.PointGameAtIt();
+        foreach (var (field, value) in new[] { ("Date", "12"), ("Month", "12"), ("Year", "2026") }) { Click("Canvas/" + field); Assert.True(EngineHost.Type(value)); }
+        Click("Canvas/Submit");
+        var player = ProjectContext.Instance.Container.Resolve<PlayerStateDataMutator>();
+        player.SetLevel(5);
+        player.SetCoin(100);
+        System.IO.File.WriteAllBytes(System.IO.Path.Combine(Application.persistentDataPath, "http---localhost-8080-dreamscapes-staging-images-pc-winter.png"), new byte[0]);
+        SceneManager.LoadScene("02-Splash");
+        EngineHost.Frames(150);
+        Click(SplashMenu + "Play");
+        EngineHost.Frames(200);
+        Assert.Equal("04-Environment", SceneManager.GetActiveScene().name);
     }
 
-    [Fact]
-    public void LetsGoLeadsToTheMenuItsLoadoutPlaysInTheEventSceneAndAWinReturnsWithTheMilestoneCoins()
+    // The same challenge applied as the announcements apply it, for a player who has come home.
+    void HomeWithChallenge()
     {
-        HomeWithChallenge(level: 2, DateTime.Now.AddDays(2));
+        ArriveHome(m => m.SetLevel(5), logs);
+        var announcement = new Announcement(System.IO.File.ReadAllText(System.IO.Path.Combine(ContentServer.Root, "dreamscapes/staging/announcements/pc-winter.json")));
+        Challenges.AddPeriodicChallengeData((PeriodicChallengeActionData)announcement.GetAction().actionData);
+        var load = ProjectContext.Instance.Container.Resolve<BookKeepingLoadData>();
+        load.AddPeriodicChallengeWidget(announcement);
+        load.RefreshWidget();
+        foreach (var level in new[] { "Event-1", "Event-2" })   // its levels and banner, downloaded before
+            new LevelConfigManager().SaveLevelData(level, System.IO.File.ReadAllText(System.IO.Path.Combine(ContentServer.Root, "dreamscapes/staging/levels/" + level + ".json")));
+        System.IO.File.WriteAllBytes(System.IO.Path.Combine(Application.persistentDataPath, "http---localhost-8080-dreamscapes-staging-images-pc-winter.png"), new byte[0]);
+        EngineHost.Frames(2);
+    }
+
+    // From the challenge's widget at home to its window, Let's go, and its menu in 06.
+    static void GoToTheChallengesMenu()
+    {
+        Click(Home + "Widget(Clone)/Right/WidgetEvent(Clone)");
+        EngineHost.Frames(10);
         var window = Home + "PeriodicChallenge(Clone)/Window/";
         Assert.True(Shown(Home + "PeriodicChallenge(Clone)"));
-        Assert.StartsWith("1d", TextOf(window + "Timer/Text"));
+        Assert.EndsWith("h", TextOf(window + "Timer/Text"));
         Assert.True(Find(window + "Start").activeSelf);
-        Assert.True(EngineHost.Click(Find(window + "LetsGo")));
+        Click(window + "LetsGo");
         EngineHost.Frames(200);
-
         Assert.Equal("06-Periodic-Challenge-Menu", SceneManager.GetActiveScene().name);
-        var bar = Find(Menu + "PeriodicChallengeMenu(Clone)/Progress");
-        Assert.Equal(1f, bar.GetComponent<UnityEngine.UI.Slider>().value);
-        Assert.Equal(1, bar.transform.Find("CheckPoints").childCount);   // the one level with a reward
-        Assert.True(EngineHost.Click(Find(Menu + "PeriodicChallengeMenu(Clone)/Play")));
+    }
+
+    // The menu's Play -> the event loadout (the challenge's progress) -> Play -> the level in 07.
+    static DiContainer PlayTheNextEventLevel(float progress)
+    {
+        Click(Menu + "PeriodicChallengeMenu(Clone)/Play");
         EngineHost.Frames(15);
         var loadout = Menu + "CanvasGUILoadoutBooster(Clone)/Window/";
         Assert.True(Shown(Menu + "CanvasGUILoadoutBooster(Clone)"));
-        Assert.Equal(1f, Find(loadout + "Progress").GetComponent<UnityEngine.UI.Slider>().value);
-        Assert.True(EngineHost.Click(Find(loadout + "Play")));
+        Assert.Equal(progress, Find(loadout + "Progress").GetComponent<UnityEngine.UI.Slider>().value);
+        Click(loadout + "Play");
         EngineHost.Frames(300);
-
         Assert.Equal("07-Match-Three-Event", SceneManager.GetActiveScene().name);
-        var container = UnityEngine.Object.FindObjectOfType<SceneContext>().Container;
-        Assert.Equal("Level 2", container.Resolve<LevelData>().LevelName);
-        Assert.Equal("2", TextOf(Event + "CanvasGUIGame(Clone)/Top/Level"));
+        return UnityEngine.Object.FindObjectOfType<SceneContext>().Container;
+    }
+
+    static float MenuProgress => Find(Menu + "PeriodicChallengeMenu(Clone)/Progress").GetComponent<UnityEngine.UI.Slider>().value;
+
+    [Fact]
+    public void ServedChallengeFromItsWidgetToAnEventLevelWhoseWinReturnsToItsMenuWithTheMilestoneCoins()
+    {
+        using var server = new ContentServer();
+        HomeOnServedChallengeDay(server);
+        Assert.Contains("/dreamscapes/staging/levels/Event-2.json", server.Requested);   // its levels, fetched
+        ProjectContext.Instance.Container.Resolve<PlayerLevelProgressSystem>().SetLevel("pc-winter", 2);   // Event-1 won before
+        GoToTheChallengesMenu();
+        Assert.Equal(1f, MenuProgress);
+        Assert.Equal(1, Find(Menu + "PeriodicChallengeMenu(Clone)/Progress/CheckPoints").transform.childCount);   // Event-2's reward
+
+        var container = PlayTheNextEventLevel(progress: 1f);
+        Assert.Equal("Event-2", container.Resolve<LevelData>().LevelName);
         container.Resolve<WinSystem>().OnSuccess();   // the goals are reached
         EngineHost.Frames(400);
         int winnings = container.Resolve<BookKeepingMatchThreeData>().collectedCoin.Value;
-        Assert.True(EngineHost.Click(Find(Event + "CanvasGUIResult(Clone)/Result/Continue")));
+        Click(Event + "CanvasGUIResult(Clone)/Result/Continue");
         EngineHost.Frames(200);
 
         Assert.Equal("06-Periodic-Challenge-Menu", SceneManager.GetActiveScene().name);
-        Assert.Equal(2f, Find(Menu + "PeriodicChallengeMenu(Clone)/Progress").GetComponent<UnityEngine.UI.Slider>().value);
+        Assert.Equal(2f, MenuProgress);
         Assert.Equal((100 + winnings + 50).ToString(), TextOf(Menu + "Header(Clone)/Coin/Count"));
+        Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+    }
+
+    [Fact]
+    public void ALostEventLevelShowsTheEventLoseWindowAndReturnsToTheMenu_ExpiryShowsItsModalAndReturnsHome()
+    {
+        HomeWithChallenge();
+        GoToTheChallengesMenu();
+        var container = PlayTheNextEventLevel(progress: 0f);
+        Assert.Equal("Event-1", container.Resolve<LevelData>().LevelName);
+        container.Resolve<QuitSystem>().QuitSurrender();   // the player gives up
+        EngineHost.Frames(10);
+        Assert.True(Shown(Event + "CanvasGUILoseEvent(Clone)"));
+        Assert.Equal(0f, Find(Event + "CanvasGUILoseEvent(Clone)/Window/Progress").GetComponent<UnityEngine.UI.Slider>().value);
+        EngineHost.Frames(300);
+        Click(Event + "CanvasGUILoseEvent(Clone)/Window/Continue");
+        EngineHost.Frames(200);
+        Assert.Equal("06-Periodic-Challenge-Menu", SceneManager.GetActiveScene().name);
+        Assert.Equal(0f, MenuProgress);
+        Assert.Equal(2, (int)ProjectContext.Instance.Container.Resolve<LifeSystem>().CurrentLife("pc-winter").Value);   // a try spent
+
+        // The challenge's time runs out while its menu is open: the modal, then home, where its window shows it expired.
+        Challenges.CurrentPeriodicChallengeData.expiryDate = DateTime.Now;
+        EngineHost.Frames(10);
+        var modal = Menu + "Modal(Clone)/Window/";
+        Assert.Equal("This challenge has ended.", TextOf(modal + "Message"));
+        Click(modal + "Close");
+        EngineHost.Frames(200);
+        Assert.Equal("04-Environment", SceneManager.GetActiveScene().name);
+        Assert.True(Shown(Home + "PeriodicChallenge(Clone)"));
+        Assert.True(Find(Home + "PeriodicChallenge(Clone)/Window/Expired").activeSelf);
+        Assert.False(Find(Home + "PeriodicChallenge(Clone)/Window/LetsGo").activeSelf);
+        Click(Home + "PeriodicChallenge(Clone)/Window/OK");
+        EngineHost.Frames(10);
+        Assert.Null(EngineHost.Find(Home + "Widget(Clone)/Right/WidgetEvent(Clone)"));   // its widget gone
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
 }

@@ -15,10 +15,11 @@ namespace UnityEngine
         byte[] m_Bytes = new byte[0];
         public string url { get; }
         public string error { get; private set; }
-        public bool isDone => true;
-        public float progress => 1f;
+        readonly int m_Frame = Time.frameCount;   // as in Unity, a request is not done in the frame that made it
+        public bool isDone => Time.frameCount > m_Frame;
+        public float progress => isDone ? 1f : 0f;
         public Dictionary<string, string> responseHeaders { get; } = new Dictionary<string, string>();
-        public override bool keepWaiting => false;
+        public override bool keepWaiting => !isDone;
         public WWW(string url) : this(url, (byte[])null, null) { }
         public WWW(string url, WWWForm form) : this(url, form?.data, form?.headers) { }
         public WWW(string url, byte[] postData) : this(url, postData, null) { }

@@ -69,6 +69,7 @@ public class CanvasGUILoseEventViewController : MonoBehaviour, ILoseWindow
 
     public void ShowLoseWindow()
     {
+        _uiEvent.TriggerChangeActiveState(EnumButtonBehavior.GoToState, EnumState.MatchThree_Lose);
         SetButtonBackToEnvironment(false);
 
         _headerUI.SetCanvasGroupInteractable(false);
