@@ -103,6 +103,7 @@ public static class Scene05MatchThree
         tracker.additionalParticleSuggester = Child(board, "AdditionalSuggester");
         Bound(tracker);
         Bound(new GameObject("InGameBoosterController").AddComponent<InGameBoosterController>());
+        MatchThreeBoosters.Compose();
         var matchAudio = new GameObject("MatchPoolAudioControlSystem");
         var matchSound = matchAudio.AddComponent<Fentaza.Dreamscapes.Audio.MatchSoundControlController>();
         EngineHost.SetField(matchSound, "audioItemsMatchSound", new[] { new Fentaza.Dreamscapes.Audio.AudioItemMatchData { audioItemName = "Tile Match" } });

@@ -127,4 +127,36 @@ public class MatchThreeFullTests
         Assert.Equal("4", TextOf(Game + "CanvasGUIGame(Clone)/Top/Moves"));
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
+
+    [Fact]
+    public void AHammerInStockClearsTheTappedTileWithoutAMoveAndWithNoneItsWindowBuysWithCoins()
+    {
+        PlayFromHome(m => { m.SetLevel(2); m.SetCoin(1000); });
+        var boosters = ProjectContext.Instance.Container.Resolve<PlayerBoosterDataMutator>();
+        boosters.SetBoosterUnlock(BoosterType.SHOVEL, true);
+        boosters.SetBoosterAmount(BoosterType.SHOVEL, 1);
+        var game = Scene.Resolve<GameController>();
+        Scene.Resolve<CanvasGUIGame>().RefreshToggleHammer();
+        var hammer = Game + "CanvasGUIGame(Clone)/Hammers/Hammer/";
+        Assert.Equal("1", TextOf(hammer + "Amount"));
+        var removed = new List<Tile>();
+        Scene.Resolve<Fentaza.Dreamscapes.MatchThreeSignal.TileDespawnedSignal>().Listen((tile, by) => removed.Add(tile));
+        Assert.True(EngineHost.Click(Find(hammer + "Toggle")));
+        var target = Scene.Resolve<MatchThreeBoard>()[2][2].tile;
+        EngineHost.Touch(Camera.main.WorldToScreenPoint(target.transform.position));
+        MatchThreeTests.Settle(game);
+        Assert.Contains(target, removed);
+        Assert.Equal("20", TextOf(Game + "CanvasGUIGame(Clone)/Top/Moves"));   // no move spent
+        Assert.Equal(0, boosters.GetBoosterAmount(BoosterType.SHOVEL));
+        Assert.Equal(GameState.ON_PLAYER_CHOOSE, game.currentGameState);
+
+        Assert.True(EngineHost.Click(Find(hammer + "Toggle")));   // none left: its buy window
+        EngineHost.Frames(20);
+        Assert.True(Shown(Game + "GUIPanelNotEnoughBooster(Clone)"));
+        Assert.True(EngineHost.Click(Find(Game + "GUIPanelNotEnoughBooster(Clone)/Window/Buy")));
+        EngineHost.Frames(20);
+        Assert.Equal(700, (int)ProjectContext.Instance.Container.Resolve<PlayerStateData>().coin.Value);
+        Assert.Equal(3, boosters.GetBoosterAmount(BoosterType.SHOVEL));
+        Assert.DoesNotContain(logs, l => l.StartsWith("Exception") || l.StartsWith("Error"));
+    }
 }
