@@ -43,7 +43,8 @@ namespace Facebook.Unity
 
     /// <summary>
     /// The SDK entry. The test account and its friends are kept in facebook/account.json of the data folder
-    /// ({"id", "name", "token", "friends": [{"id", "first_name", "last_name", "name", "picture": {"data": {"url"}}}]}).
+    /// ({"id", "name", "token", "friends": [{"id", "first_name", "last_name", "name", "picture": {"data": {"url"}}}]});
+    /// a friend without a picture gets a blank one.
     /// </summary>
     public static class FB
     {
@@ -80,9 +81,19 @@ namespace Facebook.Unity
             else if (path == "/me/friends" || path == "me/friends")
             {
                 var friends = account["friends"] as JArray ?? new JArray();
+                foreach (var friend in friends.OfType<JObject>().Where(f => f["picture"] == null))
+                    friend["picture"] = new JObject { ["data"] = new JObject { ["url"] = BlankPicture() } };
                 answer = new JObject { ["data"] = friends, ["paging"] = new JObject(), ["summary"] = new JObject { ["total_count"] = friends.Count } };
             }
             callback?.Invoke(answer == null ? new Result { Error = "Graph path not available: " + path } : new Result { RawResult = answer.ToString() });
+        }
+
+        // A friend's picture when the account file gives none: a blank image file in the data folder.
+        static string BlankPicture()
+        {
+            var path = Path.Combine(Application.persistentDataPath, "facebook", "blank.png");
+            if (!File.Exists(path)) File.WriteAllBytes(path, new byte[0]);
+            return path;
         }
 
         static string AccountPath => Path.Combine(Application.persistentDataPath, "facebook", "account.json");

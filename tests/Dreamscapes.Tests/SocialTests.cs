@@ -30,12 +30,13 @@ public class SocialTests
     JObject Gamers => JObject.Parse(File.ReadAllText(Path.Combine(dataDir, "cotc", "gamers.json")));
 
     // A start of the game on this test's data at the splash (a player past the first level on a new folder).
+    bool started;
+
     void StartSplash()
     {
-        bool isNew = !Directory.Exists(dataDir);
         Start(dataDir);
-        Application.logMessageReceived += (msg, stack, type) => logs.Add(type + ": " + msg);
-        if (isNew) ProjectContext.Instance.Container.Resolve<PlayerStateDataMutator>().SetLevel(3);
+        Application.logMessageReceived += (msg, stack, type) => logs.Add(type + ": " + msg + (type == LogType.Exception ? stack : ""));
+        if (!started && (started = true)) ProjectContext.Instance.Container.Resolve<PlayerStateDataMutator>().SetLevel(3);
         SceneManager.LoadScene("02-Splash");
         EngineHost.Frames(150);
     }
@@ -78,6 +79,99 @@ public class SocialTests
         EngineHost.Frames(20);
         Assert.Equal(anonymous, GamerId);
         Assert.Equal(coins + 100, Coins);
+        Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+    }
+
+    // The Facebook stand-in's account of this device: who logs in, and their friends.
+    void FacebookAccount(string name, params string[] friends)
+    {
+        var list = new JArray();
+        foreach (var friend in friends)
+            list.Add(new JObject { ["id"] = "fb-" + friend, ["first_name"] = friend, ["last_name"] = "", ["name"] = friend });
+        Directory.CreateDirectory(Path.Combine(dataDir, "facebook"));
+        File.WriteAllText(Path.Combine(dataDir, "facebook", "account.json"), new JObject { ["id"] = "fb-" + name, ["name"] = name, ["token"] = "t-" + name, ["friends"] = list }.ToString());
+    }
+
+    // Starts at the splash, logs in with Facebook (taking a first-link reward if any) and goes home.
+    void LogInAndGoHome()
+    {
+        StartSplash();
+        Click(SplashMenu + "Facebook");
+        EngineHost.Frames(40);
+        if (Shown(Splash + "Reward(Clone)")) Click(Splash + "Reward(Clone)/Window/Continue");
+        Play();
+    }
+
+    void LogOut()
+    {
+        Click(Home + "Header(Clone)/Settings");
+        Click(Home + "Settings(Clone)/Window/Facebook");
+        Click(Home + "Modal(Clone)/Window/Yes");
+    }
+
+    static List<string> FriendsToAsk()
+    {
+        Click(Home + "Header(Clone)/Life");
+        Click(Home + "Lives(Clone)/Window/Ask");
+        EngineHost.Frames(20);
+        var names = new List<string>();
+        foreach (Transform friend in Find(Home + "AskSendLives(Clone)/Window/Friends").transform)
+            if (friend.gameObject.activeSelf) names.Add(friend.Find("Name").GetComponent<Text>().text);
+        return names;
+    }
+
+    // Opens the inbox from the widget; the message shown (asks or lives received).
+    static Transform OpenInbox()
+    {
+        Click(Home + "Widget(Clone)/Right/WidgetLivesInbox(Clone)");
+        EngineHost.Frames(20);
+        foreach (Transform message in Find(Home + "LivesInbox(Clone)/Window/Messages").transform)
+            if (message.gameObject.activeSelf) return message;
+        throw new Exception("no message in the inbox");
+    }
+
+    static string Text(Transform message) => message.Find("Text").GetComponent<Text>().text;
+
+    [Fact]
+    public void FriendsAskAndSendLivesThroughTheirInboxes()
+    {
+        FacebookAccount("Xena", "Yann", "Zoe");
+        Start(dataDir);
+        foreach (var friend in new[] { "fb-Yann", "fb-Zoe" })   // two friends who play too
+            new CotcSdk.Cloud().Login(CotcSdk.LoginNetwork.Facebook, friend, "t");
+        LogInAndGoHome();
+
+        // Xena asks Yann for a life: Yann leaves the list for the day.
+        Assert.Equal(new[] { "Yann", "Zoe" }, FriendsToAsk());
+        foreach (Transform friend in Find(Home + "AskSendLives(Clone)/Window/Friends").transform)
+            if (friend.Find("Name").GetComponent<Text>().text == "Yann") Assert.True(EngineHost.Click(friend.gameObject));
+        Click(Home + "AskSendLives(Clone)/Window/AskSend");
+        Assert.False(Shown(Home + "AskSendLives(Clone)"));
+        Assert.Equal(new[] { "Zoe" }, FriendsToAsk());
+        LogOut();
+
+        // Yann, on this device: the ask is in the inbox; he sends a life back.
+        FacebookAccount("Yann", "Xena");
+        LogInAndGoHome();
+        var ask = OpenInbox();
+        Assert.Equal("Xena asks you for a life.", Text(ask));
+        Assert.True(EngineHost.Click(ask.Find("SendLives/Send").gameObject));
+        EngineHost.Frames(20);
+        LogOut();
+
+        // Xena again, after a restart: Yann still asked today; his life is in the inbox, accepting it adds a life.
+        FacebookAccount("Xena", "Yann", "Zoe");
+        LogInAndGoHome();
+        Assert.Equal(new[] { "Zoe" }, FriendsToAsk());
+        Click(Home + "AskSendLives(Clone)/Window/Close");
+        ProjectContext.Instance.Container.Resolve<LifeSystem>().DecreaseLife();
+        int lives = (int)ProjectContext.Instance.Container.Resolve<LifeSystem>().CurrentLife().Value;
+        var life = OpenInbox();
+        Assert.Equal("Yann sent you a life.", Text(life));
+        Assert.True(EngineHost.Click(life.Find("ReceiveLives/Accept").gameObject));
+        EngineHost.Frames(20);
+        Assert.Equal(lives + 1, (int)ProjectContext.Instance.Container.Resolve<LifeSystem>().CurrentLife().Value);
+        Assert.True(Shown(Home + "Reward(Clone)"));
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
 }
