@@ -35,10 +35,10 @@ public static class ProjectContextComposition
         };
         BuildAudio(go);
 
-        // The analytics hub (the game's IAnalyticsModule) with no backend here: events are only logged.
+        // The analytics hub (the game's IAnalyticsModule) with its back ends (AnalyticsBackends), each recording in the data folder.
         var analytics = Compose.Child(go, "Analytics");
         var hub = analytics.AddComponent<Fentaza.Analytics.TTAnalytics>();
-        hub.analyticsPrefabs = new GameObject[0];
+        hub.analyticsPrefabs = AnalyticsBackends.Prefabs();
         Compose.Bind(analytics, "", hub).BindType = ZenjectBinding.BindTypes.AllInterfaces;
 
         // The log-in front (TTAuth.Instance finds it) after its back ends: CotC/XtraLife (primary), PlayFab.
@@ -58,19 +58,19 @@ public static class ProjectContextComposition
         var controller = audio.AddComponent<AudioController>();
         controller.AudioCategories = new[]
         {
-            Category("Music", true, "Music Splash", "Music Decoration", "Music Match Three", "Jingle Match Three",
+            Category("Music", "Music Splash", "Music Decoration", "Music Match Three", "Jingle Match Three",
                 "Music Sugar Rush", "Jingle Sugar Rush", "Win Fanfare", "Lose Retry"),
-            Category("BGM", true),
-            Category("Ambient", false, "Lose Continue", "Day Completed", "Area Restored", "New Day"),
-            Category("UI", false, "Button Click", "Close Button", "Open Window", "Confirm Decoration", "Hammer Button", "Play On Effect"),
-            Category("Match Three Tile", false, "Swap 1", "Swap 2", "Reshuffle", "Reshuffle Move", "Tile Selected"),
-            Category("Match Three Tile Drop", false, "Tile Drop"),
-            Category("Match Three Tile Match", false, "Tile Match"),
-            Category("Match Three Explosion", false),
-            Category("Match Three Tile Decoration", false),
-            Category("VO", false),
-            Category("Environment", false),
-            Category("Environment Footstep", false, "Footstep"),
+            Category("BGM"),
+            Category("Ambient", "Lose Continue", "Day Completed", "Area Restored", "New Day"),
+            Category("UI", "Button Click", "Close Button", "Open Window", "Confirm Decoration", "Hammer Button", "Play On Effect"),
+            Category("Match Three Tile", "Swap 1", "Swap 2", "Reshuffle", "Reshuffle Move", "Tile Selected", "Tile Flip"),
+            Category("Match Three Tile Drop", "Tile Drop"),
+            Category("Match Three Tile Match", "Tile Match", "Tile Match Combo 2", "Tile Match Combo 3", "Tile Match Combo 4"),
+            Category("Match Three Explosion", "Make Explosive", "Match Bomb 1", "Match Bomb 2", "Arrow Arrive"),
+            Category("Match Three Tile Decoration"),
+            Category("VO"),
+            Category("Environment"),
+            Category("Environment Footstep", "Footstep"),
         };
         var manager = audio.AddComponent<AudioControlManager>();
         var bgm = audio.AddComponent<BGMControlManager>();
@@ -113,7 +113,8 @@ public static class ProjectContextComposition
         manager.uiAudioManager = ui;
     }
 
-    static AudioCategory Category(string name, bool loop, params string[] items)
+    // A category of audio items, their clips from Resources; the music items ("Music ...") loop, jingles and effects play once.
+    static AudioCategory Category(string name, params string[] items)
     {
         var category = new AudioCategory { Name = name, AudioItems = new AudioItem[items.Length] };
         for (int i = 0; i < items.Length; i++)
@@ -121,7 +122,7 @@ public static class ProjectContextComposition
             {
                 Name = items[i],
                 Clip = Resources.Load<AudioClip>("Audio/" + items[i]),
-                Loop = loop ? AudioItem.LoopMode.LoopSubitem : AudioItem.LoopMode.DoNotLoop,
+                Loop = items[i].StartsWith("Music ") ? AudioItem.LoopMode.LoopSubitem : AudioItem.LoopMode.DoNotLoop,
             };
         return category;
     }

@@ -106,9 +106,14 @@ public static class Scene05MatchThree
         MatchThreeBoosters.Compose();
         var matchAudio = new GameObject("MatchPoolAudioControlSystem");
         var matchSound = matchAudio.AddComponent<Fentaza.Dreamscapes.Audio.MatchSoundControlController>();
-        EngineHost.SetField(matchSound, "audioItemsMatchSound", new[] { new Fentaza.Dreamscapes.Audio.AudioItemMatchData { audioItemName = "Tile Match" } });
+        EngineHost.SetField(matchSound, "audioItemsMatchSound", System.Array.ConvertAll(new[] { "Tile Match", "Tile Match Combo 2", "Tile Match Combo 3", "Tile Match Combo 4" },
+            item => new Fentaza.Dreamscapes.Audio.AudioItemMatchData { audioItemName = item }));
         var matchPool = matchAudio.AddComponent<Fentaza.Dreamscapes.Audio.MatchPoolAudioControlSystem>();
         matchPool.normalMatchSoundController = matchSound;
+        EngineHost.SetField(matchPool, "audioItemMakeExplosive", "Make Explosive");
+        EngineHost.SetField(matchPool, "audioItemMatchBomb1", "Match Bomb 1");
+        EngineHost.SetField(matchPool, "audioItemMatchBomb2", "Match Bomb 2");
+        EngineHost.SetField(matchPool, "audioItemArrowArrive", "Arrow Arrive");
         Bound(matchPool);
         var goalObjectPool = new GameObject("GoalObjectPool").AddComponent<GoalObjectPool>();
         goalObjectPool.goalObjectPopPrefab = Resources.Load<GameObject>(GoalObjectPopPrefab);

@@ -126,6 +126,13 @@ public class AudioController : MonoBehaviour
         return any;
     }
 
+    // What the player's dump shows: the audio items playing now.
+    public override string DescribeForDump()
+    {
+        var playing = GetPlayingAudioObjects();
+        return playing.Count == 0 ? null : "Audio playing: " + string.Join(", ", playing.ConvertAll(o => o.audioID));
+    }
+
     public static void FadeOutCategory(string categoryName, float fadeOutLength) => GetCategory(categoryName)?.FadeTo(0f, fadeOutLength);
     public static void FadeInCategory(string categoryName, float fadeInTime) => GetCategory(categoryName)?.FadeTo(1f, fadeInTime);
 }

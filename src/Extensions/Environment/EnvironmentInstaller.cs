@@ -53,6 +53,7 @@ namespace Fentaza.Dreamscapes.Environment
 
             Container.BindInterfacesAndSelfTo<EnvironmentTutorialController>().AsSingle();
             Container.BindInterfacesAndSelfTo<EnvironmentBoosterTutorialListener>().AsSingle();
+            Container.BindInterfacesAndSelfTo<AnalyticsDecorationEventListener>().AsSingle();
             
         }
 

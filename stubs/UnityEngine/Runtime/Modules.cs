@@ -35,12 +35,20 @@ namespace UnityEngine.Assertions
 namespace UnityEngine.Analytics
 {
     public enum AnalyticsResult { Ok = 0, NotInitialized = 1, AnalyticsDisabled = 2, TooManyItems = 3, SizeLimitReached = 4, TooManyRequests = 5, InvalidData = 6, UnsupportedPlatform = 7 }
-    // Local stand-in: events are accepted and not sent anywhere.
+    // Local stand-in: events are not sent anywhere; a transaction is recorded in unity-analytics/events.jsonl of the data folder.
     public static class Analytics
     {
+        static string userId;
         public static bool deviceStatsEnabled { get; set; }
-        public static AnalyticsResult SetUserId(string userId) => AnalyticsResult.Ok;
-        public static AnalyticsResult Transaction(string productId, decimal amount, string currency, string receiptPurchaseData, string signature, bool usingIAPService = false) => AnalyticsResult.Ok;
+        public static AnalyticsResult SetUserId(string userId) { Analytics.userId = userId; return AnalyticsResult.Ok; }
+        public static AnalyticsResult Transaction(string productId, decimal amount, string currency, string receiptPurchaseData, string signature, bool usingIAPService = false)
+        {
+            var folder = System.IO.Path.Combine(Application.persistentDataPath, "unity-analytics");
+            System.IO.Directory.CreateDirectory(folder);
+            var line = Newtonsoft.Json.JsonConvert.SerializeObject(new { eventName = "transaction", userId, productId, amount, currency, receiptPurchaseData, signature, usingIAPService });
+            System.IO.File.AppendAllText(System.IO.Path.Combine(folder, "events.jsonl"), line + "\n");
+            return AnalyticsResult.Ok;
+        }
     }
 }
 

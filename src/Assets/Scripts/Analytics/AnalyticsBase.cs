@@ -21,7 +21,7 @@ namespace Fentaza.Analytics
         public void SendIAPEvent(string storeName, string productId, decimal price, string currency, string transactionId = null, string signature = null, bool isValidated = true)
         {
             if (!IsInitialized || _analyticsService == null) return;
-            _analyticsService.SendIAPEvent(storeName, productId, price, currency, transactionId, signature, null, isValidated);
+            _analyticsService.SendIAPEvent(storeName, productId, price, currency, transactionId, signature, new Dictionary<string, object>(), isValidated);
         }
     }
 }
