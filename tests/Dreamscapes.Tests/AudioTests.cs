@@ -28,25 +28,23 @@ public class AudioTests
 
         var container = Object.FindObjectOfType<SceneContext>().Container;
         var game = container.Resolve<GameController>();
-        var board = container.Resolve<MatchThreeBoard>();
-        var camera = Camera.main;
-        for (int move = 0; move < 20 && game.currentGameState == GameState.ON_PLAYER_CHOOSE; move++)
-        {
-            var (from, to) = MatchThreeTests.FindSwap(board, "Blue");
-            EngineHost.Drag(camera.WorldToScreenPoint(from.tile.transform.position), camera.WorldToScreenPoint(to.tile.transform.position));
-            for (int f = 0; f < 30; f++) { EngineHost.Frame(); heard.UnionWith(Playing()); }
-            MatchThreeTests.Settle(game);
-        }
+        var goal = container.Resolve<BookKeepingMatchThreeData>().goalProgresses[0];
+        goal.SetProgress(goal.Target - 3);
+        var (from, to) = MatchThreeTests.FindSwap(container.Resolve<MatchThreeBoard>(), goal.goal.dataTarget.dataName);
+        EngineHost.Drag(Camera.main.WorldToScreenPoint(from.tile.transform.position), Camera.main.WorldToScreenPoint(to.tile.transform.position));
+        const string Game = "05-Match-Three:UI/UIFramework(Clone)/MatchThree/MatchThree-Window-Group/";
+        for (int f = 0; f < 400 && !Find(Game + "CanvasGUIGame(Clone)/TapToSkip").activeInHierarchy; f++) { EngineHost.Frame(); heard.UnionWith(Playing()); }
         Assert.DoesNotContain("Jingle Match Three", Playing());   // a jingle plays once
         Assert.Contains("Swap 1", heard);
-        Assert.Contains(heard, id => id.StartsWith("Tile Match") || id == "Make Explosive");
-        for (int f = 0; f < 40 && game.currentGameState != GameState.ON_WIN; f++) EngineHost.Frames(20);
-        Assert.Contains("Win Fanfare", Playing());
+        Assert.Contains(heard, id => id.StartsWith("Tile Match"));
+        EngineHost.Frames(60);   // some bombs of the sugar rush
+        Assert.True(EngineHost.Click(Find(Game + "CanvasGUIGame(Clone)/TapToSkip/Skip")));
+        for (int f = 0; f < 600 && game.currentGameState != GameState.ON_WIN; f++) { EngineHost.Frame(); heard.UnionWith(Playing()); }
+        for (int f = 0; f < 60; f++) { EngineHost.Frame(); heard.UnionWith(Playing()); }
+        Assert.Contains("Win Fanfare", heard);
 
-        var result = "05-Match-Three:UI/UIFramework(Clone)/MatchThree/MatchThree-Window-Group/CanvasGUIResult(Clone)/Result/";
-        EngineHost.Frames(40);
-        Assert.True(EngineHost.Click(Find(result + "Continue")));
-        EngineHost.Frames(90);
+        Assert.True(EngineHost.Click(Find(Game + "CanvasGUIResult(Clone)/Result/Continue")));
+        EngineHost.Frames(300);
         Assert.Contains("Music Decoration", Playing());
     }
 }
