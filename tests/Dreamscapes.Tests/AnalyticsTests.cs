@@ -29,17 +29,17 @@ public class AnalyticsTests
         ArriveHome(m => { m.SetLevel(3); m.SetStar(3); m.SetCoin(1000); }, logs);
         Assert.Contains("\"eventType\":\"loadingFinish\"", Record("aws/analytics.jsonl"));
 
-        Tap(Home + "Footer(Clone)/QuestBook");
-        Tap(Home + "QuestBook(Clone)/Window/Quests/QuestItem(Clone)/Panel/Clear");
-        Assert.Contains("\"eventType\":\"questPlay\"", Record("aws/analytics.jsonl"));
-        Tap(Home + "Dialogue(Clone)/Line");
-        Tap(Home + "Dialogue(Clone)/Line");
-
         Tap(Home + "Footer(Clone)/Level");
         Tap(Home + "CanvasGUILoadoutBooster(Clone)/Window/Boosters/DoubleFlying");
         Tap(Home + "GUIPanelNotEnoughBooster(Clone)/Window/Buy");
         Assert.Contains("\"eventType\":\"coinUsage\"", Record("aws/analytics.jsonl"));
         Assert.Contains("\"eventType\":\"boosterGet\"", Record("aws/analytics.jsonl"));
+        Tap(Home + "Reward(Clone)/Window/Continue");
+        Tap(Home + "CanvasGUILoadoutBooster(Clone)/Window/Close");
+
+        Tap(Home + "Footer(Clone)/QuestBook");
+        Tap(Home + "QuestBook(Clone)/Window/Quests/QuestItem(Clone)/Panel/Clear");
+        Assert.Contains("\"eventType\":\"questPlay\"", Record("aws/analytics.jsonl"));
 
         // A paid purchase, claimed as the shop claims it; and its IAP event as TTIAP sends it to every back end.
         var iap = ProjectContext.Instance.Container.Resolve<IAPService>();

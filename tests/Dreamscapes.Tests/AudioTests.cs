@@ -30,13 +30,17 @@ public class AudioTests
         var game = container.Resolve<GameController>();
         var goal = container.Resolve<BookKeepingMatchThreeData>().goalProgresses[0];
         goal.SetProgress(goal.Target - 3);
-        var (from, to) = MatchThreeTests.FindSwap(container.Resolve<MatchThreeBoard>(), goal.goal.dataTarget.dataName);
-        EngineHost.Drag(Camera.main.WorldToScreenPoint(from.tile.transform.position), Camera.main.WorldToScreenPoint(to.tile.transform.position));
         const string Game = "05-Match-Three:UI/UIFramework(Clone)/MatchThree/MatchThree-Window-Group/";
-        for (int f = 0; f < 400 && !Find(Game + "CanvasGUIGame(Clone)/TapToSkip").activeInHierarchy; f++) { EngineHost.Frame(); heard.UnionWith(Playing()); }
+        var skip = Find(Game + "CanvasGUIGame(Clone)/TapToSkip");
+        for (int move = 0; move < 5 && !skip.activeInHierarchy; move++)
+        {
+            var (from, to) = MatchThreeTests.FindSwap(container.Resolve<MatchThreeBoard>(), goal.goal.dataTarget.dataName);
+            EngineHost.Drag(Camera.main.WorldToScreenPoint(from.tile.transform.position), Camera.main.WorldToScreenPoint(to.tile.transform.position));
+            for (int f = 0; f < 400 && !skip.activeInHierarchy && (f < 30 || game.currentGameState != GameState.ON_PLAYER_CHOOSE); f++) { EngineHost.Frame(); heard.UnionWith(Playing()); }
+        }
         Assert.DoesNotContain("Jingle Match Three", Playing());   // a jingle plays once
         Assert.Contains("Swap 1", heard);
-        Assert.Contains(heard, id => id.StartsWith("Tile Match"));
+        Assert.Contains(heard, id => id.StartsWith("Tile Match") || id == "Make Explosive");   // a line, or a bomb made
         EngineHost.Frames(60);   // some bombs of the sugar rush
         Assert.True(EngineHost.Click(Find(Game + "CanvasGUIGame(Clone)/TapToSkip/Skip")));
         for (int f = 0; f < 600 && game.currentGameState != GameState.ON_WIN; f++) { EngineHost.Frame(); heard.UnionWith(Playing()); }
