@@ -1,6 +1,7 @@
 // Part of the 05-Match-Three composition: the winnings' effects. The bonus-coin collector (BonusCoinCollectSpawner with
 // its coin pool and BonusCoinTextUpdater: a bomb that pays coins in the sugar rush sends a coin to the in-game coin
-// counter), the bomb-combo effects (Bomb Combo Data) and the combo texts shown after a turn of chained matches.
+// counter), the bomb-combo effects (Bomb Combo Data), the combo texts shown after a turn of chained matches, and the
+// reshuffle overlay (CanvasReshuffle) shown while a board without moves is shuffled.
 using UnityEngine;
 using static Compose;
 
@@ -37,6 +38,17 @@ public static class MatchThreeEffects
         spawner.collectPoint = Child(collector, "CollectPoint").transform;
         spawner.collectPoint.position = new Vector3(2f, 5f, 0f);   // by the in-game coin counter
         collector.AddComponent<BonusCoinTextUpdater>();
+
+        var reshuffle = new GameObject("CanvasReshuffle");
+        reshuffle.AddComponent<Canvas>();
+        reshuffle.AddComponent<Animator>();
+        var canvasReshuffle = reshuffle.AddComponent<CanvasReshuffle>();
+        canvasReshuffle.particleReshuffleBegin = Child(reshuffle, "Shuffling");
+        Label(canvasReshuffle.particleReshuffleBegin, "Text", "No more moves! Shuffling...");
+        canvasReshuffle.particleReshuffleBegin.SetActive(false);
+        canvasReshuffle.particleReshuffleFinish = Child(reshuffle, "Shuffled");
+        canvasReshuffle.particleReshuffleFinish.SetActive(false);
+        Bind(reshuffle, "", canvasReshuffle);
     }
 
     static GameObject BuildBonusCoin()

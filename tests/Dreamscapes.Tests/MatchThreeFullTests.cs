@@ -159,4 +159,29 @@ public class MatchThreeFullTests
         Assert.Equal(3, boosters.GetBoosterAmount(BoosterType.SHOVEL));
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception") || l.StartsWith("Error"));
     }
+
+    [Fact]
+    public void ABoardWithoutMovesReshufflesUnderItsOverlayAndIdlingShowsTheHint()
+    {
+        PlayFromHome(m => m.SetLevel(2));
+        var game = Scene.Resolve<GameController>();
+        var board = Scene.Resolve<MatchThreeBoard>();
+        var hint = Find("05-Match-Three:TileController/Suggester");
+        EngineHost.Frames(400);   // idle past the solution interval
+        Assert.True(hint.activeSelf);
+
+        // Colours along the diagonals: no swap makes a line or a square.
+        var colours = new[] { "Red", "Blue", "Green", "Yellow" }.Select(c => Resources.Load<TileData>("ScriptableObject/Tile Data/!Colored Tile/" + c)).ToArray();
+        foreach (var g in board.SelectMany(c => c)) g.tile.SetTileData(colours[(g.column + g.row) % 4]);
+        Assert.False(Scene.Resolve<SolutionTracker>().CheckSolvable());
+        Scene.Resolve<GameMechanicController>().CheckGoal();   // the board's check after a turn
+        Assert.Equal(GameState.ON_RESHUFFLE, game.currentGameState);
+        EngineHost.Frames(5);
+        Assert.True(Find("05-Match-Three:CanvasReshuffle/Shuffling").activeSelf);
+        MatchThreeTests.Settle(game);
+        Assert.Equal(GameState.ON_PLAYER_CHOOSE, game.currentGameState);
+        Assert.True(Scene.Resolve<SolutionTracker>().CheckSolvable());
+        Assert.True(Find("05-Match-Three:CanvasReshuffle/Shuffled").activeSelf);
+        Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+    }
 }
