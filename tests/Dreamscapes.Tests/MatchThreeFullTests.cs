@@ -184,4 +184,50 @@ public class MatchThreeFullTests
         Assert.True(Find("05-Match-Three:CanvasReshuffle/Shuffled").activeSelf);
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
+
+    static TileData Colour(string name) => Resources.Load<TileData>("ScriptableObject/Tile Data/!Colored Tile/" + name);
+
+    [Fact]
+    public void AFiveLineMakesARainbowThatClearsAColourAndTwoBombsSideBySideAreSuggestedAndSetOffTheirCombo()
+    {
+        PlayFromHome(m => m.SetLevel(2));
+        var game = Scene.Resolve<GameController>();
+        var board = Scene.Resolve<MatchThreeBoard>();
+        // Diagonal colours (no move), then reds that one swap puts in a row of five.
+        var colours = new[] { "Red", "Blue", "Green", "Yellow" }.Select(Colour).ToArray();
+        foreach (var g in board.SelectMany(c => c)) g.tile.SetTileData(colours[(g.column + g.row) % 4]);
+        foreach (var (c, r) in new[] { (0, 2), (1, 2), (3, 2), (4, 2), (2, 1) }) board[c][r].tile.SetTileData(Colour("Red"));
+        board[2][2].tile.SetTileData(Colour("Blue"));
+        Swap(board[2][1], board[2][2]);
+        MatchThreeTests.Settle(game);
+        var rainbow = board.SelectMany(c => c).Select(g => g.tile).OfType<ExplosiveTile>().Single();
+        Assert.Equal(ExplosiveType.RAINBOW, rainbow.ExplosiveData.explosiveType);
+        Assert.Equal((2, 2), (rainbow.column, rainbow.row));
+
+        // Swapped with a neighbour: every tile of the neighbour's colour goes.
+        var neighbour = board[2][3].tile;
+        var colour = neighbour.tileData;
+        var ofColour = board.SelectMany(c => c).Select(g => g.tile).Where(t => !t.IsExplosive && t.tileData == colour).ToList();
+        var removed = new List<Tile>();
+        Scene.Resolve<Fentaza.Dreamscapes.MatchThreeSignal.TileDespawnedSignal>().Listen((tile, by) => removed.Add(tile));
+        Swap(rainbow.grid, neighbour.grid);
+        MatchThreeTests.Settle(game);
+        Assert.All(ofColour, t => Assert.Contains(t, removed));
+
+        // Two bombs side by side: the idle board suggests them; swapped, they set off their combo.
+        var stripe = Resources.Load<ExplosiveData>("ScriptableObject/Explosive Data/Stripe");
+        var area = Resources.Load<ExplosiveData>("ScriptableObject/Explosive Data/Area");
+        var a = board[1][1].tile.TurnToNewExplosive(stripe);
+        var b = board[2][1].tile.TurnToNewExplosive(area);
+        game.ChangeGameState(GameState.ON_ANIMATION);
+        game.ChangeGameState(GameState.ON_PLAYER_CHOOSE);
+        Assert.True(a.transform.Find("ComboSuggester/Particle").gameObject.activeSelf);
+        var combos = new List<(ExplosiveType, ExplosiveType)>();
+        Scene.Resolve<Fentaza.Dreamscapes.MatchThreeSignal.BombComboExecutedSignal>().Listen((x, y, g) =>
+            combos.Add((x.ExplosiveData.explosiveType, y.ExplosiveData.explosiveType)));
+        Swap(a.grid, b.grid);
+        MatchThreeTests.Settle(game);
+        Assert.Contains(combos, c => new[] { c.Item1, c.Item2 }.OrderBy(t => t).SequenceEqual(new[] { ExplosiveType.STRIPE, ExplosiveType.AREA }));
+        Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+    }
 }
