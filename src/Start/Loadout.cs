@@ -21,7 +21,13 @@ public static class Loadout
         EngineHost.RegisterPrefab("UI/MatchThree/Advice", BuildAdvice);
     }
 
-    static GameObject BuildLoadout() => BuildLoadout<CanvasGUILoadoutBooster>().gameObject;
+    // The levels' loadout, with the win streak's buff slot.
+    static GameObject BuildLoadout()
+    {
+        var loadout = BuildLoadout<CanvasGUILoadoutBooster>();
+        WinStreak.BuffSlot(loadout.transform.Find("Window").gameObject);
+        return loadout.gameObject;
+    }
 
     // The loadout window with its view T (the periodic challenge's, CanvasGUILoadoutEvent, adds its progress bar).
     internal static T BuildLoadout<T>() where T : CanvasGUILoadoutBooster
