@@ -20,7 +20,7 @@ namespace Fentaza.Dreamscapes
                 _instance = go.AddComponent<T>();
             }
             if (_instance == null && throwErrorIfNotFound)
-                throw new System.InvalidOperationException("No instance of " + typeof(T).Name + " found");
+                Debug.LogError("No instance of " + typeof(T).Name + " found");
             return _instance;
         }
     }
