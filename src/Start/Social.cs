@@ -125,7 +125,10 @@ public static class Social
         var window = Child(root, "Window");
         Label(window, "Message", "This replaces the progress on this device. Type SOLLERIO to confirm.");
         var view = root.AddComponent<ConfirmLoadView>();
-        view.inputField = Child(window, "Code").AddComponent<InputField>();
+        var code = Child(window, "Code", typeof(RectTransform));
+        code.AddComponent<Image>();
+        view.inputField = code.AddComponent<InputField>();
+        EngineHost.SetField(view.inputField, "m_TextComponent", Label(code, "Text", ""));
         view.buttonOK = Button(window, "OK", "OK");
         view.buttonCancel = Button(window, "Cancel", "Cancel");
         view.buttonClose = Button(window, "Close", "X");

@@ -32,11 +32,13 @@ public class SocialTests
     // A start of the game on this test's data at the splash (a player past the first level on a new folder).
     bool started;
 
-    void StartSplash()
+    void StartSplash(Action<PlayerStateDataMutator> player = null)
     {
         Start(dataDir);
-        Application.logMessageReceived += (msg, stack, type) => logs.Add(type + ": " + msg + (type == LogType.Exception ? stack : ""));
-        if (!started && (started = true)) ProjectContext.Instance.Container.Resolve<PlayerStateDataMutator>().SetLevel(3);
+        Application.logMessageReceived += (msg, stack, type) => logs.Add(type + ": " + msg);
+        var mutator = ProjectContext.Instance.Container.Resolve<PlayerStateDataMutator>();
+        if (!started && (started = true)) mutator.SetLevel(3);
+        player?.Invoke(mutator);
         SceneManager.LoadScene("02-Splash");
         EngineHost.Frames(150);
     }
@@ -173,5 +175,84 @@ public class SocialTests
         Assert.Equal(lives + 1, (int)ProjectContext.Instance.Container.Resolve<LifeSystem>().CurrentLife().Value);
         Assert.True(Shown(Home + "Reward(Clone)"));
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+    }
+
+    int CloudCoins(string gamerId)
+    {
+        var stored = JObject.Parse((string)Gamers[gamerId]["vfs"]["CloudSave"]["value"]);
+        return (int)stored["playerStateData"]["coin"]["Value"];
+    }
+
+    // The linked gamer logs out, plays on (coins change) and logs in again: the sync window compares both saves.
+    void PlayLoggedOutThenLogIn(int coins)
+    {
+        LogOut();
+        ProjectContext.Instance.Container.Resolve<PlayerStateDataMutator>().SetCoin(coins);
+        Click(Home + "Settings(Clone)/Window/Facebook");
+        EngineHost.Frames(20);
+        Assert.True(Shown(Home + "CloudSync(Clone)"));
+    }
+
+    [Fact]
+    public void CloudSaveConflictKeepsLocalOrLoadsTheCloudWithTheCode()
+    {
+        LogInAndGoHome();
+        string linked = GamerId;
+        PlayLoggedOutThenLogIn(500);
+        Assert.Equal(linked, GamerId);
+        Assert.Equal("1100", TextOf(Home + "CloudSync(Clone)/Window/Cloud/Coins"));
+        Assert.Equal("500", TextOf(Home + "CloudSync(Clone)/Window/Local/Coins"));
+
+        // Keep local: the linked gamer's cloud copy is the local data.
+        Click(Home + "CloudSync(Clone)/Window/Local/Load");
+        Assert.False(Shown(Home + "CloudSync(Clone)"));
+        Assert.Equal(500, CloudCoins(linked));
+
+        // Load the cloud: a wrong code fails; at the next start the right one reloads the splash with the cloud coins.
+        PlayLoggedOutThenLogIn(700);
+        Click(Home + "CloudSync(Clone)/Window/Cloud/Load");
+        Click(Home + "ConfirmLoad(Clone)/Window/Code");
+        Assert.True(EngineHost.Type("SOLERIO"));
+        Click(Home + "ConfirmLoad(Clone)/Window/OK");
+        Assert.Equal("Wrong code: the cloud save was not loaded.", TextOf(Home + "Modal(Clone)/Window/Message"));
+        Click(Home + "Modal(Clone)/Window/Close");
+        Assert.Equal(700, Coins);
+        StartSplash();
+        EngineHost.Frames(60);
+        Assert.Equal("500", TextOf(Splash + "CloudSync(Clone)/Window/Cloud/Coins"));
+        Click(Splash + "CloudSync(Clone)/Window/Cloud/Load");
+        Click(Splash + "ConfirmLoad(Clone)/Window/Code");
+        Assert.True(EngineHost.Type("SOLLERIO"));
+        Click(Splash + "ConfirmLoad(Clone)/Window/OK");
+        EngineHost.Frames(150);
+        Assert.Equal(500, Coins);
+        Assert.False(Shown(Splash + "CloudSync(Clone)"));
+
+        // A plain restart: no sync window.
+        StartSplash();
+        Assert.False(Shown(Splash + "CloudSync(Clone)"));
+        Assert.Equal(linked, GamerId);
+        Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+    }
+
+    [Fact]
+    public void GooglePlaySignOutIsKeptForTheNextStart()
+    {
+        const string Button = Home + "Settings(Clone)/Window/GooglePlay/";
+        StartSplash();
+        Play();
+        Click(Home + "Header(Clone)/Settings");
+        Assert.True(Find(Button + "SignedIn").activeSelf);
+        Click(Button);
+        Assert.False(Find(Button + "SignedIn").activeSelf);
+
+        StartSplash(returning => returning.SetIsFirstTime(false));   // as the disclaimer scene sets it
+        Assert.False(ProjectContext.Instance.Container.Resolve<AppStoreServices>().IsSignedIn);
+        Play();
+        Click(Home + "Header(Clone)/Settings");
+        Assert.True(Find(Button + "SignedOut").activeSelf);
+        Click(Button);
+        Assert.True(Find(Button + "SignedIn").activeSelf);
+        Assert.True(ProjectContext.Instance.Container.Resolve<AppStoreServices>().IsSignedIn);
     }
 }
