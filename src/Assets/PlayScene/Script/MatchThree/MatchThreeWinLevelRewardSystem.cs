@@ -1,6 +1,9 @@
-// Counts a won normal level toward the win-level (gown) live event while it runs and is not completed yet.
+// Counts a won normal level toward the win-level (gown) live event while it runs and is not completed yet: a checkpoint
+// reached grants its rewards, and the event's progress window shows the bar moving.
 using System;
+using System.Linq;
 using Fentaza.Dreamscapes;
+using Fentaza.Dreamscapes.UI;
 using Zenject;
 
 public class MatchThreeWinLevelRewardSystem : IInitializable, IDisposable
@@ -11,6 +14,8 @@ public class MatchThreeWinLevelRewardSystem : IInitializable, IDisposable
     [Inject] private BookKeepingUIWinLevelData _bookKeepingUIWinLevelData;
     [Inject] private PlayerStateData _playerStateData;
     [Inject] private PlayerStateDataMutator _playerStateDataMutator;
+    [Inject] private RewardClaimerSystem _rewardClaimerSystem;
+    [Inject] private UIEvent _uiEvent;
 
     private bool counted;
 
@@ -36,6 +41,11 @@ public class MatchThreeWinLevelRewardSystem : IInitializable, IDisposable
             return;
 
         _playerStateDataMutator.AddPlayerGownWinLevelCount(1);
-        _bookKeepingUIWinLevelData.playerWinLevelProgress.Value = (int)_playerStateData.playerGownWinLevelCount.Value;
+        int winCount = (int)_playerStateData.playerGownWinLevelCount.Value;
+        int checkpoint = _globalWinLevelRewardSystem.GetCheckpointIndexBasedOnWinCount(winCount);
+        if (checkpoint >= 0)
+            _rewardClaimerSystem.ClaimRewardList(_globalWinLevelRewardSystem.GetCurrentWinLeveRewardActionData().winCountRewardData[checkpoint].rewards.Cast<IRewardData>().ToList());
+        _uiEvent.ShowUIOnly(EnumState.WinLevel_Progress_Bar);
+        _bookKeepingUIWinLevelData.playerWinLevelProgress.Value = winCount;
     }
 }
