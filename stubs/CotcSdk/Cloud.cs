@@ -150,6 +150,7 @@ namespace CotcSdk
             Batches = new GamerBatches(this);
             GamerVfs = new GamerVfs(this);
             Community = new GamerCommunity(this);
+            Scores = new GamerScores(this);
         }
 
         public string GamerId { get; }
@@ -160,6 +161,7 @@ namespace CotcSdk
         public GamerBatches Batches { get; }
         public GamerVfs GamerVfs { get; }
         public GamerCommunity Community { get; }
+        public GamerScores Scores { get; }
     }
 
     public class GamerProfileMethods

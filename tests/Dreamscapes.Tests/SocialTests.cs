@@ -139,12 +139,13 @@ public class SocialTests
     {
         FacebookAccount("Xena", "Yann", "Zoe");
         Start(dataDir);
-        foreach (var friend in new[] { "fb-Yann", "fb-Zoe" })   // two friends who play too
-            new CotcSdk.Cloud().Login(CotcSdk.LoginNetwork.Facebook, friend, "t");
+        foreach (var friend in new[] { "fb-Yann", "fb-Zoe" })   // two friends who play too; Zoe has cleared level 7
+            new CotcSdk.Cloud().Login(CotcSdk.LoginNetwork.Facebook, friend, "t").Done(g => g.Scores.Post(friend == "fb-Zoe" ? 7 : 2, "level"));
         LogInAndGoHome();
 
         // Xena asks Yann for a life: Yann leaves the list for the day.
-        Assert.Equal(new[] { "Yann", "Zoe" }, FriendsToAsk());
+        Assert.Equal(new[] { "Zoe", "Yann" }, FriendsToAsk());   // the best level first
+        Assert.Equal("Level 7", TextOf(Home + "AskSendLives(Clone)/Window/Friends/Friend(Clone)/Level"));
         foreach (Transform friend in Find(Home + "AskSendLives(Clone)/Window/Friends").transform)
             if (friend.Find("Name").GetComponent<Text>().text == "Yann") Assert.True(EngineHost.Click(friend.gameObject));
         Click(Home + "AskSendLives(Clone)/Window/AskSend");

@@ -17,6 +17,7 @@ namespace Fentaza.Dreamscapes
     public class SocialService : IInitializable, IDisposable
     {
         private const string SocialDataKey = "PlayerSocialData";
+        private const string LevelBoard = "level";
 
         [Inject] private BookKeepingSocialData bookKeepingSocialData;
         [Inject] private GlobalSignal.SendSocialEventSignal sendSocialEventSignal;
@@ -98,9 +99,17 @@ namespace Fentaza.Dreamscapes
                 }));
         }
 
+        // The friends' last cleared levels, from the level leaderboard.
         public IObservable<Unit> FetchFriendScores()
         {
-            return Observable.Return(Unit.Default);
+            return LoggedInGamer().SelectMany(g => g.Scores.BestHighScores(LevelBoard).ToObservable()).Select(levels =>
+            {
+                long level;
+                foreach (var friend in bookKeepingSocialData.friendInfos)
+                    if (levels.TryGetValue(friend.Key, out level))
+                        friend.Value.lastClearedLevel = level;
+                return Unit.Default;
+            });
         }
 
         // Takes the events sent to the gamer since the social data was loaded.
@@ -183,14 +192,10 @@ namespace Fentaza.Dreamscapes
                 .AsUnitObservable();
         }
 
-        /// <summary>Saves the player's last cleared level as their leaderboard score.</summary>
+        /// <summary>Posts the player's last cleared level to the level leaderboard (when logged in).</summary>
         public IObservable<Unit> SaveScore(int level)
         {
-            if (level > PlayerPrefs.GetInt("social_best_level", 0))
-            {
-                PlayerPrefs.SetInt("social_best_level", level);
-            }
-            return Observable.Return(Unit.Default);
+            return gamer == null ? Observable.ReturnUnit() : gamer.Scores.Post(level, LevelBoard).ToObservable().AsUnitObservable();
         }
     }
 }
