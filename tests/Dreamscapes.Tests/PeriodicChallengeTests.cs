@@ -82,6 +82,7 @@ public class PeriodicChallengeTests
         var loadout = Menu + "CanvasGUILoadoutBooster(Clone)/Window/";
         Assert.True(Shown(Menu + "CanvasGUILoadoutBooster(Clone)"));
         Assert.Equal(progress, Find(loadout + "Progress").GetComponent<UnityEngine.UI.Slider>().value);
+        Assert.Equal("Level " + (progress + 1), TextOf(loadout + "Title"));   // the challenge's level
         Click(loadout + "Play");
         EngineHost.Frames(300);
         Assert.Equal("07-Match-Three-Event", SceneManager.GetActiveScene().name);

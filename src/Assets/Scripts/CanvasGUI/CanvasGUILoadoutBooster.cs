@@ -23,6 +23,8 @@ public class CanvasGUILoadoutBooster : PrefabBasedMono
     [Inject]
     LocalizationSystem localizationSystem;
     [Inject]
+    PlayerLevelProgressSystem playerLevelProgressSystem;
+    [Inject]
     PlayerBoosterData playerBoosterData;
     [Inject]
     PlayerBoosterDataMutator playerBoosterDataMutator;
@@ -172,7 +174,7 @@ public class CanvasGUILoadoutBooster : PrefabBasedMono
         targetScene = loadoutData.targetScene;
 
         if (loadoutData.useDefaultTitle == true)
-            textLevelName.text = localizationSystem.ParseLevelCount(loadoutData.titleString);
+            textLevelName.text = localizationSystem.ParseFriendLevelCount(loadoutData.titleString, playerLevelProgressSystem.GetLevelValue(StateId).ToString());   // the event's own level in its loadout
         else
             textLevelName.text = loadoutData.titleString;
 
