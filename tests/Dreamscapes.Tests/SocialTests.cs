@@ -256,4 +256,16 @@ public class SocialTests
         Assert.True(Find(Button + "SignedIn").activeSelf);
         Assert.True(ProjectContext.Instance.Container.Resolve<AppStoreServices>().IsSignedIn);
     }
+
+    [Fact]
+    public void WithoutFriendsWhoPlayNothingToAskAndTheInboxIsEmpty()
+    {
+        FacebookAccount("Xena", "Yann");   // Yann has never played
+        LogInAndGoHome();
+        Assert.Empty(FriendsToAsk());
+        Assert.Equal("Connect with friends to ask them for lives.", TextOf(Home + "AskSendLives(Clone)/Window/AskInfo"));
+        Click(Home + "AskSendLives(Clone)/Window/OK");
+        Click(Home + "Widget(Clone)/Right/WidgetLivesInbox(Clone)");
+        Assert.Equal("Your inbox is empty.", TextOf(Home + "Modal(Clone)/Window/Message"));
+    }
 }
