@@ -123,7 +123,13 @@ public class PeriodicChallengeTests
         GoToTheChallengesMenu();
         var container = PlayTheNextEventLevel(progress: 0f);
         Assert.Equal("Event-1", container.Resolve<LevelData>().LevelName);
-        container.Resolve<QuitSystem>().QuitSurrender();   // the player gives up
+        container.Resolve<LoseSystem>().Execute();   // out of moves: the play-on offer
+        EngineHost.Frames(10);
+        Click(Event + "GUIPanelPlayOn(Clone)/Window/Close");   // declined: the event asks to confirm, showing the tries
+        EngineHost.Frames(10);
+        Assert.True(Shown(Event + "CanvasGUIConfirmPlayOnEvent(Clone)"));
+        Assert.Equal(3, Find(Event + "CanvasGUIConfirmPlayOnEvent(Clone)/Window/Tries").transform.childCount);
+        Click(Event + "CanvasGUIConfirmPlayOnEvent(Clone)/Window/Close");   // give up
         EngineHost.Frames(10);
         Assert.True(Shown(Event + "CanvasGUILoseEvent(Clone)"));
         Assert.Equal(0f, Find(Event + "CanvasGUILoseEvent(Clone)/Window/Progress").GetComponent<UnityEngine.UI.Slider>().value);
