@@ -1,5 +1,6 @@
 // The home's windows for the online data, laid out by UISettings in 04-Environment: the announcement (state
-// MainMenu_Announcement: banner, close, don't show again, loading images) and the daily reward (state DailyReward).
+// MainMenu_Announcement: banner, close, don't show again, loading images), the daily reward (state DailyReward) and the
+// daily deal (state DailyDeal: a row per deal with its rewards, price and Buy).
 using Fentaza.Dreamscapes.UI;
 using UnityEngine;
 using UnityEngine.UI;
@@ -12,6 +13,7 @@ public static class OnlineData
     {
         EngineHost.RegisterPrefab("UI/Environment/Announcement", BuildAnnouncement);
         EngineHost.RegisterPrefab("UI/Environment/DailyReward", BuildDailyReward);
+        EngineHost.RegisterPrefab("UI/Environment/DailyDeal", BuildDailyDeal);
     }
 
     static GameObject BuildAnnouncement()
@@ -38,6 +40,25 @@ public static class OnlineData
         controller.textDays = new Text[7];
         for (int i = 0; i < 7; i++) controller.textDays[i] = Label(window, "Day " + (i + 1), "");
         controller.buttonCollect = Button(window, "Collect", "Collect");
+        return root;
+    }
+
+    static GameObject BuildDailyDeal()
+    {
+        var root = Window("DailyDeal", EnumWindowName.DailyDeal);
+        var window = Child(root, "Window");
+        Label(window, "Title", "Daily deal");
+        var controller = root.AddComponent<DailyDealWindowViewController>();
+        controller.dealContainer = Child(window, "Deals").transform;
+        controller.dealPrefab = EngineHost.BuildPrefab(() =>
+        {
+            var row = new GameObject("Deal");
+            Label(row, "Rewards", "");
+            Label(row, "Price", "");
+            Button(row, "Buy", "Buy");
+            return row;
+        });
+        controller.buttonClose = Button(window, "Close", "Close");
         return root;
     }
 }

@@ -49,7 +49,12 @@ public sealed class ContentServer : IDisposable
             try { context = await listener.GetContextAsync(); } catch (Exception) { return; }
             lock (Requested) Requested.Add(context.Request.Url.AbsolutePath);
             var path = Path.Combine(root, context.Request.Url.AbsolutePath.TrimStart('/'));
-            if (File.Exists(path)) { var bytes = File.ReadAllBytes(path); context.Response.OutputStream.Write(bytes, 0, bytes.Length); }
+            if (File.Exists(path))
+            {
+                var bytes = File.ReadAllBytes(path);   // the served files name the server as localhost:8080: here it is this one
+                if (path.EndsWith(".json")) bytes = System.Text.Encoding.UTF8.GetBytes(File.ReadAllText(path).Replace("http://localhost:8080/", Url));
+                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            }
             else context.Response.StatusCode = 404;
             context.Response.Close();
         }

@@ -44,6 +44,8 @@ public static class GameProcess
         Start(Path.Combine(Path.GetTempPath(), "dreamscapes-" + Guid.NewGuid().ToString("N")));
         Application.logMessageReceived += (msg, stack, type) => logs.Add(type + ": " + msg);
         player(ProjectContext.Instance.Container.Resolve<PlayerStateDataMutator>());
+        foreach (var local in Resources.LoadAll<TextAsset>("Announcement Local Data"))   // seen before, as a returning player
+            ProjectContext.Instance.Container.Resolve<PlayerDataManager>().SaveLocalAnnouncementEncountered(new LocalAnnouncement(local.text).GetId());
         SceneManager.LoadScene("02-Splash");
         EngineHost.Frames(150);
         Assert.True(EngineHost.Click(Find(SplashMenu + "Play")));

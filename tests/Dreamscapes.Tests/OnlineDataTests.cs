@@ -16,11 +16,15 @@ public class OnlineDataTests
 
     static void TypeInto(string path, string text) { Click(path); Assert.True(EngineHost.Type(text)); }
 
-    // The dev setup in an environment, then the date setter with the given day, month, year and Submit.
-    void SetUp(string environment, ContentServer server, string day, string month, string year)
+    static string NewDataDir() => Path.Combine(Path.GetTempPath(), "dreamscapes-online-" + Guid.NewGuid().ToString("N"));
+
+    // The dev setup in an environment (on the data folder, the player at the level), then the date setter with the given
+    // day, month, year and Submit.
+    void SetUp(string environment, ContentServer server, string day, string month, string year, string dataDir = null, int level = 1)
     {
-        Start(Path.Combine(Path.GetTempPath(), "dreamscapes-online-" + Guid.NewGuid().ToString("N")));
+        Start(dataDir ?? NewDataDir());
         Application.logMessageReceived += (msg, stack, type) => logs.Add(type + ": " + msg);
+        Zenject.ProjectContext.Instance.Container.Resolve<Fentaza.Dreamscapes.PlayerStateDataMutator>().SetLevel(level);
         SceneManager.LoadScene("00-AppDevSetup");
         EngineHost.Frames(2);
         Click("Canvas/" + environment);
@@ -29,6 +33,15 @@ public class OnlineDataTests
         TypeInto("Canvas/Month", month);
         TypeInto("Canvas/Year", year);
         Click("Canvas/Submit");
+    }
+
+    // From the disclaimer: the splash, Play, home.
+    static void GoHome()
+    {
+        SceneManager.LoadScene("02-Splash");
+        EngineHost.Frames(150);
+        Assert.True(EngineHost.Click(Find(SplashMenu + "Play")));
+        EngineHost.Frames(200);
     }
 
     [Fact]
@@ -90,5 +103,68 @@ public class OnlineDataTests
         Assert.Equal("175", TextOf(Home + "Header(Clone)/Coin/Count"));
         Assert.Equal("Day 2: COIN x50 - today", TextOf(Home + "DailyReward(Clone)/Window/Day 2"));
         Assert.Equal("Day 1: COIN x25 - claimed", TextOf(Home + "DailyReward(Clone)/Window/Day 1"));
+    }
+
+    const string Announcement = Home + "Announcement(Clone)/Window/";
+
+    [Fact]
+    public void J38_HomeShowsTheLocalThenTheServedAnnouncements_DontShowAgainHolds_TheRewardOneIsAWidget()
+    {
+        using var server = new ContentServer();
+        var data = NewDataDir();
+        SetUp("Staging", server, "10", "12", "2026", data, level: 12);
+        GoHome();
+        Assert.True(Shown("Announcement(Clone)"));   // the one shipped with the game
+        Click(Announcement + "Close");
+        EngineHost.Frames(10);
+        Assert.True(Shown("Announcement(Clone)"));   // the served one of the day, its banner loaded from the server
+        Assert.NotNull(Find(Announcement + "Banner/Image").GetComponent<UnityEngine.UI.RawImage>().texture);
+        Click(Announcement + "Banner");
+        Assert.Contains("Log: [Application.OpenURL] https://example.com/dreamscapes/news", logs);
+        Click(Announcement + "DontShowAgain");
+        EngineHost.Frames(10);
+        Assert.True(Shown("Announcement(Clone)"));   // the reward one
+        Click(Announcement + "Close");
+        EngineHost.Frames(10);
+        Assert.False(Shown("Announcement(Clone)"));
+        Click(Home + "DailyReward(Clone)/Window/Collect");   // the queue goes on: the day's reward, then the widgets
+        EngineHost.Frames(15);
+        Click(Home + "Reward(Clone)/Window/Continue");
+        EngineHost.Frames(15);
+
+        var coins = TextOf(Home + "Header(Clone)/Coin/Count");
+        Click(Home + "Widget(Clone)/Left/Widget(Clone)");
+        EngineHost.Frames(15);
+        Assert.Equal((int.Parse(coins) + 100).ToString(), TextOf(Home + "Header(Clone)/Coin/Count"));
+
+        // Restarted the same day: nothing to show (the local one closed, the news not again today, the reward claimed).
+        SetUp("Staging", server, "10", "12", "2026", data, level: 12);
+        GoHome();
+        Assert.False(Shown("Announcement(Clone)"));
+    }
+
+    [Fact]
+    public void J25_TheDailyDealWidgetListsTheServedDeals_BuyAnswersUnpaid()
+    {
+        using var server = new ContentServer();
+        SetUp("Staging", server, "01", "01", "2026", level: 16);   // a day with no served announcements
+        GoHome();
+        Click(Announcement + "Close");
+        EngineHost.Frames(10);
+        Click(Home + "DailyReward(Clone)/Window/Collect");
+        EngineHost.Frames(15);
+        Click(Home + "Reward(Clone)/Window/Continue");
+        EngineHost.Frames(15);
+
+        Click(Home + "Widget(Clone)/Right/WidgetDailyDeal(Clone)");
+        EngineHost.Frames(15);
+        Assert.True(Shown("DailyDeal(Clone)"));
+        Assert.Equal("COIN x500", TextOf(Home + "DailyDeal(Clone)/Window/Deals/daily_deal_1/Rewards"));
+        Assert.Equal("LIFE x3, BOOSTER_RAINBOW x1", TextOf(Home + "DailyDeal(Clone)/Window/Deals/daily_deal_2/Rewards"));
+        var coins = TextOf(Home + "Header(Clone)/Coin/Count");
+        Click(Home + "DailyDeal(Clone)/Window/Deals/daily_deal_1/Buy");
+        EngineHost.Frames(15);
+        Assert.True(Shown("Modal(Clone)"));
+        Assert.Equal(coins, TextOf(Home + "Header(Clone)/Coin/Count"));
     }
 }

@@ -1,19 +1,19 @@
-// Fetches today's daily deals. There is no deal server here: the deals are the ones saved in the data folder (none until a test writes some).
+// Fetches the daily deals from the content server (the remote config's dailyDealsURL) outside Development; the deals
+// served are those of the day asked for and expire at its end (UTC). In Development there are none.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using Newtonsoft.Json;
 using UniRx;
-using UnityEngine;
 using Zenject;
 
 namespace Fentaza.Dreamscapes
 {
     public class DailyDealService
     {
-        private const string DealFileName = "daily_deals.json";
-
         [Inject] private BookKeepingDailyDealData bookKeepingDailyDealData;
+        [Inject] private AppEnvironmentData appEnvironmentData;
+        [Inject] private AnnouncementDateData announcementDateData;
+        [Inject] private DiContainer container;
 
         public IObservable<Unit> GetDailyDealStream()
         {
@@ -28,25 +28,41 @@ namespace Fentaza.Dreamscapes
 
         public void GetDailyDeal(Action<string> onSuccess = null, Action<string> onError = null)
         {
-            string json;
-            try
-            {
-                string path = Path.Combine(Application.persistentDataPath, DealFileName);
-                json = File.Exists(path) ? File.ReadAllText(path) : "[]";
-                bookKeepingDailyDealData.SetDailyDeals(JsonConvert.DeserializeObject<List<DailyDealData>>(json));
-            }
-            catch (Exception ex)
-            {
-                if (onError != null) onError(ex.Message);
-                return;
-            }
-            if (onSuccess != null) onSuccess(json);
+            GetDailyDeal(DateTime.UtcNow.Date, onSuccess, onError);
         }
 
-        // The debug variant asks for the deals of a custom date; locally it reads the same saved deals.
+        // The debug variant asks for the deals of the announcement date chosen in the dev setup.
         public void GetCustomDailyDeal(Action<string> onSuccess = null, Action<string> onError = null)
         {
-            GetDailyDeal(onSuccess, onError);
+            GetDailyDeal(announcementDateData.announcementCustomDate.Date, onSuccess, onError);
+        }
+
+        private void GetDailyDeal(DateTime day, Action<string> onSuccess, Action<string> onError)
+        {
+            if (appEnvironmentData.ENV == AppENV.DEVELOPMENT)
+            {
+                bookKeepingDailyDealData.SetDailyDeals(null);
+                if (onSuccess != null) onSuccess("[]");
+                return;
+            }
+            var remoteAssetsConfig = new RemoteAssetsConfig();
+            container.Inject(remoteAssetsConfig);
+            ObservableWWW.Get(remoteAssetsConfig.DailyDealsURL).Subscribe(json =>
+            {
+                List<DailyDealData> deals;
+                try
+                {
+                    deals = JsonConvert.DeserializeObject<List<DailyDealData>>(json);
+                    deals.ForEach(d => d.expiryDate = day.AddDays(1));
+                }
+                catch (Exception ex)
+                {
+                    if (onError != null) onError(ex.Message);
+                    return;
+                }
+                bookKeepingDailyDealData.SetDailyDeals(deals);
+                if (onSuccess != null) onSuccess(json);
+            }, err => { if (onError != null) onError(err.Message); });
         }
     }
 }

@@ -72,6 +72,13 @@ public class RemoteAssetsConfig {
         }
     }
 
+    public string DailyDealsURL
+    {
+        get {
+            return config.rootURL + config.dailyDealsURL;
+        }
+    }
+
     public string GetLevelDataURL(LevelDataManifestModel levelDataManifestModel)
     {
         return config.rootURL + config.matchThreeLevelsBucket + levelDataManifestModel.levelID + ".json";

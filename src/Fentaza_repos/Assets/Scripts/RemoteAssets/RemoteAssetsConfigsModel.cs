@@ -13,5 +13,7 @@ public class RemoteAssetsConfigsModel {
 
     public string matchThreeLevelsBucket;
 
+    public string dailyDealsURL;
+
     public string imagesBucket;
 }
