@@ -37,6 +37,13 @@ public static class GameProcess
     public static GameObject Find(string path) => EngineHost.Find(path) ?? throw new Exception("nothing at " + path);
     public static string TextOf(string path) => Find(path).GetComponent<Text>().text;
 
+    // The announcements shipped with the game (Resources "Announcement Local Data") were closed before, as by a returning player.
+    public static void SeenLocalAnnouncements()
+    {
+        foreach (var local in Resources.LoadAll<TextAsset>("Announcement Local Data"))
+            ProjectContext.Instance.Container.Resolve<PlayerDataManager>().SaveLocalAnnouncementEncountered(new LocalAnnouncement(local.text).GetId());
+    }
+
     // A returning player (made by 'player' on a new data folder) presses Play on the splash and waits out the loading
     // screen; what the game logs goes into 'logs'.
     public static void ArriveHome(Action<PlayerStateDataMutator> player, List<string> logs)
@@ -44,8 +51,7 @@ public static class GameProcess
         Start(Path.Combine(Path.GetTempPath(), "dreamscapes-" + Guid.NewGuid().ToString("N")));
         Application.logMessageReceived += (msg, stack, type) => logs.Add(type + ": " + msg);
         player(ProjectContext.Instance.Container.Resolve<PlayerStateDataMutator>());
-        foreach (var local in Resources.LoadAll<TextAsset>("Announcement Local Data"))   // seen before, as a returning player
-            ProjectContext.Instance.Container.Resolve<PlayerDataManager>().SaveLocalAnnouncementEncountered(new LocalAnnouncement(local.text).GetId());
+        SeenLocalAnnouncements();
         SceneManager.LoadScene("02-Splash");
         EngineHost.Frames(150);
         Assert.True(EngineHost.Click(Find(SplashMenu + "Play")));

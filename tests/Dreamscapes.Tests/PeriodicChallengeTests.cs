@@ -37,6 +37,7 @@ public class PeriodicChallengeTests
         var player = ProjectContext.Instance.Container.Resolve<PlayerStateDataMutator>();
         player.SetLevel(5);
         player.SetCoin(100);
+        SeenLocalAnnouncements();
         System.IO.File.WriteAllBytes(System.IO.Path.Combine(Application.persistentDataPath, "http---localhost-8080-dreamscapes-staging-images-pc-winter.png"), new byte[0]);
         SceneManager.LoadScene("02-Splash");
         EngineHost.Frames(150);
