@@ -93,7 +93,7 @@ public class PeriodicChallengeTests
     static float MenuProgress => Find(Menu + "PeriodicChallengeMenu(Clone)/Progress").GetComponent<UnityEngine.UI.Slider>().value;
 
     [Fact]
-    public void ServedChallengeFromItsWidgetToAnEventLevelWhoseWinReturnsToItsMenuWithTheMilestoneCoins()
+    public void ServedChallengeFromItsWidgetToAnEventLevelWhoseWinReturnsToItsMenuWithTheMilestoneCoins_FinishedShowsAtHome()
     {
         using var server = new ContentServer();
         HomeOnServedChallengeDay(server);
@@ -114,6 +114,14 @@ public class PeriodicChallengeTests
         Assert.Equal("06-Periodic-Challenge-Menu", SceneManager.GetActiveScene().name);
         Assert.Equal(2f, MenuProgress);
         Assert.Equal((100 + winnings + 50).ToString(), TextOf(Menu + "Header(Clone)/Coin/Count"));
+
+        // That was its last level: Back leads home, where its window says it is finished.
+        EngineHost.Key(KeyCode.Escape);
+        EngineHost.Frames(300);
+        Assert.Equal("04-Environment", SceneManager.GetActiveScene().name);
+        Assert.True(Shown(Home + "PeriodicChallenge(Clone)"));
+        Assert.True(Find(Home + "PeriodicChallenge(Clone)/Window/Finished").activeSelf);
+        Assert.False(Find(Home + "PeriodicChallenge(Clone)/Window/LetsGo").activeSelf);
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
 
