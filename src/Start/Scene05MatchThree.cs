@@ -90,7 +90,7 @@ public static class Scene05MatchThree
         goals.goalObjectMapData = ScriptableObject.CreateInstance<GoalObjectMapData>();
         goals.goalObjectMapData.defaultGoalObjectData = new GoalObjectData { popObjectPrefab = Resources.Load<GameObject>(GoalObjectPopPrefab) };
         var special = ScriptableObject.CreateInstance<SpecialInstaller>();
-        special.specialSetting = new MatchThreeSpecialSetting();
+        special.specialSetting = new MatchThreeSpecialSetting { enableTutorial = true };
         special.specialAsset = new MatchThreeSpecialAsset();
         special.matchThreeSpecialUISetting = new MatchThreeSpecialUISetting();
         sceneContext.ScriptableObjectInstallers = new ScriptableObjectInstaller[] { settings, assets, goals, special };
@@ -123,7 +123,7 @@ public static class Scene05MatchThree
         var bonusBombSpawner = bonusBombs.AddComponent<BonusBombSpawner>();
         bonusBombSpawner.bonusBombParticlePrefab = Resources.Load<GameObject>("Prefabs/MatchThree/BonusBombParticle");
         Bound(bonusBombSpawner);
-        Bound(new GameObject("CanvasTutorialStep").AddComponent<CanvasTutorialStep>());
+        Bound(MatchThreeTutorials.BuildStep());
         Bound(new GameObject("DynamicPoolTile").AddComponent<DynamicPoolManager>(), "DynamicPoolTile");
         Bound(new GameObject("DynamicPoolExplosion").AddComponent<DynamicPoolManager>(), "DynamicPoolExplosion");
 

@@ -230,4 +230,32 @@ public class MatchThreeFullTests
         Assert.Contains(combos, c => new[] { c.Item1, c.Item2 }.OrderBy(t => t).SequenceEqual(new[] { ExplosiveType.STRIPE, ExplosiveType.AREA }));
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
+
+    [Fact]
+    public void ANewPlayersFirstLevelGuidesTheSwapOfItsTwoTilesOnlyAndKeepsItDone()
+    {
+        GameProcess.Start(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "dreamscapes-" + Guid.NewGuid().ToString("N")));
+        Application.logMessageReceived += (msg, stack, type) => logs.Add(type + ": " + msg);
+        var project = ProjectContext.Instance.Container;
+        project.Resolve<BookKeepingLoadData>().levelDataManifestContainer = new LocalConfigManager().LoadDefaultConfigObject().levels;
+        var level = project.Resolve<LevelGoalModelLoader>().GetLevelFromLevelNumber(1);
+        project.Resolve<Fentaza.Dreamscapes.GlobalSignal.PlayerPlayMatchThreeSignal>().Fire(level.levelContentData, null, "");
+        SceneManager.LoadScene("05-Match-Three");
+        EngineHost.Frames(200);
+        var game = Scene.Resolve<GameController>();
+        var board = Scene.Resolve<MatchThreeBoard>();
+        Assert.Equal("Swap the two tiles to make a line of three!", TextOf("05-Match-Three:CanvasTutorialStep/GraphicsConstant/SwapHint(Clone)/Text"));
+
+        // Another swap does nothing: only the two tiles can move.
+        Swap(board[3][3], board[3][4]);
+        EngineHost.Frames(60);
+        Assert.Equal("20", TextOf(Game + "CanvasGUIGame(Clone)/Top/Moves"));
+        Swap(board[1][2], board[2][2]);
+        MatchThreeTests.Settle(game);
+        Assert.Equal("19", TextOf(Game + "CanvasGUIGame(Clone)/Top/Moves"));
+        Assert.False(Find("05-Match-Three:CanvasTutorialStep").activeSelf);
+        Assert.True(project.Resolve<PlayerTutorialDataMutator>().IsMatchThreeTutorialDone("Level 1"));
+        Assert.True(board.SelectMany(c => c).All(g => g.tile.IsSelectable()));
+        Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+    }
 }

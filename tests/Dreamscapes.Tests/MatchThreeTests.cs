@@ -28,6 +28,7 @@ public class MatchThreeTests
     {
         var project = ProjectContext.Instance.Container;
         project.Resolve<BookKeepingLoadData>().levelDataManifestContainer = new LocalConfigManager().LoadDefaultConfigObject().levels;
+        project.Resolve<PlayerTutorialDataMutator>().ClearMatchThreeTutorial("Level 1");   // its guided swap seen (J23)
         var level = project.Resolve<LevelGoalModelLoader>().GetLevelFromLevelNumber(project.Resolve<PlayerLevelProgressSystem>().GetLevelValue());
         project.Resolve<Fentaza.Dreamscapes.GlobalSignal.PlayerPlayMatchThreeSignal>().Fire(level.levelContentData, null, "");
         SceneManager.LoadScene("05-Match-Three");

@@ -74,6 +74,7 @@ namespace UnityEngine
                     var st = tn == null ? null : FindType(tn);
                     if (st != null && t.IsAssignableFrom(st)) t = st;   // the asset is of its own type, whatever type is asked
                     else if (t.IsAbstract || t == typeof(ScriptableObject) || t == typeof(Object)) t = st;
+                    else if (st != null) t = null;   // an asset of another type than the one asked for
                     if (t != null && typeof(ScriptableObject).IsAssignableFrom(t))
                     {
                         var so = ScriptableObject.CreateInstance(t);

@@ -1,0 +1,57 @@
+// Part of the 05-Match-Three composition: the tutorial overlay (CanvasTutorialStep: per layer its mask and graphic
+// containers and black mask), the hint a guided swap shows, and the how-to-play window (MatchThree_HowToPlay: the board
+// pieces' pages with Prev / Next, OK and Close).
+using Fentaza.Dreamscapes.UI;
+using UnityEngine;
+using UnityEngine.UI;
+using static Compose;
+
+public static class MatchThreeTutorials
+{
+    [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.BeforeSceneLoad)]
+    static void Register()
+    {
+        EngineHost.RegisterPrefab("Prefabs/MatchThree/Tutorial/SwapHint", () =>
+        {
+            var go = new GameObject("SwapHint");
+            Label(go, "Text", "Swap the two tiles to make a line of three!");
+            return go;
+        });
+        EngineHost.RegisterPrefab("UI/MatchThree/HowToPlay", BuildHowToPlay);
+    }
+
+    public static CanvasTutorialStep BuildStep()
+    {
+        var go = new GameObject("CanvasTutorialStep");
+        go.AddComponent<Canvas>();
+        var step = go.AddComponent<CanvasTutorialStep>();
+        foreach (var (layer, graphics) in new[] { ("Scaled", "containerAdditionalGraphicsScaled"), ("Constant", "containerAdditionalGraphicConstant"), ("World", "containerAdditonalGraphicWorld") })
+        {
+            EngineHost.SetField(step, "containerTransparentMask" + layer, Child(go, "Mask" + layer).transform);
+            EngineHost.SetField(step, graphics, Child(go, "Graphics" + layer).transform);
+            var black = Child(go, "BlackMask" + layer);
+            black.AddComponent<Image>();
+            EngineHost.SetField(step, "blackMask" + layer, black);
+        }
+        go.SetActive(false);
+        return step;
+    }
+
+    static GameObject BuildHowToPlay()
+    {
+        var root = Window("CanvasGUITutorial", EnumWindowName.MatchThree_HowToPlay);
+        var tutorial = root.AddComponent<CanvasGUITutorial>();
+        var window = Child(root, "Window");
+        Label(window, "Title", "How to play");
+        tutorial.tutorialNameText = Label(window, "Name", "");
+        tutorial.tutorialEntityImage = Child(window, "Icon").AddComponent<Image>();
+        tutorial.tutorialImage = Child(window, "Picture").AddComponent<Image>();
+        tutorial.tutorialDescriptionText = Label(window, "Description", "");
+        tutorial.buttonPrev = Button(window, "Prev", "<");
+        tutorial.buttonNext = Button(window, "Next", ">");
+        tutorial.buttonOK = Button(window, "OK", "OK");
+        tutorial.buttonClose = Button(window, "Close", "X");
+        Bind(root, "", tutorial);
+        return root;
+    }
+}
