@@ -88,8 +88,8 @@ public static class Scene04Environment
             StateDecorateSceneSettings = new EnvironmentStateDecorate.SceneSettings(),
             CinematicsControllerSceneSettings = new NewCinematicsController.SceneSettings { Cinematics = cinematics, PanAndZoom = panAndZoom, Boundaries = boundaries },
             SceneParticlesControllerSettings = new ParticlesController.SceneSettings { ParticlesContainers = new ParticlesController.StringParticlesContainerDictionary() },
-            EnvironmentTutorialControllerSceneSettings = new EnvironmentTutorialController.SceneSettings(),
-            EnvironmentBoosterTutorialListenerSceneSettings = new EnvironmentBoosterTutorialListener.SceneSettings { environmentBoosterTutorialSequenceDatas = new EnvironmentTutorialSequenceData[0] },
+            EnvironmentTutorialControllerSceneSettings = new EnvironmentTutorialController.SceneSettings { tutorialManager = HomeTutorial.Build(ui) },
+            EnvironmentBoosterTutorialListenerSceneSettings = new EnvironmentBoosterTutorialListener.SceneSettings { environmentBoosterTutorialSequenceDatas = new[] { Resources.Load<EnvironmentTutorialSequenceData>("ScriptableObject/Tutorial Data/Environment/BOOSTER_1/BOOSTER_1") } },
         };
         EngineHost.SetField(settings.AreaManagerSceneSettings, "areasContainer", areas);
         EngineHost.SetField(settings.AreaManagerSceneSettings, "nodesContainer", nodes);

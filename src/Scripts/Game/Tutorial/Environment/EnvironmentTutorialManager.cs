@@ -160,7 +160,8 @@ namespace Fentaza.Dreamscapes.Tutorial
 
         private void Initialize()
         {
-            closeDialogueSignal.Listen(OnDialogueClosed);
+            // The first dialogue's way into level 1 is EnvironmentStateFirstInit's: one path, not two.
+            // closeDialogueSignal.Listen(OnDialogueClosed);
 
             if (playerLevelProgressSystem.GetLevelValue() == 2)
             {

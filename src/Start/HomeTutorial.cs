@@ -1,0 +1,55 @@
+// The home's tutorials as the 04-Environment scene holds them (J14): the EnvironmentTutorialManager (the scene's
+// tutorial manager in EnvironmentTutorialController.SceneSettings), its EnvironmentTutorialView (scaled, constant and
+// world containers for a step's masks and graphics, each with its black mask), the EnvironmentTutorialActions that the
+// steps' actions reach, and the masks the steps under Resources/ScriptableObject/Tutorial Data/Environment show: a
+// button over the control the step points at that passes the tap on to it.
+using Fentaza.Dreamscapes;
+using Fentaza.Dreamscapes.Tutorial;
+using UnityEngine;
+using static Compose;
+
+public static class HomeTutorial
+{
+    [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.BeforeSceneLoad)]
+    static void Register()
+    {
+        EngineHost.RegisterPrefab("Tutorial/Environment/QuestBookMask", () => Mask("QuestBookMask", "QuestBook", "Open the quest book!"));
+        EngineHost.RegisterPrefab("Tutorial/Environment/DecorateMask", () => Mask("DecorateMask", "Decorate", "Change a decoration!"));
+        EngineHost.RegisterPrefab("Tutorial/Environment/BoosterMask", () => Mask("BoosterMask", "StripeArea", "Pick a booster before you play!"));
+    }
+
+    // Builds the tutorial objects in the scene; returns the manager for the controller's scene settings.
+    internal static TutorialManager Build(GameObject ui)
+    {
+        new GameObject("EnvironmentTutorialActions", typeof(EnvironmentTutorialActions));
+        var root = Child(ui, "Tutorial", typeof(Canvas));
+        var viewObject = Child(root, "EnvironmentTutorialView");
+        var view = viewObject.AddComponent<EnvironmentTutorialView>();
+        foreach (var layer in new[] { "Scaled", "Constant", "World" })
+        {
+            var black = Child(viewObject, "BlackMask" + layer);
+            black.AddComponent<UnityEngine.UI.Image>();
+            EngineHost.SetField(view, "blackMask" + layer, black);
+            EngineHost.SetField(view, "containerTransparentMask" + layer, Child(viewObject, "Mask" + layer).transform);
+        }
+        EngineHost.SetField(view, "containerAdditionalGraphicsScaled", Child(viewObject, "GraphicsScaled").transform);
+        EngineHost.SetField(view, "containerAdditionalGraphicConstant", Child(viewObject, "GraphicsConstant").transform);
+        EngineHost.SetField(view, "containerAdditonalGraphicWorld", Child(viewObject, "GraphicsWorld").transform);
+        viewObject.SetActive(false);   // shown while a sequence runs
+        Bind(root, "", view);
+        var manager = new GameObject("EnvironmentTutorialManager").AddComponent<EnvironmentTutorialManager>();
+        return manager;
+    }
+
+    // A mask over the control named target (a button, or the booster toggle) that passes a tap on to it, with its hint.
+    static GameObject Mask(string name, string target, string hint)
+    {
+        var button = Button(new GameObject(name), "Hole", "");
+        var pass = button.gameObject.AddComponent<PassClickEventOnClick>();
+        pass.buttonPasser = button;
+        pass.interactableName = target;
+        pass.interactableType = target == "StripeArea" ? InteractableType.TOGGLE : InteractableType.BUTTON;
+        Label(button.transform.parent.gameObject, "Hint", hint);
+        return button.transform.parent.gameObject;
+    }
+}

@@ -1,0 +1,48 @@
+// J14 home tutorials: at the tutorial level the tutorial view leads into the decorate quest and the sequence is saved as
+// done; at the booster level, opening the loadout shows the booster tutorial.
+using System.Collections.Generic;
+using Fentaza.Dreamscapes;
+using Fentaza.Dreamscapes.Environment;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Zenject;
+using static DecorateTests;
+using static GameProcess;
+
+public class HomeTutorialTests
+{
+    const string View = "04-Environment:UI/Tutorial/EnvironmentTutorialView";
+    readonly List<string> logs = new List<string>();
+
+    [Fact]
+    public void TheDecorateTutorialLeadsToTheQuestBookAndIsSavedAsDoneWhenTheDecorationIsChosen()
+    {
+        ArriveHome(m => { Finished(3, 0, "A01-D01-01")(m); m.SetLevel(2); }, logs);
+        Assert.True(Find(View).activeSelf);
+        Tap(View + "/MaskScaled/QuestBookMask(Clone)/Hole");   // the tap goes through to the quest book
+        Assert.True(Find(Home + "QuestBook(Clone)").GetComponent<Canvas>().enabled);
+        Tap(Go, 60);
+        Assert.Equal(EnvironmentStates.Decorate, State);
+        Assert.False(Find(View).activeSelf);
+        Assert.Contains("ENVIRONMENT_DECORATE_1", ProjectContext.Instance.Container.Resolve<PlayerTutorialData>().tutorialDoneKeys.ToStringArray());
+        Assert.DoesNotContain(logs, l => l.StartsWith("Error") || l.StartsWith("Exception"));
+    }
+
+    [Fact]
+    public void OpeningTheLoadoutAtTheBoosterLevelShowsTheBoosterTutorial()
+    {
+        ArriveHome(m =>
+        {
+            m.SetLevel(3);
+            ProjectContext.Instance.Container.Resolve<PlayerTutorialDataMutator>().ClearTutorialEnvironment("ENVIRONMENT_REDECORATE_1");
+        }, logs);
+        Assert.False(Find(View).activeSelf);
+        Tap(Home + "Footer(Clone)/Level");
+        Assert.True(Find(View).activeSelf);
+        Assert.Equal("Pick a booster before you play!", TextOf(View + "/MaskScaled/BoosterMask(Clone)/Hint"));
+        Tap(View + "/MaskScaled/BoosterMask(Clone)/Hole");   // picks the booster it points at: none left, so the offer to buy one
+        Assert.True(Find(Home + "GUIPanelNotEnoughBooster(Clone)").GetComponent<Canvas>().enabled);
+        Assert.DoesNotContain(logs, l => l.StartsWith("Error") || l.StartsWith("Exception"));
+    }
+}
