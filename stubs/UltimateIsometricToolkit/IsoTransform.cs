@@ -18,6 +18,10 @@ namespace Assets.UltimateIsometricToolkit.Scripts.Core
         }
 
         public void Translate(Vector3 delta) => Position = Position + delta;
+
+        // In the player's dump: where it stands on the screen's plane (what a walker changes).
+        public override string DescribeForDump() => isActiveAndEnabled ? "at " + transform.position.x.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture)
+            + "," + transform.position.y.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) : null;
     }
 }
 
