@@ -209,22 +209,21 @@ public class SocialTests
         Assert.False(Shown(Home + "CloudSync(Clone)"));
         Assert.Equal(500, CloudCoins(linked));
 
-        // Load the cloud: a wrong code fails; at the next start the right one reloads the splash with the cloud coins.
+        // Load the cloud: a wrong code fails, its Close is back at the sync window; the right code reloads the splash.
         PlayLoggedOutThenLogIn(700);
-        Click(Home + "CloudSync(Clone)/Window/Cloud/Load");
-        Click(Home + "ConfirmLoad(Clone)/Window/Code");
-        Assert.True(EngineHost.Type("SOLERIO"));
-        Click(Home + "ConfirmLoad(Clone)/Window/OK");
+        void LoadCloud(string code)
+        {
+            Click(Home + "CloudSync(Clone)/Window/Cloud/Load");
+            Click(Home + "ConfirmLoad(Clone)/Window/Code");
+            Assert.True(EngineHost.Type(code));
+            Click(Home + "ConfirmLoad(Clone)/Window/OK");
+        }
+        LoadCloud("SOLERIO");
         Assert.Equal("Wrong code: the cloud save was not loaded.", TextOf(Home + "Modal(Clone)/Window/Message"));
         Click(Home + "Modal(Clone)/Window/Close");
         Assert.Equal(700, Coins);
-        StartSplash();
-        EngineHost.Frames(60);
-        Assert.Equal("500", TextOf(Splash + "CloudSync(Clone)/Window/Cloud/Coins"));
-        Click(Splash + "CloudSync(Clone)/Window/Cloud/Load");
-        Click(Splash + "ConfirmLoad(Clone)/Window/Code");
-        Assert.True(EngineHost.Type("SOLLERIO"));
-        Click(Splash + "ConfirmLoad(Clone)/Window/OK");
+        Assert.True(Shown(Home + "CloudSync(Clone)"));
+        LoadCloud("SOLLERIO");
         EngineHost.Frames(150);
         Assert.Equal(500, Coins);
         Assert.False(Shown(Splash + "CloudSync(Clone)"));

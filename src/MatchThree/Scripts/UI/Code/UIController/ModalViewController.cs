@@ -1,6 +1,7 @@
 // The modal window: shows the text of the ModalStruct sent by SetModalSignal ("UI-new/modal/<id>") and runs its button
-// actions (which change the state themselves, as UIEventHandler's quit question does); a button with no action closes the
-// modal. The back button closes it (UIEventHandler pops the state after OnBackButtonPressed).
+// actions (which may change the state themselves, as UIEventHandler's quit question does); a button that has no action, or
+// whose action left the modal up (the Facebook log-out's Yes), closes the modal. The back button closes it (UIEventHandler
+// pops the state after OnBackButtonPressed).
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -19,12 +20,14 @@ namespace Fentaza.Dreamscapes.UI
 
         SetModalSignal _setModalSignal;
         ChangeStateSignal _changeStateSignal;
+        UIModel _uiModel;
         ModalStruct current;
 
         // Injected while the window may still be hidden: the modal is set before the window is shown.
         [Inject]
-        void Construct(SetModalSignal setModalSignal, ChangeStateSignal changeStateSignal)
+        void Construct(SetModalSignal setModalSignal, ChangeStateSignal changeStateSignal, UIModel uiModel)
         {
+            _uiModel = uiModel;
             _setModalSignal = setModalSignal;
             _changeStateSignal = changeStateSignal;
             _setModalSignal.Listen(HandleSetModal);
@@ -50,7 +53,7 @@ namespace Fentaza.Dreamscapes.UI
         void Answer(Action action)
         {
             if (action != null) action();
-            else _changeStateSignal.Fire(EnumButtonBehavior.PopState, EnumState.None);
+            if (_uiModel.activeState.Name == EnumState.Modal) _changeStateSignal.Fire(EnumButtonBehavior.PopState, EnumState.None);
         }
     }
 }
