@@ -62,6 +62,19 @@ public class OnlineDataTests
         Assert.Contains("/dreamscapes/staging/announcements/manifest.json", server.Requested);
     }
 
+    [Fact]
+    public void J42_WithTheServerStoppedTheSplashLogsTheErrorAndStillOffersPlay()
+    {
+        var server = new ContentServer();
+        SetUp("Staging", server, "10", "12", "2026");
+        server.Dispose();
+        SceneManager.LoadScene("02-Splash");
+        EngineHost.Frames(150);
+        Assert.Contains(logs, l => l.StartsWith("Error: [Init Load] Error"));
+        Assert.True(Find(SplashMenu + "Play").GetComponent<UnityEngine.UI.Button>().IsInteractable());
+        Assert.False(Find(SplashMenu.Replace("SplashMainMenu(Clone)/Window/", "SplashModal(Clone)")).GetComponent<Canvas>().enabled);
+    }
+
     const string Home = "04-Environment:UI/UIFramework(Clone)/Environment/MainMenu-Window-Group/";
 
     static bool Shown(string window) => Find(Home + window).GetComponent<Canvas>().enabled;
