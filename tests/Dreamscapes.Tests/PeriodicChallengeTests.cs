@@ -126,6 +126,20 @@ public class PeriodicChallengeTests
     }
 
     [Fact]
+    public void ArrivingInTheMenuWithNoTriesLeftShowsTheLivesWindow_CloseReturnsToTheMenu()
+    {
+        HomeWithChallenge();
+        ProjectContext.Instance.Container.Resolve<LifeSystem>().CurrentLife("pc-winter").Value = 0;
+        GoToTheChallengesMenu();
+        Assert.True(Shown(Menu + "Lives(Clone)"));
+        Click(Menu + "Lives(Clone)/Window/Close");
+        EngineHost.Frames(10);
+        Assert.False(Shown(Menu + "Lives(Clone)"));
+        Assert.True(Shown(Menu + "PeriodicChallengeMenu(Clone)"));
+        Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+    }
+
+    [Fact]
     public void ALostEventLevelShowsTheEventLoseWindowAndReturnsToTheMenu_ExpiryShowsItsModalAndReturnsHome()
     {
         HomeWithChallenge();
