@@ -45,7 +45,8 @@ public class MatchThreeFullTests
             Swap(from, to);
             for (int f = 0; f < 40 && !Find(Game + "CanvasGUIGame(Clone)/TapToSkip").activeInHierarchy && (f < 6 || game.currentGameState != GameState.ON_PLAYER_CHOOSE); f++) EngineHost.Frames(10);
         }
-        EngineHost.Frames(60);   // some bombs of the sugar rush
+        var bookKeeping = Scene.Resolve<BookKeepingMatchThreeData>();
+        for (int f = 0; f < 60 && !bookKeeping.bombSpawnerStart; f++) EngineHost.Frames(10);   // the sugar rush's bombs come
         Assert.True(EngineHost.Click(Find(Game + "CanvasGUIGame(Clone)/TapToSkip/Skip")));
         EngineHost.Frames(60);
         Assert.Equal(GameState.ON_WIN, game.currentGameState);

@@ -12,6 +12,7 @@ public class MatchThreeBoardIniatorSystem : BaseSystem
     [Inject] private MatchThreeAssets _matchThreeAssets;
     [Inject] private TileSpawnerSystem _tileSpawnerSystem;
     [Inject] private GameController _gameController;
+    [Inject] private MatchThreeSpecialEntityInitiator _specialEntityInitiator;
 
     private bool initiated;
     private Transform boardRoot;
@@ -25,9 +26,12 @@ public class MatchThreeBoardIniatorSystem : BaseSystem
         boardRoot = new GameObject("Board").transform;
         ExplosionRadius.Init();                 // a new level: no explosion running, no rocket target taken
         FlyingBombRocket.InitRocketTarget();
+        ColoredBombTile.Init();                 // no countdown bomb has gone off
+        TileProducerEntityBehaviour.Init();
         CreateGrids();
         CreateTiles();
         CreateSpecialEntities();
+        _specialEntityInitiator.Execute();      // chocolate and bees find theirs on the board
 
         _gameController.ChangeGameState(GameState.ON_START);
     }
@@ -96,6 +100,13 @@ public class MatchThreeBoardIniatorSystem : BaseSystem
                     continue;
 
                 Tile tile = _tileSpawnerSystem.SpawnTileOn(c, r, tileData, false);
+                if (!tileProperties.IsRandom && tileProperties.TileEntityData != null)
+                {
+                    // the level's own values of the piece (countDown, Hp, fillType, limitAdd, tileColor, size)
+                    tileProperties.TileEntityData.col = c;
+                    tileProperties.TileEntityData.row = r;
+                    tile.SetTileEntityData(tileProperties.TileEntityData);
+                }
                 tileCount++;
 
                 for (int i = 0; i < tileProperties.TileDecorationDatas.Count; i++)
@@ -139,6 +150,8 @@ public class MatchThreeBoardIniatorSystem : BaseSystem
                 continue;
             entity.SetEntityData(entityData);
             _boardPool.specialTiles.Add(entity);
+            if (entity is ISpecialEndTurn)
+                _boardPool.AddSpecialEndTurn((ISpecialEndTurn)entity);
         }
     }
 
