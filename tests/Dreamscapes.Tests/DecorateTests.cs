@@ -78,7 +78,7 @@ public class DecorateTests
     {
         ArriveHome(m =>
         {
-            Finished(0, 500, "A01-D01-01", "A01-D01-02")(m);
+            Finished(0, 20, "A01-D01-01", "A01-D01-02")(m);
             ProjectContext.Instance.Container.Resolve<PlayerDecorationDataMutator>().SaveDecorationIndex("A01-D01-02", 0);
         }, logs);
         Assert.Equal("Bench-1", SpriteOf(Bench));
@@ -89,6 +89,11 @@ public class DecorateTests
         Assert.Equal("", TextOf(Decorate + "Items/Item1/Price"));   // the one in place is owned
         int price = int.Parse(TextOf(Decorate + "Items/Item3/Price"));
         Tap(Decorate + "Items/Item3");
+        Tap(Decorate + "Confirm", 30);   // too few coins: the shop
+        Assert.True(Find(Home + "Shop(Clone)").GetComponent<Canvas>().enabled);
+        Assert.Equal(EnvironmentStates.Decorate, State);
+        Tap(Home + "Shop(Clone)/Window/Close");
+        ProjectContext.Instance.Container.Resolve<PlayerStateDataMutator>().SetCoin(500);   // as if bought there
         Tap(Decorate + "Confirm", 90);
         Assert.Equal((500 - price).ToString(), TextOf(Home + "Header(Clone)/Coin/Count"));
         Assert.Equal("Bench-3", SpriteOf(Bench));
