@@ -1,6 +1,8 @@
 // J39 Coming Soon: the footer's Play past the last shipped level (3) and its quest book after the last quest open it with
 // that reason's note; Close goes back home.
 using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Fentaza.Dreamscapes;
 using UnityEngine;
 using Xunit;
@@ -28,7 +30,8 @@ public class ComingSoonTests
         {
             m.SetLevel(4);
             var quests = ProjectContext.Instance.Container.Resolve<PlayerQuestDataMutator>();
-            quests.SetFinishedQuest(new HashSet<string> { "A01-D01-01" });   // every shipped quest
+            var shipped = Resources.Load<TextAsset>("Quest/Quests/Quest").text;   // every shipped quest finished
+            quests.SetFinishedQuest(new HashSet<string>(Regex.Matches(shipped, "\"questID\": \"([^\"]+)\"").Select(x => x.Groups[1].Value)));
             quests.SetActiveQuest(new List<string>());
         }, logs);
         Tap(Home + "Footer(Clone)/Level");
