@@ -40,4 +40,51 @@ public class AdsTests
         Assert.True(ads.CheckValidShowAds(RewardedAdsRow.REWARD_ADS_ID_COINS));
         Assert.DoesNotContain(logs, l => l.StartsWith("Error") || l.StartsWith("Exception"));
     }
+
+    // J32 the loadout's Bonus: a video for extra moves; the level starts with them. A win that ends the set number of levels
+    // (ads.interstitialAdsInterval, 2) since the last ad shows an interstitial on the way home.
+    [Fact]
+    public void LoadoutBonusWatchStartsTheLevelWithTheExtraMovesAndTheWinShowsTheInterstitial()
+    {
+        ArriveHome(m => m.SetLevel(2), logs);
+        Assert.True(EngineHost.Click(Find(Home + "Footer(Clone)/Level")));
+        EngineHost.Frames(15);
+        Assert.True(EngineHost.Click(Find(Home + "CanvasGUILoadoutBooster(Clone)/Window/Bonus")));
+        EngineHost.Frames(15);
+        Assert.True(Find(Home + "WatchAdsBooster(Clone)").GetComponent<Canvas>().enabled);
+        Assert.Equal("+3", TextOf(Home + "WatchAdsBooster(Clone)/Window/Offered/Bonus(Clone)/Amount"));
+        Assert.True(EngineHost.Click(Find(Home + "WatchAdsBooster(Clone)/Window/Watch")));
+        EngineHost.Frames(15);
+        Assert.False(Find(Home + "WatchAdsBooster(Clone)").GetComponent<Canvas>().enabled);
+        Assert.NotNull(EngineHost.Find(Home + "CanvasGUILoadoutBooster(Clone)/Window/ActiveBonus/Bonus(Clone)"));
+
+        var gameplayAds = ProjectContext.Instance.Container.Resolve<AdsGameplaySystem>();
+        gameplayAds.playTimes = 1;   // one level played since the last interstitial
+        Assert.True(EngineHost.Click(Find(Home + "CanvasGUILoadoutBooster(Clone)/Window/Play")));
+        EngineHost.Frames(300);
+        const string Game = "05-Match-Three:UI/UIFramework(Clone)/MatchThree/MatchThree-Window-Group/";
+        Assert.Equal("23", TextOf(Game + "CanvasGUIGame(Clone)/Top/Moves"));   // level 2's 20 and 3
+
+        var container = Object.FindObjectOfType<SceneContext>().Container;
+        var game = container.Resolve<GameController>();
+        var goal = container.Resolve<BookKeepingMatchThreeData>().goalProgresses[0];
+        goal.SetProgress(goal.Target - 3);
+        var skip = Find(Game + "CanvasGUIGame(Clone)/TapToSkip");
+        for (int move = 0; move < 5 && !skip.activeInHierarchy; move++)
+        {
+            var (from, to) = MatchThreeTests.FindSwap(container.Resolve<MatchThreeBoard>(), goal.goal.dataTarget.dataName);
+            EngineHost.Drag(Camera.main.WorldToScreenPoint(from.tile.transform.position), Camera.main.WorldToScreenPoint(to.tile.transform.position));
+            for (int f = 0; f < 400 && !skip.activeInHierarchy && (f < 30 || game.currentGameState != GameState.ON_PLAYER_CHOOSE); f++) EngineHost.Frame();
+        }
+        Assert.True(EngineHost.Click(Find(Game + "CanvasGUIGame(Clone)/TapToSkip/Skip")));
+        for (int f = 0; f < 600 && game.currentGameState != GameState.ON_WIN; f++) EngineHost.Frame();
+        EngineHost.Frames(60);
+        Assert.DoesNotContain("Log: [Ads] Interstitial ad shown", logs);
+        Assert.True(EngineHost.Click(Find(Game + "CanvasGUIResult(Clone)/Result/Continue")));
+        EngineHost.Frames(300);
+        Assert.Contains("Log: [Ads] Interstitial ad shown", logs);
+        Assert.Equal(0, gameplayAds.playTimes);
+        Assert.Equal("04-Environment", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.DoesNotContain(logs, l => l.StartsWith("Error") || l.StartsWith("Exception"));
+    }
 }

@@ -75,7 +75,7 @@ public class SplashTests : IDisposable
         StartSplash();
 
         Assert.True(Shown("SplashModal(Clone)"));
-        Assert.StartsWith("A saved file was damaged", TextOf(Windows + "SplashModal(Clone)/Message"));
+        Assert.Equal("A saved file was damaged and has been reset. (S-002)", TextOf(Windows + "SplashModal(Clone)/Message"));   // the code once
         Assert.Equal("Report", TextOf(Windows + "SplashModal(Clone)/Buttons/ButtonNo(Clone)/Text"));
         Assert.Equal("Continue", TextOf(Windows + "SplashModal(Clone)/Buttons/ButtonYes(Clone)/Text"));
 
