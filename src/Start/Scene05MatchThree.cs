@@ -124,6 +124,7 @@ public static class Scene05MatchThree
         bonusBombSpawner.bonusBombParticlePrefab = Resources.Load<GameObject>("Prefabs/MatchThree/BonusBombParticle");
         Bound(bonusBombSpawner);
         Bound(MatchThreeTutorials.BuildStep());
+        TutorialGrid.Add();
         Bound(new GameObject("DynamicPoolTile").AddComponent<DynamicPoolManager>(), "DynamicPoolTile");
         Bound(new GameObject("DynamicPoolExplosion").AddComponent<DynamicPoolManager>(), "DynamicPoolExplosion");
 

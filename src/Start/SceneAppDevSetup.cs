@@ -27,6 +27,7 @@ public static class SceneAppDevSetup
         foreach (var env in new[] { "Development", "Sandbox", "Staging", "Production" })
             EngineHost.SetField(select, "button" + env, Compose.Button(canvas, env, env));
 
+        SceneChooseLevel.AddDebugButton(canvas);
         var controller = canvas.AddComponent<AppDevSetupSceneController>();
         EngineHost.SetField(controller, "uiSelectAppEnv", select);
         controller.cheatMediatorPrefab = EngineHost.BuildPrefab(() => new GameObject("SRDebuggerCheatMediator", typeof(Fentaza.Dreamscapes.SRDebuggerCheatMediator)));

@@ -73,6 +73,7 @@ public static class Program
                     EngineHost.Frame();
                     break;
                 case "dump": Console.Write(EngineHost.Dump()); break;
+                case "inspect": Console.WriteLine(AdvancedInspector.Inspector.Invoke(rest.Substring(0, Math.Max(0, rest.LastIndexOf(' '))), rest.Substring(rest.LastIndexOf(' ') + 1))); break;
                 case "quit": Application.Quit(); return false;
                 default: Console.WriteLine("unknown command " + w[0]); break;
             }

@@ -32,7 +32,7 @@ namespace UnityEngine
         }
 
         public static string persistentDataPath => s_DataPath;
-        public static string dataPath => Path.GetDirectoryName(EngineHost.ResourcesDir);
+        public static string dataPath => Path.Combine(s_DataPath, "Assets");   // the app's own data, a folder of the data folder
         public static bool isEditor => false;
         public static bool isPlaying => true;
         public static string version => "1.0.0";
