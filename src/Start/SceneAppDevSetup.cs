@@ -50,7 +50,7 @@ public static class SceneAppDevSetup
         setter.textErrorMessage = Compose.Label(canvas, "ErrorMessage", "");
     }
 
-    static GameObject Canvas()
+    internal static GameObject Canvas()
     {
         new GameObject("EventSystem").AddComponent<EventSystem>();
         var canvas = new GameObject("Canvas", typeof(RectTransform));

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using Fentaza.Dreamscapes;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Zenject;
 using static Compose;
@@ -34,10 +33,7 @@ public static class SceneChooseLevel
     {
         var context = new GameObject("SceneContext").AddComponent<SceneContext>();
         context.Installers = new MonoInstaller[] { context.gameObject.AddComponent<ChooseSceneInstaller>() };
-        new GameObject("EventSystem").AddComponent<EventSystem>();
-        var canvas = new GameObject("Canvas", typeof(RectTransform));
-        canvas.AddComponent<Canvas>().renderMode = RenderMode.ScreenSpaceOverlay;
-        canvas.AddComponent<GraphicRaycaster>();
+        var canvas = SceneAppDevSetup.Canvas();
         Label(canvas, "Title", "Choose Level");
         var list = Child(canvas, "Levels").AddComponent<ChooseLevelList>();
         list.buttonPrefab = Resources.Load<GameObject>(LevelButtonPrefab);

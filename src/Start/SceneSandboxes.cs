@@ -5,8 +5,6 @@
 using System.IO;
 using Sandbox.ConfigPatching;
 using UnityEngine;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 using Zenject;
 using static Compose;
 
@@ -23,7 +21,7 @@ public static class SceneSandboxes
     {
         var context = new GameObject("SceneContext").AddComponent<SceneContext>();
         context.Installers = new MonoInstaller[] { context.gameObject.AddComponent<SandboxConfigPatchingInstaller>() };
-        var canvas = Canvas();
+        var canvas = SceneAppDevSetup.Canvas();
         Label(canvas, "AppVersion", "").gameObject.AddComponent<AppVersionPrinter>();
         Label(canvas, "BaseCoinPerNormalLevel", "").gameObject.AddComponent<PatchedBaseCoinPerNormalLevel>();
         Label(canvas, "Progress", "").gameObject.AddComponent<ProgressText>();
@@ -32,7 +30,7 @@ public static class SceneSandboxes
     static void BuildCloudSaveTest()
     {
         new GameObject("SceneContext").AddComponent<SceneContext>();
-        var canvas = Canvas();
+        var canvas = SceneAppDevSetup.Canvas();
         var test = canvas.AddComponent<TestSavePlayerData>();
         test.textProgress = Label(canvas, "Progress", "");
         Button(canvas, "Save Minified", "Save Minified").onClick.AddListener(test.SavePlayerDataMinified);
@@ -43,14 +41,5 @@ public static class SceneSandboxes
         Button(canvas, "Resolve", "Resolve").onClick.AddListener(test.ResolvePlayerData);
         // The sandbox's Resources folder, as the project holds it, where Save writes.
         Directory.CreateDirectory(Path.Combine(Application.dataPath, "@@-SOLLERIO/02-Sandbox/Cloud Save Test/Resources/CloudSaveData"));
-    }
-
-    static GameObject Canvas()
-    {
-        new GameObject("EventSystem").AddComponent<EventSystem>();
-        var canvas = new GameObject("Canvas", typeof(RectTransform));
-        canvas.AddComponent<Canvas>().renderMode = RenderMode.ScreenSpaceOverlay;
-        canvas.AddComponent<GraphicRaycaster>();
-        return canvas;
     }
 }
