@@ -21,7 +21,6 @@ public static class Scene04Environment
     {
         EngineHost.RegisterPrefab("Environment/DecorateEditViewModel", () => new GameObject("DecorateEditViewModel", typeof(DecorateEditViewModel)));
         EngineHost.RegisterPrefab("Environment/EnvironmentPoolManager", () => new GameObject("EnvironmentPoolManager", typeof(DynamicPoolManager)));
-        EngineHost.RegisterPrefab("Audio Environment FootStep Map", () => new GameObject("Audio Environment FootStep Map"));
         EngineHost.RegisterPrefab("Environment Audio Objects", () => new GameObject("Environment Audio Objects"));
         EngineHost.RegisterPrefab("UI/Environment/WindowGroup", () => new GameObject("WindowGroup"));
         EngineHost.RegisterPrefab("UI/Environment/MainMenu", BuildMainMenu);
@@ -70,6 +69,7 @@ public static class Scene04Environment
         var fairyTarget = Child(player, "FairyTarget");
         Bind(fairyTarget, "FairyTarget", fairyTarget.transform);
         Walkers.Player(player);
+        FootSteps.Feet(player);
         var cinematicTarget = Child(environment, "CinematicTarget");   // where the camera looks when a quest takes it
         Bind(cinematicTarget, "CinematicTarget", cinematicTarget.transform);
         var fairy = new GameObject("Fairy");

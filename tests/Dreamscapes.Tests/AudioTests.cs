@@ -37,6 +37,15 @@ public class AudioTests
         Assert.Contains("Music Decoration", Playing());
     }
 
+    [Fact]
+    public void ThePlayerWalkingAtHomePlaysTheFootstepsOfTheGround()
+    {
+        ArriveHome(DecorateTests.Finished(0, 0, "A01-D01-01"), new List<string>());
+        var heard = new HashSet<string>();
+        for (int f = 0; f < 360; f++) { EngineHost.Frame(); heard.UnionWith(Playing()); }
+        Assert.Contains("Footstep", heard);
+    }
+
     const string Game = "05-Match-Three:UI/UIFramework(Clone)/MatchThree/MatchThree-Window-Group/";
 
     // In a level that waits for the player: its goal all but done, swaps of the goal's colour finish it, the sugar rush
