@@ -241,7 +241,7 @@ public static class Scene05MatchThree
     }
 
     // A tile (coloured tile or bomb): its Tile component, sprite and collider on layer "Tile" (MatchThreeSetting.tileLayerMask).
-    static GameObject BuildTile<T>(string name) where T : Tile
+    internal static GameObject BuildTile<T>(string name) where T : Tile
     {
         var go = new GameObject(name);
         go.layer = LayerMask.NameToLayer("Tile");

@@ -259,4 +259,20 @@ public class MatchThreeFullTests
         Assert.True(board.SelectMany(c => c).All(g => g.tile.IsSelectable()));
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
+
+    [Fact]
+    public void Level4sCountdownBombCountsDownAfterEachMove()
+    {
+        PlayFromHome(m => m.SetLevel(4));
+        var bomb = Scene.Resolve<MatchThreeBoard>()[2][2].tile;
+        Assert.IsType<ColoredBombTile>(bomb);
+        Assert.Equal("Yellow", bomb.tileData.dataName);
+        var units = bomb.transform.Find("Countdown/Units").GetComponent<SpriteRenderer>();
+        Assert.Equal("5", units.sprite.name);
+        var (from, to) = MatchThreeTests.FindSwap(Scene.Resolve<MatchThreeBoard>(), "Blue");
+        Swap(from, to);
+        MatchThreeTests.Settle(Scene.Resolve<GameController>());
+        Assert.True(!bomb.IsAlive || units.sprite.name == "4");
+        Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+    }
 }
