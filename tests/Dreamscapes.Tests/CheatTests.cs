@@ -38,8 +38,7 @@ public class CheatTests
         SceneManager.LoadScene("00-AppDevSetup");
         EngineHost.Frames(3);
         Tap("Canvas/Development");
-        SceneManager.LoadScene("02-Splash");
-        EngineHost.Frames(150);
+        LoadSplash();
         Tap(SplashMenu + "Play", 200);
 
         Tap("SRDebugger/Trigger");

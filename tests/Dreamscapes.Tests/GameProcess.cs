@@ -5,6 +5,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using CotcSdk;
+using Fentaza.Auth.Cotc;
 using Fentaza.Dreamscapes;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -44,16 +46,36 @@ public static class GameProcess
             ProjectContext.Instance.Container.Resolve<PlayerDataManager>().SaveLocalAnnouncementEncountered(new LocalAnnouncement(local.text).GetId());
     }
 
+    // Today's daily reward was claimed before, as by a returning player back the same day: when the game logs in, its CotC
+    // batch claims the day on the (stand-in) server, so the splash's claim finds nothing and no DailyReward window is queued.
+    static void ClaimDailyRewardOnLogIn(Gamer gamer, bool isResumeSession)
+    {
+        var dailyReward = new CotcDailyReward();
+        dailyReward.Init(gamer);
+        dailyReward.ClaimDailyReward();
+    }
+
+    // The splash loads (150 frames), today's daily reward claimed before unless 'dailyRewardClaimed' is false.
+    public static void LoadSplash(bool dailyRewardClaimed = true)
+    {
+        if (dailyRewardClaimed) CotcService.OnLoggedIn += ClaimDailyRewardOnLogIn;
+        try
+        {
+            SceneManager.LoadScene("02-Splash");
+            EngineHost.Frames(150);
+        }
+        finally { CotcService.OnLoggedIn -= ClaimDailyRewardOnLogIn; }
+    }
+
     // A returning player (made by 'player' on a new data folder) presses Play on the splash and waits out the loading
-    // screen; what the game logs goes into 'logs'.
-    public static void ArriveHome(Action<PlayerStateDataMutator> player, List<string> logs)
+    // screen; what the game logs goes into 'logs'. Unless 'dailyRewardClaimed' is false, today's daily reward was claimed.
+    public static void ArriveHome(Action<PlayerStateDataMutator> player, List<string> logs, bool dailyRewardClaimed = true)
     {
         Start(Path.Combine(Path.GetTempPath(), "dreamscapes-" + Guid.NewGuid().ToString("N")));
         Application.logMessageReceived += (msg, stack, type) => logs.Add(type + ": " + msg);
         player(ProjectContext.Instance.Container.Resolve<PlayerStateDataMutator>());
         SeenLocalAnnouncements();
-        SceneManager.LoadScene("02-Splash");
-        EngineHost.Frames(150);
+        LoadSplash(dailyRewardClaimed);
         Assert.True(EngineHost.Click(Find(SplashMenu + "Play")));
         EngineHost.Frames(200);
     }

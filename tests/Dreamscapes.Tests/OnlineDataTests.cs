@@ -92,7 +92,7 @@ public class OnlineDataTests
     [Fact]
     public void J25_TheSplashClaimsTheDayReward_HomeShowsIt_OnceADay_TheNextDayTheNext()
     {
-        ArriveHome(m => { m.SetLevel(10); m.SetCoin(100); }, logs);
+        ArriveHome(m => { m.SetLevel(2); m.SetCoin(100); }, logs, dailyRewardClaimed: false);
         Assert.Equal("125", TextOf(Home + "Header(Clone)/Coin/Count"));
         Assert.True(Shown("DailyReward(Clone)"));
         Assert.Equal("Day 1: COIN x25 - today", TextOf(Home + "DailyReward(Clone)/Window/Day 1"));

@@ -39,8 +39,7 @@ public class PeriodicChallengeTests
         player.SetCoin(100);
         SeenLocalAnnouncements();
         System.IO.File.WriteAllBytes(System.IO.Path.Combine(Application.persistentDataPath, "http---localhost-8080-dreamscapes-staging-images-pc-winter.png"), new byte[0]);
-        SceneManager.LoadScene("02-Splash");
-        EngineHost.Frames(150);
+        LoadSplash();
         Click(SplashMenu + "Play");
         EngineHost.Frames(200);
         Assert.Equal("04-Environment", SceneManager.GetActiveScene().name);

@@ -39,8 +39,7 @@ public class SocialTests
         var mutator = ProjectContext.Instance.Container.Resolve<PlayerStateDataMutator>();
         if (!started && (started = true)) mutator.SetLevel(3);
         player?.Invoke(mutator);
-        SceneManager.LoadScene("02-Splash");
-        EngineHost.Frames(150);
+        LoadSplash();
     }
 
     void Play()
