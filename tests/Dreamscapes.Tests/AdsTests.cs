@@ -65,20 +65,7 @@ public class AdsTests
         const string Game = "05-Match-Three:UI/UIFramework(Clone)/MatchThree/MatchThree-Window-Group/";
         Assert.Equal("23", TextOf(Game + "CanvasGUIGame(Clone)/Top/Moves"));   // level 2's 20 and 3
 
-        var container = Object.FindObjectOfType<SceneContext>().Container;
-        var game = container.Resolve<GameController>();
-        var goal = container.Resolve<BookKeepingMatchThreeData>().goalProgresses[0];
-        goal.SetProgress(goal.Target - 3);
-        var skip = Find(Game + "CanvasGUIGame(Clone)/TapToSkip");
-        for (int move = 0; move < 5 && !skip.activeInHierarchy; move++)
-        {
-            var (from, to) = MatchThreeTests.FindSwap(container.Resolve<MatchThreeBoard>(), goal.goal.dataTarget.dataName);
-            EngineHost.Drag(Camera.main.WorldToScreenPoint(from.tile.transform.position), Camera.main.WorldToScreenPoint(to.tile.transform.position));
-            for (int f = 0; f < 400 && !skip.activeInHierarchy && (f < 30 || game.currentGameState != GameState.ON_PLAYER_CHOOSE); f++) EngineHost.Frame();
-        }
-        Assert.True(EngineHost.Click(Find(Game + "CanvasGUIGame(Clone)/TapToSkip/Skip")));
-        for (int f = 0; f < 600 && game.currentGameState != GameState.ON_WIN; f++) EngineHost.Frame();
-        EngineHost.Frames(60);
+        AudioTests.PlayToTheResult(() => { });
         Assert.DoesNotContain("Log: [Ads] Interstitial ad shown", logs);
         Assert.True(EngineHost.Click(Find(Game + "CanvasGUIResult(Clone)/Result/Continue")));
         EngineHost.Frames(300);
