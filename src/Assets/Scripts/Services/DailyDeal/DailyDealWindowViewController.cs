@@ -66,6 +66,7 @@ public class DailyDealWindowViewController : MonoBehaviour
             deal.isPurchased = true;
             rewardClaimer.ClaimRewardList(deal.dealData.dailyDealRewardList.ToList());
             purchaseDailyDealSignal.Fire(deal);
+            rows.ForEach(Destroy);
             rows.Clear();
             bookKeepingRewardData.SetRewardTitle("Daily deal");
             bookKeepingRewardData.SetRewardViewData(rewardSpriteData.ConvertRewardsToRewardViewDatas(deal.dealData.dailyDealRewardList.Cast<IRewardData>().ToList()));
