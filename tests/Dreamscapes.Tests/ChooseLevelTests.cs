@@ -28,7 +28,7 @@ public class ChooseLevelTests
         Tap("Canvas/Choose Level", 120);
         Assert.Equal("Choose Level", SceneManager.GetActiveScene().name);
         var levels = Find(Scene + "Levels").transform;
-        Assert.Equal(4, levels.childCount);   // the shipped levels
+        Assert.Equal(GameProcess.ShippedLevels.Count, levels.childCount);
         Assert.Equal("Level 2", TextOf(Scene + "Levels/Level 2/Text Level"));
 
         Tap(Scene + "Levels/Level 2", 3);

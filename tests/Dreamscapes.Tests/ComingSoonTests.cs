@@ -1,4 +1,4 @@
-// J39 Coming Soon: the footer's Play past the last shipped level (4) and its quest book after the last quest open it with
+// J39 Coming Soon: the footer's Play past the last shipped level and its quest book after the last quest open it with
 // that reason's note; Close goes back home.
 using System.Collections.Generic;
 using System.Linq;
@@ -28,7 +28,7 @@ public class ComingSoonTests
     {
         ArriveHome(m =>
         {
-            m.SetLevel(5);   // past the last shipped level (4)
+            m.SetLevel(ShippedLevels.Count + 1);   // past the last shipped level
             var quests = ProjectContext.Instance.Container.Resolve<PlayerQuestDataMutator>();
             var shipped = Resources.Load<TextAsset>("Quest/Quests/Quest").text;   // every shipped quest finished
             quests.SetFinishedQuest(new HashSet<string>(Regex.Matches(shipped, "\"questID\": \"([^\"]+)\"").Select(x => x.Groups[1].Value)));

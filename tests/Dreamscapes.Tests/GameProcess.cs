@@ -39,6 +39,10 @@ public static class GameProcess
     public static GameObject Find(string path) => EngineHost.Find(path) ?? throw new Exception("nothing at " + path);
     public static string TextOf(string path) => Find(path).GetComponent<Text>().text;
 
+    // The shipped levels (the default app config's level list) and a level's number in it.
+    public static List<LevelDataManifestModel> ShippedLevels => new LocalConfigManager().LoadDefaultConfigObject().levels;
+    public static int LevelNumber(string levelID) => ShippedLevels.FindIndex(l => l.levelID == levelID) + 1;
+
     // The announcements shipped with the game (Resources "Announcement Local Data") were closed before, as by a returning player.
     public static void SeenLocalAnnouncements()
     {

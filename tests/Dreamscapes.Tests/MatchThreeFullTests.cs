@@ -263,7 +263,7 @@ public class MatchThreeFullTests
     [Fact]
     public void Level4sCountdownBombCountsDownAfterEachMove()
     {
-        PlayFromHome(m => m.SetLevel(4));
+        PlayFromHome(m => m.SetLevel(LevelNumber("Level 4")));
         var bomb = Scene.Resolve<MatchThreeBoard>()[2][2].tile;
         Assert.IsType<ColoredBombTile>(bomb);
         Assert.Equal("Yellow", bomb.tileData.dataName);
