@@ -18,11 +18,12 @@ public class MatchThreeFullTests
 
     static bool Shown(string window) => Find(window).GetComponent<Canvas>().enabled;
     static DiContainer Scene => UnityEngine.Object.FindObjectOfType<SceneContext>().Container;
-    static void Swap(GridTile from, GridTile to) =>
+    internal static void Swap(GridTile from, GridTile to) =>
         EngineHost.Drag(Camera.main.WorldToScreenPoint(from.tile.transform.position), Camera.main.WorldToScreenPoint(to.tile.transform.position));
 
     // A returning player at the given level plays it from the home's loadout.
-    void PlayFromHome(Action<PlayerStateDataMutator> player)
+    void PlayFromHome(Action<PlayerStateDataMutator> player) => PlayFromHome(player, logs);
+    internal static void PlayFromHome(Action<PlayerStateDataMutator> player, List<string> logs)
     {
         ArriveHome(player, logs);
         Assert.True(EngineHost.Click(Find(Home + "Footer(Clone)/Level")));
