@@ -1,0 +1,47 @@
+// J19 board pieces played from the home's loadout: the four-coloured box and the coloured tile (a piece lost to a match
+// of its colour beside it), the +moves piece, the way-out grid; and a TIME_ATTACK level (J17's time limit).
+using System.Collections.Generic;
+using Fentaza.Dreamscapes;
+using UnityEngine;
+using Xunit;
+using Zenject;
+using static GameProcess;
+
+public class MatchThreeColourAndRuleTests
+{
+    readonly List<string> logs = new List<string>();
+
+    static DiContainer Scene => Object.FindObjectOfType<SceneContext>().Container;
+    static MatchThreeBoard Board => Scene.Resolve<MatchThreeBoard>();
+
+    // Plays the level and swaps two of its fixed tiles: the red of (0, 2) into (1, 2) makes a red column beside (2, 2).
+    Tile PlayRedMatchBeside(string level)
+    {
+        MatchThreeFullTests.PlayFromHome(m => m.SetLevel(LevelNumber(level)), logs);
+        var piece = Board[2][2].tile;
+        MatchThreeFullTests.Swap(Board[0][2], Board[1][2]);
+        MatchThreeTests.Settle(Scene.Resolve<GameController>());
+        return piece;
+    }
+
+    [Fact]
+    public void Level16sFourColouredBoxLosesTheSideOfAMatchOfItsColour()
+    {
+        var box = PlayRedMatchBeside("Level 16");
+        Assert.IsType<TileFourColoredBox>(box);
+        Assert.Null(box.transform.Find("Left"));   // red, matched on its left
+        Assert.NotNull(box.transform.Find("Right"));
+        Assert.True(box.IsAlive);
+        Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+    }
+
+    [Fact]
+    public void Level17sColouredTileLosesTheColourMatchedBesideIt()
+    {
+        var tile = PlayRedMatchBeside("Level 17");
+        Assert.IsType<ColoredTile>(tile);
+        Assert.Null(tile.transform.Find("Red"));
+        Assert.NotNull(tile.transform.Find("Blue"));
+        Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+    }
+}
