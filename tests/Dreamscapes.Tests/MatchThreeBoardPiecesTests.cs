@@ -1,0 +1,40 @@
+// J19 board pieces, each placed by its shipped level (water stream, multi-layer tile, tile decoration, producer) and
+// played from the home's loadout: one move shows the piece's own behaviour.
+using System.Collections.Generic;
+using Fentaza.Dreamscapes;
+using UnityEngine;
+using Xunit;
+using Zenject;
+using static GameProcess;
+
+public class MatchThreeBoardPiecesTests
+{
+    readonly List<string> logs = new List<string>();
+    static DiContainer Scene => Object.FindObjectOfType<SceneContext>().Container;
+
+    // The level is played from home; the swap of the two cells is waited out.
+    MatchThreeBoard Play(string level)
+    {
+        MatchThreeFullTests.PlayFromHome(m => m.SetLevel(LevelNumber(level)), logs);
+        return Scene.Resolve<MatchThreeBoard>();
+    }
+
+    static void Move(MatchThreeBoard board, int c1, int r1, int c2, int r2)
+    {
+        MatchThreeFullTests.Swap(board[c1][r1], board[c2][r2]);
+        MatchThreeTests.Settle(Scene.Resolve<GameController>());
+    }
+
+    [Fact]
+    public void Level13sMultiLayerTileLosesALayerToAMatchBesideIt()
+    {
+        var board = Play("Level 13");
+        var tile = Assert.IsType<MultiLayerTileEntityBehaviour>(board[2][4].tile);
+        Assert.Equal("Multi Layer Tile 3", tile.spriteRenderer.sprite.name);
+        Move(board, 2, 2, 2, 3);   // a line of reds above it
+        Assert.Equal(2, tile.Hp);
+        Assert.Equal("Multi Layer Tile 2", tile.spriteRenderer.sprite.name);
+        Assert.Same(tile, board[2][4].tile);
+        Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+    }
+}
