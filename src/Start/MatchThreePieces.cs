@@ -14,12 +14,18 @@ public static class MatchThreePieces
     static GameObject BuildCountdownBomb()
     {
         var go = Scene05MatchThree.BuildTile<ColoredBombTile>("CountdownBomb");
-        var digits = Child(go, "Countdown").AddComponent<NumberRenderer>();
+        go.GetComponent<ColoredBombTile>().countdownNumberRenderer = Digits(go, "Countdown");
+        return go;
+    }
+
+    // A number drawn on a piece in two digit sprites (Tens, Units).
+    internal static NumberRenderer Digits(GameObject piece, string name)
+    {
+        var digits = Child(piece, name).AddComponent<NumberRenderer>();
         for (int i = 0; i < 10; i++)
             digits.digitSprites[i] = Resources.Load<Sprite>("Sprites/MatchThree/Digits/" + i);
         foreach (var place in new[] { "Tens", "Units" })
             digits.digitRenderers.Add(Child(digits.gameObject, place).AddComponent<SpriteRenderer>());
-        go.GetComponent<ColoredBombTile>().countdownNumberRenderer = digits;
-        return go;
+        return digits;
     }
 }

@@ -9,6 +9,7 @@ using static GameProcess;
 
 public class MatchThreeColourAndRuleTests
 {
+    const string Game = "05-Match-Three:UI/UIFramework(Clone)/MatchThree/MatchThree-Window-Group/CanvasGUIGame(Clone)/";
     readonly List<string> logs = new List<string>();
 
     static DiContainer Scene => Object.FindObjectOfType<SceneContext>().Container;
@@ -42,6 +43,16 @@ public class MatchThreeColourAndRuleTests
         Assert.IsType<ColoredTile>(tile);
         Assert.Null(tile.transform.Find("Red"));
         Assert.NotNull(tile.transform.Find("Blue"));
+        Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+    }
+
+    [Fact]
+    public void Level18sPlusMovesPieceAddsItsFiveMovesWhenAMatchBesideItClearsIt()
+    {
+        var plus = PlayRedMatchBeside("Level 18");
+        Assert.NotNull(plus.GetComponent<RuleLimitManipulator>());
+        Assert.False(plus.IsAlive);
+        Assert.Equal("24", TextOf(Game + "Top/Moves"));   // 20, one move, +5
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
 }
