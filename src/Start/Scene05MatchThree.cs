@@ -53,8 +53,10 @@ public static class Scene05MatchThree
             var loadData = project.Resolve<BookKeepingLoadData>();
             if (loadData.levelDataManifestContainer == null || loadData.levelDataManifestContainer.Count == 0)
                 loadData.levelDataManifestContainer = new LocalConfigManager().LoadDefaultConfigObject().levels;
+            project.Resolve<SegmentedOfferSystem>().InitSystem();   // the splash's local offers
             var level = project.Resolve<LevelGoalModelLoader>().GetLevelFromLevelNumber(project.Resolve<PlayerLevelProgressSystem>().GetLevelValue());
             matchThreeLoad.levelContentData = level.levelContentData;
+            matchThreeLoad.currentLoadoutData = new LoadoutData(level, false);
             matchThreeLoad.originScene = "04-Environment";   // where the loadout would have started it
         }
 

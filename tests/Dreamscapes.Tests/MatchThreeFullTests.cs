@@ -71,7 +71,7 @@ public class MatchThreeFullTests
     }
 
     // One matching swap that does not finish the level, waited out.
-    static void OneMove()
+    internal static void OneMove()
     {
         var goal = Scene.Resolve<BookKeepingMatchThreeData>().goalProgresses[0].goal.dataTarget.dataName;
         var board = Scene.Resolve<MatchThreeBoard>();

@@ -1,11 +1,15 @@
 // J23 how-to-play pages of the board's pieces, J20 the hammer unlock, the countdown bomb's lose (J19) and the way home
 // from a level started on its own, through the game's own code.
+using System;
 using System.Collections.Generic;
+using System.IO;
 using Fentaza.Dreamscapes;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 using Zenject;
 using static GameProcess;
+using Object = UnityEngine.Object;
 
 public class MatchThreeTutorialTests
 {
@@ -31,6 +35,29 @@ public class MatchThreeTutorialTests
         EngineHost.Frames(10);
         Assert.False(Shown(HowToPlay));
         Assert.Equal(GameState.ON_PLAYER_CHOOSE, game.currentGameState);
+        Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+    }
+
+    // Without the splash and the loadout (--scene 05-Match-Three): the level lost after a move, the advice's Close, the
+    // loadout's Close lead home, where the main menu checks the offers the splash would have loaded.
+    [Fact]
+    public void ALevelStartedOnItsOwnIsLostAndItsLoadoutLeadsHome()
+    {
+        GameProcess.Start(Path.Combine(Path.GetTempPath(), "dreamscapes-" + Guid.NewGuid().ToString("N")));
+        Application.logMessageReceived += (msg, stack, type) => logs.Add(type + ": " + msg);
+        ProjectContext.Instance.Container.Resolve<PlayerStateDataMutator>().SetLevel(2);
+        SceneManager.LoadScene("05-Match-Three");
+        EngineHost.Frames(300);
+        MatchThreeFullTests.OneMove();
+        foreach (var path in new[] { "CanvasGUIGame(Clone)/Settings/Quit", "CanvasGUIQuitMatchThree(Clone)/Window/Quit", "CanvasGUIAdviceWindow(Clone)/Window/Close" })
+        {
+            Assert.True(EngineHost.Click(Find(Game + path)));
+            EngineHost.Frames(30);
+        }
+        Assert.True(Shown(Game + "CanvasGUILoadoutBooster(Clone)"));
+        Assert.True(EngineHost.Click(Find(Game + "CanvasGUILoadoutBooster(Clone)/Window/Close")));
+        EngineHost.Frames(300);
+        Assert.Equal("04-Environment", SceneManager.GetActiveScene().name);
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
 }
