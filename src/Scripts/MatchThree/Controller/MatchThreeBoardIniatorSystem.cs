@@ -99,7 +99,7 @@ public class MatchThreeBoardIniatorSystem : BaseSystem
                 if (tileData == null || tileData == _matchThreeAssets.noneTileData || tileData.dataPrefab == null)
                     continue;
 
-                Tile tile = _tileSpawnerSystem.SpawnTileOn(c, r, tileData, false);
+                Tile tile = _tileSpawnerSystem.SpawnTileOn(c, r, tileData, true);
                 if (!tileProperties.IsRandom && tileProperties.TileEntityData != null)
                 {
                     // the level's own values of the piece (countDown, Hp, fillType, limitAdd, tileColor, size)

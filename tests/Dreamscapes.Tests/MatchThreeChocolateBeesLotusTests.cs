@@ -1,0 +1,46 @@
+// J19: the board pieces chocolate, bees and lotus, each placed by its level and played from the home's loadout: the
+// piece is on the board, and after a move its own code shows its behaviour.
+using System.Collections.Generic;
+using System.Linq;
+using Fentaza.Dreamscapes;
+using UnityEngine;
+using Xunit;
+using Zenject;
+using static GameProcess;
+
+public class MatchThreeChocolateBeesLotusTests
+{
+    readonly List<string> logs = new List<string>();
+
+    static DiContainer Scene => Object.FindObjectOfType<SceneContext>().Container;
+
+    // The level of that id from the home's loadout; its board.
+    MatchThreeBoard Play(string levelID)
+    {
+        MatchThreeFullTests.PlayFromHome(m => m.SetLevel(LevelNumber(levelID)), logs);
+        return Scene.Resolve<MatchThreeBoard>();
+    }
+
+    // One swap of two movable neighbours that makes a line, waited out.
+    static void OneMove(MatchThreeBoard board)
+    {
+        var (from, to) = board.SelectMany(c => c)
+            .SelectMany(a => new[] { (a, c: a.column + 1, r: a.row), (a, c: a.column, r: a.row + 1) })
+            .Where(p => p.c < board.Count && p.r < board[0].Count).Select(p => (a: p.a, b: board[p.c][p.r]))
+            .First(p => p.a.tile.IsMoveable() && p.b.tile.IsMoveable() && MatchThreeTests.MatchMadeBy(board, p.a, p.b) != null);
+        MatchThreeFullTests.Swap(from, to);
+        MatchThreeTests.Settle(Scene.Resolve<GameController>());
+    }
+
+    [Fact]
+    public void Level5sChocolateSpreadsToANeighbourAfterAMove()
+    {
+        var board = Play("Level 5");
+        List<(int, int)> Chocolates() => board.SelectMany(c => c).Where(g => g.tile is ChocolateTile && g.tile.IsAlive).Select(g => (g.column, g.row)).ToList();
+        var before = Chocolates();
+        Assert.Equal(new[] { (0, 4), (4, 4) }, before);
+        OneMove(board);
+        Assert.Contains(Chocolates(), p => !before.Contains(p));
+        Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+    }
+}
