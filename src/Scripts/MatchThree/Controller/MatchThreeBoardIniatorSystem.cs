@@ -148,6 +148,7 @@ public class MatchThreeBoardIniatorSystem : BaseSystem
             var entity = InstantiateOnBoard(entityData.entityData.dataPrefab, entityData.entityData.name).GetComponent<EntityBehaviour>();
             if (entity == null)
                 continue;
+            entity.transform.position = _board[entityData.col][entityData.row].transform.position;   // over its grid
             entity.SetEntityData(entityData);
             _boardPool.specialTiles.Add(entity);
             if (entity is ISpecialEndTurn)

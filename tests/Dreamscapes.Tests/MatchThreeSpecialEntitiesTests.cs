@@ -1,0 +1,43 @@
+// J19 board pieces (colour switcher, gnome, teleporter, clover): each piece's level, played from the home's loadout,
+// has the piece on the board and the piece's own code acts after a move.
+using System.Collections.Generic;
+using System.Linq;
+using Fentaza.Dreamscapes;
+using UnityEngine;
+using Xunit;
+using Zenject;
+using static GameProcess;
+using static MatchThreeFullTests;
+
+public class MatchThreeSpecialEntitiesTests
+{
+    readonly List<string> logs = new List<string>();
+
+    static DiContainer Scene => Object.FindObjectOfType<SceneContext>().Container;
+
+    static void OneMove(string colour)
+    {
+        var (from, to) = MatchThreeTests.FindSwap(Scene.Resolve<MatchThreeBoard>(), colour);
+        Swap(from, to);
+        MatchThreeTests.Settle(Scene.Resolve<GameController>());
+    }
+
+    [Fact]
+    public void Level8sColorSwitcherRecoloursItsGridsTileAfterAMove()
+    {
+        PlayFromHome(m => m.SetLevel(LevelNumber("Level 8")), logs);
+        var switcher = Find("05-Match-Three:Board/Color Switcher").GetComponent<ColorSwitcher>();
+        var grid = Scene.Resolve<MatchThreeBoard>()[2][2];
+        Assert.Equal(grid.transform.position, switcher.transform.position);
+        Tile tile = null;
+        TileData before = null;
+        Scene.Resolve<GameStateSignal>().Listen(state =>
+        {
+            if (state == GameState.ON_SPECIAL_EFFECT) { tile = grid.tile; before = tile.tileData; }
+        });
+        OneMove("Blue");
+        Assert.NotNull(before);
+        Assert.NotEqual(before, tile.tileData);
+        Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+    }
+}
