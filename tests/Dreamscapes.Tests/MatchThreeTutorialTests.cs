@@ -60,4 +60,19 @@ public class MatchThreeTutorialTests
         Assert.Equal("04-Environment", SceneManager.GetActiveScene().name);
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
+
+    // J19: level 4's countdown bomb, one move from 0, loses the level after that move.
+    [Fact]
+    public void Level4sCountdownBombAtZeroLosesTheLevel()
+    {
+        MatchThreeFullTests.PlayFromHome(m => m.SetLevel(LevelNumber("Level 4")), logs);
+        var bomb = (ColoredBombTile)Scene.Resolve<MatchThreeBoard>()[2][2].tile;
+        var level = bomb.ColoredBombEntityData;
+        bomb.SetTileEntityData(new ColoredBombTileEntityData { entityData = level.entityData, tileColor = level.tileColor, countDown = 1, col = 2, row = 2 });
+        MatchThreeFullTests.OneMove();
+        Assert.Equal(GameState.ON_LOSE, Scene.Resolve<GameController>().currentGameState);
+        EngineHost.Frames(30);
+        Assert.True(Shown(Game + "CanvasGUIAdviceWindow(Clone)"));
+        Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+    }
 }
