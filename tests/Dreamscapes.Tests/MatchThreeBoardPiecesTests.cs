@@ -37,4 +37,19 @@ public class MatchThreeBoardPiecesTests
         Assert.Same(tile, board[2][4].tile);
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
+
+    [Fact]
+    public void Level14sTileDecorationLosesALayerWhenItsTileMatchesAndTheTileStays()
+    {
+        var board = Play("Level 14");
+        var tile = board[1][3].tile;
+        var front = tile.transform.Find("TileDecoration(Clone)/Front").GetComponent<SpriteRenderer>();
+        Assert.Equal("Tile Decoration 2", front.sprite.name);
+        Assert.False(tile.IsMoveable());
+        Move(board, 2, 2, 2, 3);   // a line of reds through it
+        Assert.Equal("Tile Decoration 1", front.sprite.name);
+        Assert.Same(tile, board[1][3].tile);
+        Assert.True(tile.IsAlive);
+        Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+    }
 }
