@@ -1,5 +1,6 @@
 // Part of the 05-Match-Three composition: the tutorial overlay (CanvasTutorialStep: per layer its mask and graphic
-// containers and black mask), the hint a guided swap shows, and the how-to-play window (MatchThree_HowToPlay: the board
+// containers and black mask), the hint a guided swap shows, the hint of level 3's hammer step (it gives the first wand,
+// GiveBoosterOnEnable, and hides when a hammer is used), and the how-to-play window (MatchThree_HowToPlay: the board
 // pieces' pages with Prev / Next, OK and Close).
 using Fentaza.Dreamscapes.UI;
 using UnityEngine;
@@ -15,6 +16,16 @@ public static class MatchThreeTutorials
         {
             var go = new GameObject("SwapHint");
             Label(go, "Text", "Swap the two tiles to make a line of three!");
+            return go;
+        });
+        EngineHost.RegisterPrefab("Prefabs/MatchThree/Tutorial/HammerHint", () =>
+        {
+            var go = new GameObject("HammerHint");
+            Label(go, "Text", "Here is a wand! Tap it, then the tile to smash.");
+            var gift = go.AddComponent<GiveBoosterOnEnable>();
+            gift.giftType = GiftType.BOOSTER_SHOVEL;
+            gift.giftMethod = GiftMethod.SET;
+            go.AddComponent<HideTutorialAfterPlayerUseHammer>();
             return go;
         });
         EngineHost.RegisterPrefab("UI/MatchThree/HowToPlay", BuildHowToPlay);

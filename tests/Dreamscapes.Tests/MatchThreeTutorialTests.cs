@@ -75,4 +75,28 @@ public class MatchThreeTutorialTests
         Assert.True(Shown(Game + "CanvasGUIAdviceWindow(Clone)"));
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
+
+    // J20: level 3's tutorial step gives the first wand (the hammers unlock) and shows the tile to smash; using it ends the
+    // tutorial, kept as done.
+    [Fact]
+    public void Level3sTutorialUnlocksTheHammersWithAWandThatSmashesTheShownTile()
+    {
+        MatchThreeFullTests.PlayFromHome(m => m.SetLevel(3), logs);
+        const string hammer = Game + "CanvasGUIGame(Clone)/Hammers/Hammer/";
+        Assert.Equal("Here is a wand! Tap it, then the tile to smash.", TextOf("05-Match-Three:CanvasTutorialStep/GraphicsConstant/HammerHint(Clone)/Text"));
+        Assert.True(Find(hammer + "Unlocked").activeSelf);
+        Assert.Equal("1", TextOf(hammer + "Amount"));
+        var removed = new List<Tile>();
+        Scene.Resolve<Fentaza.Dreamscapes.MatchThreeSignal.TileDespawnedSignal>().Listen((tile, by) => removed.Add(tile));
+        var target = Scene.Resolve<MatchThreeBoard>()[2][2].tile;
+        Assert.True(EngineHost.Click(Find(hammer + "Toggle")));
+        EngineHost.Touch(Camera.main.WorldToScreenPoint(target.transform.position));
+        MatchThreeTests.Settle(Scene.Resolve<GameController>());
+        Assert.Contains(target, removed);
+        Assert.False(Find("05-Match-Three:CanvasTutorialStep").activeSelf);
+        var project = ProjectContext.Instance.Container;
+        Assert.True(project.Resolve<PlayerTutorialDataMutator>().IsMatchThreeTutorialDone("Level 3"));
+        Assert.True(project.Resolve<PlayerBoosterDataMutator>().IsBoosterUnlock(BoosterType.SHOVEL));
+        Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+    }
 }
