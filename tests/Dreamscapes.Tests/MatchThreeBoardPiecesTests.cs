@@ -52,4 +52,21 @@ public class MatchThreeBoardPiecesTests
         Assert.True(tile.IsAlive);
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
+
+    [Fact]
+    public void Level15sFilledProducersGiveTheirCherryWithTheirLastLayer()
+    {
+        var board = Play("Level 15");
+        var one = Assert.IsType<TileProducerEntityBehaviour>(board[1][4].tile);
+        var two = Assert.IsType<TileProducerEntityBehaviour>(board[3][4].tile);
+        Assert.True(one.producedSprite.enabled);
+        var cherries = Scene.Resolve<BookKeepingMatchThreeData>().goalProgresses[0];
+        Move(board, 2, 2, 2, 3);   // a line of reds above both
+        Assert.False(one.IsAlive);
+        Assert.Equal(1, cherries.progress);
+        Assert.Equal(1, two.Hp);
+        Assert.Equal("Pancake 1", two.spriteRenderer.sprite.name);
+        Assert.Same(two, board[3][4].tile);
+        Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+    }
 }
