@@ -69,4 +69,18 @@ public class MatchThreeBoardPiecesTests
         Assert.Same(two, board[3][4].tile);
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
+
+    [Fact]
+    public void Level12sWaterStreamMovesItsTilesRoundAfterAMove()
+    {
+        var board = Play("Level 12");
+        Assert.Equal(4, Scene.Resolve<BoardPool>().specialTiles.FindAll(e => e is WaterStream).Count);
+        var cycle = new[] { (0, 1), (1, 1), (1, 2), (0, 2) };   // clockwise
+        var before = System.Array.ConvertAll(cycle, g => board[g.Item1][g.Item2].tile);
+        Move(board, 4, 3, 4, 4);   // a line of greens at the bottom right, away from the stream
+        for (int i = 0; i < 4; i++)
+            Assert.Same(before[i], board[cycle[(i + 1) % 4].Item1][cycle[(i + 1) % 4].Item2].tile);
+        Assert.Equal(GameState.ON_PLAYER_CHOOSE, Scene.Resolve<GameController>().currentGameState);
+        Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+    }
 }
