@@ -17,7 +17,7 @@ public static class Scene05MatchThree
     [RuntimeInitializeOnLoadMethod(RuntimeInitializeLoadType.BeforeSceneLoad)]
     static void Register()
     {
-        EngineHost.RegisterPrefab("Prefabs/MatchThree/Grid", BuildGrid);
+        EngineHost.RegisterPrefab("Prefabs/MatchThree/Grid", () => BuildGrid<GridTile>("Grid"));
         EngineHost.RegisterPrefab("Prefabs/MatchThree/Tile", () => BuildTile<Tile>("Tile"));
         EngineHost.RegisterPrefab("Prefabs/MatchThree/StripeExplosive", () => BuildTile<StripeExplosiveTile>("StripeExplosive"));
         EngineHost.RegisterPrefab("Prefabs/MatchThree/Explosive", () => BuildTile<ExplosiveTile>("Explosive"));
@@ -138,13 +138,13 @@ public static class Scene05MatchThree
     static void Bound(Component component, string id = null) => Bind(component.gameObject, id, component);
 
     // A board cell: GridTile with its sprite and collider on layer "Grid".
-    static GameObject BuildGrid()
+    internal static GameObject BuildGrid<T>(string name) where T : GridTile
     {
-        var go = new GameObject("Grid");
+        var go = new GameObject(name);
         go.layer = LayerMask.NameToLayer("Grid");
         go.AddComponent<SpriteRenderer>();
         go.AddComponent<BoxCollider2D>().size = Vector2.one;
-        go.AddComponent<GridTile>();
+        go.AddComponent<T>();
         return go;
     }
 

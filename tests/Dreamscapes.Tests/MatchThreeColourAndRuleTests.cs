@@ -55,4 +55,17 @@ public class MatchThreeColourAndRuleTests
         Assert.Equal("24", TextOf(Game + "Top/Moves"));   // 20, one move, +5
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
+
+    [Fact]
+    public void Level19sWayOutTakesTheTreasureThatFallsOntoIt()
+    {
+        MatchThreeFullTests.PlayFromHome(m => m.SetLevel(LevelNumber("Level 19")), logs);
+        Assert.IsType<WayoutGrid>(Board[2][4]);
+        MatchThreeFullTests.Swap(Board[2][3], Board[3][3]);   // the red clears below the treasure
+        MatchThreeTests.Settle(Scene.Resolve<GameController>());
+        Assert.Null(Board[2][4].tile);
+        Assert.Equal("Treasure", Board[2][2].tile.tileData.dataName);   // the second fell to where the first was
+        Assert.Equal("1", TextOf(Game + "Top/Goals/Goal(Clone)/Left"));
+        Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+    }
 }
