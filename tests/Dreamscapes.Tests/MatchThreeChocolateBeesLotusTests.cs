@@ -43,4 +43,17 @@ public class MatchThreeChocolateBeesLotusTests
         Assert.Contains(Chocolates(), p => !before.Contains(p));
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
+
+    [Fact]
+    public void Level6sBeesFlyFromTheirLayeredCakeToTheOtherAfterAMove()
+    {
+        var board = Play("Level 6");
+        var bees = Object.FindObjectOfType<Hoppler>();
+        Assert.Same(board[1][2].tile, bees.currentLayeredCake);
+        Assert.Same(board[1][2].tile.transform, bees.transform.parent);
+        OneMove(board);
+        Assert.Same(board[3][2].tile, bees.currentLayeredCake);
+        Assert.Same(board[3][2].tile.transform, bees.transform.parent);
+        Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+    }
 }
