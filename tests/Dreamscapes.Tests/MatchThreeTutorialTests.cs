@@ -20,8 +20,9 @@ public class MatchThreeTutorialTests
     static bool Shown(string window) => Find(window).GetComponent<Canvas>().enabled;
     static DiContainer Scene => Object.FindObjectOfType<SceneContext>().Container;
 
+    // Level 4's board holds a countdown bomb and a rainbow bomb: the window opens at the last page not seen yet.
     [Fact]
-    public void HowToPlayShowsThePiecesOfTheBoardPausesAndCloseResumes()
+    public void HowToPlayShowsThePagesOfTheBoardsPiecesPausesAndCloseResumes()
     {
         MatchThreeFullTests.PlayFromHome(m => m.SetLevel(LevelNumber("Level 4")), logs);
         var game = Scene.Resolve<GameController>();
@@ -29,8 +30,14 @@ public class MatchThreeTutorialTests
         EngineHost.Frames(10);
         Assert.True(Shown(HowToPlay));
         Assert.Equal(GameState.ON_PAUSE, game.currentGameState);
+        Assert.Equal("Rainbow Bomb", TextOf(HowToPlay + "/Window/Name"));
+        Assert.False(Find(HowToPlay + "/Window/Next").activeSelf);
+        Assert.True(EngineHost.Click(Find(HowToPlay + "/Window/Prev")));
         Assert.Equal("Countdown Bomb", TextOf(HowToPlay + "/Window/Name"));
         Assert.StartsWith("Each move takes one from its countdown", TextOf(HowToPlay + "/Window/Description"));
+        Assert.False(Find(HowToPlay + "/Window/Prev").activeSelf);
+        Assert.True(EngineHost.Click(Find(HowToPlay + "/Window/Next")));
+        Assert.Equal("Rainbow Bomb", TextOf(HowToPlay + "/Window/Name"));
         Assert.True(EngineHost.Click(Find(HowToPlay + "/Window/Close")));
         EngineHost.Frames(10);
         Assert.False(Shown(HowToPlay));
