@@ -40,4 +40,18 @@ public class MatchThreeSpecialEntitiesTests
         Assert.NotEqual(before, tile.tileData);
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
+
+    [Fact]
+    public void Level10sTeleporterDropsTheTileOfItsReceiverOnItsSpawnersColumn()
+    {
+        PlayFromHome(m => m.SetLevel(LevelNumber("Level 10")), logs);
+        var board = Scene.Resolve<MatchThreeBoard>();
+        Assert.NotNull(Find("05-Match-Three:Board/Teleporter/Teleport Receiver").GetComponent<TeleportReceiver>());
+        var received = board[4][4].tile;
+        Swap(board[0][2], board[1][2]);   // reds in column 0, rows 2-4: the column refills only from the teleporter
+        MatchThreeTests.Settle(Scene.Resolve<GameController>());
+        Assert.Equal(0, received.column);
+        Assert.Equal(Vector3.one, received.transform.localScale);
+        Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+    }
 }
