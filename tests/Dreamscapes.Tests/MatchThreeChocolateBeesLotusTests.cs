@@ -56,4 +56,16 @@ public class MatchThreeChocolateBeesLotusTests
         Assert.Same(board[3][2].tile.transform, bees.transform.parent);
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
+
+    [Fact]
+    public void Level7sLotusRidesTheWaterStreamToTheNextGridAfterAMove()
+    {
+        var board = Play("Level 7");
+        var lotus = Assert.IsType<Lotus>(Assert.Single(board[0][1].gridDecorationList));
+        OneMove(board);
+        Assert.Same(board[1][1].transform, lotus.transform.parent);
+        Assert.Equal(board[1][1].transform.position, lotus.transform.position);
+        Assert.True(lotus.lotusMoveEffect.gameObject.activeSelf);
+        Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+    }
 }
