@@ -58,6 +58,23 @@ public class MatchThreeChocolateBeesLotusTests
     }
 
     [Fact]
+    public void ACakeClearedUnderTheBeesBecomesTheBeeTileOfTheGoalAndTheBeesLeave()
+    {
+        var board = Play("Level 6");
+        var bees = Object.FindObjectOfType<Hoppler>();
+        var cake = board[1][2].tile;
+        for (int hit = 0; hit < 3; hit++) cake.Despawn(null, true);   // three matches beside it
+        EngineHost.Frames(200);
+        var bee = board[1][2].tile;
+        Assert.Equal("Bee", bee.tileData.dataName);
+        Assert.False(bees.gameObject.activeInHierarchy);
+        bee.Despawn(null, true);
+        EngineHost.Frames(300);
+        Assert.Equal(1, Scene.Resolve<BookKeepingMatchThreeData>().goalProgresses[0].progress);
+        Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+    }
+
+    [Fact]
     public void Level7sLotusRidesTheWaterStreamToTheNextGridAfterAMove()
     {
         var board = Play("Level 7");
