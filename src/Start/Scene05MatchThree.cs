@@ -65,6 +65,7 @@ public static class Scene05MatchThree
         cameraObject.transform.position = new Vector3(0f, 0f, -10f);
         var camera = cameraObject.AddComponent<Camera>();
         camera.orthographicSize = 6f;   // a board of up to 6 columns across the 1080x1920 screen
+        MatchThreeTimeAttack.ShowRule();   // the in-game window's moves or time
 
         var ui = new GameObject("UI");
 

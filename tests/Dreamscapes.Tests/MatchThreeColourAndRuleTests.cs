@@ -68,4 +68,27 @@ public class MatchThreeColourAndRuleTests
         Assert.Equal("1", TextOf(Game + "Top/Goals/Goal(Clone)/Left"));
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
+
+    [Fact]
+    public void Level20sTimeAttackShowsItsTimeRunningFromTheFirstMoveToALoseAtZero()
+    {
+        MatchThreeFullTests.PlayFromHome(m => m.SetLevel(LevelNumber("Level 20")), logs);
+        Assert.Equal("Time", TextOf(Game + "Top/MovesCaption"));
+        Assert.Equal("Time", Find(Game + "Top/RuleType").GetComponent<UnityEngine.UI.Image>().sprite.name);
+        EngineHost.Frames(60);
+        Assert.Equal("1:00", TextOf(Game + "Top/Moves"));   // not before the first move
+        var (from, to) = MatchThreeTests.FindSwap(Board, "Blue");
+        MatchThreeFullTests.Swap(from, to);
+        EngineHost.Frames(30 * 20);
+        Assert.Matches(@"^0:[1-4]\d$", TextOf(Game + "Top/Moves"));   // about 0:40
+        EngineHost.Frames(30 * 45);   // past 0: the out-of-moves window offers play-on, once
+        Assert.Equal("0:00", TextOf(Game + "Top/Moves"));
+        const string PlayOn = "05-Match-Three:UI/UIFramework(Clone)/MatchThree/MatchThree-Window-Group/GUIPanelPlayOn(Clone)";
+        Assert.True(Find(PlayOn).GetComponent<Canvas>().enabled);
+        Assert.Equal(1, Scene.Resolve<BookKeepingMatchThreeData>().loseCount);
+        Assert.True(EngineHost.Click(Find(PlayOn + "/Window/Close")));
+        EngineHost.Frames(30);
+        Assert.True(Scene.Resolve<LoseSystem>().IsLost);
+        Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+    }
 }

@@ -60,6 +60,7 @@ public class GUIPanelPlayOn : MonoBehaviour
         _uiEvent.TriggerChangeActiveState(EnumButtonBehavior.PopState, EnumState.None);
         _playOnSelectedSignal.Fire(AnalyticsConst.PlayOnSelection.COIN);
         _gameRule.currentProgress += reward.moveRuleExtend;
+        _loseSystem.active = true;
         _gameController.ChangeGameState(GameState.ON_PLAYER_CHOOSE);
     }
 

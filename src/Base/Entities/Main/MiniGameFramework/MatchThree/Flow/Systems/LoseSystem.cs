@@ -22,6 +22,7 @@ public class LoseSystem : BaseSystem
         var playOnPanel = _container.TryResolve<GUIPanelPlayOn>();
         if (_bookKeepingMatchThreeData.CanPlayOn && playOnPanel != null)
         {
+            active = false;   // one offer at a time (the time rule asks each frame at 0), until the player plays on
             playOnPanel.Show();
         }
         else
