@@ -54,4 +54,18 @@ public class MatchThreeSpecialEntitiesTests
         Assert.Equal(Vector3.one, received.transform.localScale);
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
+
+    [Fact]
+    public void Level11sCloverReceiverTakesInTheCloverThatFallsOnItsGrid()
+    {
+        PlayFromHome(m => m.SetLevel(LevelNumber("Level 11")), logs);
+        var board = Scene.Resolve<MatchThreeBoard>();
+        Assert.NotNull(Find("05-Match-Three:Board/Clover Receiver").GetComponent<CloverReceiver>());
+        Assert.IsType<CloverTile>(board[2][3].tile);
+        Swap(board[2][4], board[3][4]);   // greens in row 4, columns 0-2: the clover falls on the receiver's grid
+        MatchThreeTests.Settle(Scene.Resolve<GameController>());
+        Assert.DoesNotContain(board.SelectMany(c => c), g => g.tile is CloverTile);
+        Assert.True(Scene.Resolve<BookKeepingMatchThreeData>().goalProgresses.Single(g => g.goal.dataTarget.dataName == "Clover").IsCompleted);
+        Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+    }
 }
