@@ -68,4 +68,19 @@ public class MatchThreeSpecialEntitiesTests
         Assert.True(Scene.Resolve<BookKeepingMatchThreeData>().goalProgresses.Single(g => g.goal.dataTarget.dataName == "Clover").IsCompleted);
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
+
+    [Fact]
+    public void Level9sGnomeIsFreedWhenTheLotusesOverItAreCleared()
+    {
+        PlayFromHome(m => m.SetLevel(LevelNumber("Level 9")), logs);
+        var board = Scene.Resolve<MatchThreeBoard>();
+        var gnome = Find("05-Match-Three:Board/Gnome").GetComponent<Gnome>();
+        Assert.Equal(2, gnome.GetGridCount());
+        Assert.True(board[1][4].HasDestroyableGridDecoration() && board[2][4].HasDestroyableGridDecoration());
+        Swap(board[2][4], board[3][4]);   // yellows in row 4, columns 0-2, over both lotuses
+        MatchThreeTests.Settle(Scene.Resolve<GameController>());
+        Assert.Null(EngineHost.Find("05-Match-Three:Board/Gnome"));
+        Assert.True(Scene.Resolve<BookKeepingMatchThreeData>().goalProgresses.Single(g => g.goal.dataTarget.dataName == "Gnome").IsCompleted);
+        Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+    }
 }
