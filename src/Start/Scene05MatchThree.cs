@@ -44,15 +44,19 @@ public static class Scene05MatchThree
 
     internal static void Build()
     {
-        // Opened directly (not from the home's loadout, after the splash): the splash's level manifest (the default app
-        // config's) and the player's current level, picked as the loadout picks it.
+        // Opened directly (not from the home's loadout, after the splash): the splash's level manifest and economy (the
+        // default app config's) and the player's current level, picked as the loadout picks it.
         var project = ProjectContext.Instance.Container;
         var matchThreeLoad = project.Resolve<BookKeepingMatchThreeLoadData>();
         if (matchThreeLoad.levelContentData == null)
         {
             var loadData = project.Resolve<BookKeepingLoadData>();
             if (loadData.levelDataManifestContainer == null || loadData.levelDataManifestContainer.Count == 0)
-                loadData.levelDataManifestContainer = new LocalConfigManager().LoadDefaultConfigObject().levels;
+            {
+                var config = new LocalConfigManager().LoadDefaultConfigObject();
+                loadData.levelDataManifestContainer = config.levels;
+                project.Instantiate<GameConfigMutator>(new object[0]).SetGameConfig(config);   // the splash's applied config (play-on, costs)
+            }
             project.Resolve<SegmentedOfferSystem>().InitSystem();   // the splash's local offers
             var level = project.Resolve<LevelGoalModelLoader>().GetLevelFromLevelNumber(project.Resolve<PlayerLevelProgressSystem>().GetLevelValue());
             matchThreeLoad.levelContentData = level.levelContentData;

@@ -45,8 +45,8 @@ public class MatchThreeTutorialTests
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
 
-    // Without the splash and the loadout (--scene 05-Match-Three): the level lost after a move, the advice's Close, the
-    // loadout's Close lead home, where the main menu checks the offers the splash would have loaded.
+    // Without the splash and the loadout (--scene 05-Match-Three): out of moves, the app config's play-on declined, the
+    // advice's Close, the loadout's Close lead home, where the main menu checks the offers the splash would have loaded.
     [Fact]
     public void ALevelStartedOnItsOwnIsLostAndItsLoadoutLeadsHome()
     {
@@ -55,8 +55,11 @@ public class MatchThreeTutorialTests
         ProjectContext.Instance.Container.Resolve<PlayerStateDataMutator>().SetLevel(2);
         SceneManager.LoadScene("05-Match-Three");
         EngineHost.Frames(300);
+        Scene.Resolve<GameRule>().currentProgress = 1;
         MatchThreeFullTests.OneMove();
-        foreach (var path in new[] { "CanvasGUIGame(Clone)/Settings/Quit", "CanvasGUIQuitMatchThree(Clone)/Window/Quit", "CanvasGUIAdviceWindow(Clone)/Window/Close" })
+        EngineHost.Frames(30);
+        Assert.Equal("900", TextOf(Game + "GUIPanelPlayOn(Clone)/Window/PlayOn/Cost"));   // the app config's play-on
+        foreach (var path in new[] { "GUIPanelPlayOn(Clone)/Window/Close", "CanvasGUIAdviceWindow(Clone)/Window/Close" })
         {
             Assert.True(EngineHost.Click(Find(Game + path)));
             EngineHost.Frames(30);
