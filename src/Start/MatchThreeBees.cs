@@ -22,7 +22,7 @@ public static class MatchThreeBees
         hoppler.layeredCakeTileData = Resources.Load<TileData>("ScriptableObject/Tile Data/Multi Layer Tile");
         hoppler.beeObject = Child(go, "Bee");
         hoppler.beeObject.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Special/Hoppler");
-        hoppler.curveXMovement = hoppler.curveYMovement = new AnimationCurve { m_Keys = new[] { new Keyframe { time = 0f, value = 0f }, new Keyframe { time = 1f, value = 1f } } };
+        hoppler.curveXMovement = hoppler.curveYMovement = Scene05MatchThree.Linear();
         return go;
     }
 }

@@ -233,11 +233,14 @@ public static class Scene05MatchThree
         var piece = Child(go, "Piece");
         pop.goalObjectTransform = piece.transform;
         pop.spriteRenderer = piece.AddComponent<SpriteRenderer>();
-        pop.moveAnimationCurve = new AnimationCurve { m_Keys = new[] { new Keyframe { time = 0f, value = 0f }, new Keyframe { time = 1f, value = 1f } } };
+        pop.moveAnimationCurve = Linear();
         pop.additionalScaleXAlongMove = new AnimationCurve();
         pop.additionalScaleYAlongMove = new AnimationCurve();
         return go;
     }
+
+    // A curve from 0 to 1 over 0 to 1: an even move.
+    internal static AnimationCurve Linear() => new AnimationCurve { m_Keys = new[] { new Keyframe { time = 0f, value = 0f }, new Keyframe { time = 1f, value = 1f } } };
 
     // The particle that flies from the moves counter to a tile and turns it into a bonus bomb (sugar rush).
     static GameObject BuildBonusBombParticle()

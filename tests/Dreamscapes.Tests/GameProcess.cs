@@ -38,6 +38,7 @@ public static class GameProcess
 
     public static GameObject Find(string path) => EngineHost.Find(path) ?? throw new Exception("nothing at " + path);
     public static string TextOf(string path) => Find(path).GetComponent<Text>().text;
+    public static DiContainer SceneContainer => UnityEngine.Object.FindObjectOfType<SceneContext>().Container;   // the active scene's
 
     // The shipped levels (the default app config's level list) and a level's number in it.
     public static List<LevelDataManifestModel> ShippedLevels => new LocalConfigManager().LoadDefaultConfigObject().levels;

@@ -10,28 +10,14 @@ using static GameProcess;
 public class MatchThreeBoardPiecesTests
 {
     readonly List<string> logs = new List<string>();
-    static DiContainer Scene => Object.FindObjectOfType<SceneContext>().Container;
-
-    // The level is played from home; the swap of the two cells is waited out.
-    MatchThreeBoard Play(string level)
-    {
-        MatchThreeFullTests.PlayFromHome(m => m.SetLevel(LevelNumber(level)), logs);
-        return Scene.Resolve<MatchThreeBoard>();
-    }
-
-    static void Move(MatchThreeBoard board, int c1, int r1, int c2, int r2)
-    {
-        MatchThreeFullTests.Swap(board[c1][r1], board[c2][r2]);
-        MatchThreeTests.Settle(Scene.Resolve<GameController>());
-    }
 
     [Fact]
     public void Level13sMultiLayerTileLosesALayerToAMatchBesideIt()
     {
-        var board = Play("Level 13");
+        var board = MatchThreeFullTests.PlayLevel("Level 13", logs);
         var tile = Assert.IsType<MultiLayerTileEntityBehaviour>(board[2][4].tile);
         Assert.Equal("Multi Layer Tile 3", tile.spriteRenderer.sprite.name);
-        Move(board, 2, 2, 2, 3);   // a line of reds above it
+        MatchThreeFullTests.Move(board[2][2], board[2][3]);   // a line of reds above it
         Assert.Equal(2, tile.Hp);
         Assert.Equal("Multi Layer Tile 2", tile.spriteRenderer.sprite.name);
         Assert.Same(tile, board[2][4].tile);
@@ -41,12 +27,12 @@ public class MatchThreeBoardPiecesTests
     [Fact]
     public void Level14sTileDecorationLosesALayerWhenItsTileMatchesAndTheTileStays()
     {
-        var board = Play("Level 14");
+        var board = MatchThreeFullTests.PlayLevel("Level 14", logs);
         var tile = board[1][3].tile;
         var front = tile.transform.Find("TileDecoration(Clone)/Front").GetComponent<SpriteRenderer>();
         Assert.Equal("Tile Decoration 2", front.sprite.name);
         Assert.False(tile.IsMoveable());
-        Move(board, 2, 2, 2, 3);   // a line of reds through it
+        MatchThreeFullTests.Move(board[2][2], board[2][3]);   // a line of reds through it
         Assert.Equal("Tile Decoration 1", front.sprite.name);
         Assert.Same(tile, board[1][3].tile);
         Assert.True(tile.IsAlive);
@@ -56,12 +42,12 @@ public class MatchThreeBoardPiecesTests
     [Fact]
     public void Level15sFilledProducersGiveTheirCherryWithTheirLastLayer()
     {
-        var board = Play("Level 15");
+        var board = MatchThreeFullTests.PlayLevel("Level 15", logs);
         var one = Assert.IsType<TileProducerEntityBehaviour>(board[1][4].tile);
         var two = Assert.IsType<TileProducerEntityBehaviour>(board[3][4].tile);
         Assert.True(one.producedSprite.enabled);
-        var cherries = Scene.Resolve<BookKeepingMatchThreeData>().goalProgresses[0];
-        Move(board, 2, 2, 2, 3);   // a line of reds above both
+        var cherries = SceneContainer.Resolve<BookKeepingMatchThreeData>().goalProgresses[0];
+        MatchThreeFullTests.Move(board[2][2], board[2][3]);   // a line of reds above both
         Assert.False(one.IsAlive);
         Assert.Equal(1, cherries.progress);
         Assert.Equal(1, two.Hp);
@@ -73,14 +59,14 @@ public class MatchThreeBoardPiecesTests
     [Fact]
     public void Level12sWaterStreamMovesItsTilesRoundAfterAMove()
     {
-        var board = Play("Level 12");
-        Assert.Equal(4, Scene.Resolve<BoardPool>().specialTiles.FindAll(e => e is WaterStream).Count);
+        var board = MatchThreeFullTests.PlayLevel("Level 12", logs);
+        Assert.Equal(4, SceneContainer.Resolve<BoardPool>().specialTiles.FindAll(e => e is WaterStream).Count);
         var cycle = new[] { (0, 1), (1, 1), (1, 2), (0, 2) };   // clockwise
         var before = System.Array.ConvertAll(cycle, g => board[g.Item1][g.Item2].tile);
-        Move(board, 4, 3, 4, 4);   // a line of greens at the bottom right, away from the stream
+        MatchThreeFullTests.Move(board[4][3], board[4][4]);   // a line of greens at the bottom right, away from the stream
         for (int i = 0; i < 4; i++)
             Assert.Same(before[i], board[cycle[(i + 1) % 4].Item1][cycle[(i + 1) % 4].Item2].tile);
-        Assert.Equal(GameState.ON_PLAYER_CHOOSE, Scene.Resolve<GameController>().currentGameState);
+        Assert.Equal(GameState.ON_PLAYER_CHOOSE, SceneContainer.Resolve<GameController>().currentGameState);
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
 }

@@ -12,15 +12,6 @@ public class MatchThreeChocolateBeesLotusTests
 {
     readonly List<string> logs = new List<string>();
 
-    static DiContainer Scene => Object.FindObjectOfType<SceneContext>().Container;
-
-    // The level of that id from the home's loadout; its board.
-    MatchThreeBoard Play(string levelID)
-    {
-        MatchThreeFullTests.PlayFromHome(m => m.SetLevel(LevelNumber(levelID)), logs);
-        return Scene.Resolve<MatchThreeBoard>();
-    }
-
     // One swap of two movable neighbours that makes a line, waited out.
     static void OneMove(MatchThreeBoard board)
     {
@@ -28,14 +19,13 @@ public class MatchThreeChocolateBeesLotusTests
             .SelectMany(a => new[] { (a, c: a.column + 1, r: a.row), (a, c: a.column, r: a.row + 1) })
             .Where(p => p.c < board.Count && p.r < board[0].Count).Select(p => (a: p.a, b: board[p.c][p.r]))
             .First(p => p.a.tile.IsMoveable() && p.b.tile.IsMoveable() && MatchThreeTests.MatchMadeBy(board, p.a, p.b) != null);
-        MatchThreeFullTests.Swap(from, to);
-        MatchThreeTests.Settle(Scene.Resolve<GameController>());
+        MatchThreeFullTests.Move(from, to);
     }
 
     [Fact]
     public void Level5sChocolateSpreadsToANeighbourAfterAMove()
     {
-        var board = Play("Level 5");
+        var board = MatchThreeFullTests.PlayLevel("Level 5", logs);
         List<(int, int)> Chocolates() => board.SelectMany(c => c).Where(g => g.tile is ChocolateTile && g.tile.IsAlive).Select(g => (g.column, g.row)).ToList();
         var before = Chocolates();
         Assert.Equal(new[] { (0, 4), (4, 4) }, before);
@@ -47,7 +37,7 @@ public class MatchThreeChocolateBeesLotusTests
     [Fact]
     public void Level6sBeesFlyFromTheirLayeredCakeToTheOtherAfterAMove()
     {
-        var board = Play("Level 6");
+        var board = MatchThreeFullTests.PlayLevel("Level 6", logs);
         var bees = Object.FindObjectOfType<Hoppler>();
         Assert.Same(board[1][2].tile, bees.currentLayeredCake);
         Assert.Same(board[1][2].tile.transform, bees.transform.parent);
@@ -60,7 +50,7 @@ public class MatchThreeChocolateBeesLotusTests
     [Fact]
     public void ACakeClearedUnderTheBeesBecomesTheBeeTileOfTheGoalAndTheBeesLeave()
     {
-        var board = Play("Level 6");
+        var board = MatchThreeFullTests.PlayLevel("Level 6", logs);
         var bees = Object.FindObjectOfType<Hoppler>();
         var cake = board[1][2].tile;
         for (int hit = 0; hit < 3; hit++) cake.Despawn(null, true);   // three matches beside it
@@ -70,14 +60,14 @@ public class MatchThreeChocolateBeesLotusTests
         Assert.False(bees.gameObject.activeInHierarchy);
         bee.Despawn(null, true);
         EngineHost.Frames(300);
-        Assert.Equal(1, Scene.Resolve<BookKeepingMatchThreeData>().goalProgresses[0].progress);
+        Assert.Equal(1, SceneContainer.Resolve<BookKeepingMatchThreeData>().goalProgresses[0].progress);
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
 
     [Fact]
     public void Level7sLotusRidesTheWaterStreamToTheNextGridAfterAMove()
     {
-        var board = Play("Level 7");
+        var board = MatchThreeFullTests.PlayLevel("Level 7", logs);
         var lotus = Assert.IsType<Lotus>(Assert.Single(board[0][1].gridDecorationList));
         OneMove(board);
         Assert.Same(board[1][1].transform, lotus.transform.parent);

@@ -12,16 +12,14 @@ public class MatchThreeColourAndRuleTests
     const string Game = "05-Match-Three:UI/UIFramework(Clone)/MatchThree/MatchThree-Window-Group/CanvasGUIGame(Clone)/";
     readonly List<string> logs = new List<string>();
 
-    static DiContainer Scene => Object.FindObjectOfType<SceneContext>().Container;
-    static MatchThreeBoard Board => Scene.Resolve<MatchThreeBoard>();
+    static MatchThreeBoard Board => SceneContainer.Resolve<MatchThreeBoard>();
 
     // Plays the level and swaps two of its fixed tiles: the red of (0, 2) into (1, 2) makes a red column beside (2, 2).
     Tile PlayRedMatchBeside(string level)
     {
-        MatchThreeFullTests.PlayFromHome(m => m.SetLevel(LevelNumber(level)), logs);
+        MatchThreeFullTests.PlayLevel(level, logs);
         var piece = Board[2][2].tile;
-        MatchThreeFullTests.Swap(Board[0][2], Board[1][2]);
-        MatchThreeTests.Settle(Scene.Resolve<GameController>());
+        MatchThreeFullTests.Move(Board[0][2], Board[1][2]);
         return piece;
     }
 
@@ -59,10 +57,9 @@ public class MatchThreeColourAndRuleTests
     [Fact]
     public void Level19sWayOutTakesTheTreasureThatFallsOntoIt()
     {
-        MatchThreeFullTests.PlayFromHome(m => m.SetLevel(LevelNumber("Level 19")), logs);
+        MatchThreeFullTests.PlayLevel("Level 19", logs);
         Assert.IsType<WayoutGrid>(Board[2][4]);
-        MatchThreeFullTests.Swap(Board[2][3], Board[3][3]);   // the red clears below the treasure
-        MatchThreeTests.Settle(Scene.Resolve<GameController>());
+        MatchThreeFullTests.Move(Board[2][3], Board[3][3]);   // the red clears below the treasure
         Assert.Null(Board[2][4].tile);
         Assert.Equal("Treasure", Board[2][2].tile.tileData.dataName);   // the second fell to where the first was
         Assert.Equal("1", TextOf(Game + "Top/Goals/Goal(Clone)/Left"));
@@ -72,7 +69,7 @@ public class MatchThreeColourAndRuleTests
     [Fact]
     public void Level20sTimeAttackShowsItsTimeRunningFromTheFirstMoveToALoseAtZero()
     {
-        MatchThreeFullTests.PlayFromHome(m => m.SetLevel(LevelNumber("Level 20")), logs);
+        MatchThreeFullTests.PlayLevel("Level 20", logs);
         Assert.Equal("Time", TextOf(Game + "Top/MovesCaption"));
         Assert.Equal("Time", Find(Game + "Top/RuleType").GetComponent<UnityEngine.UI.Image>().sprite.name);
         EngineHost.Frames(60);
@@ -85,10 +82,10 @@ public class MatchThreeColourAndRuleTests
         Assert.Equal("0:00", TextOf(Game + "Top/Moves"));
         const string PlayOn = "05-Match-Three:UI/UIFramework(Clone)/MatchThree/MatchThree-Window-Group/GUIPanelPlayOn(Clone)";
         Assert.True(Find(PlayOn).GetComponent<Canvas>().enabled);
-        Assert.Equal(1, Scene.Resolve<BookKeepingMatchThreeData>().loseCount);
+        Assert.Equal(1, SceneContainer.Resolve<BookKeepingMatchThreeData>().loseCount);
         Assert.True(EngineHost.Click(Find(PlayOn + "/Window/Close")));
         EngineHost.Frames(30);
-        Assert.True(Scene.Resolve<LoseSystem>().IsLost);
+        Assert.True(SceneContainer.Resolve<LoseSystem>().IsLost);
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
 }

@@ -17,9 +17,14 @@ public class MatchThreeFullTests
     readonly List<string> logs = new List<string>();
 
     static bool Shown(string window) => Find(window).GetComponent<Canvas>().enabled;
-    static DiContainer Scene => UnityEngine.Object.FindObjectOfType<SceneContext>().Container;
     internal static void Swap(GridTile from, GridTile to) =>
         EngineHost.Drag(Camera.main.WorldToScreenPoint(from.tile.transform.position), Camera.main.WorldToScreenPoint(to.tile.transform.position));
+    // A swap, waited out.
+    internal static void Move(GridTile from, GridTile to)
+    {
+        Swap(from, to);
+        MatchThreeTests.Settle(SceneContainer.Resolve<GameController>());
+    }
 
     // A returning player at the given level plays it from the home's loadout.
     void PlayFromHome(Action<PlayerStateDataMutator> player) => PlayFromHome(player, logs);
@@ -30,23 +35,30 @@ public class MatchThreeFullTests
         EngineHost.Frames(15);
         Assert.True(EngineHost.Click(Find(Home + "CanvasGUILoadoutBooster(Clone)/Window/Play")));
         EngineHost.Frames(300);
-        Assert.Equal(GameState.ON_PLAYER_CHOOSE, Scene.Resolve<GameController>().currentGameState);
+        Assert.Equal(GameState.ON_PLAYER_CHOOSE, SceneContainer.Resolve<GameController>().currentGameState);
+    }
+
+    // The level of that id played from the home's loadout; its board.
+    internal static MatchThreeBoard PlayLevel(string levelID, List<string> logs)
+    {
+        PlayFromHome(m => m.SetLevel(LevelNumber(levelID)), logs);
+        return SceneContainer.Resolve<MatchThreeBoard>();
     }
 
     [Fact]
     public void SkippedSugarRushCreditsTheResultsCoinsAndTheLevelsStarsKeptAfterARestart()
     {
         PlayFromHome(m => { m.SetLevel(2); m.SetCoin(100); m.SetStar(4); });
-        var game = Scene.Resolve<GameController>();
-        var goal = Scene.Resolve<BookKeepingMatchThreeData>().goalProgresses[0];
+        var game = SceneContainer.Resolve<GameController>();
+        var goal = SceneContainer.Resolve<BookKeepingMatchThreeData>().goalProgresses[0];
         goal.SetProgress(goal.Target - 3);
         for (int tries = 0; tries < 5 && game.currentGameState == GameState.ON_PLAYER_CHOOSE; tries++)   // until the board offers the goal's colour
         {
-            var (from, to) = MatchThreeTests.FindSwap(Scene.Resolve<MatchThreeBoard>(), goal.goal.dataTarget.dataName);
+            var (from, to) = MatchThreeTests.FindSwap(SceneContainer.Resolve<MatchThreeBoard>(), goal.goal.dataTarget.dataName);
             Swap(from, to);
             for (int f = 0; f < 40 && !Find(Game + "CanvasGUIGame(Clone)/TapToSkip").activeInHierarchy && (f < 6 || game.currentGameState != GameState.ON_PLAYER_CHOOSE); f++) EngineHost.Frames(10);
         }
-        var bookKeeping = Scene.Resolve<BookKeepingMatchThreeData>();
+        var bookKeeping = SceneContainer.Resolve<BookKeepingMatchThreeData>();
         for (int f = 0; f < 60 && !bookKeeping.bombSpawnerStart; f++) EngineHost.Frames(10);   // the sugar rush's bombs come
         Assert.True(EngineHost.Click(Find(Game + "CanvasGUIGame(Clone)/TapToSkip/Skip")));
         EngineHost.Frames(60);
@@ -73,25 +85,24 @@ public class MatchThreeFullTests
     // One matching swap that does not finish the level, waited out.
     internal static void OneMove()
     {
-        var goal = Scene.Resolve<BookKeepingMatchThreeData>().goalProgresses[0].goal.dataTarget.dataName;
-        var board = Scene.Resolve<MatchThreeBoard>();
+        var goal = SceneContainer.Resolve<BookKeepingMatchThreeData>().goalProgresses[0].goal.dataTarget.dataName;
+        var board = SceneContainer.Resolve<MatchThreeBoard>();
         var (from, to) = MatchThreeTests.FindSwap(board, goal == "Blue" ? "Green" : "Blue");
-        Swap(from, to);
-        MatchThreeTests.Settle(Scene.Resolve<GameController>());
+        Move(from, to);
     }
 
     [Fact]
     public void QuitAfterAMoveShowsTheGoalsContinueResumesAndQuitLosesTheLevel()
     {
         PlayFromHome(m => m.SetLevel(2));
-        var game = Scene.Resolve<GameController>();
+        var game = SceneContainer.Resolve<GameController>();
         OneMove();
         Assert.True(EngineHost.Click(Find(Game + "CanvasGUIGame(Clone)/Settings/Quit")));
         EngineHost.Frames(20);
         Assert.True(Shown(Game + "CanvasGUIQuitMatchThree(Clone)"));
         Assert.Equal(GameState.ON_PAUSE, game.currentGameState);
         Assert.Equal("If you quit now, you will lose a life!", TextOf(Game + "CanvasGUIQuitMatchThree(Clone)/Window/Info"));
-        var left = Scene.Resolve<BookKeepingMatchThreeData>().goalProgresses[0];
+        var left = SceneContainer.Resolve<BookKeepingMatchThreeData>().goalProgresses[0];
         Assert.Equal((left.Target - left.progress).ToString(), TextOf(Game + "CanvasGUIQuitMatchThree(Clone)/Window/Goals/Goal(Clone)/Target"));
 
         Assert.True(EngineHost.Click(Find(Game + "CanvasGUIQuitMatchThree(Clone)/Window/Continue")));
@@ -112,8 +123,8 @@ public class MatchThreeFullTests
     public void OutOfMovesOffersPlayOnThatTakesItsCoinsAndAddsTheMoves()
     {
         PlayFromHome(m => { m.SetLevel(2); m.SetCoin(1000); });
-        var game = Scene.Resolve<GameController>();
-        Scene.Resolve<GameRule>().currentProgress = 1;
+        var game = SceneContainer.Resolve<GameController>();
+        SceneContainer.Resolve<GameRule>().currentProgress = 1;
         OneMove();
         for (int f = 0; f < 30 && !Shown(Game + "GUIPanelPlayOn(Clone)"); f++) EngineHost.Frames(10);
         Assert.True(Shown(Game + "GUIPanelPlayOn(Clone)"));
@@ -137,14 +148,14 @@ public class MatchThreeFullTests
         var boosters = ProjectContext.Instance.Container.Resolve<PlayerBoosterDataMutator>();
         boosters.SetBoosterUnlock(BoosterType.SHOVEL, true);
         boosters.SetBoosterAmount(BoosterType.SHOVEL, 1);
-        var game = Scene.Resolve<GameController>();
-        Scene.Resolve<CanvasGUIGame>().RefreshToggleHammer();
+        var game = SceneContainer.Resolve<GameController>();
+        SceneContainer.Resolve<CanvasGUIGame>().RefreshToggleHammer();
         var hammer = Game + "CanvasGUIGame(Clone)/Hammers/Hammer/";
         Assert.Equal("1", TextOf(hammer + "Amount"));
         var removed = new List<Tile>();
-        Scene.Resolve<Fentaza.Dreamscapes.MatchThreeSignal.TileDespawnedSignal>().Listen((tile, by) => removed.Add(tile));
+        SceneContainer.Resolve<Fentaza.Dreamscapes.MatchThreeSignal.TileDespawnedSignal>().Listen((tile, by) => removed.Add(tile));
         Assert.True(EngineHost.Click(Find(hammer + "Toggle")));
-        var target = Scene.Resolve<MatchThreeBoard>()[2][2].tile;
+        var target = SceneContainer.Resolve<MatchThreeBoard>()[2][2].tile;
         EngineHost.Touch(Camera.main.WorldToScreenPoint(target.transform.position));
         MatchThreeTests.Settle(game);
         Assert.Contains(target, removed);
@@ -166,8 +177,8 @@ public class MatchThreeFullTests
     public void ABoardWithoutMovesReshufflesUnderItsOverlayAndIdlingShowsTheHint()
     {
         PlayFromHome(m => m.SetLevel(2));
-        var game = Scene.Resolve<GameController>();
-        var board = Scene.Resolve<MatchThreeBoard>();
+        var game = SceneContainer.Resolve<GameController>();
+        var board = SceneContainer.Resolve<MatchThreeBoard>();
         var hint = Find("05-Match-Three:TileController/Suggester");
         EngineHost.Frames(400);   // idle past the solution interval
         Assert.True(hint.activeSelf);
@@ -175,14 +186,14 @@ public class MatchThreeFullTests
         // Colours along the diagonals: no swap makes a line or a square.
         var colours = new[] { "Red", "Blue", "Green", "Yellow" }.Select(c => Resources.Load<TileData>("ScriptableObject/Tile Data/!Colored Tile/" + c)).ToArray();
         foreach (var g in board.SelectMany(c => c)) g.tile.SetTileData(colours[(g.column + g.row) % 4]);
-        Assert.False(Scene.Resolve<SolutionTracker>().CheckSolvable());
-        Scene.Resolve<GameMechanicController>().CheckGoal();   // the board's check after a turn
+        Assert.False(SceneContainer.Resolve<SolutionTracker>().CheckSolvable());
+        SceneContainer.Resolve<GameMechanicController>().CheckGoal();   // the board's check after a turn
         Assert.Equal(GameState.ON_RESHUFFLE, game.currentGameState);
         EngineHost.Frames(5);
         Assert.True(Find("05-Match-Three:CanvasReshuffle/Shuffling").activeSelf);
         MatchThreeTests.Settle(game);
         Assert.Equal(GameState.ON_PLAYER_CHOOSE, game.currentGameState);
-        Assert.True(Scene.Resolve<SolutionTracker>().CheckSolvable());
+        Assert.True(SceneContainer.Resolve<SolutionTracker>().CheckSolvable());
         Assert.True(Find("05-Match-Three:CanvasReshuffle/Shuffled").activeSelf);
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
@@ -193,15 +204,14 @@ public class MatchThreeFullTests
     public void AFiveLineMakesARainbowThatClearsAColourAndTwoBombsSideBySideAreSuggestedAndSetOffTheirCombo()
     {
         PlayFromHome(m => m.SetLevel(2));
-        var game = Scene.Resolve<GameController>();
-        var board = Scene.Resolve<MatchThreeBoard>();
+        var game = SceneContainer.Resolve<GameController>();
+        var board = SceneContainer.Resolve<MatchThreeBoard>();
         // Diagonal colours (no move), then reds that one swap puts in a row of five.
         var colours = new[] { "Red", "Blue", "Green", "Yellow" }.Select(Colour).ToArray();
         foreach (var g in board.SelectMany(c => c)) g.tile.SetTileData(colours[(g.column + g.row) % 4]);
         foreach (var (c, r) in new[] { (0, 2), (1, 2), (3, 2), (4, 2), (2, 1) }) board[c][r].tile.SetTileData(Colour("Red"));
         board[2][2].tile.SetTileData(Colour("Blue"));
-        Swap(board[2][1], board[2][2]);
-        MatchThreeTests.Settle(game);
+        Move(board[2][1], board[2][2]);
         var rainbow = board.SelectMany(c => c).Select(g => g.tile).OfType<ExplosiveTile>().Single();
         Assert.Equal(ExplosiveType.RAINBOW, rainbow.ExplosiveData.explosiveType);
         Assert.Equal((2, 2), (rainbow.column, rainbow.row));
@@ -211,9 +221,8 @@ public class MatchThreeFullTests
         var colour = neighbour.tileData;
         var ofColour = board.SelectMany(c => c).Select(g => g.tile).Where(t => !t.IsExplosive && t.tileData == colour).ToList();
         var removed = new List<Tile>();
-        Scene.Resolve<Fentaza.Dreamscapes.MatchThreeSignal.TileDespawnedSignal>().Listen((tile, by) => removed.Add(tile));
-        Swap(rainbow.grid, neighbour.grid);
-        MatchThreeTests.Settle(game);
+        SceneContainer.Resolve<Fentaza.Dreamscapes.MatchThreeSignal.TileDespawnedSignal>().Listen((tile, by) => removed.Add(tile));
+        Move(rainbow.grid, neighbour.grid);
         Assert.All(ofColour, t => Assert.Contains(t, removed));
 
         // Two bombs side by side: the idle board suggests them; swapped, they set off their combo.
@@ -225,10 +234,9 @@ public class MatchThreeFullTests
         game.ChangeGameState(GameState.ON_PLAYER_CHOOSE);
         Assert.True(a.transform.Find("ComboSuggester/Particle").gameObject.activeSelf);
         var combos = new List<(ExplosiveType, ExplosiveType)>();
-        Scene.Resolve<Fentaza.Dreamscapes.MatchThreeSignal.BombComboExecutedSignal>().Listen((x, y, g) =>
+        SceneContainer.Resolve<Fentaza.Dreamscapes.MatchThreeSignal.BombComboExecutedSignal>().Listen((x, y, g) =>
             combos.Add((x.ExplosiveData.explosiveType, y.ExplosiveData.explosiveType)));
-        Swap(a.grid, b.grid);
-        MatchThreeTests.Settle(game);
+        Move(a.grid, b.grid);
         Assert.Contains(combos, c => new[] { c.Item1, c.Item2 }.OrderBy(t => t).SequenceEqual(new[] { ExplosiveType.STRIPE, ExplosiveType.AREA }));
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
@@ -244,16 +252,15 @@ public class MatchThreeFullTests
         project.Resolve<Fentaza.Dreamscapes.GlobalSignal.PlayerPlayMatchThreeSignal>().Fire(level.levelContentData, null, "");
         SceneManager.LoadScene("05-Match-Three");
         EngineHost.Frames(200);
-        var game = Scene.Resolve<GameController>();
-        var board = Scene.Resolve<MatchThreeBoard>();
+        var game = SceneContainer.Resolve<GameController>();
+        var board = SceneContainer.Resolve<MatchThreeBoard>();
         Assert.Equal("Swap the two tiles to make a line of three!", TextOf("05-Match-Three:CanvasTutorialStep/GraphicsConstant/SwapHint(Clone)/Text"));
 
         // Another swap does nothing: only the two tiles can move.
         Swap(board[3][3], board[3][4]);
         EngineHost.Frames(60);
         Assert.Equal("20", TextOf(Game + "CanvasGUIGame(Clone)/Top/Moves"));
-        Swap(board[1][2], board[2][2]);
-        MatchThreeTests.Settle(game);
+        Move(board[1][2], board[2][2]);
         Assert.Equal("19", TextOf(Game + "CanvasGUIGame(Clone)/Top/Moves"));
         Assert.False(Find("05-Match-Three:CanvasTutorialStep").activeSelf);
         Assert.True(project.Resolve<PlayerTutorialDataMutator>().IsMatchThreeTutorialDone("Level 1"));
@@ -264,15 +271,13 @@ public class MatchThreeFullTests
     [Fact]
     public void Level4sCountdownBombCountsDownAfterEachMove()
     {
-        PlayFromHome(m => m.SetLevel(LevelNumber("Level 4")));
-        var bomb = Scene.Resolve<MatchThreeBoard>()[2][2].tile;
+        var bomb = PlayLevel("Level 4", logs)[2][2].tile;
         Assert.IsType<ColoredBombTile>(bomb);
         Assert.Equal("Yellow", bomb.tileData.dataName);
         var units = bomb.transform.Find("Countdown/Units").GetComponent<SpriteRenderer>();
         Assert.Equal("5", units.sprite.name);
-        var (from, to) = MatchThreeTests.FindSwap(Scene.Resolve<MatchThreeBoard>(), "Blue");
-        Swap(from, to);
-        MatchThreeTests.Settle(Scene.Resolve<GameController>());
+        var (from, to) = MatchThreeTests.FindSwap(SceneContainer.Resolve<MatchThreeBoard>(), "Blue");
+        Move(from, to);
         Assert.True(!bomb.IsAlive || units.sprite.name == "4");
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }

@@ -13,13 +13,10 @@ public class MatchThreeSpecialEntitiesTests
 {
     readonly List<string> logs = new List<string>();
 
-    static DiContainer Scene => Object.FindObjectOfType<SceneContext>().Container;
-
     static void OneMove(string colour)
     {
-        var (from, to) = MatchThreeTests.FindSwap(Scene.Resolve<MatchThreeBoard>(), colour);
-        Swap(from, to);
-        MatchThreeTests.Settle(Scene.Resolve<GameController>());
+        var (from, to) = MatchThreeTests.FindSwap(SceneContainer.Resolve<MatchThreeBoard>(), colour);
+        Move(from, to);
     }
 
     [Fact]
@@ -27,11 +24,11 @@ public class MatchThreeSpecialEntitiesTests
     {
         PlayFromHome(m => m.SetLevel(LevelNumber("Level 8")), logs);
         var switcher = Find("05-Match-Three:Board/Color Switcher").GetComponent<ColorSwitcher>();
-        var grid = Scene.Resolve<MatchThreeBoard>()[2][2];
+        var grid = SceneContainer.Resolve<MatchThreeBoard>()[2][2];
         Assert.Equal(grid.transform.position, switcher.transform.position);
         Tile tile = null;
         TileData before = null;
-        Scene.Resolve<GameStateSignal>().Listen(state =>
+        SceneContainer.Resolve<GameStateSignal>().Listen(state =>
         {
             if (state == GameState.ON_SPECIAL_EFFECT) { tile = grid.tile; before = tile.tileData; }
         });
@@ -44,12 +41,10 @@ public class MatchThreeSpecialEntitiesTests
     [Fact]
     public void Level10sTeleporterDropsTheTileOfItsReceiverOnItsSpawnersColumn()
     {
-        PlayFromHome(m => m.SetLevel(LevelNumber("Level 10")), logs);
-        var board = Scene.Resolve<MatchThreeBoard>();
+        var board = PlayLevel("Level 10", logs);
         Assert.NotNull(Find("05-Match-Three:Board/Teleporter/Teleport Receiver").GetComponent<TeleportReceiver>());
         var received = board[4][4].tile;
-        Swap(board[0][2], board[1][2]);   // reds in column 0, rows 2-4: the column refills only from the teleporter
-        MatchThreeTests.Settle(Scene.Resolve<GameController>());
+        Move(board[0][2], board[1][2]);   // reds in column 0, rows 2-4: the column refills only from the teleporter
         Assert.Equal(0, received.column);
         Assert.Equal(Vector3.one, received.transform.localScale);
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
@@ -58,29 +53,25 @@ public class MatchThreeSpecialEntitiesTests
     [Fact]
     public void Level11sCloverReceiverTakesInTheCloverThatFallsOnItsGrid()
     {
-        PlayFromHome(m => m.SetLevel(LevelNumber("Level 11")), logs);
-        var board = Scene.Resolve<MatchThreeBoard>();
+        var board = PlayLevel("Level 11", logs);
         Assert.NotNull(Find("05-Match-Three:Board/Clover Receiver").GetComponent<CloverReceiver>());
         Assert.IsType<CloverTile>(board[2][3].tile);
-        Swap(board[2][4], board[3][4]);   // greens in row 4, columns 0-2: the clover falls on the receiver's grid
-        MatchThreeTests.Settle(Scene.Resolve<GameController>());
+        Move(board[2][4], board[3][4]);   // greens in row 4, columns 0-2: the clover falls on the receiver's grid
         Assert.DoesNotContain(board.SelectMany(c => c), g => g.tile is CloverTile);
-        Assert.True(Scene.Resolve<BookKeepingMatchThreeData>().goalProgresses.Single(g => g.goal.dataTarget.dataName == "Clover").IsCompleted);
+        Assert.True(SceneContainer.Resolve<BookKeepingMatchThreeData>().goalProgresses.Single(g => g.goal.dataTarget.dataName == "Clover").IsCompleted);
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
 
     [Fact]
     public void Level9sGnomeIsFreedWhenTheLotusesOverItAreCleared()
     {
-        PlayFromHome(m => m.SetLevel(LevelNumber("Level 9")), logs);
-        var board = Scene.Resolve<MatchThreeBoard>();
+        var board = PlayLevel("Level 9", logs);
         var gnome = Find("05-Match-Three:Board/Gnome").GetComponent<Gnome>();
         Assert.Equal(2, gnome.GetGridCount());
         Assert.True(board[1][4].HasDestroyableGridDecoration() && board[2][4].HasDestroyableGridDecoration());
-        Swap(board[2][4], board[3][4]);   // yellows in row 4, columns 0-2, over both lotuses
-        MatchThreeTests.Settle(Scene.Resolve<GameController>());
+        Move(board[2][4], board[3][4]);   // yellows in row 4, columns 0-2, over both lotuses
         Assert.Null(EngineHost.Find("05-Match-Three:Board/Gnome"));
-        Assert.True(Scene.Resolve<BookKeepingMatchThreeData>().goalProgresses.Single(g => g.goal.dataTarget.dataName == "Gnome").IsCompleted);
+        Assert.True(SceneContainer.Resolve<BookKeepingMatchThreeData>().goalProgresses.Single(g => g.goal.dataTarget.dataName == "Gnome").IsCompleted);
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
 }

@@ -18,14 +18,13 @@ public class MatchThreeTutorialTests
     readonly List<string> logs = new List<string>();
 
     static bool Shown(string window) => Find(window).GetComponent<Canvas>().enabled;
-    static DiContainer Scene => Object.FindObjectOfType<SceneContext>().Container;
 
     // Level 4's board holds a countdown bomb and a rainbow bomb: the window opens at the last page not seen yet.
     [Fact]
     public void HowToPlayShowsThePagesOfTheBoardsPiecesPausesAndCloseResumes()
     {
         MatchThreeFullTests.PlayFromHome(m => m.SetLevel(LevelNumber("Level 4")), logs);
-        var game = Scene.Resolve<GameController>();
+        var game = SceneContainer.Resolve<GameController>();
         Assert.True(EngineHost.Click(Find(Game + "CanvasGUIGame(Clone)/Settings/HowToPlay")));
         EngineHost.Frames(10);
         Assert.True(Shown(HowToPlay));
@@ -55,7 +54,7 @@ public class MatchThreeTutorialTests
         ProjectContext.Instance.Container.Resolve<PlayerStateDataMutator>().SetLevel(2);
         SceneManager.LoadScene("05-Match-Three");
         EngineHost.Frames(300);
-        Scene.Resolve<GameRule>().currentProgress = 1;
+        SceneContainer.Resolve<GameRule>().currentProgress = 1;
         MatchThreeFullTests.OneMove();
         EngineHost.Frames(30);
         Assert.Equal("900", TextOf(Game + "GUIPanelPlayOn(Clone)/Window/PlayOn/Cost"));   // the app config's play-on
@@ -75,12 +74,11 @@ public class MatchThreeTutorialTests
     [Fact]
     public void Level4sCountdownBombAtZeroLosesTheLevel()
     {
-        MatchThreeFullTests.PlayFromHome(m => m.SetLevel(LevelNumber("Level 4")), logs);
-        var bomb = (ColoredBombTile)Scene.Resolve<MatchThreeBoard>()[2][2].tile;
+        var bomb = (ColoredBombTile)MatchThreeFullTests.PlayLevel("Level 4", logs)[2][2].tile;
         var level = bomb.ColoredBombEntityData;
         bomb.SetTileEntityData(new ColoredBombTileEntityData { entityData = level.entityData, tileColor = level.tileColor, countDown = 1, col = 2, row = 2 });
         MatchThreeFullTests.OneMove();
-        Assert.Equal(GameState.ON_LOSE, Scene.Resolve<GameController>().currentGameState);
+        Assert.Equal(GameState.ON_LOSE, SceneContainer.Resolve<GameController>().currentGameState);
         EngineHost.Frames(30);
         Assert.True(Shown(Game + "CanvasGUIAdviceWindow(Clone)"));
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
@@ -97,11 +95,11 @@ public class MatchThreeTutorialTests
         Assert.True(Find(hammer + "Unlocked").activeSelf);
         Assert.Equal("1", TextOf(hammer + "Amount"));
         var removed = new List<Tile>();
-        Scene.Resolve<Fentaza.Dreamscapes.MatchThreeSignal.TileDespawnedSignal>().Listen((tile, by) => removed.Add(tile));
-        var target = Scene.Resolve<MatchThreeBoard>()[2][2].tile;
+        SceneContainer.Resolve<Fentaza.Dreamscapes.MatchThreeSignal.TileDespawnedSignal>().Listen((tile, by) => removed.Add(tile));
+        var target = SceneContainer.Resolve<MatchThreeBoard>()[2][2].tile;
         Assert.True(EngineHost.Click(Find(hammer + "Toggle")));
         EngineHost.Touch(Camera.main.WorldToScreenPoint(target.transform.position));
-        MatchThreeTests.Settle(Scene.Resolve<GameController>());
+        MatchThreeTests.Settle(SceneContainer.Resolve<GameController>());
         Assert.Contains(target, removed);
         Assert.False(Find("05-Match-Three:CanvasTutorialStep").activeSelf);
         var project = ProjectContext.Instance.Container;
