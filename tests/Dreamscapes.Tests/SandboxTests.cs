@@ -18,7 +18,7 @@ public class SandboxTests
     }
 
     [Fact]
-    public void ConfigPatchingShowsThePatchedValuesAndCloudSaveTestSavesAndLoadsThePlayerData()
+    public void ConfigPatchingShowsThePatchedValuesAndCloudSaveTestLoadsWhatItSaved()
     {
         Open("Config_Patching");
         Assert.Equal("Is App Version OOD: False", TextOf("Canvas/AppVersion"));
@@ -29,10 +29,13 @@ public class SandboxTests
         Assert.True(EngineHost.Click(Find("Canvas/Save Indented")));
         var saved = Path.Combine(Application.dataPath, "@@-SOLLERIO/02-Sandbox/Cloud Save Test/Resources/CloudSaveData/PD.json");
         Assert.Contains("\"Value\": 1000", File.ReadAllText(saved));
-        Assert.True(EngineHost.Click(Find("Canvas/Load")));   // the sandbox's saved player data: 2500 coins, 3 wands
+        ProjectContext.Instance.Container.Resolve<PlayerStateDataMutator>().SetCoin(300);   // played on after the save
         EngineHost.Frames(2);
-        Assert.StartsWith("COIN : 2500\nLIFE : 5\nSHOVEL : 3", TextOf("Canvas/Progress"));
-        Assert.Equal(2500, (int)ProjectContext.Instance.Container.Resolve<PlayerStateData>().coin.Value);
+        Assert.StartsWith("COIN : 300", TextOf("Canvas/Progress"));
+        Assert.True(EngineHost.Click(Find("Canvas/Load")));   // Resources reads the saved file, as Unity loads every Resources folder
+        EngineHost.Frames(2);
+        Assert.StartsWith("COIN : 1000\nLIFE : 5", TextOf("Canvas/Progress"));
+        Assert.Equal(1000, (int)ProjectContext.Instance.Container.Resolve<PlayerStateData>().coin.Value);
     }
 
     [Fact]

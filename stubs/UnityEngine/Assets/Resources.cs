@@ -18,11 +18,20 @@ namespace UnityEngine
         static bool IsArt(Type t) => t == typeof(Sprite) || typeof(Texture).IsAssignableFrom(t) || t == typeof(AudioClip) || t == typeof(Font)
             || t == typeof(Material) || t == typeof(Shader) || t == typeof(Mesh) || t == typeof(RuntimeAnimatorController) || t == typeof(AnimationClip) || t == typeof(Audio.AudioMixer);
 
+        // Unity loads every Resources folder under Assets: those under Application.dataPath first, then the game's.
+        static IEnumerable<string> Roots()
+        {
+            if (Directory.Exists(Application.dataPath))
+                foreach (var d in Directory.GetDirectories(Application.dataPath, "Resources", SearchOption.AllDirectories).OrderBy(d => d, StringComparer.Ordinal)) yield return d;
+            yield return EngineHost.ResourcesDir;
+        }
+        static string FileOf(string path, params string[] exts) => Roots().Select(r => FileOf(r, path, exts)).FirstOrDefault(f => f != null);
+
         // Resources paths are matched without regard to case, as on the device.
-        static string FileOf(string path, params string[] exts)
+        static string FileOf(string root, string path, string[] exts)
         {
             var parts = path.Replace('\\', '/').Split('/');
-            var dir = EngineHost.ResourcesDir;
+            var dir = root;
             for (int i = 0; i < parts.Length - 1; i++)
             {
                 if (!Directory.Exists(dir)) return null;
@@ -130,12 +139,12 @@ namespace UnityEngine
                 var o = Load(p, type == typeof(Object) ? typeof(GameObject) : type);
                 if (o != null && type.IsInstanceOfType(o)) result.Add(o);
             }
-            var dir = Path.Combine(EngineHost.ResourcesDir, path);
-            if (Directory.Exists(dir))
+            var dirs = Roots().Select(root => (root, dir: Path.Combine(root, path))).Where(r => Directory.Exists(r.dir)).ToList();
+            foreach (var (root, dir) in dirs)
             {
                 foreach (var f in Directory.GetFiles(dir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
                 {
-                    var rel = Path.GetRelativePath(EngineHost.ResourcesDir, f).Replace('\\', '/');
+                    var rel = Path.GetRelativePath(root, f).Replace('\\', '/');
                     var ext = Path.GetExtension(rel).ToLowerInvariant();
                     if (ext == ".meta") continue;
                     rel = rel.Substring(0, rel.Length - ext.Length);
@@ -146,7 +155,7 @@ namespace UnityEngine
                     if (o != null && !result.Contains(o)) result.Add(o);
                 }
             }
-            else if (IsArt(type) && result.Count == 0) result.Add(Load(path, type));
+            if (dirs.Count == 0 && IsArt(type) && result.Count == 0) result.Add(Load(path, type));
             return result.ToArray();
         }
     }

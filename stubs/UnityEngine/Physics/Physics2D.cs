@@ -28,6 +28,9 @@ namespace UnityEngine
         // Points of the outline in local space (for segment tests); circles answer analytically.
         internal virtual Vector2[] Outline => new Vector2[0];
         public bool OverlapPoint(Vector2 point) => ContainsLocal(transform.InverseTransformPoint(point));
+        // In the player's dump: the world point where a tap reaches it.
+        public override string DescribeForDump() => isActiveAndEnabled ? "at " + bounds.center.x.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture)
+            + "," + bounds.center.y.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture) : null;
         public Bounds bounds
         {
             get
