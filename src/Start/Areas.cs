@@ -18,7 +18,7 @@ public static class Areas
     {
         EngineHost.RegisterPrefab("Environment/Areas/Area 1", () => BuildArea("Area 1", Vector3.zero,
             new[] { new Vector3(-2f, 0f), new Vector3(2f, 0f), new Vector3(0f, 1.5f), new Vector3(0f, -1.5f) },
-            ("Bench", new Vector3(-1.5f, 1f), "Bench", "A01-D01-02"), ("Fountain", new Vector3(1.5f, 1f), "Fountain", "A01-D01-03")));
+            ("Bench", new Vector3(-1.5f, 1f), "Bench", "A01-D01-01"), ("Fountain", new Vector3(1.5f, 1f), "Fountain", "A01-D01-03")));
         EngineHost.RegisterPrefab("Environment/Areas/Area 2", () => BuildArea("Area 2", new Vector3(8f, 0f),
             new[] { new Vector3(-1.5f, 0f), new Vector3(1.5f, 0f), new Vector3(0f, 1.5f) },
             ("Flowers", new Vector3(0f, -1f), "Flowers", "A02-D02-01")));

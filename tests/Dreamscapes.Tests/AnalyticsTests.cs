@@ -26,7 +26,7 @@ public class AnalyticsTests
     public void LoadingQuestBoosterBuyAndPurchaseAreRecordedByTheBackEnds()
     {
         var logs = new List<string>();
-        ArriveHome(m => { m.SetLevel(3); m.SetStar(3); m.SetCoin(1000); }, logs);
+        ArriveHome(m => { DecorateTests.Finished(3, 1000, "A01-D01-01")(m); m.SetLevel(3); }, logs);   // the bench done: the weeds' quest
         Assert.Contains("\"eventType\":\"loadingFinish\"", Record("aws/analytics.jsonl"));
 
         Tap(Home + "Footer(Clone)/Level");

@@ -46,7 +46,7 @@ public class DecorateTests
     [Fact]
     public void DecorateQuestPicksAVariantThatIsShownAndComesBackAfterARestart()
     {
-        ArriveHome(Finished(3, 100, "A01-D01-01"), logs);
+        ArriveHome(Finished(3, 100), logs);
         Assert.True(Find(Amelia).activeSelf);   // the quest's NPC is there while it is active
         Tap(Home + "Footer(Clone)/QuestBook");
         Tap(Go, 120);
@@ -79,7 +79,7 @@ public class DecorateTests
         ArriveHome(m =>
         {
             Finished(0, 20, "A01-D01-01", "A01-D01-02")(m);
-            ProjectContext.Instance.Container.Resolve<PlayerDecorationDataMutator>().SaveDecorationIndex("A01-D01-02", 0);
+            ProjectContext.Instance.Container.Resolve<PlayerDecorationDataMutator>().SaveDecorationIndex("A01-D01-01", 0);
         }, logs);
         Assert.Equal("Bench-1", SpriteOf(Bench));
         Tap(Home + "MainMenu(Clone)/Decorate");
@@ -100,7 +100,7 @@ public class DecorateTests
         Assert.Equal(EnvironmentStates.DecorateEditMode, State);
         Tap(Home + "DecorateEdit(Clone)/Back");
         Assert.Equal(EnvironmentStates.Default, State);
-        Assert.Equal(2, ProjectContext.Instance.Container.Resolve<PlayerDecorationDataMutator>().GetDecorationIndex("A01-D01-02"));
+        Assert.Equal(2, ProjectContext.Instance.Container.Resolve<PlayerDecorationDataMutator>().GetDecorationIndex("A01-D01-01"));
         Assert.DoesNotContain(logs, l => l.StartsWith("Error") || l.StartsWith("Exception"));
     }
 }

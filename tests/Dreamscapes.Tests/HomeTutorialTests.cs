@@ -1,5 +1,5 @@
-// J14 home tutorials: at the tutorial level the tutorial view leads into the decorate quest and the sequence is saved as
-// done; at the booster level, opening the loadout shows the booster tutorial.
+// J14 home tutorials: at level 2 the tutorial view leads into the decorate quest, at level 3 through edit mode into a
+// re-decoration, each sequence saved as done; at the booster level, opening the loadout shows the booster tutorial.
 using System.Collections.Generic;
 using Fentaza.Dreamscapes;
 using Fentaza.Dreamscapes.Environment;
@@ -15,10 +15,11 @@ public class HomeTutorialTests
     const string View = "04-Environment:UI/Tutorial/EnvironmentTutorialView";
     readonly List<string> logs = new List<string>();
 
+    // A new player at level 2 with level 1's star: the first quest, the bench, is the one it buys.
     [Fact]
     public void TheDecorateTutorialLeadsToTheQuestBookAndIsSavedAsDoneWhenTheDecorationIsChosen()
     {
-        ArriveHome(m => { Finished(3, 0, "A01-D01-01")(m); m.SetLevel(2); }, logs);
+        ArriveHome(m => { m.SetLevel(2); m.SetStar(1); }, logs);
         Assert.True(Find(View).activeSelf);
         Tap(View + "/MaskScaled/QuestBookMask(Clone)/Hole");   // the tap goes through to the quest book
         Assert.True(Find(Home + "QuestBook(Clone)").GetComponent<Canvas>().enabled);
@@ -26,6 +27,26 @@ public class HomeTutorialTests
         Assert.Equal(EnvironmentStates.Decorate, State);
         Assert.False(Find(View).activeSelf);
         Assert.Contains("ENVIRONMENT_DECORATE_1", ProjectContext.Instance.Container.Resolve<PlayerTutorialData>().tutorialDoneKeys.ToStringArray());
+        Assert.DoesNotContain(logs, l => l.StartsWith("Error") || l.StartsWith("Exception"));
+    }
+
+    // At level 3, after the bench of level 2: the Decorate button, the bench's Edit button, the decorate window.
+    [Fact]
+    public void TheRedecorateTutorialLeadsThroughEditModeToTheDecorateWindowAndIsSavedAsDone()
+    {
+        ArriveHome(m =>
+        {
+            Finished(0, 0, "A01-D01-01")(m);
+            m.SetLevel(3);
+            ProjectContext.Instance.Container.Resolve<PlayerDecorationDataMutator>().SaveDecorationIndex("A01-D01-01", 1);
+        }, logs);
+        Assert.Equal("Change a decoration!", TextOf(View + "/MaskScaled/DecorateMask(Clone)/Hint"));
+        Tap(View + "/MaskScaled/DecorateMask(Clone)/Hole");
+        Assert.Equal(EnvironmentStates.DecorateEditMode, State);
+        Tap("04-Environment:DecorateEditViewModel(Clone)/DecorateEditButton(Clone)/Edit", 60);
+        Assert.Equal(EnvironmentStates.Decorate, State);
+        Assert.False(Find(View).activeSelf);
+        Assert.Contains("ENVIRONMENT_REDECORATE_1", ProjectContext.Instance.Container.Resolve<PlayerTutorialData>().tutorialDoneKeys.ToStringArray());
         Assert.DoesNotContain(logs, l => l.StartsWith("Error") || l.StartsWith("Exception"));
     }
 

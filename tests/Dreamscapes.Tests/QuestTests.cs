@@ -23,24 +23,24 @@ public class QuestTests
     [Fact]
     public void GoWithEnoughStarsFinishesTheQuestAndShowsItsFollowUpDialogue()
     {
-        ArriveHome(m => { m.SetLevel(5); m.SetStar(3); }, logs);
+        ArriveHome(DecorateTests.Finished(3, 0, "A01-D01-01"), logs);
         Tap(Home + "Footer(Clone)/QuestBook");
         Tap(Go, 30);
 
         var container = ProjectContext.Instance.Container;
         Assert.Equal("2", TextOf(Home + "Header(Clone)/Star/Count"));
         Assert.Equal(2, (int)container.Resolve<PlayerStateData>().star.Value);
-        Assert.Contains("A01-D01-01", container.Resolve<PlayerQuestData>().finishedQuest.Select(id => (string)id));
+        Assert.Contains("A01-D01-02", container.Resolve<PlayerQuestData>().finishedQuest.Select(id => (string)id));
         var state = Object.FindObjectOfType<SceneContext>().Container.Resolve<EnvironmentStateHandler>();
         Assert.Equal(EnvironmentStates.Dialogue, state.CurrentStateEnum);
         Tap(Home + "Dialogue(Clone)/Line");   // the whole follow-up line at once
         Assert.Equal("The weeds are gone: the garden can breathe again!", TextOf(Home + "Dialogue(Clone)/Line/Text"));
-        Tap(Home + "Dialogue(Clone)/Line");   // closes it: the next quest, A01-D01-02, is introduced
-        Assert.Contains("A01-D01-02", container.Resolve<PlayerQuestData>().activeQuest.Select(id => (string)id));
+        Tap(Home + "Dialogue(Clone)/Line");   // closes it: the next quest, A01-D01-03, is introduced
+        Assert.Contains("A01-D01-03", container.Resolve<PlayerQuestData>().activeQuest.Select(id => (string)id));
         DecorateTests.TapThroughDialogue();   // home again
         Assert.False(Find(Home + "Dialogue(Clone)").GetComponent<Canvas>().enabled);
         Assert.Equal(EnvironmentStates.Default, state.CurrentStateEnum);
-        Assert.Contains("A01-D01-01", System.IO.File.ReadAllText(System.IO.Path.Combine(Application.persistentDataPath, "PlayerGameQuestFinished")));   // saved
+        Assert.Contains("A01-D01-02", System.IO.File.ReadAllText(System.IO.Path.Combine(Application.persistentDataPath, "PlayerGameQuestFinished")));   // saved
         Assert.DoesNotContain(logs, l => l.StartsWith("Error") || l.StartsWith("Exception"));
     }
 
