@@ -161,15 +161,19 @@ public class SocialTests
         EngineHost.Frames(20);
         LogOut();
 
-        // Xena again, after a restart: Yann still asked today; his life is in the inbox, accepting it adds a life.
+        // Xena again, after a restart: Yann still asked today; his life is in the inbox: at full lives Accept says so and
+        // keeps it, after a life is lost it adds the life.
         FacebookAccount("Xena", "Yann", "Zoe");
         LogInAndGoHome();
         Assert.Equal(new[] { "Zoe" }, FriendsToAsk());
         Click(Home + "AskSendLives(Clone)/Window/Close");
-        ProjectContext.Instance.Container.Resolve<LifeSystem>().DecreaseLife();
-        int lives = (int)ProjectContext.Instance.Container.Resolve<LifeSystem>().CurrentLife().Value;
         var life = OpenInbox();
         Assert.Equal("Yann sent you a life.", Text(life));
+        Click(Home + "LivesInbox(Clone)/Window/Messages/Message(Clone)/ReceiveLives/Accept");
+        Assert.Equal("Your lives are full!", TextOf(Home + "Modal(Clone)/Window/Message"));
+        Click(Home + "Modal(Clone)/Window/Close");
+        ProjectContext.Instance.Container.Resolve<LifeSystem>().DecreaseLife();
+        int lives = (int)ProjectContext.Instance.Container.Resolve<LifeSystem>().CurrentLife().Value;
         Assert.True(EngineHost.Click(life.Find("ReceiveLives/Accept").gameObject));
         EngineHost.Frames(20);
         Assert.Equal(lives + 1, (int)ProjectContext.Instance.Container.Resolve<LifeSystem>().CurrentLife().Value);
