@@ -16,11 +16,15 @@ public class WalkTests
         var player = Find("04-Environment:Player").transform;
         var fairy = Find("04-Environment:Fairy").transform;
         var start = player.position;
+        var target = Find("04-Environment:Player/FairyPivot/FairyTarget").transform;
         var seen = new HashSet<Vector3>();
-        for (int i = 0; i < 12; i++) { EngineHost.Frames(30); seen.Add(player.position); }
+        for (int i = 0; i < 12; i++)
+        {
+            EngineHost.Frames(30);
+            seen.Add(player.position);
+            Assert.True(Vector2.Distance(fairy.position, target.position) < 1f, fairy.position + " far from " + target.position);   // she keeps up
+        }
         Assert.True(seen.Count > 3, "the player stood still at " + start);
-        var target = Find("04-Environment:Player/FairyPivot/FairyTarget").transform.position;
-        Assert.True(Vector2.Distance(fairy.position, target) < 1.5f, fairy.position + " far from " + target);
 
         Assert.False(Find(Home + "Dialogue(Clone)").GetComponent<Canvas>().enabled);
         Assert.True(EngineHost.Click(Find("04-Environment:Fairy")));
