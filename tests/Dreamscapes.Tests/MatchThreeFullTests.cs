@@ -268,17 +268,26 @@ public class MatchThreeFullTests
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
 
+    // Level 4 on its own (its saved level, --scene 05-Match-Three), as the README plays it.
     [Fact]
-    public void Level4sCountdownBombCountsDownAfterEachMove()
+    public void Level4sCountdownBombCountsDownAfterEachMoveAndAYellowLineThroughItClearsIt()
     {
-        var bomb = PlayLevel("Level 4", logs)[2][2].tile;
+        GameProcess.Start(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "dreamscapes-" + Guid.NewGuid().ToString("N")));
+        Application.logMessageReceived += (msg, stack, type) => logs.Add(type + ": " + msg);
+        ProjectContext.Instance.Container.Resolve<PlayerStateDataMutator>().SetLevel(LevelNumber("Level 4"));
+        SceneManager.LoadScene("05-Match-Three");
+        EngineHost.Frames(300);
+        var board = SceneContainer.Resolve<MatchThreeBoard>();
+        var bomb = board[2][2].tile;
         Assert.IsType<ColoredBombTile>(bomb);
-        Assert.Equal("Yellow", bomb.tileData.dataName);
+        Assert.Same(board[0][2].tile.tileData, bomb.tileData);   // the board's yellow
         var units = bomb.transform.Find("Countdown/Units").GetComponent<SpriteRenderer>();
         Assert.Equal("5", units.sprite.name);
-        var (from, to) = MatchThreeTests.FindSwap(SceneContainer.Resolve<MatchThreeBoard>(), "Blue");
-        Move(from, to);
-        Assert.True(!bomb.IsAlive || units.sprite.name == "4");
+        Move(board[4][0], board[4][1]);   // greens down column 4
+        Assert.Equal("4", units.sprite.name);
+        Move(board[1][1], board[1][2]);   // yellows at columns 0, 1 and 3 of row 2, the bomb between
+        Assert.False(bomb.IsAlive);
+        Assert.Equal("18", TextOf(Game + "CanvasGUIGame(Clone)/Top/Moves"));
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
 }

@@ -32,8 +32,14 @@ namespace Fentaza.Dreamscapes
         [System.Runtime.Serialization.OnDeserialized]
         void OnDeserialized(System.Runtime.Serialization.StreamingContext context)
         {
-            if (entityData != null && !string.IsNullOrEmpty(entityData.dataName))
-                entityData = AbstractAssetDataLoader.GetData<AbstractAssetData>(entityData.dataName) ?? entityData;
+            entityData = AssetNamed(entityData);
+        }
+
+        // The asset under Resources that a level file's data names, or that data when it names none.
+        protected static T AssetNamed<T>(T data) where T : AbstractAssetData
+        {
+            if (data == null || string.IsNullOrEmpty(data.dataName)) return data;
+            return AbstractAssetDataLoader.GetData<T>(data.dataName) ?? data;
         }
 
         public virtual void Init(AbstractAssetData data)
