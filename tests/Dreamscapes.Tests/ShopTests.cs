@@ -65,17 +65,31 @@ public class ShopTests
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
 
+    // J16: the loadout's second booster, the rainbow, none left: its buy window asks the app config's price (booster2CoinCost);
+    // with a coin too few its Buy opens the shop, with enough it takes them.
     [Fact]
-    public void BoosterBuyWithTooFewCoinsOpensTheShop()
+    public void TheRainbowsBuyWindowAsksItsPriceOpensTheShopWithTooFewCoinsAndTakesThemWithEnough()
     {
-        ArriveHome(m => { m.SetLevel(2); m.SetCoin(0); }, logs);
+        ArriveHome(m => { m.SetLevel(2); m.SetCoin(399); }, logs);
         Assert.True(EngineHost.Click(Find(Home + "Footer(Clone)/Level")));
         EngineHost.Frames(15);
-        Assert.True(EngineHost.Click(Find(Home + "CanvasGUILoadoutBooster(Clone)/Window/Boosters/DoubleFlying")));
+        const string Rainbow = Home + "CanvasGUILoadoutBooster(Clone)/Window/Boosters/Rainbow";
+        const string Buy = Home + "GUIPanelNotEnoughBooster(Clone)/Window/Buy";
+        Assert.True(EngineHost.Click(Find(Rainbow)));
         EngineHost.Frames(15);
-        Assert.True(EngineHost.Click(Find(Home + "GUIPanelNotEnoughBooster(Clone)/Window/Buy")));
+        Assert.Equal("400", TextOf(Buy + "/Cost"));
+        Assert.True(EngineHost.Click(Find(Buy)));
         EngineHost.Frames(15);
         Assert.True(Shown(Home + "Shop(Clone)"));
+        Assert.Equal("0", TextOf(Rainbow + "/Amount"));
+
+        Assert.True(EngineHost.Click(Find(Shop + "Close")));
+        EngineHost.Frames(15);
+        ProjectContext.Instance.Container.Resolve<PlayerStateDataMutator>().AddCoin(1);   // as from a coin pack (the store stand-in sells none)
+        Assert.True(EngineHost.Click(Find(Buy)));
+        EngineHost.Frames(15);
+        Assert.Equal("0", TextOf(Home + "Header(Clone)/Coin/Count"));
+        Assert.Equal("3", TextOf(Rainbow + "/Amount"));
         Assert.DoesNotContain(logs, l => l.StartsWith("Error") || l.StartsWith("Exception"));
     }
 }

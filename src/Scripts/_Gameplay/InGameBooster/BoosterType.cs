@@ -9,7 +9,8 @@ public enum BoosterType
     STRIPE_AREA,
     RAINBOW,
     STRIPE_AREA_RANDOM,
-    MADNESS,
-    HORIZONTAL_STRIPED,
-    DOUBLE_STRIPE
+    // The second loadout booster's other names, as the buy and advice windows price it.
+    MADNESS = RAINBOW,
+    HORIZONTAL_STRIPED = RAINBOW,
+    DOUBLE_STRIPE = RAINBOW
 }
