@@ -166,6 +166,7 @@ public class MatchThreeFullTests
         Assert.True(EngineHost.Click(Find(hammer + "Toggle")));   // none left: its buy window
         EngineHost.Frames(20);
         Assert.True(Shown(Game + "GUIPanelNotEnoughBooster(Clone)"));
+        Assert.Equal("Buy 3 x Wand?", TextOf(Game + "GUIPanelNotEnoughBooster(Clone)/Window/Advice"));
         Assert.True(EngineHost.Click(Find(Game + "GUIPanelNotEnoughBooster(Clone)/Window/Buy")));
         EngineHost.Frames(20);
         Assert.Equal(700, (int)ProjectContext.Instance.Container.Resolve<PlayerStateData>().coin.Value);
