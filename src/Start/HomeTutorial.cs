@@ -2,7 +2,7 @@
 // tutorial manager in EnvironmentTutorialController.SceneSettings), its EnvironmentTutorialView (scaled, constant and
 // world containers for a step's masks and graphics, each with its black mask), the EnvironmentTutorialActions that the
 // steps' actions reach, and the masks the steps under Resources/ScriptableObject/Tutorial Data/Environment show: a
-// button over the control the step points at that passes the tap on to it.
+// button over the control the step points at that passes the tap on to it; a booster step's mask gives its booster.
 using Fentaza.Dreamscapes;
 using Fentaza.Dreamscapes.Tutorial;
 using UnityEngine;
@@ -15,7 +15,9 @@ public static class HomeTutorial
     {
         EngineHost.RegisterPrefab("Tutorial/Environment/QuestBookMask", () => Mask("QuestBookMask", "QuestBook", "Open the quest book!"));
         EngineHost.RegisterPrefab("Tutorial/Environment/DecorateMask", () => Mask("DecorateMask", "Decorate", "Change a decoration!"));
-        EngineHost.RegisterPrefab("Tutorial/Environment/BoosterMask", () => Mask("BoosterMask", "StripeArea", "Pick a booster before you play!"));
+        EngineHost.RegisterPrefab("Tutorial/Environment/BoosterMask", () => BoosterMask("BoosterMask", "StripeArea", GiftType.BOOSTER_STRIPE_AREA));
+        EngineHost.RegisterPrefab("Tutorial/Environment/RainbowMask", () => BoosterMask("RainbowMask", "Rainbow", GiftType.BOOSTER_RAINBOW));
+        EngineHost.RegisterPrefab("Tutorial/Environment/DoubleFlyingMask", () => BoosterMask("DoubleFlyingMask", "DoubleFlying", GiftType.BOOSTER_DOUBLE_FLYING));
     }
 
     // Builds the tutorial objects in the scene; returns the manager for the controller's scene settings.
@@ -41,15 +43,25 @@ public static class HomeTutorial
         return manager;
     }
 
-    // A mask over the control named target (a button, or the booster toggle) that passes a tap on to it, with its hint.
-    static GameObject Mask(string name, string target, string hint)
+    // A mask over the control named target (a button, or a booster toggle) that passes a tap on to it, with its hint.
+    static GameObject Mask(string name, string target, string hint, InteractableType type = InteractableType.BUTTON)
     {
         var button = Button(new GameObject(name), "Hole", "");
         var pass = button.gameObject.AddComponent<PassClickEventOnClick>();
         pass.buttonPasser = button;
         pass.interactableName = target;
-        pass.interactableType = target == "StripeArea" ? InteractableType.TOGGLE : InteractableType.BUTTON;
+        pass.interactableType = type;
         Label(button.transform.parent.gameObject, "Hint", hint);
         return button.transform.parent.gameObject;
+    }
+
+    // A booster tutorial's mask over the loadout toggle of the booster that it gives (one, GiveBoosterOnEnable).
+    static GameObject BoosterMask(string name, string toggle, GiftType booster)
+    {
+        var mask = Mask(name, toggle, "Pick a booster before you play!", InteractableType.TOGGLE);
+        var gift = mask.AddComponent<GiveBoosterOnEnable>();
+        gift.giftType = booster;
+        gift.giftMethod = GiftMethod.SET;
+        return mask;
     }
 }

@@ -1,7 +1,7 @@
 // Part of the 05-Match-Three composition: the tutorial overlay (CanvasTutorialStep: per layer its mask and graphic
-// containers and black mask), the hint a guided swap shows, the hint of level 3's hammer step (it gives the first wand,
-// GiveBoosterOnEnable, and hides when a hammer is used), and the how-to-play window (MatchThree_HowToPlay: the board
-// pieces' pages with Prev / Next, OK and Close).
+// containers and black mask), the hint a guided swap shows, the hints of the hammer steps (level 3's gives the first
+// wand, level 6's the sceptre, level 7's the urn, GiveBoosterOnEnable; each hides when a hammer is used), and the
+// how-to-play window (MatchThree_HowToPlay: the board pieces' pages with Prev / Next, OK and Close).
 using Fentaza.Dreamscapes.UI;
 using UnityEngine;
 using UnityEngine.UI;
@@ -18,17 +18,22 @@ public static class MatchThreeTutorials
             Label(go, "Text", "Swap the two tiles to make a line of three!");
             return go;
         });
-        EngineHost.RegisterPrefab("Prefabs/MatchThree/Tutorial/HammerHint", () =>
-        {
-            var go = new GameObject("HammerHint");
-            Label(go, "Text", "Here is a wand! Tap it, then the tile to smash.");
-            var gift = go.AddComponent<GiveBoosterOnEnable>();
-            gift.giftType = GiftType.BOOSTER_SHOVEL;
-            gift.giftMethod = GiftMethod.SET;
-            go.AddComponent<HideTutorialAfterPlayerUseHammer>();
-            return go;
-        });
+        EngineHost.RegisterPrefab("Prefabs/MatchThree/Tutorial/HammerHint", () => HammerHint("HammerHint", "Here is a wand! Tap it, then the tile to smash.", GiftType.BOOSTER_SHOVEL));
+        EngineHost.RegisterPrefab("Prefabs/MatchThree/Tutorial/SceptreHint", () => HammerHint("SceptreHint", "Here is a sceptre! Tap it, then a tile: its whole line goes.", GiftType.BOOSTER_SHOVEL_STRIPE));
+        EngineHost.RegisterPrefab("Prefabs/MatchThree/Tutorial/UrnHint", () => HammerHint("UrnHint", "Here is an urn! Tap it, then a tile: the tiles around it go too.", GiftType.BOOSTER_SHOVEL_AREA));
         EngineHost.RegisterPrefab("UI/MatchThree/HowToPlay", BuildHowToPlay);
+    }
+
+    // The hint of a hammer step: it gives the hammer (GiveBoosterOnEnable) and hides when a hammer is used.
+    static GameObject HammerHint(string name, string text, GiftType hammer)
+    {
+        var go = new GameObject(name);
+        Label(go, "Text", text);
+        var gift = go.AddComponent<GiveBoosterOnEnable>();
+        gift.giftType = hammer;
+        gift.giftMethod = GiftMethod.SET;
+        go.AddComponent<HideTutorialAfterPlayerUseHammer>();
+        return go;
     }
 
     public static CanvasTutorialStep BuildStep()

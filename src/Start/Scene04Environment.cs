@@ -89,7 +89,8 @@ public static class Scene04Environment
             CinematicsControllerSceneSettings = new NewCinematicsController.SceneSettings { Cinematics = cinematics, PanAndZoom = panAndZoom, Boundaries = boundaries },
             SceneParticlesControllerSettings = new ParticlesController.SceneSettings { ParticlesContainers = new ParticlesController.StringParticlesContainerDictionary() },
             EnvironmentTutorialControllerSceneSettings = new EnvironmentTutorialController.SceneSettings { tutorialManager = HomeTutorial.Build(ui) },
-            EnvironmentBoosterTutorialListenerSceneSettings = new EnvironmentBoosterTutorialListener.SceneSettings { environmentBoosterTutorialSequenceDatas = new[] { Resources.Load<EnvironmentTutorialSequenceData>("ScriptableObject/Tutorial Data/Environment/BOOSTER_1/BOOSTER_1") } },
+            EnvironmentBoosterTutorialListenerSceneSettings = new EnvironmentBoosterTutorialListener.SceneSettings { environmentBoosterTutorialSequenceDatas = System.Array.ConvertAll(new[] { "BOOSTER_1", "BOOSTER_2", "BOOSTER_3" },
+                id => Resources.Load<EnvironmentTutorialSequenceData>("ScriptableObject/Tutorial Data/Environment/" + id + "/" + id)) },
         };
         EngineHost.SetField(settings.AreaManagerSceneSettings, "areasContainer", areas);
         EngineHost.SetField(settings.AreaManagerSceneSettings, "nodesContainer", nodes);

@@ -1,5 +1,6 @@
 // J14 home tutorials: at level 2 the tutorial view leads into the decorate quest, at level 3 through edit mode into a
-// re-decoration, each sequence saved as done; at the booster level, opening the loadout shows the booster tutorial.
+// re-decoration, each sequence saved as done; at a booster's level, opening the loadout shows the booster tutorial,
+// which gives one of that booster.
 using System.Collections.Generic;
 using Fentaza.Dreamscapes;
 using Fentaza.Dreamscapes.Environment;
@@ -50,20 +51,27 @@ public class HomeTutorialTests
         Assert.DoesNotContain(logs, l => l.StartsWith("Error") || l.StartsWith("Exception"));
     }
 
-    [Fact]
-    public void OpeningTheLoadoutAtTheBoosterLevelShowsTheBoosterTutorial()
+    // J16: each loadout booster's level gives one of it at the loadout, whose booster tutorial points at it; the tap picks it.
+    [Theory]
+    [InlineData(3, "BoosterMask", "StripeArea")]
+    [InlineData(4, "RainbowMask", "Rainbow")]
+    [InlineData(5, "DoubleFlyingMask", "DoubleFlying")]
+    public void TheLoadoutAtABoostersLevelGivesOneAndItsTutorialPicksIt(int level, string mask, string booster)
     {
         ArriveHome(m =>
         {
-            m.SetLevel(3);
+            m.SetLevel(level);
             ProjectContext.Instance.Container.Resolve<PlayerTutorialDataMutator>().ClearTutorialEnvironment("ENVIRONMENT_REDECORATE_1");
         }, logs);
         Assert.False(Find(View).activeSelf);
         Tap(Home + "Footer(Clone)/Level");
         Assert.True(Find(View).activeSelf);
-        Assert.Equal("Pick a booster before you play!", TextOf(View + "/MaskScaled/BoosterMask(Clone)/Hint"));
-        Tap(View + "/MaskScaled/BoosterMask(Clone)/Hole");   // picks the booster it points at: none left, so the offer to buy one
-        Assert.True(Find(Home + "GUIPanelNotEnoughBooster(Clone)").GetComponent<Canvas>().enabled);
+        Assert.Equal("Pick a booster before you play!", TextOf(View + "/MaskScaled/" + mask + "(Clone)/Hint"));
+        var toggle = Home + "CanvasGUILoadoutBooster(Clone)/Window/Boosters/" + booster;
+        Assert.Equal("1", TextOf(toggle + "/Amount"));
+        Tap(View + "/MaskScaled/" + mask + "(Clone)/Hole");   // the tap goes through to the booster's toggle
+        Assert.True(Find(toggle).GetComponent<Toggle>().isOn);
+        Assert.False(Find(Home + "GUIPanelNotEnoughBooster(Clone)").GetComponent<Canvas>().enabled);
         Assert.DoesNotContain(logs, l => l.StartsWith("Error") || l.StartsWith("Exception"));
     }
 }

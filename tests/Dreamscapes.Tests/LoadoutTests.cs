@@ -1,5 +1,5 @@
 // J16 the loadout (home footer -> goals and boosters -> Play -> 05 plays that level) and J17's lose path (out of moves ->
-// advice -> retry reopens the loadout, or home).
+// advice -> retry reopens the loadout, or home; or the advice's booster bought).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -65,13 +65,17 @@ public class LoadoutTests
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
 
-    // Plays level 2 (flying bombs unlocked) from the home's loadout, down to its last move, and spends it on a line that does not finish the goal.
+    const string Advice = Game + "CanvasGUIAdviceWindow(Clone)/Window/";
+
+    // A new player at level 5 takes the flying bombs that its loadout gives (J14's booster tutorial picks them), plays
+    // the level down to its last move and spends it, with the bombs, on a line that does not finish the goal: the
+    // advice offers more flying bombs for coins.
     void LoseALevel()
     {
-        GoHome(level: 2, coins: 0);
-        ProjectContext.Instance.Container.Resolve<PlayerBoosterDataMutator>().SetBoosterUnlock(BoosterType.DOUBLE_FLYING, true);
+        GoHome(level: 5, coins: 1000);
         Assert.True(EngineHost.Click(Find(Home + "Footer(Clone)/Level")));
         EngineHost.Frames(15);
+        Assert.True(EngineHost.Click(Find("04-Environment:UI/Tutorial/EnvironmentTutorialView/MaskScaled/DoubleFlyingMask(Clone)/Hole")));
         Assert.True(EngineHost.Click(Find(Home + "CanvasGUILoadoutBooster(Clone)/Window/Play")));
         EngineHost.Frames(300);
         var container = UnityEngine.Object.FindObjectOfType<SceneContext>().Container;
@@ -89,9 +93,16 @@ public class LoadoutTests
         Assert.Equal(GameState.ON_LOSE, game.currentGameState);
         EngineHost.Frames(30);
         Assert.True(Shown(Game + "CanvasGUIAdviceWindow(Clone)"));
-        Assert.Equal("Level failed", TextOf(Game + "CanvasGUIAdviceWindow(Clone)/Window/Title"));
-        Assert.Equal("Start with two flying bombs!", TextOf(Game + "CanvasGUIAdviceWindow(Clone)/Window/Advice"));   // the unlocked booster
-        Assert.True(EngineHost.Click(Find(Game + "CanvasGUIAdviceWindow(Clone)/Window/Close")));
+        Assert.Equal("Level failed", TextOf(Advice + "Title"));
+        Assert.Equal("Start with two flying bombs!", TextOf(Advice + "Advice"));   // the one booster given, none left
+        Assert.True(Find(Advice + "Buy/BuySection").activeInHierarchy);
+        Assert.Equal("500", TextOf(Advice + "Buy/BuySection/Cost"));
+    }
+
+    // The advice's Close: the loadout to try again.
+    void CloseTheAdvice()
+    {
+        Assert.True(EngineHost.Click(Find(Advice + "Close")));
         EngineHost.Frames(15);
         Assert.True(Shown(Game + "CanvasGUILoadoutBooster(Clone)"));
         Assert.Equal("Try again", TextOf(Game + "CanvasGUILoadoutBooster(Clone)/Window/Play/TryAgain"));
@@ -102,12 +113,13 @@ public class LoadoutTests
     public void OutOfMovesShowsTheAdviceAndItsRetryPlaysTheLevelAgain()
     {
         LoseALevel();
+        CloseTheAdvice();
         Assert.True(EngineHost.Click(Find(Game + "CanvasGUILoadoutBooster(Clone)/Window/Play")));
         EngineHost.Frames(300);
         Assert.Equal("05-Match-Three", SceneManager.GetActiveScene().name);
         var game = UnityEngine.Object.FindObjectOfType<SceneContext>().Container.Resolve<GameController>();
         Assert.Equal(GameState.ON_PLAYER_CHOOSE, game.currentGameState);
-        Assert.Equal("2", TextOf(Game + "CanvasGUIGame(Clone)/Top/Level"));
+        Assert.Equal("5", TextOf(Game + "CanvasGUIGame(Clone)/Top/Level"));
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
 
@@ -115,10 +127,24 @@ public class LoadoutTests
     public void AfterALossTheLoadoutsCloseReturnsHome()
     {
         LoseALevel();
+        CloseTheAdvice();
         Assert.True(EngineHost.Click(Find(Game + "CanvasGUILoadoutBooster(Clone)/Window/Close")));
         EngineHost.Frames(300);
         Assert.Equal("04-Environment", SceneManager.GetActiveScene().name);
-        Assert.Equal(2, ProjectContext.Instance.Container.Resolve<PlayerLevelProgressSystem>().GetLevelValue());
+        Assert.Equal(5, ProjectContext.Instance.Container.Resolve<PlayerLevelProgressSystem>().GetLevelValue());
+        Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+    }
+
+    [Fact]
+    public void TheAdvicesBuyTakesItsCoinsAndTheRetrysLoadoutHasTheBoosterPicked()
+    {
+        LoseALevel();
+        Assert.True(EngineHost.Click(Find(Advice + "Buy")));
+        EngineHost.Frames(15);
+        Assert.Equal(500, (int)ProjectContext.Instance.Container.Resolve<PlayerStateData>().coin.Value);
+        const string flying = Game + "CanvasGUILoadoutBooster(Clone)/Window/Boosters/DoubleFlying";
+        Assert.Equal("3", TextOf(flying + "/Amount"));
+        Assert.True(Find(flying).GetComponent<Toggle>().isOn);
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
 

@@ -22,6 +22,17 @@ public class MatchThreeChocolateBeesLotusTests
         MatchThreeFullTests.Move(from, to);
     }
 
+    // Levels 6 and 7 played by a player who has had their hammer step (J20): every tile moves.
+    MatchThreeBoard PlayAfterItsHammerStep(string level)
+    {
+        MatchThreeFullTests.PlayFromHome(m =>
+        {
+            m.SetLevel(LevelNumber(level));
+            ProjectContext.Instance.Container.Resolve<PlayerTutorialDataMutator>().ClearMatchThreeTutorial(level);
+        }, logs);
+        return SceneContainer.Resolve<MatchThreeBoard>();
+    }
+
     [Fact]
     public void Level5sChocolateSpreadsToANeighbourAfterAMove()
     {
@@ -37,7 +48,7 @@ public class MatchThreeChocolateBeesLotusTests
     [Fact]
     public void Level6sBeesFlyFromTheirLayeredCakeToTheOtherAfterAMove()
     {
-        var board = MatchThreeFullTests.PlayLevel("Level 6", logs);
+        var board = PlayAfterItsHammerStep("Level 6");
         var bees = Object.FindObjectOfType<Hoppler>();
         Assert.Same(board[1][2].tile, bees.currentLayeredCake);
         Assert.Same(board[1][2].tile.transform, bees.transform.parent);
@@ -50,7 +61,7 @@ public class MatchThreeChocolateBeesLotusTests
     [Fact]
     public void ACakeClearedUnderTheBeesBecomesTheBeeTileOfTheGoalAndTheBeesLeave()
     {
-        var board = MatchThreeFullTests.PlayLevel("Level 6", logs);
+        var board = PlayAfterItsHammerStep("Level 6");
         var bees = Object.FindObjectOfType<Hoppler>();
         var cake = board[1][2].tile;
         for (int hit = 0; hit < 3; hit++) cake.Despawn(null, true);   // three matches beside it
@@ -67,7 +78,7 @@ public class MatchThreeChocolateBeesLotusTests
     [Fact]
     public void Level7sLotusRidesTheWaterStreamToTheNextGridAfterAMove()
     {
-        var board = MatchThreeFullTests.PlayLevel("Level 7", logs);
+        var board = PlayAfterItsHammerStep("Level 7");
         var lotus = Assert.IsType<Lotus>(Assert.Single(board[0][1].gridDecorationList));
         OneMove(board);
         Assert.Same(board[1][1].transform, lotus.transform.parent);

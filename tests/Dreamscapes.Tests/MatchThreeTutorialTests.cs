@@ -84,27 +84,36 @@ public class MatchThreeTutorialTests
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
 
-    // J20: level 3's tutorial step gives the first wand (the hammers unlock) and shows the tile to smash; using it ends the
-    // tutorial, kept as done.
-    [Fact]
-    public void Level3sTutorialUnlocksTheHammersWithAWandThatSmashesTheShownTile()
+    // J20: the hammer steps: level 3's gives the first wand (the hammers unlock), level 6's the sceptre, level 7's the urn,
+    // and shows the tile to smash with it; it clears that tile (the sceptre its row too, the urn the tiles around it)
+    // without a move and ends the tutorial, kept as done.
+    [Theory]
+    [InlineData("Level 3", "Hammer", "HammerHint", "Here is a wand! Tap it, then the tile to smash.", BoosterType.SHOVEL, 2, 2)]
+    [InlineData("Level 6", "HammerStripe", "SceptreHint", "Here is a sceptre! Tap it, then a tile: its whole line goes.", BoosterType.SHOVEL_STRIPE, 0, 2)]
+    [InlineData("Level 7", "HammerArea", "UrnHint", "Here is an urn! Tap it, then a tile: the tiles around it go too.", BoosterType.SHOVEL_AREA, 2, 3)]
+    public void AHammerStepGivesItsHammerThatClearsTheShownTileWithoutAMove(string level, string hammerName, string hint, string text, BoosterType hammerType, int alsoColumn, int alsoRow)
     {
-        MatchThreeFullTests.PlayFromHome(m => m.SetLevel(3), logs);
-        const string hammer = Game + "CanvasGUIGame(Clone)/Hammers/Hammer/";
-        Assert.Equal("Here is a wand! Tap it, then the tile to smash.", TextOf("05-Match-Three:CanvasTutorialStep/GraphicsConstant/HammerHint(Clone)/Text"));
+        MatchThreeFullTests.PlayFromHome(m => m.SetLevel(LevelNumber(level)), logs);
+        var hammer = Game + "CanvasGUIGame(Clone)/Hammers/" + hammerName + "/";
+        Assert.Equal(text, TextOf("05-Match-Three:CanvasTutorialStep/GraphicsConstant/" + hint + "(Clone)/Text"));
         Assert.True(Find(hammer + "Unlocked").activeSelf);
         Assert.Equal("1", TextOf(hammer + "Amount"));
         var removed = new List<Tile>();
         SceneContainer.Resolve<Fentaza.Dreamscapes.MatchThreeSignal.TileDespawnedSignal>().Listen((tile, by) => removed.Add(tile));
-        var target = SceneContainer.Resolve<MatchThreeBoard>()[2][2].tile;
+        var board = SceneContainer.Resolve<MatchThreeBoard>();
+        var target = board[2][2].tile;
+        var also = board[alsoColumn][alsoRow].tile;
+        var moves = TextOf(Game + "CanvasGUIGame(Clone)/Top/Moves");
         Assert.True(EngineHost.Click(Find(hammer + "Toggle")));
         EngineHost.Touch(Camera.main.WorldToScreenPoint(target.transform.position));
         MatchThreeTests.Settle(SceneContainer.Resolve<GameController>());
         Assert.Contains(target, removed);
+        Assert.Contains(also, removed);
+        Assert.Equal(moves, TextOf(Game + "CanvasGUIGame(Clone)/Top/Moves"));
         Assert.False(Find("05-Match-Three:CanvasTutorialStep").activeSelf);
         var project = ProjectContext.Instance.Container;
-        Assert.True(project.Resolve<PlayerTutorialDataMutator>().IsMatchThreeTutorialDone("Level 3"));
-        Assert.True(project.Resolve<PlayerBoosterDataMutator>().IsBoosterUnlock(BoosterType.SHOVEL));
+        Assert.True(project.Resolve<PlayerTutorialDataMutator>().IsMatchThreeTutorialDone(level));
+        Assert.True(project.Resolve<PlayerBoosterDataMutator>().IsBoosterUnlock(hammerType));
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
 }
