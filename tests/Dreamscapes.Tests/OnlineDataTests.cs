@@ -156,6 +156,21 @@ public class OnlineDataTests
         Assert.False(Shown("Announcement(Clone)"));
     }
 
+    // The win streak's announcement stays in the announcement list (unlike the challenge's and the gown's): it shows as one.
+    [Fact]
+    public void J27_OnTheWinStreaksDayItsAnnouncementShowsItsBanner()
+    {
+        using var server = new ContentServer();
+        SetUp("Staging", server, "13", "12", "2026", level: 2);
+        GoHome();
+        Click(Announcement + "Close");   // the one shipped with the game
+        EngineHost.Frames(10);
+        Assert.True(Shown("Announcement(Clone)"));
+        Assert.NotNull(Find(Announcement + "Banner/Image").GetComponent<UnityEngine.UI.RawImage>().texture);
+        Assert.Contains("/dreamscapes/staging/images/streak-winter.png", server.Requested);
+        Assert.DoesNotContain(logs, l => l.StartsWith("Error"));
+    }
+
     [Fact]
     public void J25_TheDailyDealWidgetListsTheServedDeals_BuyAnswersUnpaid()
     {
