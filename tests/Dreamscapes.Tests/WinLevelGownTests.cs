@@ -25,17 +25,22 @@ public class WinLevelGownTests
     static bool Shown(string window) => Find(window).GetComponent<Canvas>().enabled;
     static void Click(string path) { Assert.True(EngineHost.Click(Find(path)), path); EngineHost.Frames(2); }
 
-    // A player at level 2 with no coins comes home with the event applied as the announcements apply it.
+    // The event as the announcements give it; the splash's announcements step applies it (RefreshWinLevelReward).
+    static void ApplyGownEvent(DateTime expiry)
+    {
+        var announcement = new Announcement(Event(expiry));
+        var load = Resolve<BookKeepingLoadData>();
+        load.currentGownEventId = announcement.GetId();
+        load.gownEventData = (WinLevelRewardActionData)announcement.GetAction().actionData;
+    }
+
+    // A player at level 2 with no coins comes home with the event applied.
     void HomeWithGownEvent(DateTime expiry, Action<PlayerStateDataMutator> player = null) => ArriveHome(m =>
     {
         m.SetLevel(2);
         m.SetCoin(0);
         player?.Invoke(m);
-        var announcement = new Announcement(Event(expiry));
-        var load = Resolve<BookKeepingLoadData>();
-        load.currentGownEventId = announcement.GetId();
-        load.gownEventData = (WinLevelRewardActionData)announcement.GetAction().actionData;
-        Resolve<GlobalWinLevelRewardSystem>().RefreshWinLevelReward();
+        ApplyGownEvent(expiry);
     }, logs);
 
     // Plays the next level from the given Play button and wins it; the progress window shows the wins on its bar.
@@ -77,6 +82,37 @@ public class WinLevelGownTests
         Assert.True(Find(info + "End").activeSelf);
         Assert.False(Find(info + "Start").activeSelf);
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+    }
+
+    // A new player met the event at level 1, below the live features' level, in an earlier start (its id is saved):
+    // START shows once she plays on to that level, and not at the next start.
+    [Fact]
+    public void APlayerWhoMetTheEventBelowItsLevelSeesStartOnReachingIt_OnlyOnce()
+    {
+        var never = new DateTime(2099, 1, 1);
+        ArriveHome(m => { m.SetPlayerGownWinLevelLastEventId("gown-1"); ApplyGownEvent(never); }, logs);
+        Click("02-Splash:UI/UIFramework(Clone)/Splash/Splash-Window-Group/IntroCutscene(Clone)/Skip");   // still level 1: the intro
+        EngineHost.Frames(400);
+        const string dialogue = Home + "Dialogue(Clone)/";
+        Click(dialogue + "Skip");   // the first dialogue skipped, the next leads into level 1
+        EngineHost.Frames(13);
+        for (int line = 0; line < 4; line++) { Click(dialogue + "Line"); EngineHost.Frames(13); }
+        EngineHost.Frames(300);
+        Assert.Equal("05-Match-Three", SceneManager.GetActiveScene().name);
+        SceneContainer.Resolve<WinSystem>().OnSuccess();
+        EngineHost.Frames(400);
+        Click(Game + "CanvasGUIResult(Clone)/Result/Continue");
+        EngineHost.Frames(300);
+        Assert.True(Shown(Home + "WinLevelInfo(Clone)"));
+        Assert.True(Find(Home + "WinLevelInfo(Clone)/Window/Start").activeSelf);
+
+        Start(Application.persistentDataPath);   // the next start, at level 2
+        ApplyGownEvent(never);
+        LoadSplash();
+        Click(SplashMenu + "Play");
+        EngineHost.Frames(200);
+        Assert.Equal("04-Environment", SceneManager.GetActiveScene().name);
+        Assert.False(Shown(Home + "WinLevelInfo(Clone)"));
     }
 
     [Fact]

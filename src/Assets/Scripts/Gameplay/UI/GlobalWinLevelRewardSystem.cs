@@ -7,6 +7,7 @@ namespace Fentaza.Dreamscapes
     {
         [Inject] private BookKeepingLoadData bookKeepingLoadData;
         [Inject] private BookKeepingUIWinLevelData bookKeepingUIWinLevelData;
+        [Inject] private BookKeepingPlayerData bookKeepingPlayerData;
         [Inject] private PlayerStateData playerStateData;
         [Inject] private PlayerStateDataMutator playerStateDataMutator;
 
@@ -33,6 +34,8 @@ namespace Fentaza.Dreamscapes
                 playerStateDataMutator.ResetPlayerGownWinLevelCount();
                 bookKeepingUIWinLevelData.isNewGownEvent = true;
             }
+            else if (!bookKeepingPlayerData.ShouldShowWinLevelGown)
+                bookKeepingUIWinLevelData.isNewGownEvent = true;   // not seen yet: its START waits for the live features' level
             bookKeepingUIWinLevelData.playerWinLevelProgress.Value = WinCount;
         }
 
