@@ -269,16 +269,23 @@ public class MatchThreeFullTests
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
 
-    // Level 4 on its own (its saved level, --scene 05-Match-Three), as the README plays it.
-    [Fact]
-    public void Level4sCountdownBombCountsDownAfterEachMoveAndAYellowLineThroughItClearsIt()
+    // Level 4 on its own (its saved level, --scene 05-Match-Three), as the README plays it, after the given count of the
+    // engine's random numbers drawn elsewhere (as earlier in a session); its board.
+    MatchThreeBoard PlayLevel4OnItsOwn(int drawnBefore = 0)
     {
         GameProcess.Start(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "dreamscapes-" + Guid.NewGuid().ToString("N")));
         Application.logMessageReceived += (msg, stack, type) => logs.Add(type + ": " + msg);
         ProjectContext.Instance.Container.Resolve<PlayerStateDataMutator>().SetLevel(LevelNumber("Level 4"));
+        for (int i = 0; i < drawnBefore; i++) UnityEngine.Random.Range(0, 4);
         SceneManager.LoadScene("05-Match-Three");
         EngineHost.Frames(300);
-        var board = SceneContainer.Resolve<MatchThreeBoard>();
+        return SceneContainer.Resolve<MatchThreeBoard>();
+    }
+
+    [Fact]
+    public void Level4sCountdownBombCountsDownAfterEachMoveAndAYellowLineThroughItClearsIt()
+    {
+        var board = PlayLevel4OnItsOwn();
         var bomb = board[2][2].tile;
         Assert.IsType<ColoredBombTile>(bomb);
         Assert.Same(board[0][2].tile.tileData, bomb.tileData);   // the board's yellow
@@ -289,6 +296,16 @@ public class MatchThreeFullTests
         Move(board[1][1], board[1][2]);   // yellows at columns 0, 1 and 3 of row 2, the bomb between
         Assert.False(bomb.IsAlive);
         Assert.Equal("18", TextOf(Game + "CanvasGUIGame(Clone)/Top/Moves"));
+        Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+    }
+
+    // A new board has no line through its fixed pieces: after six numbers drawn, level 4's random tiles above its yellow
+    // countdown bomb would be yellows, and the start would clear the bomb with them.
+    [Fact]
+    public void Level4sRandomTilesDoNotLineUpWithItsCountdownBombAtTheStart()
+    {
+        var board = PlayLevel4OnItsOwn(drawnBefore: 6);
+        Assert.IsType<ColoredBombTile>(board[2][2].tile);
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
 }

@@ -124,14 +124,25 @@ public class MatchThreeBoardIniatorSystem : BaseSystem
         _boardPool.expectedTileCount = tileCount;
     }
 
-    // The colours that would complete a line of three with the two tiles before (c, r) in its column or row, or a
-    // square with the three before it: a new board starts without matches.
+    // The colours that would complete a line of three with two tiles of its column or row (those placed before (c, r),
+    // and the level's fixed pieces after it, in their colour), or a square with the three before it: a new board starts
+    // without matches.
     private System.Collections.Generic.List<TileData> MatchingColours(int c, int r)
     {
         var excluded = new System.Collections.Generic.List<TileData>();
-        TileData Data(int col, int row) => col >= 0 && row >= 0 && _board[col][row].targetTile != null ? _board[col][row].targetTile.tileData : null;
-        if (Data(c, r - 1) != null && Data(c, r - 1) == Data(c, r - 2)) excluded.Add(Data(c, r - 1));
-        if (Data(c - 1, r) != null && Data(c - 1, r) == Data(c - 2, r)) excluded.Add(Data(c - 1, r));
+        TileData Data(int col, int row)
+        {
+            if (col < 0 || row < 0 || col >= _levelData.Column || row >= _levelData.Row) return null;
+            if (_board[col][row].targetTile != null) return _board[col][row].targetTile.tileData;
+            TileProperties fixedPiece = _levelData.TilePropertiesArray[col, row];
+            if (fixedPiece == null || fixedPiece.IsRandom) return null;
+            var colored = fixedPiece.TileEntityData as ColoredTileEntityData;
+            return colored != null && colored.tileColor != null ? colored.tileColor : fixedPiece.TileData;
+        }
+        foreach (var (dc, dr) in new[] { (0, 1), (1, 0) })
+            foreach (var (a, b) in new[] { (-2, -1), (-1, 1), (1, 2) })
+                if (Data(c + a * dc, r + a * dr) != null && Data(c + a * dc, r + a * dr) == Data(c + b * dc, r + b * dr))
+                    excluded.Add(Data(c + a * dc, r + a * dr));
         if (Data(c - 1, r) != null && Data(c - 1, r) == Data(c, r - 1) && Data(c - 1, r) == Data(c - 1, r - 1)) excluded.Add(Data(c - 1, r));   // nor a square
         return excluded;
     }
