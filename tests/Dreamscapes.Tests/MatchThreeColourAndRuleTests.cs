@@ -78,7 +78,7 @@ public class MatchThreeColourAndRuleTests
         MatchThreeFullTests.Swap(from, to);
         EngineHost.Frames(30 * 20);
         Assert.Matches(@"^0:[1-4]\d$", TextOf(Game + "Top/Moves"));   // about 0:40
-        EngineHost.Frames(30 * 45);   // past 0: the out-of-moves window offers play-on, once
+        EngineHost.Frames(30 * 45);   // past 0: the out-of-moves window offers play-on (one offer, not one a frame)
         Assert.Equal("0:00", TextOf(Game + "Top/Moves"));
         const string PlayOn = "05-Match-Three:UI/UIFramework(Clone)/MatchThree/MatchThree-Window-Group/GUIPanelPlayOn(Clone)";
         Assert.True(Find(PlayOn).GetComponent<Canvas>().enabled);
