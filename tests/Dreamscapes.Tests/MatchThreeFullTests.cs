@@ -269,13 +269,13 @@ public class MatchThreeFullTests
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
 
-    // Level 4 on its own (its saved level, --scene 05-Match-Three), as the README plays it, after the given count of the
+    // A level on its own (its saved level, --scene 05-Match-Three), as the README plays it, after the given count of the
     // engine's random numbers drawn elsewhere (as earlier in a session); its board.
-    MatchThreeBoard PlayLevel4OnItsOwn(int drawnBefore = 0)
+    internal static MatchThreeBoard PlayOnItsOwn(int level, List<string> logs, int drawnBefore = 0)
     {
         GameProcess.Start(System.IO.Path.Combine(System.IO.Path.GetTempPath(), "dreamscapes-" + Guid.NewGuid().ToString("N")));
         Application.logMessageReceived += (msg, stack, type) => logs.Add(type + ": " + msg);
-        ProjectContext.Instance.Container.Resolve<PlayerStateDataMutator>().SetLevel(LevelNumber("Level 4"));
+        ProjectContext.Instance.Container.Resolve<PlayerStateDataMutator>().SetLevel(level);
         for (int i = 0; i < drawnBefore; i++) UnityEngine.Random.Range(0, 4);
         SceneManager.LoadScene("05-Match-Three");
         EngineHost.Frames(300);
@@ -285,7 +285,7 @@ public class MatchThreeFullTests
     [Fact]
     public void Level4sCountdownBombCountsDownAfterEachMoveAndAYellowLineThroughItClearsIt()
     {
-        var board = PlayLevel4OnItsOwn();
+        var board = PlayOnItsOwn(LevelNumber("Level 4"), logs);
         var bomb = board[2][2].tile;
         Assert.IsType<ColoredBombTile>(bomb);
         Assert.Same(board[0][2].tile.tileData, bomb.tileData);   // the board's yellow
@@ -304,7 +304,7 @@ public class MatchThreeFullTests
     [Fact]
     public void Level4sRandomTilesDoNotLineUpWithItsCountdownBombAtTheStart()
     {
-        var board = PlayLevel4OnItsOwn(drawnBefore: 6);
+        var board = PlayOnItsOwn(LevelNumber("Level 4"), logs, drawnBefore: 6);
         Assert.IsType<ColoredBombTile>(board[2][2].tile);
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }

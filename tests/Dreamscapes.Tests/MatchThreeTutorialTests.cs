@@ -2,7 +2,6 @@
 // from a level started on its own, through the game's own code.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using Fentaza.Dreamscapes;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -49,11 +48,7 @@ public class MatchThreeTutorialTests
     [Fact]
     public void ALevelStartedOnItsOwnIsLostAndItsLoadoutLeadsHome()
     {
-        GameProcess.Start(Path.Combine(Path.GetTempPath(), "dreamscapes-" + Guid.NewGuid().ToString("N")));
-        Application.logMessageReceived += (msg, stack, type) => logs.Add(type + ": " + msg);
-        ProjectContext.Instance.Container.Resolve<PlayerStateDataMutator>().SetLevel(2);
-        SceneManager.LoadScene("05-Match-Three");
-        EngineHost.Frames(300);
+        MatchThreeFullTests.PlayOnItsOwn(2, logs);
         SceneContainer.Resolve<GameRule>().currentProgress = 1;
         MatchThreeFullTests.OneMove();
         EngineHost.Frames(30);
