@@ -2,10 +2,14 @@
 // tutorial manager in EnvironmentTutorialController.SceneSettings), its EnvironmentTutorialView (scaled, constant and
 // world containers for a step's masks and graphics, each with its black mask), the EnvironmentTutorialActions that the
 // steps' actions reach, and the masks the steps under Resources/ScriptableObject/Tutorial Data/Environment show: a
-// button over the control the step points at that passes the tap on to it; a booster step's mask gives its booster.
+// button over the control the step points at that passes the tap on to it; a booster step's mask gives its booster and
+// ends its step when the booster is picked; the re-decorate step's second mask, over the bench's Edit button, shows once
+// edit mode is open.
 using Fentaza.Dreamscapes;
 using Fentaza.Dreamscapes.Tutorial;
 using UnityEngine;
+using UnityEngine.UI;
+using Zenject;
 using static Compose;
 
 public static class HomeTutorial
@@ -15,9 +19,10 @@ public static class HomeTutorial
     {
         EngineHost.RegisterPrefab("Tutorial/Environment/QuestBookMask", () => Mask("QuestBookMask", "QuestBook", "Open the quest book!"));
         EngineHost.RegisterPrefab("Tutorial/Environment/DecorateMask", () => Mask("DecorateMask", "Decorate", "Change a decoration!"));
-        EngineHost.RegisterPrefab("Tutorial/Environment/BoosterMask", () => BoosterMask("BoosterMask", "StripeArea", GiftType.BOOSTER_STRIPE_AREA));
-        EngineHost.RegisterPrefab("Tutorial/Environment/RainbowMask", () => BoosterMask("RainbowMask", "Rainbow", GiftType.BOOSTER_RAINBOW));
-        EngineHost.RegisterPrefab("Tutorial/Environment/DoubleFlyingMask", () => BoosterMask("DoubleFlyingMask", "DoubleFlying", GiftType.BOOSTER_DOUBLE_FLYING));
+        EngineHost.RegisterPrefab("Tutorial/Environment/BoosterMask", () => BoosterMask("BoosterMask", "StripeArea", GiftType.BOOSTER_STRIPE_AREA, "BOOSTER_1A"));
+        EngineHost.RegisterPrefab("Tutorial/Environment/RainbowMask", () => BoosterMask("RainbowMask", "Rainbow", GiftType.BOOSTER_RAINBOW, "BOOSTER_2A"));
+        EngineHost.RegisterPrefab("Tutorial/Environment/DoubleFlyingMask", () => BoosterMask("DoubleFlyingMask", "DoubleFlying", GiftType.BOOSTER_DOUBLE_FLYING, "BOOSTER_3A"));
+        EngineHost.RegisterPrefab("Tutorial/Environment/DecorateEditMask", () => DecorateEditMask("A01-D01-01"));
     }
 
     // Builds the tutorial objects in the scene; returns the manager for the controller's scene settings.
@@ -55,13 +60,52 @@ public static class HomeTutorial
         return button.transform.parent.gameObject;
     }
 
-    // A booster tutorial's mask over the loadout toggle of the booster that it gives (one, GiveBoosterOnEnable).
-    static GameObject BoosterMask(string name, string toggle, GiftType booster)
+    // A booster tutorial's mask over the loadout toggle of the booster that it gives (one, GiveBoosterOnEnable); its tap
+    // picks the booster and ends the step.
+    static GameObject BoosterMask(string name, string toggle, GiftType booster, string step)
     {
         var mask = Mask(name, toggle, "Pick a booster before you play!", InteractableType.TOGGLE);
         var gift = mask.AddComponent<GiveBoosterOnEnable>();
         gift.giftType = booster;
         gift.giftMethod = GiftMethod.SET;
+        mask.transform.Find("Hole").gameObject.AddComponent<TriggerTutorialStepOnClick>().step = step;
         return mask;
     }
+
+    // A mask over the Edit button of a quest's decoration (AdjustUIToDecorateEditButton), which passes the tap on to it; its
+    // hole shows when that button is found, once edit mode is open.
+    static GameObject DecorateEditMask(string questId)
+    {
+        var root = new GameObject("DecorateEditMask");
+        var frame = Child(root, "EditButton", typeof(RectTransform));
+        var adjust = frame.AddComponent<AdjustUIToDecorateEditButton>();
+        adjust.questId = questId;
+        adjust.eventOnObjectFirstFound = new UnityEngine.Events.UnityEvent();
+        var button = Button(frame, "Hole", "");
+        var pass = button.gameObject.AddComponent<PassClickEventOnClickDecorateButton>();
+        pass.buttonPasser = button;
+        pass.questId = questId;
+        pass.interactableType = InteractableType.BUTTON;
+        Label(button.gameObject, "Hint", "Tap Edit to change it!");
+        button.gameObject.SetActive(false);
+        frame.AddComponent<ShowOnDecorateEditButtonFound>().shown = button.gameObject;
+        return root;
+    }
+}
+
+// The On Click of a tutorial mask's hole that ends its step: the controller's SignalTriggerTutorialStep -> TriggerStep.
+public class TriggerTutorialStepOnClick : MonoBehaviour
+{
+    [Inject] EnvironmentTutorialSignals.SignalTriggerTutorialStep signalTriggerTutorialStep;
+    public string step;
+
+    void Start() => GetComponent<Button>().onClick.AddListener(() => signalTriggerTutorialStep.Fire(step));
+}
+
+// The Event On Object First Found of an AdjustUIToDecorateEditButton, as its inspector would list it: shows an object.
+public class ShowOnDecorateEditButtonFound : MonoBehaviour
+{
+    public GameObject shown;
+
+    void Awake() => GetComponent<AdjustUIToDecorateEditButton>().eventOnObjectFirstFound.AddListener(() => shown.SetActive(true));
 }

@@ -1,6 +1,6 @@
 // J14 home tutorials: at level 2 the tutorial view leads into the decorate quest, at level 3 through edit mode into a
 // re-decoration, each sequence saved as done; at a booster's level, opening the loadout shows the booster tutorial,
-// which gives one of that booster.
+// which gives one of that booster and ends when it is picked.
 using System.Collections.Generic;
 using Fentaza.Dreamscapes;
 using Fentaza.Dreamscapes.Environment;
@@ -42,27 +42,27 @@ public class HomeTutorialTests
             ProjectContext.Instance.Container.Resolve<PlayerDecorationDataMutator>().SaveDecorationIndex("A01-D01-01", 1);
         }, logs);
         Assert.Equal("Change a decoration!", TextOf(View + "/MaskScaled/DecorateMask(Clone)/Hint"));
+        const string editMask = View + "/MaskWorld/DecorateEditMask(Clone)/EditButton/Hole";
+        Assert.False(Find(editMask).activeSelf);   // no Edit button yet
         Tap(View + "/MaskScaled/DecorateMask(Clone)/Hole");
         Assert.Equal(EnvironmentStates.DecorateEditMode, State);
-        Tap("04-Environment:DecorateEditViewModel(Clone)/DecorateEditButton(Clone)/Edit", 60);
+        Assert.True(Find(editMask).activeInHierarchy);   // over the bench's Edit button, which it passes the tap on to
+        Tap(editMask, 60);
         Assert.Equal(EnvironmentStates.Decorate, State);
         Assert.False(Find(View).activeSelf);
         Assert.Contains("ENVIRONMENT_REDECORATE_1", ProjectContext.Instance.Container.Resolve<PlayerTutorialData>().tutorialDoneKeys.ToStringArray());
         Assert.DoesNotContain(logs, l => l.StartsWith("Error") || l.StartsWith("Exception"));
     }
 
-    // J16: each loadout booster's level gives one of it at the loadout, whose booster tutorial points at it; the tap picks it.
+    // J16: each loadout booster's level gives one of it at the loadout, whose booster tutorial points at it; the tap picks it
+    // (no coins taken) and ends the tutorial, saved as done.
     [Theory]
-    [InlineData(3, "BoosterMask", "StripeArea")]
-    [InlineData(4, "RainbowMask", "Rainbow")]
-    [InlineData(5, "DoubleFlyingMask", "DoubleFlying")]
-    public void TheLoadoutAtABoostersLevelGivesOneAndItsTutorialPicksIt(int level, string mask, string booster)
+    [InlineData(3, "BoosterMask", "StripeArea", "BOOSTER_1")]
+    [InlineData(4, "RainbowMask", "Rainbow", "BOOSTER_2")]
+    [InlineData(5, "DoubleFlyingMask", "DoubleFlying", "BOOSTER_3")]
+    public void TheLoadoutAtABoostersLevelGivesOneAndItsTutorialPicksIt(int level, string mask, string booster, string sequence)
     {
-        ArriveHome(m =>
-        {
-            m.SetLevel(level);
-            ProjectContext.Instance.Container.Resolve<PlayerTutorialDataMutator>().ClearTutorialEnvironment("ENVIRONMENT_REDECORATE_1");
-        }, logs);
+        ArriveAtBoosterLevel(level);
         Assert.False(Find(View).activeSelf);
         Tap(Home + "Footer(Clone)/Level");
         Assert.True(Find(View).activeSelf);
@@ -71,7 +71,37 @@ public class HomeTutorialTests
         Assert.Equal("1", TextOf(toggle + "/Amount"));
         Tap(View + "/MaskScaled/" + mask + "(Clone)/Hole");   // the tap goes through to the booster's toggle
         Assert.True(Find(toggle).GetComponent<Toggle>().isOn);
+        Assert.Equal("1", TextOf(toggle + "/Amount"));
+        Assert.Equal("100", TextOf(Home + "Header(Clone)/Coin/Count"));
         Assert.False(Find(Home + "GUIPanelNotEnoughBooster(Clone)").GetComponent<Canvas>().enabled);
+        Assert.False(Find(View).activeSelf);
+        Assert.Contains(sequence, ProjectContext.Instance.Container.Resolve<PlayerTutorialData>().tutorialDoneKeys.ToStringArray());
+        Tap(Home + "CanvasGUILoadoutBooster(Clone)/Window/Close");
+        Assert.False(Find(View).activeSelf);
         Assert.DoesNotContain(logs, l => l.StartsWith("Error") || l.StartsWith("Exception"));
     }
+
+    // At the next start at that level the loadout opens without the tutorial, which would set the rainbows back to one.
+    [Fact]
+    public void AFinishedBoosterTutorialDoesNotShowAgainAndBoughtBoostersKeepTheirAmount()
+    {
+        ArriveAtBoosterLevel(4);
+        Tap(Home + "Footer(Clone)/Level");
+        Tap(View + "/MaskScaled/RainbowMask(Clone)/Hole");
+        ProjectContext.Instance.Container.Resolve<PlayerBoosterDataMutator>().AddBoosterAmount(BoosterType.RAINBOW, 3, PlayerBoosterSource.PLAYER);   // as bought
+        EngineHost.Frames(15);
+        GameProcess.Start(Application.persistentDataPath);   // a restart on the same data
+        LoadSplash();
+        Tap(SplashMenu + "Play", 200);
+        Tap(Home + "Footer(Clone)/Level");
+        Assert.False(Find(View).activeSelf);
+        Assert.Equal("4", TextOf(Home + "CanvasGUILoadoutBooster(Clone)/Window/Boosters/Rainbow/Amount"));
+    }
+
+    void ArriveAtBoosterLevel(int level) => ArriveHome(m =>
+    {
+        m.SetLevel(level);
+        m.SetCoin(100);
+        ProjectContext.Instance.Container.Resolve<PlayerTutorialDataMutator>().ClearTutorialEnvironment("ENVIRONMENT_REDECORATE_1");
+    }, logs);
 }
