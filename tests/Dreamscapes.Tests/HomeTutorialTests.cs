@@ -26,8 +26,7 @@ public class HomeTutorialTests
         Assert.True(Find(Home + "QuestBook(Clone)").GetComponent<Canvas>().enabled);
         Tap(Go, 60);
         Assert.Equal(EnvironmentStates.Decorate, State);
-        Assert.False(Find(View).activeSelf);
-        Assert.Contains("ENVIRONMENT_DECORATE_1", ProjectContext.Instance.Container.Resolve<PlayerTutorialData>().tutorialDoneKeys.ToStringArray());
+        HiddenAndSavedAsDone("ENVIRONMENT_DECORATE_1");
         Assert.DoesNotContain(logs, l => l.StartsWith("Error") || l.StartsWith("Exception"));
     }
 
@@ -49,8 +48,7 @@ public class HomeTutorialTests
         Assert.True(Find(editMask).activeInHierarchy);   // over the bench's Edit button, which it passes the tap on to
         Tap(editMask, 60);
         Assert.Equal(EnvironmentStates.Decorate, State);
-        Assert.False(Find(View).activeSelf);
-        Assert.Contains("ENVIRONMENT_REDECORATE_1", ProjectContext.Instance.Container.Resolve<PlayerTutorialData>().tutorialDoneKeys.ToStringArray());
+        HiddenAndSavedAsDone("ENVIRONMENT_REDECORATE_1");
         Assert.DoesNotContain(logs, l => l.StartsWith("Error") || l.StartsWith("Exception"));
     }
 
@@ -74,8 +72,7 @@ public class HomeTutorialTests
         Assert.Equal("1", TextOf(toggle + "/Amount"));
         Assert.Equal("100", TextOf(Home + "Header(Clone)/Coin/Count"));
         Assert.False(Find(Home + "GUIPanelNotEnoughBooster(Clone)").GetComponent<Canvas>().enabled);
-        Assert.False(Find(View).activeSelf);
-        Assert.Contains(sequence, ProjectContext.Instance.Container.Resolve<PlayerTutorialData>().tutorialDoneKeys.ToStringArray());
+        HiddenAndSavedAsDone(sequence);
         Tap(Home + "CanvasGUILoadoutBooster(Clone)/Window/Close");
         Assert.False(Find(View).activeSelf);
         Assert.DoesNotContain(logs, l => l.StartsWith("Error") || l.StartsWith("Exception"));
@@ -96,6 +93,13 @@ public class HomeTutorialTests
         Tap(Home + "Footer(Clone)/Level");
         Assert.False(Find(View).activeSelf);
         Assert.Equal("4", TextOf(Home + "CanvasGUILoadoutBooster(Clone)/Window/Boosters/Rainbow/Amount"));
+    }
+
+    // The tutorial view is hidden and the sequence is kept as done.
+    static void HiddenAndSavedAsDone(string sequence)
+    {
+        Assert.False(Find(View).activeSelf);
+        Assert.Contains(sequence, ProjectContext.Instance.Container.Resolve<PlayerTutorialData>().tutorialDoneKeys.ToStringArray());
     }
 
     void ArriveAtBoosterLevel(int level) => ArriveHome(m =>
