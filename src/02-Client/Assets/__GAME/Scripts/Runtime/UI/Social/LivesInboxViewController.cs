@@ -92,6 +92,14 @@ public class LivesInboxViewController : PrefabBasedMono
 
     void PopulateReceivedSendLifeDatas()
     {
+        if (receiveLifeInboxLayoutElements != null)
+        {
+            foreach (var element in receiveLifeInboxLayoutElements)
+            {
+                element.gameObject.SetActive(false);
+            }
+        }
+
         if (_bookKeepingSocialData.playerSocialData.receivedSendLifeDatas == null ||
             _bookKeepingSocialData.playerSocialData.receivedSendLifeDatas.Count == 0)
         {
