@@ -73,6 +73,7 @@ public class FootStepAudioTrigger : MonoBehaviour
             if (currentGroundStep.Equals(groundTile.groundStepSound))
             {
                 StopCurrentAudio();
+                currentGroundStep = string.Empty;
             }
         }
     }
