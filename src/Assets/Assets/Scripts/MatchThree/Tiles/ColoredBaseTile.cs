@@ -81,7 +81,7 @@ public class ColoredBaseTile : Tile
             if (IsUseFrame ()) {
                 SetSpriteRendererEnabled (false);
                 tileFrameAnimator.SetRenderer (true);
-                tileFrameAnimator.SetRuntimeAnimator (this.ColoredTileData.frameAnimator);
+                tileFrameAnimator.SetRuntimeAnimator (this.ColoredTileData.GetFrameAnimatorForColor (this.ColoredTileEntityData.tileColor));
             } else {
                 SetSpriteRendererEnabled (true);
             }
