@@ -156,10 +156,10 @@ public class BoosterSystem : BaseSystem, IInitializable, IDisposable
                             if (tmpSpawnCandidates.Contains(adjacents[a]))
                             {
                                 tmpSpawnCandidates.Remove(adjacents[a]);
-                            }
-                            if (!tmpSpawnExtraCandidates.Contains(adjacents[a]))
-                            {
-                                tmpSpawnExtraCandidates.Add(adjacents[a]);
+                                if (!tmpSpawnExtraCandidates.Contains(adjacents[a]))
+                                {
+                                    tmpSpawnExtraCandidates.Add(adjacents[a]);
+                                }
                             }
                         }
                     }
@@ -172,6 +172,7 @@ public class BoosterSystem : BaseSystem, IInitializable, IDisposable
                     {
                         var tmpSpawned = SpawnExplosiveOnTile(booster[i], tileTarget);
                         tmpSpawnCandidates.Remove(tileTarget);
+                        tmpSpawnExtraCandidates.Remove(tileTarget);
 
                         spawnedExplosives.Add(tmpSpawned);
                     }
