@@ -16,7 +16,9 @@ public class DelayedSetActiveGameObject : MonoBehaviour
 
     void Start()
     {
-        target.SetActive(false);
+        if (target != null) {
+            target.SetActive(false);
+        }
         StartCoroutine(EnablingGameObject());
     }
 
