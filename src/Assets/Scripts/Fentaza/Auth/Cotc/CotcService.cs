@@ -113,6 +113,23 @@ namespace Fentaza.Auth.Cotc{
                                 if (OnFacebookLogin != null) {
                                     OnFacebookLogin(new CotcFacebookAuthResult(token.TokenString, token.UserId, result.IsFirstLogin, isSuccess: true));
                                 }
+                            }, (ex) => {
+                                Debug.LogError("Failed to fetch outline email!");
+                                Debug.LogException(ex);
+                                if (OnLoggedIn != null) {
+                                    OnLoggedIn(result.gamer, false);
+                                }
+
+                                if (OnLogin != null) {
+                                    OnLogin(new CotcAuthResult(
+                                        result.gamer.GamerId,
+                                        string.Empty, isSuccess: true
+                                    ));
+                                }
+
+                                if (OnFacebookLogin != null) {
+                                    OnFacebookLogin(new CotcFacebookAuthResult(token.TokenString, token.UserId, result.IsFirstLogin, isSuccess: true));
+                                }
                             });
                             
                         }, err => {
@@ -369,6 +386,9 @@ namespace Fentaza.Auth.Cotc{
                     cloud.Logout(currentGamer).Done(done => {
                         GamerID = DEFAULT_GAMER_ID;
                         GamerSecret = DEFAULT_GAMER_SECRET;
+                        currentGamer = null;
+                        IsLoggedIn = false;
+                        IsFacebookLoggedIn = false;
                         obs.OnNext(Unit.Default);
                         obs.OnCompleted();
                     });
