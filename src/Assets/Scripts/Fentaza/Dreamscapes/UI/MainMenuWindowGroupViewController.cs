@@ -472,7 +472,6 @@ namespace Fentaza.Dreamscapes.UI
                 if (segmentedOfferStore.shownOfferBundleInThisSession != null && activeOffer.ID == segmentedOfferStore.shownOfferBundleInThisSession.ID) //offer already shown this session
                 {
                     bookKeepingLoadData.AddIapOfferWidget(activeOffer);
-                    DequeueUIData();
                 }
                 else //offer not shown this session
                 {
