@@ -57,7 +57,7 @@ public class WinLevelGownWindowViewController : MonoBehaviour
   private void OnDisable()
   {
     showUISignal.Unlisten(HandleShowUI);
-    disposables.Dispose();
+    disposables.Clear();
   }
 
   void HandleShowUI(UI.EnumState enumState)
