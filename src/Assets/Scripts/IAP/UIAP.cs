@@ -185,6 +185,8 @@ namespace Fentaza.IAP
 						return;
 					}
 				}
+				if (callback != null)
+					callback(new IAPResult(false, false, new Exception("Item not found in the catalog.")), null);
 			}
 			else
 			{
