@@ -91,6 +91,7 @@ public class PanelNotEnoughBooster : MonoBehaviour {
 		}
 
 		if (_gameplayUIStateManager != null) {
+			_gameplayUIStateManager.OnBackButtonEvent.RemoveAllListeners();
 			_gameplayUIStateManager.OnBackButtonEvent.AddListener(OnBackButtonPressed);
 		}
 	}
