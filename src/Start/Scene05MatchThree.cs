@@ -88,6 +88,9 @@ public static class Scene05MatchThree
         };
         var settings = ScriptableObject.CreateInstance<MatchThreeSettingInstaller>();
         settings.matchThreeSetting = ScriptableObject.CreateInstance<MatchThreeSetting>();
+        settings.matchThreeSetting.tileLayerMask = LayerMask.GetMask("Tile");
+        settings.matchThreeSetting.gridMask = LayerMask.GetMask("Grid");
+        settings.matchThreeSetting.blockerMask = LayerMask.GetMask("Blocker");
         var assets = ScriptableObject.CreateInstance<MatchThreeAssetsInstaller>();
         assets.matchThreeAssets = ScriptableObject.CreateInstance<MatchThreeAssets>();
         foreach (var explosive in new[] { "Stripe", "Area", "Flying", "Rainbow" })

@@ -24,9 +24,9 @@ public class MatchThreeSetting : ScriptableObject
     public List<FlipPair> flipPairs = new List<FlipPair>();
 
     [Header("Layers")]
-    public LayerMask tileLayerMask = LayerMask.GetMask("Tile");
-    public LayerMask gridMask = LayerMask.GetMask("Grid");
-    public LayerMask blockerMask = LayerMask.GetMask("Blocker");
+    public LayerMask tileLayerMask;
+    public LayerMask gridMask;
+    public LayerMask blockerMask;
 
     [Header("Tile movement")]
     public float tileSpeed = 10f;
@@ -66,6 +66,14 @@ public class MatchThreeSetting : ScriptableObject
     public void SetLevelData(LevelData levelData)
     {
         this.levelData = levelData;
+    }
+
+    // Default layer masks for a newly created asset.
+    private void Reset()
+    {
+        tileLayerMask = LayerMask.GetMask("Tile");
+        gridMask = LayerMask.GetMask("Grid");
+        blockerMask = LayerMask.GetMask("Blocker");
     }
 
     // The board is centred on centerPosition; column 0 / row 0 is the first corner, tileGap steps to the next cell.
