@@ -15,6 +15,7 @@ public class MatchThreeSettingInstaller : ScriptableObjectInstaller<MatchThreeSe
         if (bookKeepingMatchThreeLoadData.levelContentData == null)
         {
             Debug.LogError("No Level Data Loaded");
+            return;
         }
 
         levelData = LevelDataContainer.GetLevelData(bookKeepingMatchThreeLoadData.levelContentData.levelContent);
