@@ -25,6 +25,7 @@ public class DailyDealWindowViewController : MonoBehaviour
     public Button buttonClose;
 
     private readonly List<GameObject> rows = new List<GameObject>();
+    private readonly List<DailyDealData> shownDeals = new List<DailyDealData>();
 
     private void OnEnable()
     {
@@ -38,9 +39,11 @@ public class DailyDealWindowViewController : MonoBehaviour
 
     private void Update()
     {
-        if (rows.Count == bookKeepingDailyDealData.dailyDeals.Count) return;
+        if (rows.Count == bookKeepingDailyDealData.dailyDeals.Count && shownDeals.SequenceEqual(bookKeepingDailyDealData.dailyDeals)) return;
         rows.ForEach(Destroy);
         rows.Clear();
+        shownDeals.Clear();
+        shownDeals.AddRange(bookKeepingDailyDealData.dailyDeals);
         foreach (var deal in bookKeepingDailyDealData.dailyDeals)
         {
             var row = Instantiate(dealPrefab, dealContainer);
