@@ -72,6 +72,7 @@ public class ConfirmLoadViewController : MonoBehaviour
                     }, ex =>
                     {
                         Debug.LogException(ex);
+                        SceneManager.LoadScene("02-Splash");
                     });
             }
             catch (Exception)
