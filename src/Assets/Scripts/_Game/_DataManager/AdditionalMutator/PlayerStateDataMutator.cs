@@ -235,7 +235,7 @@ namespace Fentaza.Dreamscapes {
 		{
 			if(!playerStateData.watchRewardAdsTryCount.ContainsKey(id))
 			{
-				playerStateData.watchRewardAdsTryCount.Add(id, val);
+				playerStateData.watchRewardAdsTryCount.Add(id, Mathf.Clamp((int) gameConfigGetter.GameConfig_RewardedAds_GetMaxWatch(id).Value + val, 0, (int) gameConfigGetter.GameConfig_RewardedAds_GetMaxWatch(id).Value));
 			}
 			else 
 			{
