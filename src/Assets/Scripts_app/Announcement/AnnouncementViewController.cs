@@ -106,6 +106,7 @@ public class AnnouncementViewController : MonoBehaviour
             {
                 Texture2D localTexture = assetLoader.LoadResources<Texture2D>(string.Format("Announcement Local Data/Textures/{0}", data.spriteAnnouncementURL));
                 announcementView.SetAnnouncementTexture(localTexture);
+                SetAnnouncementBannerAction(announcementViewModelData.actionData);
             }
             else
             {
