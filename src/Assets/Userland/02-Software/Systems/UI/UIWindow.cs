@@ -97,6 +97,7 @@ namespace Vellaro.UI
 			}
 
 			if (collisionBlocker != null) {
+				collisionBlocker.SetActive (false);
 			}
 		}
 	}
