@@ -148,6 +148,8 @@ public class AnnouncementService {
 						obs.OnNext(Unit.Default);
 						obs.OnCompleted();
 					}
+				}, (err) => {
+					obs.OnError(err);
 				});
 			} else {
 				obs.OnNext(Unit.Default);
