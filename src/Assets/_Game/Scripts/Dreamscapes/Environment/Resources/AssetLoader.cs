@@ -17,6 +17,7 @@ public class AssetLoader : IInitializable {
 
     public void Initialize() {
         assetBundleManagerReady = false;
+        StartInitAssetBundleManagerStream();
     }
 
     #endregion
