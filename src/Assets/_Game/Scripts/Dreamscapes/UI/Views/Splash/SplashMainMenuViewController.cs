@@ -117,7 +117,7 @@ public class SplashMainMenuViewController : PrefabBasedMono {
 
         facebookButton.onClick.RemoveListener(HandleLoginButtonClicked);
 
-        disposables.Dispose();
+        disposables.Clear();
     }
 
     void HandleInitialLoadingFinish() {
