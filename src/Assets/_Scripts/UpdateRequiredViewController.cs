@@ -62,6 +62,10 @@ public class UpdateRequiredViewController : MonoBehaviour
 
     private void OnClose()
     {
+        Action closeAction = onCloseAction;
+        onCloseAction = null;
+        closeAction?.Invoke();
+
         if (!bookKeepingLoadData.playerDataLoadedProperly)
         {
             return;
@@ -76,6 +80,7 @@ public class UpdateRequiredViewController : MonoBehaviour
 
     public void OpenWindow(Action onClose)
     {
+        onCloseAction = onClose;
         OnOpen();
 
         _updateRequiredView.Show();
