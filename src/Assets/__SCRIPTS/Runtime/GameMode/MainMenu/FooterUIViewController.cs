@@ -77,7 +77,7 @@ namespace Fentaza.Dreamscapes.UI
         {
             buttonLevel.onClick.RemoveListener(HandleLevelButtonClick);
             buttonEncyclopedia.onClick.RemoveListener(HandleEncyclopediaButtonClick);
-            disposables.Dispose();
+            disposables.Clear();
         }
 
         void UpdateView()
