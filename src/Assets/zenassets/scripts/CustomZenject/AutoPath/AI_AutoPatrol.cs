@@ -124,6 +124,11 @@ public class AI_AutoPatrol : MonoBehaviour
         do
         {
             newPos = SearchRandomPosition();
+            if (getNextDistance(newPos) < minDistance)
+            {
+                yield return null;
+                if (!canMove.Value) yield break;
+            }
         } while (getNextDistance(newPos) < minDistance);
 
         signalPlayerMovement.Fire(newPos);
