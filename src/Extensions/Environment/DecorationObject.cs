@@ -120,7 +120,7 @@ namespace Fentaza.Dreamscapes.Environment
 
         public void SetActiveQuestState(string id)
         {
-            QuestState state = GetQuestStateById(id);
+            QuestState state = questStates.Find(q => q.QuestId == id);
 
             activeQuestState = state ?? QuestStates[0];
         }
