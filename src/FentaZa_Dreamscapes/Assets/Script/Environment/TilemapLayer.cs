@@ -61,7 +61,12 @@ namespace Fentaza.Dreamscapes.Environment
             {
                 if (Properties != null && Properties.ContainsKey("layerType"))
                 {
-                    return (TilemapLayerType)Properties["layerType"];
+                    var value = Properties["layerType"];
+                    if (value is string)
+                    {
+                        return (TilemapLayerType)Enum.Parse(typeof(TilemapLayerType), (string)value, true);
+                    }
+                    return (TilemapLayerType)Convert.ToInt32(value);
                 }
                 else
                 {
