@@ -85,7 +85,11 @@ public class Area : MonoBehaviour
     { nodesContainer = transform.Find("NodesContainer"); }
 
     if (playerSpawnPoint == null)
-    { playerSpawnPoint = transform.Find("SpawnPoint").GetComponent<IsoTransform>(); }
+    {
+      var spawnPoint = transform.Find("SpawnPoint");
+      if (spawnPoint != null)
+      { playerSpawnPoint = spawnPoint.GetComponent<IsoTransform>(); }
+    }
 
     if (cameraFocusPoint == null)
     { cameraFocusPoint = transform.Find("CameraPoint"); }
