@@ -69,7 +69,7 @@ namespace Dreamscapes.Quest {
 
 		public float GetQuestProgress (float additionProgress) {
 			if (allQuests != null) {
-				if (CurrentDayIndex < allQuests.Count) {
+				if (CurrentDayIndex >= 0 && CurrentDayIndex < allQuests.Count) {
 					var totalWeights = allQuests[CurrentDayIndex].Where ((x) => x.Value.Goal != Quest.GoalType.EndDay).Sum (x => x.Value.Weight);
 					var finishedQuestWeights = TotalFinishedQuestsCurrentDayWeight + additionProgress;
 					float currentDayProgress = (float)finishedQuestWeights / totalWeights;
@@ -324,7 +324,6 @@ namespace Dreamscapes.Quest {
 			return Observable.Create (
 				delegate (IObserver<Unit> obs) {
 					LoadLocalQuest ();
-					HandleMissingActiveQuest ();
 					obs.OnNext (Unit.Default);
 					obs.OnCompleted ();
 					return Disposable.Empty;
@@ -336,6 +335,7 @@ namespace Dreamscapes.Quest {
 			return Observable.Create (
 				delegate (IObserver<Unit> obs) {
 					LoadLocalActiveQuest ();
+					HandleMissingActiveQuest ();
 					obs.OnNext (Unit.Default);
 					obs.OnCompleted ();
 					return Disposable.Empty;
