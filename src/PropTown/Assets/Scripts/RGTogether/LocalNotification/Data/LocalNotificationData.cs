@@ -12,7 +12,7 @@ public class LocalNotificationData
 	{
 		get
 		{
-			return bgColor.ToString();
+			return "#" + ColorUtility.ToHtmlStringRGBA(bgColor);
 		}
 		set
 		{
