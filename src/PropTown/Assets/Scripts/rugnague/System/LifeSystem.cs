@@ -235,6 +235,7 @@ namespace Fentaza.Dreamscapes
 			while(IsCountDown(lifeId))
 			{
 				yield return new WaitForSeconds(1);
+				if(!string.IsNullOrEmpty(lifeId) && !lifePools.ContainsKey(lifeId)) break;
 
 				// Refresh Time Until Regen
 				if(RemainingTime(lifeId) < 0)
@@ -564,8 +565,8 @@ namespace Fentaza.Dreamscapes
 
 		private void SetUnlimitedLifeLastUpdate(System.DateTime value)
 		{
-			var lastValue = System.DateTime.Parse(playerStateData.unlimitedLifeLastUpdate.Value);
-			if(value > lastValue)
+			System.DateTime lastValue;
+			if(!System.DateTime.TryParse(playerStateData.unlimitedLifeLastUpdate.Value, out lastValue) || value > lastValue)
 			{
 				playerStateData.unlimitedLifeLastUpdate.Value = value.ToString();
 			}
