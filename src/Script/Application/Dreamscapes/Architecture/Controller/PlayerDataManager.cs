@@ -513,6 +513,13 @@ namespace Fentaza.Dreamscapes
                 playerIAPDataMutator.SetPlayerBuyIAPLevelMetList(playerData.playerIAPData.iapLastLevelMet);
                 playerIAPDataMutator.SetPlayerBuyIAPEndDateList(playerData.playerIAPData.iapScheduleEndDate);
                 playerIAPDataMutator.SetPlayerIAPType((string)playerData.playerIAPData.playerIAPType.Value);
+                playerIAPDataMutator.SetShowedOffers(playerData.playerIAPData.showedOffers);
+                playerIAPDataMutator.SetRejectedOffers(playerData.playerIAPData.rejectedOffers);
+                playerIAPDataMutator.SetBoughtOffers(playerData.playerIAPData.boughtOffers);
+                playerIAPDataMutator.SetLastTimeShowOffer(playerData.playerIAPData.lastTimeShowOffer);
+                playerIAPDataMutator.SetSumIapTransaction(playerData.playerIAPData.sumIapTransaction);
+                playerIAPDataMutator.SetTotalIapTransactionCount(playerData.playerIAPData.totalIapTransactionCount);
+                playerIAPDataMutator.SetActiveOfferBundleId(playerData.playerIAPData.activeOfferBundleId);
 
                 playerSaveMetaDataMutator.SetLastUpdateTime((string)playerData.playerSaveMetaData.lastUpdateTime.Value);
                 playerSaveMetaDataMutator.SetAppVersion((string)playerData.playerSaveMetaData.appVersion.Value);
