@@ -66,7 +66,7 @@ namespace Fentaza.Dreamscapes
 
             if (SceneLoaderWrapper.IsSceneRecognized(sceneName, true))
             {
-                originScene = SceneManager.GetActiveScene().name;
+                originScene = sceneName;
             }
             else
             {
