@@ -143,6 +143,7 @@ namespace Fentaza.Dreamscapes.Environment
             if (p.error)
             {
                 Debug.Log(p.error);
+                OnTargetReached();
                 return;
             }
 
