@@ -234,6 +234,9 @@ public class EnvironmentBuilder : MonoBehaviour
     private string GetTextAssetPath(TextAsset textAsset)
     {
         var path = string.Empty;
+#if UNITY_EDITOR
+        path = UnityEditor.AssetDatabase.GetAssetPath(textAsset);
+#endif
         path = Path.GetDirectoryName(path);
 
         if (path == null)
