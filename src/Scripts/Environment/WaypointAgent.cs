@@ -104,6 +104,7 @@ namespace Fentaza.Dreamscapes.Environment {
 		private void OnPathComplete (Path p) {
 			if (p.error) {
 				Debug.Log (p.error);
+				characterAnimator.IsWalking = false;
 				return;
 			}
 
