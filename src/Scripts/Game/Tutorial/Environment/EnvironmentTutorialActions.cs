@@ -84,6 +84,7 @@ namespace Fentaza.Dreamscapes.Tutorial
             if (Instance != null)
             {
                 Destroy(gameObject);
+                return;
             }
 
             Instance = this;
