@@ -33,7 +33,7 @@ namespace Fentaza.Dreamscapes
 
     private void OnDisable()
     {
-      disposables.Dispose();
+      disposables.Clear();
     }
 
     private void OnWinStreakValueChanged(ObscuredInt winStreak)
