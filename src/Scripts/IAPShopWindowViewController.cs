@@ -246,6 +246,8 @@ public class IAPShopWindowViewController : PrefabBasedMono {
                 _uiEvent.TriggerChangeActiveState (EnumButtonBehavior.GoToState, EnumState.Modal, new ModalStruct ("notif-IAP-failed"));
             }
             Debug.LogError ("Error IAP Transaction");
+            selectedIAPPrizes = null;
+            bookKeepingUiData.IsBackButtonEnabled = true;
             return;
         }
 
