@@ -430,7 +430,7 @@ public class Tile : EntityBehaviour, IImportantGrid {
 				}
 
 				transform.position =
-					Vector3.MoveTowards(transform.position, targetGrid.position, currentVelocity);
+					Vector3.MoveTowards(transform.position, tarPos, currentVelocity);
 			}
 
 			return true;
@@ -490,12 +490,13 @@ public class Tile : EntityBehaviour, IImportantGrid {
 					Disappear(disappear, true);
 				}
 			} else if (grid != null) {
-				isExploded = true;
 				_tileSelectable.SetSelected(false);
 
 				if (!tileData.destroyAble && !force) {
 					return;
 				}
+
+				isExploded = true;
 
 				if (immortal) {
 					return;
@@ -603,7 +604,7 @@ public class Tile : EntityBehaviour, IImportantGrid {
 	/// <param name="includeSelf">If set to <c>true</c>, it will also DESPAWN
 	/// itself/'this' tile.</param>
 	protected void DespawnReservedGrids(bool includeSelf) {
-		if (entityBehaviourData.width > 1 && entityBehaviourData.height > 1) {
+		if (entityBehaviourData.width > 1 || entityBehaviourData.height > 1) {
 			for (int c = column; c < column + entityBehaviourData.width; c++) {
 				for (int r = row; r < row + entityBehaviourData.height; r++) {
 					if (c == column && r == row && !includeSelf) {
@@ -1563,6 +1564,13 @@ public class Tile : EntityBehaviour, IImportantGrid {
 								}
 							}
 						}
+					}
+
+					if (switchSensor != null && switchSensor.IsSelfValidForReshuffle()) {
+						swapPair = new SwapTilePairList();
+						swapPair.AddPair(sidePairNeighbour, null);
+						swapPair.AddPair(otherSidePair, null);
+						swapPair.AddPair(switchSensor, null);
 					}
 				} else {
 					sidePairNeighbour = null;
