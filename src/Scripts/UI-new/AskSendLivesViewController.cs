@@ -284,6 +284,11 @@ public class AskSendLivesViewController : PrefabBasedMono
     {
         for (int i = 0; i < friendSelectButtons.Count; i++)
         {
+            if (isSelecting && !friendSelectButtons[i].gameObject.activeSelf)
+            {
+                continue;
+            }
+
             friendSelectButtons[i].OnSelected(isSelecting);
 
             if (isSelecting)
