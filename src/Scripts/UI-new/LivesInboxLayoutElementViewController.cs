@@ -168,6 +168,11 @@ public class LivesInboxLayoutElementViewController : PrefabBasedMono
                 {
                     Debug.LogError("Failed to load image for friend: " + friendInfo.displayName);
                     playerPhoto.PopulateData(null);
+                    playerPhoto.transform.SetParent(playerListLayoutGroup);
+                    playerPhoto.transform.localScale = Vector3.one;
+
+                    observer.OnNext( Unit.Default );
+                    observer.OnCompleted();
                 }, () =>
                 {
                     playerPhoto.transform.SetParent(playerListLayoutGroup);
