@@ -8,6 +8,7 @@ using UniRx;
 public class UITimer : MonoBehaviour
 {
     private System.Collections.IEnumerator coroutineTimer;
+    private int timerGeneration;
     private Action<UITimer> onTimerUpdate;
     public Action onTimerExpired;
     private DateTime endDateTime;
@@ -25,7 +26,7 @@ public class UITimer : MonoBehaviour
         SetEndDateTime(endDateTime);
 
         coroutineTimer = Coroutine_RefreshTimer();
-        MainThreadDispatcher.StartUpdateMicroCoroutine(coroutineTimer);
+        MainThreadDispatcher.StartUpdateMicroCoroutine(Coroutine_RunWhileCurrent(coroutineTimer, timerGeneration));
     }
 
     public void StopTimer()
@@ -34,6 +35,15 @@ public class UITimer : MonoBehaviour
         {
             StopCoroutine(coroutineTimer);
             coroutineTimer = null;
+            timerGeneration++;
+        }
+    }
+
+    private IEnumerator Coroutine_RunWhileCurrent(IEnumerator routine, int generation)
+    {
+        while (generation == timerGeneration && routine.MoveNext())
+        {
+            yield return routine.Current;
         }
     }
 
