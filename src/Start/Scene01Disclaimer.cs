@@ -48,6 +48,7 @@ public static class Scene01Disclaimer
         var quitGo = Child(canvas, "QuitConfirmation");
         var quit = quitGo.AddComponent<SplashQuitConfirmationViewController>();
         quit.canvas = quitGo.AddComponent<Canvas>();
+        quitGo.AddComponent<GraphicRaycaster>();
         quit.canvas.enabled = false;
         Compose.Localized(quitGo, "Message", "Quit/Message");
         quit.buttonOk = Compose.LocalizedButton(quitGo, "OK", "Common/OK");
