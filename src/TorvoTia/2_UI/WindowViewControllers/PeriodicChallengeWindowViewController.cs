@@ -100,7 +100,7 @@ public class PeriodicChallengeWindowViewController : PrefabBasedMono
 
             isLevelMax = playerLevelProgressSystem.IsLeveMax(value.periodicChallengeData.configData.periodicChallengeId);
 
-            SetChallengeValid(isLevelMax);
+            SetChallengeValid(cachedPeriodicChallengeActionData.IsDateValid());
 
             if (value != null)
             {
