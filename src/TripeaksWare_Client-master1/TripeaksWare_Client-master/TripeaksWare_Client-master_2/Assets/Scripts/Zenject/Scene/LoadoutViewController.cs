@@ -32,7 +32,7 @@ namespace Fentaza.Dreamscapes.UI
         public void Open()
         {
 
-            textLevelName.text = _levelData.LevelName;
+            if (_levelData != null) textLevelName.text = _levelData.LevelName;
         }
 
         public void Open(TextAsset levelTextAsset)
