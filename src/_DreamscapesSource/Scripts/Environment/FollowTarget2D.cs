@@ -19,7 +19,7 @@ namespace Fentaza.Dreamscapes.Environment {
 			}
 
 			Vector3 targetPoistion = Target.TransformPoint (0, Height, -Distance);
-			if (RotateTowardsTarget && !RotateOnly) {
+			if (!(RotateTowardsTarget && RotateOnly)) {
 				transform.position = Vector3.Lerp (transform.position, targetPoistion, Time.deltaTime * Speed);
 			}
 
