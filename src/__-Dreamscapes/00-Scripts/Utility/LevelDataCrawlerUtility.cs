@@ -26,7 +26,7 @@ namespace Fentaza.Dreamscapes.Utility
                     {
                         tileData = levelData.TilePropertiesArray[x, y].TileEntityData;
 
-                        if (tileData.TileData.dataName.Equals(emptyData) == false && levelData.TilePropertiesArray[x, y].GridData.moveable == true)
+                        if (tileData != null && tileData.TileData.dataName.Equals(emptyData) == false && levelData.TilePropertiesArray[x, y].GridData.moveable == true)
                         {
                             int hpCount = 0;
                             if (tileData != null)
@@ -74,7 +74,7 @@ namespace Fentaza.Dreamscapes.Utility
                             hpCount = 1;
                         }
 
-                        levelDataOverview.Add(decor.entityData);
+                        levelDataOverview.Add(decor.entityData, hpCount);
                     }
                 }
             }
