@@ -137,7 +137,7 @@ public class FlyingBombRadius : ExplosionRadius {
                 SummonRocket(explosionData, grid, null, null, true);
             } else {
                 ExplosiveTile swapPairExplosive = swapPair as ExplosiveTile;
-                if (swapPairExplosive.ExplosiveData.explosiveType == ExplosiveType.AREA || swapPairExplosive.ExplosiveData.explosiveType == ExplosiveType.STRIPE) {
+                if (swapPairExplosive != null && (swapPairExplosive.ExplosiveData.explosiveType == ExplosiveType.AREA || swapPairExplosive.ExplosiveData.explosiveType == ExplosiveType.STRIPE)) {
                     if (Debug.isDebugBuild) {
                         Debug.Log("Summon extra double arrow");
                     }
