@@ -60,9 +60,9 @@ public class RainbowLine : MonoBehaviour
             float cos = Mathf.Cos(angleSetter);
             float sin = Mathf.Sin(angleSetter);
 
-            Vector3 oldSplit = startPos + (currPos - startPos).normalized * (i - 1) / (float)_lineRenderer.positionCount;
+            Vector3 oldSplit = startPos + (currPos - startPos) * (i - 1) / (float)_lineRenderer.positionCount;
 
-            Vector3 split = ((currPos - startPos).normalized) * (i) / (float)_lineRenderer.positionCount;
+            Vector3 split = (currPos - startPos) / (float)_lineRenderer.positionCount;
 
             Vector3 newSplit = Vector3.zero;
             newSplit.x = split.x * cos - split.y * sin;
