@@ -505,9 +505,8 @@ namespace Fentaza.Dreamscapes
 			if(!string.IsNullOrEmpty(playerStateData.unlimitedLifeLastUpdate.Value))
 			{
 				var now = System.DateTime.UtcNow;
-				var last = System.DateTime.Parse(playerStateData.unlimitedLifeLastUpdate.Value);
-
-				if(now > last)
+				System.DateTime last;
+				if(System.DateTime.TryParse(playerStateData.unlimitedLifeLastUpdate.Value, out last) && now > last)
 				{
 					var result = now.Subtract(last);
 					UpdateUnlimitedLifeRemainingTime(string.Empty, result.TotalSeconds);
