@@ -32,7 +32,7 @@ public class SplashModalWindowViewController : PrefabBasedMono {
     }
 
     void OnDisable() {
-        disposables.Dispose();
+        disposables.Clear();
     }
 
     public void ClearButtons() {
