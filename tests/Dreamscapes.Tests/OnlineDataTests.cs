@@ -128,6 +128,8 @@ public class OnlineDataTests
         SetUp("Staging", server, "10", "12", "2026", data, level: 12);
         GoHome();
         Assert.True(Shown("Announcement(Clone)"));   // the one shipped with the game
+        Click(Announcement + "Banner");   // its banner opens its link too
+        Assert.Contains("Log: [Application.OpenURL] https://example.com/dreamscapes", logs);
         Click(Announcement + "Close");
         EngineHost.Frames(10);
         Assert.True(Shown("Announcement(Clone)"));   // the served one of the day, its banner loaded from the server

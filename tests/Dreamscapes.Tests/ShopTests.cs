@@ -40,6 +40,14 @@ public class ShopTests
         Assert.True(EngineHost.Click(Find(Home + "Modal(Clone)/Window/Close")));
         EngineHost.Frames(15);
         Assert.True(Shown(Home + "Shop(Clone)"));
+        // The back button works again after the unpaid buy: it closes the shop to the lives window, whose Refill reopens it.
+        EngineHost.Key(KeyCode.Escape);
+        EngineHost.Frames(15);
+        Assert.False(Shown(Home + "Shop(Clone)"));
+        Assert.True(Shown(Home + "Lives(Clone)"));
+        Assert.True(EngineHost.Click(Find(Home + "Lives(Clone)/Window/Refill")));
+        EngineHost.Frames(15);
+        Assert.True(Shown(Home + "Shop(Clone)"));
 
         // Paid (the test's store): the coins of the pack and the success reward.
         StandardPurchasingModule.Instance().testStorePays = true;
