@@ -1,6 +1,6 @@
 // The home's areas as their prefabs would hold them (Environment/Areas/Area N: nodes for the path graph, the player's spawn
 // point, the camera's focus point, the quest decorations and where each NPC stands), the decoration variants the
-// DecorationModels point at, the NPC prefab, and the area-restored, day-complete and new-day windows (J13).
+// DecorationModels point at, the NPC prefab, and the area-restored, day-complete and new-day windows.
 using System.Collections.Generic;
 using Assets.UltimateIsometricToolkit.Scripts.Core;
 using Fentaza.Dreamscapes;

@@ -1,4 +1,4 @@
-// The home's decorate windows (J11), laid out by UISettings: Decorate (state Decorate: one button per decoration choice
+// The home's decorate windows, laid out by UISettings: Decorate (state Decorate: one button per decoration choice
 // with its name and price, Confirm, Cancel; the DecorateWindowController bound in the scene), DecorateEdit (state
 // DecorateEdit: Back), the main menu's button into edit mode, the edit button over a decoration, and the long-tap fill bar.
 using Fentaza.Dreamscapes;

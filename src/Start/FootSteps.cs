@@ -1,4 +1,4 @@
-// The home's footsteps (J40): the "Audio Environment FootStep Map" prefab that EnvironmentAudioInitializer puts in
+// The home's footsteps: the "Audio Environment FootStep Map" prefab that EnvironmentAudioInitializer puts in
 // 04-Environment (the ground the player walks on: a trigger area with its step sound, GroundStepAudioPlayer) and the
 // player's feet (FootStepAudioTrigger: a trigger that moves with the player, on while it walks).
 using UnityEngine;

@@ -1,4 +1,4 @@
-// The home's tutorials as the 04-Environment scene holds them (J14): the EnvironmentTutorialManager (the scene's
+// The home's tutorials as the 04-Environment scene holds them: the EnvironmentTutorialManager (the scene's
 // tutorial manager in EnvironmentTutorialController.SceneSettings), its EnvironmentTutorialView (scaled, constant and
 // world containers for a step's masks and graphics, each with its black mask), the EnvironmentTutorialActions that the
 // steps' actions reach, and the masks the steps under Resources/ScriptableObject/Tutorial Data/Environment show: a

@@ -1,4 +1,4 @@
-// The home's walkers as the 04-Environment scene holds them (J12): the player patrols the unlocked nodes (AI_AutoPatrol
+// The home's walkers as the 04-Environment scene holds them: the player patrols the unlocked nodes (AI_AutoPatrol
 // picks a node, SignalPlayerMovement, WaypointAgentNew walks the path and, at its end, asks the patrol for the next one),
 // with a character animator and the pivot that turns the fairy's place to the side it walks to; the fairy follows
 // that place and, tapped, says a random line.

@@ -1,4 +1,4 @@
-// J32 rewarded ads: the home's ads widget -> Watch -> the reward window and the coins; the next watch waits out the cooldown.
+// Rewarded ads: the home's ads widget -> Watch -> the reward window and the coins; the next watch waits out the cooldown.
 using System.Collections.Generic;
 using Fentaza.Dreamscapes;
 using UnityEngine;
@@ -41,7 +41,7 @@ public class AdsTests
         Assert.DoesNotContain(logs, l => l.StartsWith("Error") || l.StartsWith("Exception"));
     }
 
-    // J32 the loadout's Bonus: a video for extra moves; the level starts with them. A win that ends the set number of levels
+    // The loadout's Bonus: a video for extra moves; the level starts with them. A win that ends the set number of levels
     // (ads.interstitialAdsInterval, 2) since the last ad shows an interstitial on the way home.
     [Fact]
     public void LoadoutBonusWatchStartsTheLevelWithTheExtraMovesAndTheWinShowsTheInterstitial()

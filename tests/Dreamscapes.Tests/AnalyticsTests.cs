@@ -1,4 +1,4 @@
-// J41: the analytics hub's back ends (AWS, PlayFab, Unity Analytics) record what the game sends in the data folder: the
+// The analytics hub's back ends (AWS, PlayFab, Unity Analytics) record what the game sends in the data folder: the
 // loading events, questPlay on a quest, coinUsage / boosterGet on a booster buy, a paid purchase.
 using System.Collections.Generic;
 using System.IO;

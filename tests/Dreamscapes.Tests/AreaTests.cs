@@ -1,4 +1,4 @@
-// J10/J13 areas and days: a Fix quest mends its decoration and, as the area's last, shows the area-restored window; the
+// Areas and days: a Fix quest mends its decoration and, as the area's last, shows the area-restored window; the
 // End Day quest leads through day complete and new day to the day's rewards and the next area's nodes.
 using System.Collections.Generic;
 using Fentaza.Dreamscapes;

@@ -1,4 +1,4 @@
-// J40: the music and sound effects the game chooses in a level (jingle, swap and match sounds, win fanfare) and the
+// The music and sound effects the game chooses in a level (jingle, swap and match sounds, win fanfare) and the
 // decoration music at home after the win, as the audio toolkit's play state (what the player's dump lists).
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// J43: the debugger turned on in the dev setup scene; its panel (SROptions through the cheat mediator) at home.
+// The debugger turned on in the dev setup scene; its panel (SROptions through the cheat mediator) at home.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// J44: the dev setup's Choose Level button -> loading screen -> Choose Level lists the shipped levels; a level's loadout
+// The dev setup's Choose Level button -> loading screen -> Choose Level lists the shipped levels; a level's loadout
 // plays it, and its win returns to Choose Level.
 using System;
 using System.IO;

@@ -1,4 +1,4 @@
-// J39 Coming Soon: the footer's Play past the last shipped level and its quest book after the last quest open it with
+// Coming Soon: the footer's Play past the last shipped level and its quest book after the last quest open it with
 // that reason's note; Close goes back home.
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// J11 decorate: a Decorate quest from the book opens the decorate window; a choice and Confirm show that decoration, it
+// Decorate: a Decorate quest from the book opens the decorate window; a choice and Confirm show that decoration, it
 // is saved and back after a restart; re-decorating from the main menu's edit mode costs coins.
 using System.Collections.Generic;
 using System.IO;

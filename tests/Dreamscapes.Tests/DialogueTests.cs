@@ -1,4 +1,4 @@
-// J15 story dialogue: a new player arrives home, taps through the first dialogue or skips it, and the first-level dialogue leads into level 1.
+// Story dialogue: a new player arrives home, taps through the first dialogue or skips it, and the first-level dialogue leads into level 1.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// J8 the home (04-Environment) comes up, J9 its header and footer: reached from 02-Splash through 03-Loading as a player would.
+// The home (04-Environment) comes up, its header and footer: reached from 02-Splash through 03-Loading as a player would.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// J14 home tutorials: at level 2 the tutorial view leads into the decorate quest, at level 3 through edit mode into a
+// Home tutorials: at level 2 the tutorial view leads into the decorate quest, at level 3 through edit mode into a
 // re-decoration, each sequence saved as done; at a booster's level, opening the loadout shows the booster tutorial,
 // which gives one of that booster and ends when it is picked.
 using System.Collections.Generic;
@@ -52,7 +52,7 @@ public class HomeTutorialTests
         Assert.DoesNotContain(logs, l => l.StartsWith("Error") || l.StartsWith("Exception"));
     }
 
-    // J16: each loadout booster's level gives one of it at the loadout, whose booster tutorial points at it; the tap picks it
+    // Each loadout booster's level gives one of it at the loadout, whose booster tutorial points at it; the tap picks it
     // (no coins taken) and ends the tutorial, saved as done.
     [Theory]
     [InlineData(3, "BoosterMask", "StripeArea", "BOOSTER_1")]

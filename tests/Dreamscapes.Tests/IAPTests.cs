@@ -1,4 +1,4 @@
-// J29: a purchase through the game's IAPService goes to the store stand-in: unpaid by default, paid (prize claimed) only when the test's store pays.
+// A purchase through the game's IAPService goes to the store stand-in: unpaid by default, paid (prize claimed) only when the test's store pays.
 using System;
 using System.IO;
 using Fentaza.Dreamscapes;

@@ -1,4 +1,4 @@
-// J24 lives: the header's countdown to the next life, a life coming back when it ends, the lives window's refill with coins,
+// Lives: the header's countdown to the next life, a life coming back when it ends, the lives window's refill with coins,
 // and unlimited lives running out on the engine's clock.
 using System.Collections.Generic;
 using Fentaza.Dreamscapes;
@@ -58,7 +58,7 @@ public class LivesTests
         Assert.Equal("5", TextOf(Header + "Count"));
         Assert.Equal("Full", TextOf(Header + "Countdown"));
         Assert.Equal("100", TextOf(Home + "Header(Clone)/Coin/Count"));
-        // J31: the reward window shows the 3 lives granted; its Tap to continue goes back to the lives window.
+        // The reward window shows the 3 lives granted; its Tap to continue goes back to the lives window.
         Assert.True(Find(Home + "Reward(Clone)").GetComponent<Canvas>().enabled);
         Assert.Equal("x3", TextOf(Home + "Reward(Clone)/Window/Rewards/Reward(Clone)/Amount"));
         Assert.Equal("Life", Find(Home + "Reward(Clone)/Window/Rewards/Reward(Clone)/Icon").GetComponent<UnityEngine.UI.Image>().sprite.name);

@@ -1,4 +1,4 @@
-// J5: changing scene through the 03-Loading screen with a random tip (SceneLoaderWrapper, LoadingViewController, TipsSystem, AsyncSceneLoader).
+// Changing scene through the 03-Loading screen with a random tip (SceneLoaderWrapper, LoadingViewController, TipsSystem, AsyncSceneLoader).
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// J16 the loadout (home footer -> goals and boosters -> Play -> 05 plays that level) and J17's lose path (out of moves ->
+// The loadout (home footer -> goals and boosters -> Play -> 05 plays that level) and the lose path (out of moves ->
 // advice -> retry reopens the loadout, or home; or the advice's booster bought).
 using System;
 using System.Collections.Generic;
@@ -43,7 +43,7 @@ public class LoadoutTests
         Assert.True(EngineHost.Click(Find(Home + "GUIPanelNotEnoughBooster(Clone)/Window/Buy")));
         EngineHost.Frames(15);
         Assert.True(int.Parse(TextOf(loadout + "Boosters/DoubleFlying/Amount")) > 0);
-        // J31: the reward window shows the boosters bought; Tap to continue goes back to the loadout.
+        // The reward window shows the boosters bought; Tap to continue goes back to the loadout.
         Assert.True(Shown(Home + "Reward(Clone)"));
         Assert.Equal("x" + TextOf(loadout + "Boosters/DoubleFlying/Amount"), TextOf(Home + "Reward(Clone)/Window/Rewards/Reward(Clone)/Amount"));
         Assert.True(EngineHost.Click(Find(Home + "Reward(Clone)/Window/Continue")));
@@ -67,7 +67,7 @@ public class LoadoutTests
 
     const string Advice = Game + "CanvasGUIAdviceWindow(Clone)/Window/";
 
-    // A new player at level 5 takes the flying bombs that its loadout gives (J14's booster tutorial picks them), plays
+    // A new player at level 5 takes the flying bombs that its loadout gives (the home's booster tutorial picks them), plays
     // the level down to its last move and spends it, with the bombs, on a line that does not finish the goal: the
     // advice offers more flying bombs for coins.
     void LoseALevel()
@@ -88,7 +88,7 @@ public class LoadoutTests
         var camera = Camera.main;
         EngineHost.Drag(camera.WorldToScreenPoint(from.tile.transform.position), camera.WorldToScreenPoint(to.tile.transform.position));
         for (int f = 0; f < 60 && !Shown(Game + "GUIPanelPlayOn(Clone)"); f++) EngineHost.Frames(20);
-        Assert.True(EngineHost.Click(Find(Game + "GUIPanelPlayOn(Clone)/Window/Close")));   // no play on (J22)
+        Assert.True(EngineHost.Click(Find(Game + "GUIPanelPlayOn(Clone)/Window/Close")));   // no play on
         EngineHost.Frames(5);
         Assert.Equal(GameState.ON_LOSE, game.currentGameState);
         EngineHost.Frames(30);

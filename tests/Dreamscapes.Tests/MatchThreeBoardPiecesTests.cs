@@ -1,4 +1,4 @@
-// J19 board pieces, each placed by its shipped level (water stream, multi-layer tile, tile decoration, producer) and
+// Board pieces, each placed by its shipped level (water stream, multi-layer tile, tile decoration, producer) and
 // played from the home's loadout: one move shows the piece's own behaviour.
 using System.Collections.Generic;
 using Fentaza.Dreamscapes;

@@ -1,4 +1,4 @@
-// J19: the board pieces chocolate, bees and lotus, each placed by its level and played from the home's loadout: the
+// The board pieces chocolate, bees and lotus, each placed by its level and played from the home's loadout: the
 // piece is on the board, and after a move its own code shows its behaviour.
 using System.Collections.Generic;
 using System.Linq;
@@ -22,7 +22,7 @@ public class MatchThreeChocolateBeesLotusTests
         MatchThreeFullTests.Move(from, to);
     }
 
-    // Levels 6 and 7 played by a player who has had their hammer step (J20): every tile moves.
+    // Levels 6 and 7 played by a player who has had their hammer step: every tile moves.
     MatchThreeBoard PlayAfterItsHammerStep(string level)
     {
         MatchThreeFullTests.PlayFromHome(m =>

@@ -1,5 +1,5 @@
-// J19 board pieces played from the home's loadout: the four-coloured box and the coloured tile (a piece lost to a match
-// of its colour beside it), the +moves piece, the way-out grid; and a TIME_ATTACK level (J17's time limit).
+// Board pieces played from the home's loadout: the four-coloured box and the coloured tile (a piece lost to a match
+// of its colour beside it), the +moves piece, the way-out grid; and a TIME_ATTACK level (the time limit).
 using System.Collections.Generic;
 using Fentaza.Dreamscapes;
 using UnityEngine;

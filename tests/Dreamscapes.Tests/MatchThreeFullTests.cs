@@ -1,4 +1,4 @@
-// J17 (rest) - J23: winnings, bombs and combos, board pieces, in-game boosters, reshuffle and hint, quit and play-on,
+// Winnings, bombs and combos, board pieces, in-game boosters, reshuffle and hint, quit and play-on,
 // tutorials, played from the home's loadout (or a level on its own) through the game's own code.
 using System;
 using System.Collections.Generic;

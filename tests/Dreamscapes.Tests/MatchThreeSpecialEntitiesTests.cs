@@ -1,4 +1,4 @@
-// J19 board pieces (colour switcher, gnome, teleporter, clover): each piece's level, played from the home's loadout,
+// Board pieces (colour switcher, gnome, teleporter, clover): each piece's level, played from the home's loadout,
 // has the piece on the board and the piece's own code acts after a move.
 using System.Collections.Generic;
 using System.Linq;

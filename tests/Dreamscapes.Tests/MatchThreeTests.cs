@@ -1,4 +1,4 @@
-// J17: playing a level in 05-Match-Three (board fill, a matching swap through the player's input, fall and refill, moves and goals).
+// Playing a level in 05-Match-Three (board fill, a matching swap through the player's input, fall and refill, moves and goals).
 using System;
 using System.IO;
 using System.Linq;
@@ -28,7 +28,7 @@ public class MatchThreeTests
     {
         var project = ProjectContext.Instance.Container;
         project.Resolve<BookKeepingLoadData>().levelDataManifestContainer = new LocalConfigManager().LoadDefaultConfigObject().levels;
-        project.Resolve<PlayerTutorialDataMutator>().ClearMatchThreeTutorial("Level 1");   // its guided swap seen (J23)
+        project.Resolve<PlayerTutorialDataMutator>().ClearMatchThreeTutorial("Level 1");   // its guided swap seen
         var level = project.Resolve<LevelGoalModelLoader>().GetLevelFromLevelNumber(project.Resolve<PlayerLevelProgressSystem>().GetLevelValue());
         project.Resolve<Fentaza.Dreamscapes.GlobalSignal.PlayerPlayMatchThreeSignal>().Fire(level.levelContentData, null, "");
         SceneManager.LoadScene("05-Match-Three");
@@ -50,7 +50,7 @@ public class MatchThreeTests
     {
         var g = board[c][r];
         if (g == a) g = b; else if (g == b) g = a;
-        return g.tile.IsExplosive ? "bomb " + g.column + "," + g.row : g.tile.tileData.dataName;   // bombs (J18) left out
+        return g.tile.IsExplosive ? "bomb " + g.column + "," + g.row : g.tile.tileData.dataName;   // bombs left out
     }
 
     // The colour of the line of three the swap of a and b would make, or null.

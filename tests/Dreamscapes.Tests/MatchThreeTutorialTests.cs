@@ -1,4 +1,4 @@
-// J23 how-to-play pages of the board's pieces, J20 the hammer unlock, the countdown bomb's lose (J19) and the way home
+// How-to-play pages of the board's pieces, the hammer unlock, the countdown bomb's lose and the way home
 // from a level started on its own, through the game's own code.
 using System;
 using System.Collections.Generic;
@@ -65,7 +65,7 @@ public class MatchThreeTutorialTests
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
 
-    // J19: level 4's countdown bomb, one move from 0, loses the level after that move.
+    // Level 4's countdown bomb, one move from 0, loses the level after that move.
     [Fact]
     public void Level4sCountdownBombAtZeroLosesTheLevel()
     {
@@ -79,7 +79,7 @@ public class MatchThreeTutorialTests
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
 
-    // J20: the hammer steps: level 3's gives the first wand (the hammers unlock), level 6's the sceptre, level 7's the urn,
+    // The hammer steps: level 3's gives the first wand (the hammers unlock), level 6's the sceptre, level 7's the urn,
     // and shows the tile to smash with it; it clears that tile (the sceptre its row too, the urn the tiles around it)
     // without a move and ends the tutorial, kept as done.
     [Theory]

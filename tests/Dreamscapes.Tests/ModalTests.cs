@@ -1,4 +1,4 @@
-// J39 the shared Modal window: the back button at home asks to quit in it; No goes back to the home, Yes quits.
+// The shared Modal window: the back button at home asks to quit in it; No goes back to the home, Yes quits.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// J30 offers: a player out of lives arrives home and the main menu queues the shipped segmented offer: its price and running
+// Offers: a player out of lives arrives home and the main menu queues the shipped segmented offer: its price and running
 // timer; Buy goes to the store stand-in, which answers unpaid.
 using System.Collections.Generic;
 using Fentaza.Dreamscapes;

@@ -1,4 +1,4 @@
-// Online data: the dev setup scenes choose the environment and the announcement date (J42); outside Development the
+// Online data: the dev setup scenes choose the environment and the announcement date; outside Development the
 // splash reads the content server stand-in.
 using System;
 using System.Collections.Generic;
@@ -45,7 +45,7 @@ public class OnlineDataTests
     }
 
     [Fact]
-    public void J42_StagingWithADateReadsTheServerAndTheSplashShowsS_ABadDateIsRefused()
+    public void StagingWithADateReadsTheServerAndTheSplashShowsS_ABadDateIsRefused()
     {
         using var server = new ContentServer();
         SetUp("Staging", server, "31", "02", "2026");
@@ -63,7 +63,7 @@ public class OnlineDataTests
     }
 
     [Fact]
-    public void J42_WithTheServerStoppedTheSplashLogsTheErrorAndStillOffersPlay()
+    public void WithTheServerStoppedTheSplashLogsTheErrorAndStillOffersPlay()
     {
         var server = new ContentServer();
         SetUp("Staging", server, "10", "12", "2026");
@@ -90,7 +90,7 @@ public class OnlineDataTests
     }
 
     [Fact]
-    public void J25_TheSplashClaimsTheDayReward_HomeShowsIt_OnceADay_TheNextDayTheNext()
+    public void TheSplashClaimsTheDayReward_HomeShowsIt_OnceADay_TheNextDayTheNext()
     {
         ArriveHome(m => { m.SetLevel(2); m.SetCoin(100); }, logs, dailyRewardClaimed: false);
         Assert.Equal("125", TextOf(Home + "Header(Clone)/Coin/Count"));
@@ -121,7 +121,7 @@ public class OnlineDataTests
     const string Announcement = Home + "Announcement(Clone)/Window/";
 
     [Fact]
-    public void J38_HomeShowsTheLocalThenTheServedAnnouncements_DontShowAgainHolds_TheRewardOneIsAWidget()
+    public void HomeShowsTheLocalThenTheServedAnnouncements_DontShowAgainHolds_TheRewardOneIsAWidget()
     {
         using var server = new ContentServer();
         var data = NewDataDir();
@@ -160,7 +160,7 @@ public class OnlineDataTests
 
     // The win streak's announcement stays in the announcement list (unlike the challenge's and the gown's): it shows as one.
     [Fact]
-    public void J27_OnTheWinStreaksDayItsAnnouncementShowsItsBanner()
+    public void OnTheWinStreaksDayItsAnnouncementShowsItsBanner()
     {
         using var server = new ContentServer();
         SetUp("Staging", server, "13", "12", "2026", level: 2);
@@ -174,7 +174,7 @@ public class OnlineDataTests
     }
 
     [Fact]
-    public void J25_TheDailyDealWidgetListsTheServedDeals_BuyAnswersUnpaid()
+    public void TheDailyDealWidgetListsTheServedDeals_BuyAnswersUnpaid()
     {
         using var server = new ContentServer();
         SetUp("Staging", server, "01", "01", "2026", level: 16);   // a day with no served announcements

@@ -1,4 +1,4 @@
-// J26 the periodic challenge: its window at home, its menu (06) with the checkpoints, the event loadout, event levels in 07
+// The periodic challenge: its window at home, its menu (06) with the checkpoints, the event loadout, event levels in 07
 // (a win back to 06 with the milestone's coins, a loss through the event lose window), expiry.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// J10 quests: a returning player opens the quest book and finishes a quest with stars; it leads to its follow-up dialogue.
+// Quests: a returning player opens the quest book and finishes a quest with stars; it leads to its follow-up dialogue.
 using System.Collections.Generic;
 using System.Linq;
 using Fentaza.Dreamscapes;

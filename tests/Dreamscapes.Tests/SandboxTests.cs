@@ -1,4 +1,4 @@
-// J45: the makers' sandbox scenes (Config_Patching, Cloud_Save_Test) and an inspector button ([Inspect]) of a scene tool.
+// The makers' sandbox scenes (Config_Patching, Cloud_Save_Test) and an inspector button ([Inspect]) of a scene tool.
 using System;
 using System.IO;
 using Fentaza.Dreamscapes;

@@ -1,4 +1,4 @@
-// J36 settings (J37 language in settings): the header's settings button opens the window; music off stops the music
+// Settings (language in settings): the header's settings button opens the window; music off stops the music
 // (the mixer's music volume) and is saved for the next start; a language chosen there changes the texts.
 using System.Collections.Generic;
 using System.Reflection;

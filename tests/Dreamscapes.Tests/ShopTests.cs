@@ -1,4 +1,4 @@
-// J29 the IAP shop: opened when coins run short (lives refill, booster buy); the store stand-in answers unpaid, so a buy
+// The IAP shop: opened when coins run short (lives refill, booster buy); the store stand-in answers unpaid, so a buy
 // shows the failed-purchase modal and the coins stay; only when the test's store pays do the coins and the reward come.
 using System.Collections.Generic;
 using Fentaza.Dreamscapes;
@@ -73,7 +73,7 @@ public class ShopTests
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
 
-    // J16: the loadout's second booster, the rainbow, none left: its buy window asks the app config's price (booster2CoinCost);
+    // The loadout's second booster, the rainbow, none left: its buy window asks the app config's price (booster2CoinCost);
     // with a coin too few its Buy opens the shop, with enough it takes them.
     [Fact]
     public void TheRainbowsBuyWindowAsksItsPriceOpensTheShopWithTooFewCoinsAndTakesThemWithEnough()

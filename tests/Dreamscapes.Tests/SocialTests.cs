@@ -1,4 +1,4 @@
-// J33 Facebook and friends, J34 cloud save, J35 Google Play: from the splash and the home as the start composes them.
+// Facebook and friends, cloud save, Google Play: from the splash and the home as the start composes them.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// J2 initial load, J3 update required, J4 intro for a new player, J6 back button: the 02-Splash scene as the start composes it.
+// Initial load, update required, intro for a new player, back button: the 02-Splash scene as the start composes it.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// The start of the game (01-Disclaimer on the ProjectContext): disclaimer and permission (J1), language choice (J37), local save (J7), log-in (J35).
+// The start of the game (01-Disclaimer on the ProjectContext): disclaimer and permission, language choice, local save, log-in.
 using System;
 using System.Globalization;
 using System.IO;
@@ -39,7 +39,7 @@ public class StartTests
     }
 
     [Fact]
-    public void J1_DisclaimerThenDeniedPermissionWarnsAndGoesOnToTheSplash()
+    public void DisclaimerThenDeniedPermissionWarnsAndGoesOnToTheSplash()
     {
         StartAtDisclaimer(NewDataDir(), "en-US");
         Assert.Equal("Before you play", TextOf("Canvas/DisclaimerWindow/Title"));
@@ -54,7 +54,7 @@ public class StartTests
     }
 
     [Fact]
-    public void J37_UnsupportedSystemLanguageAsksForOneAndTheDisclaimerUsesIt()
+    public void UnsupportedSystemLanguageAsksForOneAndTheDisclaimerUsesIt()
     {
         StartAtDisclaimer(NewDataDir(), "ja-JP");
         Assert.True(EngineHost.Find("Canvas/ChangeLanguageWindow").activeInHierarchy);
@@ -66,7 +66,7 @@ public class StartTests
     }
 
     [Fact]
-    public void J7_TheChosenLanguageIsSavedAndComesBackOnTheNextStart()
+    public void TheChosenLanguageIsSavedAndComesBackOnTheNextStart()
     {
         var dataDir = NewDataDir();
         StartAtDisclaimer(dataDir, "ja-JP");
@@ -84,7 +84,7 @@ public class StartTests
     }
 
     [Fact]
-    public void J35_TheSplashLogsInAsACotcGamerAndTheNextStartResumesTheSameOne()
+    public void TheSplashLogsInAsACotcGamerAndTheNextStartResumesTheSameOne()
     {
         var dataDir = NewDataDir();
         Func<string> startSplash = () =>

@@ -1,4 +1,4 @@
-// J12 walk and meet: the player patrols the area's nodes, the fairy follows her and, tapped, says a line.
+// Walk and meet: the player patrols the area's nodes, the fairy follows her and, tapped, says a line.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;

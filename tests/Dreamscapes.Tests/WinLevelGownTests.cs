@@ -1,4 +1,4 @@
-// J28 the win-level gown event: START at home, wins move its bar in the level and each checkpoint grants its reward,
+// The win-level gown event: START at home, wins move its bar in the level and each checkpoint grants its reward,
 // END once the last checkpoint is won, EXPIRED after the date.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// J27 the win streak: the loadout's buff, a level that starts with the reached tier's reward, the tier window after a win,
+// The win streak: the loadout's buff, a level that starts with the reached tier's reward, the tier window after a win,
 // a loss that breaks the streak.
 using System;
 using System.Collections.Generic;
