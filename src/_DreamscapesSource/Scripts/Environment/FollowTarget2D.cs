@@ -18,9 +18,9 @@ namespace Fentaza.Dreamscapes.Environment {
 				return;
 			}
 
-			Vector3 targetPoistion = Target.TransformPoint (0, Height, -Distance);
+			Vector3 targetPosition = Target.TransformPoint (0, Height, -Distance);
 			if (!(RotateTowardsTarget && RotateOnly)) {
-				transform.position = Vector3.Lerp (transform.position, targetPoistion, Time.deltaTime * Speed);
+				transform.position = Vector3.Lerp (transform.position, targetPosition, Time.deltaTime * Speed);
 			}
 
 		}

@@ -62,7 +62,7 @@ namespace Fentaza.Dreamscapes.Environment
             }
 
             var sourceTransform = mapSources[index];
-            var soruceNodesContainer = sourceTransform.Find(NodesContainerName);
+            var sourceNodesContainer = sourceTransform.Find(NodesContainerName);
 
             if (reveal)
             {
@@ -70,7 +70,7 @@ namespace Fentaza.Dreamscapes.Environment
             }
 
 
-            var children = soruceNodesContainer.GetChildren().ToArray();
+            var children = sourceNodesContainer.GetChildren().ToArray();
 
             foreach (var node in children)
             {

@@ -27,9 +27,9 @@ namespace Fentaza.Dreamscapes.Environment
             nodesContainerTarget.DestroyChildrenImmediate();
             for(int i = 0;i < mapSources.Count; i++)
             {   
-                var soruceNodesContainer = mapSources[i].Find(NodesContainerName);
+                var sourceNodesContainer = mapSources[i].Find(NodesContainerName);
 
-                var nodes = soruceNodesContainer.GetChildren();
+                var nodes = sourceNodesContainer.GetChildren();
 
                 foreach(Transform node in nodes)
                 {

@@ -32,11 +32,11 @@ namespace Fentaza.Dreamscapes.Environment
         public Vector3 Position;
         public int SortingIndex;
 
-        public ParticleQuestDecorationPair(string particleId, string questId, Vector3 positition, int sortingIndex)
+        public ParticleQuestDecorationPair(string particleId, string questId, Vector3 position, int sortingIndex)
         {
             this.ParticleId = particleId;
             this.QuestId = questId;
-            this.Position = positition;
+            this.Position = position;
             this.SortingIndex = sortingIndex;
         }
     }

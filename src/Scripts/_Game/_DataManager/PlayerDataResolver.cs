@@ -3,7 +3,7 @@ using Fentaza.Dreamscapes;
 using Fentaza.CloudSave;
 using Newtonsoft.Json;
 
-public class PlayzerDataResolver  {
+public class PlayerDataResolver  {
 
 	#region Zenject Injection
 	[Zenject.Inject]
