@@ -233,13 +233,13 @@ namespace Fentaza.Dreamscapes {
 
 		public void AddWatchRewardAdsTryCount(string id, int val)
 		{
+			int maxallowed = (int) gameConfigGetter.GameConfig_RewardedAds_GetMaxWatch(id).Value;
 			if(!playerStateData.watchRewardAdsTryCount.ContainsKey(id))
 			{
-				playerStateData.watchRewardAdsTryCount.Add(id, Mathf.Clamp((int) gameConfigGetter.GameConfig_RewardedAds_GetMaxWatch(id).Value + val, 0, (int) gameConfigGetter.GameConfig_RewardedAds_GetMaxWatch(id).Value));
+				playerStateData.watchRewardAdsTryCount.Add(id, Mathf.Clamp(maxallowed + val, 0, maxallowed));
 			}
 			else 
 			{
-				int maxallowed = (int) gameConfigGetter.GameConfig_RewardedAds_GetMaxWatch(id).Value;
 				playerStateData.watchRewardAdsTryCount[id] = Mathf.Clamp((playerStateData.watchRewardAdsTryCount[id] + val), 0, maxallowed);
 			}
 		}
