@@ -242,6 +242,41 @@ public class MatchThreeFullTests
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
 
+    // Two lines swapped clear the row and the column through them; a line swapped with an area bomb, the three rows and
+    // the three columns through the centre.
+    [Fact]
+    public void TwoLineBombsClearACrossAndALineWithAnAreaBombClearsThreeRowsAndThreeColumns()
+    {
+        PlayFromHome(m => m.SetLevel(2));
+        var board = SceneContainer.Resolve<MatchThreeBoard>();
+        var cells = board.SelectMany(c => c).ToList();
+        var colours = new[] { "Red", "Blue", "Green", "Yellow" }.Select(Colour).ToArray();
+        var removedAt = new List<(int, int)>();
+        var at = new Dictionary<Tile, (int, int)>();
+        SceneContainer.Resolve<Fentaza.Dreamscapes.MatchThreeSignal.TileDespawnedSignal>().Listen((tile, by) =>
+        { if (at.TryGetValue(tile, out var place)) removedAt.Add(place); });
+        var bombs = new[] { (2, 2), (2, 3) };
+        bool Cleared(Func<GridTile, bool> line) => cells.Where(line).All(g => bombs.Contains((g.column, g.row)) || removedAt.Contains((g.column, g.row)));
+        foreach (var second in new[] { "Stripe", "Area" })
+        {
+            foreach (var g in cells) g.tile.SetTileData(colours[(g.column + g.row) % 4]);
+            var a = (StripeExplosiveTile)board[bombs[0].Item1][bombs[0].Item2].tile.TurnToNewExplosive(Resources.Load<ExplosiveData>("ScriptableObject/Explosive Data/Stripe"));
+            a.SetDirection(StripeDirection.HORIZONTAL);
+            var b = board[bombs[1].Item1][bombs[1].Item2].tile.TurnToNewExplosive(Resources.Load<ExplosiveData>("ScriptableObject/Explosive Data/" + second));
+            if (b is StripeExplosiveTile s) s.SetDirection(StripeDirection.HORIZONTAL);
+            removedAt.Clear();
+            at.Clear();
+            foreach (var g in cells) at[g.tile] = (g.column, g.row);
+            Move(a.grid, b.grid);
+            var (column, row) = bombs[1];   // the line bomb goes off where it lands
+            var rows = second == "Stripe" ? new[] { row } : new[] { row - 1, row, row + 1 };
+            var columns = second == "Stripe" ? new[] { column } : new[] { column - 1, column, column + 1 };
+            Assert.All(rows, r => Assert.True(Cleared(g => g.row == r), second + " row " + r));
+            Assert.All(columns, c => Assert.True(Cleared(g => g.column == c), second + " column " + c));
+        }
+        Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+    }
+
     [Fact]
     public void ANewPlayersFirstLevelGuidesTheSwapOfItsTwoTilesOnlyAndKeepsItDone()
     {

@@ -57,7 +57,7 @@ public class StripeBombController : ExplosionRadius
                 var swapStripe = (StripeExplosiveTile) swapPair;
                 swapStripe.isExploded = true;
                 
-                if (stripe.StripeDirection == StripeDirection.HORIZONTAL)
+                if (stripe.StripeDirection == StripeDirection.VERTICAL)
                 {
                     dir1 = Vector3.left;
                     dir2 = Vector3.right;
@@ -86,7 +86,7 @@ public class StripeBombController : ExplosionRadius
                     targetGrid = stripe.stripeAreaGrid;
                 }
                 
-                if (stripe.StripeDirection == StripeDirection.HORIZONTAL)
+                if (stripe.StripeDirection == StripeDirection.VERTICAL)
                 {
                     dir1 = Vector3.left;
                     dir2 = Vector3.right;
