@@ -34,6 +34,7 @@ namespace Zenject
             return this;
         }
         public ConcreteIdBinder FromNewComponentOnNewGameObject() { Binding.Source = BindSource.NewComponentOnNewGameObject; return this; }
+        public ConcreteIdBinder FromComponentInHierarchy() { Binding.Source = BindSource.ComponentInHierarchy; return this; }
         public ConcreteIdBinder FromComponentInNewPrefab(Object prefab)
         {
             if (prefab == null) throw new ZenjectException("FromComponentInNewPrefab was given a null prefab for " + Binding.Describe() + ".");

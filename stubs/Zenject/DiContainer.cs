@@ -11,7 +11,7 @@ using Object = UnityEngine.Object;
 namespace Zenject
 {
     internal enum BindScope { Unset, Transient, Single, Cached }
-    internal enum BindSource { New, Instance, NewComponentOnNewGameObject, ComponentInNewPrefab, Factory }
+    internal enum BindSource { New, Instance, NewComponentOnNewGameObject, ComponentInNewPrefab, ComponentInHierarchy, Factory }
 
     internal sealed class Binding
     {
@@ -213,6 +213,8 @@ namespace Zenject
             if (b.Source == BindSource.Instance)
                 return b.Instance;           // as Zenject 5: an instance is given as is, not injected
             var concrete = b.Concrete ?? contract;
+            if (b.Source == BindSource.ComponentInHierarchy)   // the loaded scenes' own component
+                return Object.FindObjectOfType(concrete) ?? throw new ZenjectException("No component '" + Name(concrete) + "' in the scene (binding " + b.Describe() + ").");
             if (b.Source == BindSource.ComponentInNewPrefab)
             {
                 GameObject go = null;

@@ -131,6 +131,8 @@ public class PeriodicChallengeTests
         ProjectContext.Instance.Container.Resolve<LifeSystem>().CurrentLife("pc-winter").Value = 0;
         GoToTheChallengesMenu();
         Assert.True(Shown(Menu + "Lives(Clone)"));
+        // The menu's initiator is bound as the scene's own.
+        Assert.Same(UnityEngine.Object.FindObjectOfType<PeriodicChallengeMenuIniator>(), SceneContainer.Resolve<PeriodicChallengeMenuIniator>());
         Click(Menu + "Lives(Clone)/Window/Close");
         EngineHost.Frames(10);
         Assert.False(Shown(Menu + "Lives(Clone)"));

@@ -25,6 +25,6 @@ public class PeriodicChallengeInstaller : MonoInstaller<PeriodicChallengeInstall
         LevelGoalModel lvlModel = levelGoalModelLoader.GetLevelFromLevelID(periodicChallengeSystem.CurrentPeriodicChallengeData.periodicChallengeData.levelRewardData[indexLevelTemp].levelID);
         Container.BindInstance(lvlModel);
 
-        Container.BindInterfacesAndSelfTo<PeriodicChallengeMenuIniator>().AsSingle();
+        Container.BindInterfacesAndSelfTo<PeriodicChallengeMenuIniator>().FromComponentInHierarchy().AsSingle();
     }
 }
