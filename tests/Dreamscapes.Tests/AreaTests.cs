@@ -51,7 +51,14 @@ public class AreaTests
         Assert.True(Shown("DayComplete(Clone)"));
         Tap(Home + "DayComplete(Clone)/Window/Continue", 30);
         Assert.True(Shown("NewDay(Clone)"));
+        // The day's rewards of the area just finished, as claimed, are the ones reported.
+        var dayRewards = new EndDayRewardData { areaIndex = 0, dayIndex = SceneContainer.Resolve<Dreamscapes.Quest.QuestSystem>().CurrentDayIndex,
+            Rewards = new List<GenericReward> { new GenericReward(IAPPrizeType.COIN, 50) } };
+        SceneContainer.Resolve<EndDayRewardDataContainer>().endDayRewardDataList.Add(dayRewards);
+        RewardDayData reported = null;
+        SceneContainer.Resolve<Fentaza.Dreamscapes.EnvironmentSignal.RewardDaySignal>().Listen(d => reported = d);
         Tap(Home + "NewDay(Clone)/Window/Continue", 120);
+        Assert.Same(dayRewards.Rewards, reported.rewards);
 
         Assert.Equal("60", TextOf(Home + "Header(Clone)/Coin/Count"));   // the day's 50 coins
         Assert.Equal(1, (int)ProjectContext.Instance.Container.Resolve<PlayerStateData>().currentAreaProgress.Value);

@@ -148,9 +148,9 @@ namespace Fentaza.Dreamscapes.Environment
         private void FinishState()
         {
             ClaimRewards();
+            SendAnalytics();
             CheckAreaUnlock();
             ResetCameraToPlayer();
-            SendAnalytics();
             FinishQuest();
             ShowNextQuestDialogue();
         }
