@@ -1,6 +1,8 @@
 // Board pieces, each placed by its shipped level (water stream, multi-layer tile, tile decoration, producer) and
 // played from the home's loadout: one move shows the piece's own behaviour.
 using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json.Linq;
 using Fentaza.Dreamscapes;
 using UnityEngine;
 using Xunit;
@@ -53,6 +55,30 @@ public class MatchThreeBoardPiecesTests
         Assert.Equal(1, two.Hp);
         Assert.Equal("Pancake 1", two.spriteRenderer.sprite.name);
         Assert.Same(two, board[3][4].tile);
+        Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
+    }
+
+    // Level 15 as a downloaded level with random producers of two kinds, a waffle between the two pancakes, and one
+    // cherry to collect: each kind fills one of its own.
+    [Fact]
+    public void RandomProducersOfTwoKindsEachFillOneOfTheirOwn()
+    {
+        var level = JObject.Parse(Resources.Load<TextAsset>("Data/Hashed-Levels/Level 15").text);
+        level["ToMatchTileIds"]["Cherry"] = 1;
+        var cells = level["TilePropertiesArray"];
+        foreach (var column in new[] { 1, 3 }) cells[column][4]["TileEntityData"]["fillType"] = "RANDOM";
+        cells[2][4]["TileEntityData"] = cells[1][4]["TileEntityData"].DeepClone();
+        cells[2][4]["TileEntityData"]["entityData"]["dataName"] = "Waffle";
+        var board = MatchThreeFullTests.PlayLevel("Level 15", logs, m =>
+        {
+            var waffle = Path.Combine(Application.dataPath, "Resources", "ScriptableObject", "Tile Data", "Waffle.json");
+            Directory.CreateDirectory(Path.GetDirectoryName(waffle));
+            File.WriteAllText(waffle, Resources.Load<TextAsset>("ScriptableObject/Tile Data/Pancake").text.Replace("\"dataName\": \"Pancake\"", "\"dataName\": \"Waffle\""));
+            new LevelConfigManager().SaveLevelData("Level 15", level.ToString());
+        });
+        Assert.Equal("Waffle", board[2][4].tile.tileData.dataName);
+        Assert.True(((TileProducerEntityBehaviour)board[2][4].tile).producedSprite.enabled);
+        Assert.Single(new[] { 1, 3 }, c => ((TileProducerEntityBehaviour)board[c][4].tile).producedSprite.enabled);
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
 

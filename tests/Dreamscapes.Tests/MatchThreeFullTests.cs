@@ -38,10 +38,10 @@ public class MatchThreeFullTests
         Assert.Equal(GameState.ON_PLAYER_CHOOSE, SceneContainer.Resolve<GameController>().currentGameState);
     }
 
-    // The level of that id played from the home's loadout; its board.
-    internal static MatchThreeBoard PlayLevel(string levelID, List<string> logs)
+    // The level of that id played from the home's loadout (by a player whom 'player' also sets up); its board.
+    internal static MatchThreeBoard PlayLevel(string levelID, List<string> logs, Action<PlayerStateDataMutator> player = null)
     {
-        PlayFromHome(m => m.SetLevel(LevelNumber(levelID)), logs);
+        PlayFromHome(m => { m.SetLevel(LevelNumber(levelID)); player?.Invoke(m); }, logs);
         return SceneContainer.Resolve<MatchThreeBoard>();
     }
 

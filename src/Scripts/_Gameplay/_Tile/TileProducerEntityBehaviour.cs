@@ -21,7 +21,7 @@ public class TileProducerEntityBehaviour : Tile
     TileHpChangedSignal tileHpChangedSignal;
 
     public static bool shouldFill;
-    public static int expectedProducerCount;
+    public static Dictionary<TileData, int> expectedProducerCount = new Dictionary<TileData, int>();
     public static Dictionary<TileData, List<TileProducerEntityBehaviour>> allProducers;
 
     Goal targetedGoal;
@@ -34,7 +34,7 @@ public class TileProducerEntityBehaviour : Tile
     public static void Init()
     {
         shouldFill = false;
-        expectedProducerCount = 0;
+        expectedProducerCount.Clear();
         if (allProducers != null)
         {
             allProducers.Clear();
@@ -92,9 +92,9 @@ public class TileProducerEntityBehaviour : Tile
             allProducers = new Dictionary<TileData, List<TileProducerEntityBehaviour>>();
         }
 
-        if (allProducers.Count == 0)
+        if (!allProducers.ContainsKey(tileData))
         {
-            expectedProducerCount = 0;
+            expectedProducerCount[tileData] = 0;
             for (int i = 0; i < _matchThreeSetting.Column; i++)
             {
                 for (int j = 0; j < _matchThreeSetting.Row; j++)
@@ -102,7 +102,7 @@ public class TileProducerEntityBehaviour : Tile
                     var tileDataPair = _matchThreeSetting.levelData.TilePropertiesArray[i, j];
                     if (tileDataPair.TileData.Equals(TileProducerData))
                     {
-                        expectedProducerCount++;
+                        expectedProducerCount[tileData]++;
                     }
                 }
             }
@@ -131,7 +131,7 @@ public class TileProducerEntityBehaviour : Tile
 
         RefreshSprite();
 
-        if (allProducers[tileData].Count == expectedProducerCount)
+        if (allProducers[tileData].Count == expectedProducerCount[tileData])
         {
             RandomFillProducer();
         }
