@@ -50,6 +50,7 @@ public class CreditWindowView : PrefabBasedMono
         for(int i=0;i<count;i++)
         {
             var viewController = Instantiate(creditLayoutElementPrefab, creditLayoutElementContainer).GetComponent<CreditLayoutElementViewController>();
+            viewController.SetCreditViewData(creditViewData[i]);
         }
     }
 }
